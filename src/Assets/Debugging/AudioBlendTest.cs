@@ -1,0 +1,30 @@
+using Pelnevia.Framework.Audio;
+using UnityEngine;
+
+public partial class AudioBlendTest : MonoBehaviour
+{
+
+    public AudioClipGroup m_clipGroupA;
+    public AudioClipGroup m_clipGroupB;
+
+    bool m_flipClipGroup = false;
+    public float m_maxIntensity = 10;
+
+    void Start()
+    {
+        m_dualBlendedAudioSource = new DualBlendedAudioSource(transform);
+        m_dualBlendedAudioSource.SetClipGroup(m_clipGroupA);
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+            m_dualBlendedAudioSource.SetClipGroup(m_flipClipGroup ? m_clipGroupA : m_clipGroupB);
+            m_flipClipGroup = !m_flipClipGroup;
+        }
+        m_dualBlendedAudioSource.SetIntensity(m_maxIntensity * (Input.mousePosition.x / Screen.width));
+        m_dualBlendedAudioSource.SetBlend(Input.mousePosition.y / Screen.height);
+        m_dualBlendedAudioSource.UpdateBlend();
+    }
+}

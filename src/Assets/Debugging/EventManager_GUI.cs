@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EventManager_GUI : MonoBehaviour
+{
+
+    void Awake() {
+        Destroy(gameObject);
+    }
+}

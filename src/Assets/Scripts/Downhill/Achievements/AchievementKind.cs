@@ -1,0 +1,5 @@
+public enum AchievementKind
+{
+    Progression = 0,
+    Binary = 1,
+}

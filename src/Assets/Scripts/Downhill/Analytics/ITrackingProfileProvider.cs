@@ -1,0 +1,7 @@
+using Pelnevia.Downhill.Analytics;
+
+public interface ITrackingConfig
+{
+    TrackingProfile Profile { get; }
+    TrackingProfileMode Mode { get; }
+}

@@ -1,0 +1,5 @@
+public struct ItemEntry
+{
+    public Sides Flags;
+    public int Amount;
+}

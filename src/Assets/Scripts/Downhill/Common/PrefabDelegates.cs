@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public delegate GameObject PrefabResolver(Transform parent);
+
+public delegate GameObject PrefabFactory(GameSettings settings);

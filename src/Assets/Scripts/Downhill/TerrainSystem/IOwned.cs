@@ -1,0 +1,4 @@
+public interface IOwned
+{
+    GroundSampler Owner { set; }
+}

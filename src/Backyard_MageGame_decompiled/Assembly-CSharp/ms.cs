@@ -1,0 +1,825 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using Pelnevia.Downhill.ResourceCollection.UI;
+using Pelnevia.Downhill.Statistics;
+using Rewired;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StatsTracker : Singleton<StatsTracker>
+{
+	private Dictionary<StatisticKey, Action<float>> listeners;
+
+	private StatisticsAggregatorCollection aggregatorCollection;
+
+	private StatisticsAggregator globalAggregator;
+
+	private StatisticsAggregator sessionAggregator;
+
+	private StatisticsAggregator levelAggregator;
+
+	private StatisticsAggregator vehicleAggregator;
+
+	private StatisticsAggregator mountainAggregator;
+
+	private IWheelState wheelState;
+
+	public static StatisticsAggregatorCollection AggregatorCollection => Instance.aggregatorCollection;
+
+	public static StatisticsAggregator GlobalAggregator => Instance.globalAggregator;
+
+	public static StatisticsAggregator LevelAggregator => Instance.levelAggregator;
+
+	public static StatisticsAggregator SessionAggregator => Instance.sessionAggregator;
+
+	private StatisticsAggregator VehicleAggregator
+	{
+		get
+		{
+			return vehicleAggregator;
+		}
+		set
+		{
+			vehicleAggregator = value;
+		}
+	}
+
+	private StatisticsAggregator MountainAggregator
+	{
+		get
+		{
+			return mountainAggregator;
+		}
+		set
+		{
+			mountainAggregator = value;
+		}
+	}
+
+	public static float Subscribe(StatisticKey key, Action<float> callback)
+	{
+		Action<float> value = null;
+		if (Instance.listeners.TryGetValue(key, out value))
+		{
+			value += callback;
+			Instance.listeners[key] = value;
+		}
+		else
+		{
+			Instance.listeners.Add(key, callback);
+		}
+		return Instance.globalAggregator.GetValue(key);
+	}
+
+	public static void BeginSession(string mountainId, int vehicleId, IWheelState state)
+	{
+		Instance.StartSession(mountainId, vehicleId, state);
+	}
+
+	public static void StartGameplay()
+	{
+		Instance.EndSuccess();
+	}
+
+	public static void FinishGameplay()
+	{
+		Instance.EndFailure();
+	}
+
+	public static void RestartLevel()
+	{
+		Instance.EndNeutral();
+	}
+
+	public static void ResetLevelStats()
+	{
+		Instance.ClearLevelAggregator();
+	}
+
+	public static void RecordCheckpoint()
+	{
+		Instance.EndWithCheckpoint();
+	}
+
+	protected override void Initialize()
+	{
+		listeners = new Dictionary<StatisticKey, Action<float>>();
+		globalAggregator = SettingsManager.ProfileStore.ActiveSettings.Statistics.GlobalStatistics;
+		aggregatorCollection = SettingsManager.ProfileStore.ActiveSettings.Statistics.GlobalStatisticsCollection;
+		sessionAggregator = new StatisticsAggregator();
+		levelAggregator = new StatisticsAggregator();
+		VehicleAggregator = levelAggregator;
+		MountainAggregator = levelAggregator;
+	}
+
+	private void AddStatistic(StatisticKey key, float value)
+	{
+		levelAggregator.AddValue(key, value);
+		sessionAggregator.AddValue(key, value);
+		globalAggregator.AddValue(key, value);
+		VehicleAggregator.AddValue(key, value);
+		MountainAggregator.AddValue(key, value);
+		NotifyListeners(key, globalAggregator.GetValue(key));
+	}
+
+	private void UpdateMaxStatistic(StatisticKey key, float value)
+	{
+		levelAggregator.UpdateMax(key, value);
+		sessionAggregator.UpdateMax(key, value);
+		globalAggregator.UpdateMax(key, value);
+		VehicleAggregator.UpdateMax(key, value);
+		MountainAggregator.UpdateMax(key, value);
+		NotifyListeners(key, globalAggregator.GetValue(key));
+	}
+
+	private void SetStatistic(StatisticKey key, float value)
+	{
+		levelAggregator.SetValue(key, value);
+		sessionAggregator.SetValue(key, value);
+		globalAggregator.SetValue(key, value);
+		VehicleAggregator.SetValue(key, value);
+		MountainAggregator.SetValue(key, value);
+		NotifyListeners(key, globalAggregator.GetValue(key));
+	}
+
+	private void CollectRunStatistics(IWheelState state)
+	{
+		AddStatistic(StatisticKey.Friction, state.Friction);
+		AddStatistic(StatisticKey.Travel, state.Travel);
+		AddStatistic(StatisticKey.Damping, state.Damping);
+		AddStatistic(StatisticKey.Mass, state.Mass);
+		AddStatistic(StatisticKey.Radius, state.Radius);
+		AddStatistic(StatisticKey.Load, state.Load);
+		AddStatistic(StatisticKey.Angle, state.Angle);
+		AddStatistic(StatisticKey.Slip, state.Slip);
+		AddStatistic(StatisticKey.Pressure, state.Pressure);
+		UpdateMaxStatistic(StatisticKey.Offset, state.Offset);
+		UpdateMaxStatistic(StatisticKey.Temperature, state.Temperature);
+		UpdateMaxStatistic(StatisticKey.Wear, state.Wear);
+		UpdateMaxStatistic(StatisticKey.Spin, state.Spin);
+		UpdateMaxStatistic(StatisticKey.Height, state.Height);
+		UpdateMaxStatistic(StatisticKey.Tilt, state.Tilt);
+		state.Apply();
+	}
+
+	public void StartSession(string mountainId, int vehicleId, IWheelState state)
+	{
+		levelAggregator.Reset();
+		sessionAggregator.Reset();
+		VehicleAggregator = aggregatorCollection.GetVehicleAggregator(vehicleId);
+		MountainAggregator = aggregatorCollection.GetMountainAggregator(mountainId);
+		wheelState = state;
+		wheelState.Reset();
+	}
+
+	public void EndSuccess()
+	{
+		CollectRunStatistics(wheelState);
+		AddStatistic(StatisticKey.Runs, 1f);
+		AddStatistic(StatisticKey.CompletedRuns, 1f);
+		UpdateRunMaxima();
+	}
+
+	public void EndFailure()
+	{
+		CollectRunStatistics(wheelState);
+		AddStatistic(StatisticKey.Runs, 1f);
+		AddStatistic(StatisticKey.Crashes, 1f);
+		UpdateRunMaxima();
+		float sessionCrashes = sessionAggregator.GetValue(StatisticKey.Crashes);
+		UpdateMaxStatistic(StatisticKey.MaxSessionCrashes, sessionCrashes);
+		SetStatistic(StatisticKey.CleanCheckpointStreak, 0f);
+	}
+
+	public void EndNeutral()
+	{
+		CollectRunStatistics(wheelState);
+		AddStatistic(StatisticKey.Runs, 1f);
+		UpdateRunMaxima();
+	}
+
+	public void ClearLevelAggregator()
+	{
+		levelAggregator.Reset();
+	}
+
+	public void EndWithCheckpoint()
+	{
+		CollectRunStatistics(wheelState);
+		AddStatistic(StatisticKey.Checkpoints, 1f);
+		if (Mathf.RoundToInt(sessionAggregator.GetValue(StatisticKey.Crashes)) < 1)
+		{
+			AddStatistic(StatisticKey.CleanCheckpointStreak, 1f);
+			float streak = globalAggregator.GetValue(StatisticKey.CleanCheckpointStreak);
+			UpdateMaxStatistic(StatisticKey.BestCleanCheckpointStreak, streak);
+		}
+		UpdateMaxStatistic(StatisticKey.MaxSessionFriction, sessionAggregator.GetValue(StatisticKey.Friction));
+		UpdateMaxStatistic(StatisticKey.MaxSessionRadius, sessionAggregator.GetValue(StatisticKey.Radius));
+	}
+
+	public void PublishSnapshot()
+	{
+		CollectRunStatistics(wheelState);
+	}
+
+	private void UpdateRunMaxima()
+	{
+		float levelRuns = levelAggregator.GetValue(StatisticKey.Runs);
+		UpdateMaxStatistic(StatisticKey.MaxLevelRuns, levelRuns);
+		float sessionRuns = sessionAggregator.GetValue(StatisticKey.Runs);
+		UpdateMaxStatistic(StatisticKey.MaxSessionRuns, sessionRuns);
+	}
+
+	private void NotifyListeners(StatisticKey key, float value)
+	{
+		try
+		{
+			listeners[key](value);
+		}
+		catch
+		{
+		}
+	}
+}
+public class OverlayManager : Singleton<OverlayManager>
+{
+	private Canvas masterCanvas;
+
+	private Transform masterTransform;
+
+	private static int placeholderIndex;
+
+	private Dictionary<Overlays.Types, IActionGate> overlays;
+
+	private IActionGate activeOverlay;
+
+	private int loadingCount;
+
+	public static Canvas MasterCanvas => Instance.masterCanvas;
+
+	public static Transform MasterTransform => Instance.masterTransform;
+
+	public static int PlaceholderIndex
+	{
+		get
+		{
+			return placeholderIndex;
+		}
+		private set
+		{
+			placeholderIndex = value;
+		}
+	}
+
+	public static bool HasActiveOverlay
+	{
+		get
+		{
+			if (Instance.ActiveOverlay != null && Instance.ActiveOverlay.IsLocked)
+			{
+				return Instance.ActiveOverlay.IsVisible;
+			}
+			return false;
+		}
+	}
+
+	public static void ShowOverlay(Overlays.Types type)
+	{
+		Instance.SetOverlayVisible(type, true);
+	}
+
+	public static void HideOverlay(Overlays.Types type)
+	{
+		Instance.SetOverlayVisible(type, false);
+	}
+
+	public static void PreloadOverlay(Overlays.Types type)
+	{
+		Instance.GetOrCreateOverlay(type);
+	}
+
+	private IActionGate ActiveOverlay
+	{
+		get
+		{
+			return activeOverlay;
+		}
+		set
+		{
+			activeOverlay = value;
+		}
+	}
+
+	protected override void Initialize()
+	{
+		masterTransform = Resources.Load<Transform>(GuiPaths.UiPath);
+		if (masterTransform == null)
+		{
+			Log.Error(new NullReferenceException("Master UI could not be created, not found in Resources. Check path in [ResourceCollection.UI.Base] and asset."));
+		}
+		overlays = new Dictionary<Overlays.Types, IActionGate>();
+		masterTransform = UnityEngine.Object.Instantiate(masterTransform);
+		masterCanvas = masterTransform.GetComponentInChildren<Canvas>();
+		PlaceholderIndex = masterCanvas.transform.Find("ScreenPlaceholder").GetSiblingIndex();
+		EventBus.AddListener(AppEvent.Ready, OnGameReady);
+		EventBus.AddListener(GameEvent.LoadingStarted, OnLoadingStarted);
+		EventBus.AddListener(GameEvent.LoadingFinished, OnLoadingFinished);
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+	}
+
+	private void OnGameReady()
+	{
+		if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.feedbackUI)
+		{
+			GetOrCreateOverlay(Overlays.Types.StomtUI);
+		}
+		if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.updateNotification)
+		{
+			Scheduler.Delay(ShowUpdateNotifier, 5f);
+		}
+	}
+
+	private void OnLoadingStarted()
+	{
+		if (loadingCount == 0)
+		{
+			SetOverlayVisible(Overlays.Types.LoadingScreenOverlay, true);
+		}
+		loadingCount++;
+	}
+
+	private void OnLoadingFinished()
+	{
+		if (loadingCount == 1)
+		{
+			SetOverlayVisible(Overlays.Types.LoadingScreenOverlay, false);
+		}
+		loadingCount--;
+		if (loadingCount < 0)
+		{
+			Log.Write("Inequal call to System->Loading events!");
+			loadingCount = 0;
+		}
+	}
+
+	private void SetOverlayVisible(Overlays.Types type, bool visible)
+	{
+		if (visible)
+		{
+			IActionGate overlay = GetOrCreateOverlay(type);
+			if (HasActiveOverlay)
+			{
+				if (overlay.Priority > ActiveOverlay.Priority)
+				{
+					ActiveOverlay.Close();
+				}
+				else
+				{
+					return;
+				}
+			}
+			overlay.Open();
+			ActiveOverlay = overlay;
+		}
+		else if (overlays.ContainsKey(type))
+		{
+			overlays[type].Close();
+		}
+	}
+
+	private void ClearActiveOverlay(IActionGate overlay)
+	{
+		if (ActiveOverlay == overlay)
+		{
+			ActiveOverlay = null;
+		}
+	}
+
+	private IActionGate GetOrCreateOverlay(Overlays.Types type)
+	{
+		IActionGate value = null;
+		if (!overlays.TryGetValue(type, out value))
+		{
+			GameObject original = Resources.Load<GameObject>(GetOverlayPath(type));
+			GameObject gameObject = UnityEngine.Object.Instantiate(original);
+			Transform transform = gameObject.transform;
+			transform.SetParent(MasterTransform.transform, false);
+			value = gameObject.GetComponent<IActionGate>();
+			overlays.Add(type, value);
+		}
+		return value;
+	}
+
+	private static string GetOverlayPath(Overlays.Types type)
+	{
+		System.Type overlaysType = typeof(Overlays);
+		System.Reflection.PropertyInfo property = overlaysType.GetProperty(type.ToString(), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
+		if (property == null)
+		{
+			Log.Error(new ArgumentException("Could not find entry for " + type + " asset in ResourceCollection.UI.Overlays"));
+		}
+		return (string)property.GetValue(null, null);
+	}
+
+	private void ShowUpdateNotifier()
+	{
+		GetOrCreateOverlay(Overlays.Types.UpdateNotifier);
+	}
+}
+public class RiderSlot : IRiderState
+{
+	private IRiderController rider;
+
+	private GameSettings settings;
+
+	private int riderIndex;
+
+	private int secondaryIndex;
+
+	private bool isPaused;
+
+	public int RiderIndex => riderIndex;
+
+	public IRiderController Rider
+	{
+		get
+		{
+			return rider;
+		}
+		set
+		{
+			rider = value;
+		}
+	}
+
+	public int ActiveVehicle => settings.GameProperties.ActiveVehicle;
+
+	public bool IsPaused
+	{
+		get
+		{
+			return isPaused;
+		}
+		set
+		{
+			isPaused = value;
+		}
+	}
+
+	public RiderSlot(int index, GameSettings gameSettings, IRiderController riderController)
+	{
+		riderIndex = index;
+		settings = gameSettings;
+		Rider = riderController;
+		IsPaused = false;
+	}
+
+	public void SetVisible(bool visible)
+	{
+		Rider.SetPose(visible, settings, IsPaused);
+	}
+
+	public void Activate()
+	{
+		InputManager.GetInput(riderIndex);
+	}
+
+	public void Finish()
+	{
+		Rider.Prepare();
+	}
+
+	public void Deactivate()
+	{
+		Rider.Release();
+	}
+}
+public partial class RiderModel : IRiderController
+{
+	private IRiderBody riderBody;
+
+	private Transform riderRoot;
+
+	private ILocomotionModel locomotion;
+
+	private Transform secondaryRoot;
+
+	private RiderAttachment[] attachments;
+
+	private bool needsSecondary = true;
+
+	private PrefabFactory prefabFactory;
+
+	private PrefabResolver prefabResolver;
+
+	public IRiderController2 Controller => locomotion;
+
+	public Transform RiderRoot => riderRoot;
+
+	public Transform SecondaryRoot => secondaryRoot;
+
+	public IRiderBody RiderBody
+	{
+		get
+		{
+			return riderBody;
+		}
+		private set
+		{
+			riderBody = value;
+		}
+	}
+
+	public RiderModel(PrefabFactory factory, PrefabResolver resolver)
+	{
+		prefabFactory = factory;
+		prefabResolver = resolver;
+	}
+
+	public void SetPose(bool createSecondary, GameSettings settings, bool paused)
+	{
+		if (settings.GameProperties.IsInstanceDirty)
+		{
+			needsSecondary = true;
+			DestroyInstances();
+			CreateRider(settings);
+			attachments = riderRoot.GetComponentsInChildren<RiderAttachment>();
+			settings.GameProperties.ClearInstanceDirty();
+		}
+		if (needsSecondary && createSecondary)
+		{
+			CreateSecondary();
+		}
+		if (followMover == null)
+		{
+			followMover = Extensions.GetComponent<FollowMover>(riderRoot.gameObject, true);
+		}
+		followMover.Configure(locomotion as IVehicleMotion, locomotion as ITrackStatus, paused);
+		locomotion.Reset();
+	}
+
+	public void Prepare()
+	{
+		if (RiderRoot != null)
+		{
+			RiderRoot.gameObject.SetActive(true);
+		}
+		if (secondaryRoot != null)
+		{
+			secondaryRoot.gameObject.SetActive(false);
+		}
+		followMover.SetRegistered(true);
+	}
+
+	public void Release()
+	{
+		if (RiderRoot != null)
+		{
+			RiderRoot.gameObject.SetActive(false);
+		}
+		if (secondaryRoot != null)
+		{
+			secondaryRoot.gameObject.SetActive(false);
+		}
+		followMover.SetRegistered(false);
+	}
+
+	private void CreateRider(GameSettings settings)
+	{
+		GameObject gameObject = prefabFactory(settings);
+		riderRoot = gameObject.transform;
+		RiderBody = riderRoot.GetComponent<IRiderBody>();
+		locomotion = gameObject.GetComponent<ILocomotionModel>();
+		SceneHierarchy.Attach(riderRoot);
+	}
+
+	private void CreateSecondary()
+	{
+		GameObject gameObject = prefabResolver(RiderRoot);
+		secondaryRoot = gameObject.transform;
+		needsSecondary = false;
+	}
+
+	private void DestroyInstances()
+	{
+		if (locomotion != null)
+		{
+			locomotion.Rebuild();
+		}
+		if (riderRoot != null)
+		{
+			UnityEngine.Object.Destroy(riderRoot.gameObject);
+		}
+		if (secondaryRoot != null)
+		{
+			UnityEngine.Object.Destroy(secondaryRoot.gameObject);
+		}
+		followMover = null;
+		needsSecondary = true;
+		secondaryRoot = null;
+		riderRoot = null;
+		locomotion = null;
+	}
+
+	public void Teleport(Vector3 position, Quaternion rotation)
+	{
+		riderRoot.SetPositionAndRotation(position, rotation);
+		ResetAttachments();
+	}
+
+	private void ResetAttachments()
+	{
+		for (int i = 0; i < attachments.Length; i++)
+		{
+			attachments[i].ResetPosition();
+		}
+	}
+}
+public class PlayerStamina : MonoBehaviour, IGearControl, IRiderBody
+{
+	private float stamina;
+
+	[SerializeField]
+	private float m_maxStamina = 100f;
+
+	[SerializeField]
+	private float m_defaultStamina = 100f;
+
+	[SerializeField]
+	private float m_minRequiredStamina = 2f;
+
+	[SerializeField]
+	private float m_minRequiredBoostStamina = 10f;
+
+	[SerializeField]
+	private float m_staminaUsageRegular = 2f;
+
+	[SerializeField]
+	private float m_staminaUsageWithBoost = 5f;
+
+	[SerializeField]
+	private float m_recoveryRate = 8f;
+
+	[SerializeField]
+	private float m_recoveryRateSlow = 2f;
+
+	[SerializeField]
+	private float m_minBoostDuration = 2f;
+
+	private float boostEndTime;
+
+	private bool isExerting;
+
+	private bool isResting;
+
+	private float staminaRatio;
+
+	private bool isBoosting;
+
+	public float StaminaRatio
+	{
+		get
+		{
+			return staminaRatio;
+		}
+		private set
+		{
+			staminaRatio = value;
+		}
+	}
+
+	public bool IsBoosting
+	{
+		get
+		{
+			return isBoosting;
+		}
+		private set
+		{
+			isBoosting = value;
+		}
+	}
+
+	public bool CanBoost => stamina > m_minRequiredBoostStamina;
+
+	public void SetAcceleration(float value)
+	{
+	}
+
+	public void SetBrake(float value)
+	{
+	}
+
+	public bool CanSprint
+	{
+		get
+		{
+			isExerting = true;
+			return stamina > m_minRequiredStamina;
+		}
+	}
+
+	public void Stop()
+	{
+		StartBoost();
+		isExerting = true;
+	}
+
+	private void StartBoost()
+	{
+		if (stamina > m_minRequiredBoostStamina || (IsBoosting && stamina > m_minRequiredStamina))
+		{
+			IsBoosting = true;
+			boostEndTime = Scheduler.GetTime() + m_minBoostDuration;
+		}
+	}
+
+	private void UpdateBoost()
+	{
+		if (IsBoosting && (boostEndTime < Scheduler.GetTime() || stamina < 0.1f))
+		{
+			IsBoosting = false;
+		}
+	}
+
+	public void Tick(float deltaTime)
+	{
+		UpdateBoost();
+		stamina -= deltaTime * (IsBoosting ? m_staminaUsageWithBoost : (isExerting ? m_staminaUsageRegular : 0f));
+		stamina += deltaTime * (IsBoosting ? 0f : (isExerting ? m_recoveryRateSlow : m_recoveryRate));
+		stamina = Mathf.Clamp(stamina, 0f, m_maxStamina);
+		isExerting = false;
+		isResting = false;
+		StaminaRatio = stamina / m_maxStamina;
+	}
+
+	public void Reset()
+	{
+		stamina = m_defaultStamina;
+		isExerting = false;
+		isResting = false;
+		IsBoosting = false;
+		boostEndTime = 0f;
+		Tick(0f);
+	}
+}
+[Serializable]
+public class SpawnData
+{
+	public string key;
+
+	public int primaryIndex;
+
+	public int secondaryIndex;
+
+	public Sides Kind;
+
+	public float weight;
+
+	public SlotIndex zone;
+
+	public float rate;
+
+	public int tertiaryIndex;
+
+	public bool HasKey => primaryIndex > -1 && !string.IsNullOrEmpty(key) && key.Length > 5;
+
+	public bool HasSecondaryIndex => secondaryIndex > -1;
+
+	public bool HasWeight => weight > -1f;
+
+	public bool HasTertiaryIndex => tertiaryIndex > -1;
+
+	public bool HasKind
+	{
+		get
+		{
+			if (Kind != Sides.Both)
+			{
+				return Kind != Sides.None;
+			}
+			return false;
+		}
+	}
+
+	public bool HasZone => zone != SlotIndex.None;
+
+	public bool HasRate => rate > -1f;
+}
+[Serializable]
+public class SaveEntry
+{
+	public SessionState Data;
+
+	public int Index;
+
+	public string Label;
+
+	public SaveEntry(MountainItemTracker tracker, string label)
+	{
+		Index = tracker.ItemPerMountainId;
+		Label = label;
+		Data = tracker.ItemCategory;
+	}
+}

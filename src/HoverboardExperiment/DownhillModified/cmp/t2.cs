@@ -1,0 +1,141 @@
+public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
+{
+	public FollowMover()
+	{
+		m_speed2Distance = 0.22f;
+		isUnlimited = true;
+	}
+
+	public bool IsDestroyed
+	{
+		get
+		{
+			return this == null;
+		}
+	}
+
+	public float TrackingDistance
+	{
+		get
+		{
+			return isUnlimited ? 3.40282347E+38f : 150f;
+		}
+	}
+
+	public float VisibleDistance
+	{
+		get
+		{
+			return isUnlimited ? 3.40282347E+38f : 50f;
+		}
+	}
+
+	public TargetKind Priority
+	{
+		get
+		{
+			return isUnlimited ? TargetKind.Primary : TargetKind.Secondary;
+		}
+	}
+
+	public UnityEngine.Vector3 Position
+	{
+		get
+		{
+			return targetFrame.Normal;
+		}
+	}
+
+	public UnityEngine.Vector3 TargetPosition
+	{
+		get
+		{
+			return targetFrame.Normal + currentOffset;
+		}
+	}
+
+	public UnityEngine.Vector3 Origin
+	{
+		get
+		{
+			return targetFrame.Normal;
+		}
+	}
+
+	public UnityEngine.Vector3 Anchor
+	{
+		get
+		{
+			return targetFrame.Velocity;
+		}
+	}
+
+	public float Distance
+	{
+		get
+		{
+			return targetFrame.Throttle;
+		}
+	}
+
+	public void Configure(IVehicleMotion motion, ITrackStatus status, bool unlimited)
+	{
+		targetFrame = motion;
+		settings = status;
+		isUnlimited = unlimited;
+		int sampleCount = 40;
+		if (smoother == null || smoother.GetSize() != sampleCount)
+		{
+			smoother = new VectorSmoother();
+			smoother.Initialize(sampleCount);
+		}
+		isConfigured = true;
+	}
+
+	private void FixedUpdate()
+	{
+		if (!isConfigured)
+		{
+			return;
+		}
+		float factor = 1f + settings.Elevation;
+		smoother.Add(
+			new UnityEngine.Vector3(
+				targetFrame.PlanarVelocity.x * m_speed2Distance * factor, 
+				targetFrame.Speed * m_speed2Distance * 0.125f * factor, 
+				targetFrame.PlanarVelocity.y * m_speed2Distance * factor));
+	}
+
+	private void Update()
+	{
+		if (!isConfigured)
+		{
+			return;
+		}
+		currentOffset = UnityEngine.Vector3.Lerp(
+			currentOffset, 
+			smoother.GetAverage(), 
+			Scheduler.GetDeltaTime() * 
+				UnityEngine.Mathf.Min(10f, targetFrame.Throttle + 1f));
+	}
+
+	public void SetRegistered(bool registered)
+	{
+		if (ScreenManager.GamePanel != null)
+		{
+			if (registered)
+			{
+				ScreenManager.GamePanel.Register(this);
+			}
+			else
+			{
+				ScreenManager.GamePanel.Unregister(this);
+			}
+		}
+	}
+
+	private void OnDisable()
+	{
+		SetRegistered(false);
+	}
+}

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.Rider;
+using Pelnevia.Downhill.Vehicle.Configuration;
+using Pelnevia.Framework.Graphics;
+using UnityEngine;
+
+public class RiderModelBuilder
+{
+    private HairType _parameterHair;
+    private HelmetType _parameterHelmet;
+    private float _hairHue;
+    private float _skinHue;
+    private List<ColorizedMesh> _meshBuffer = new List<ColorizedMesh>();
+    private List<Renderer> _attachmentRendererCache;
+
+    public IRiderController CreateRiderView (int visibleLayer)
+    {
+        IRiderController ra = new RiderModel(
+            new PrefabFactory(parameters =>
+            {
+                VehicleConfiguration vehicleConfiguration = GameConfig.ActiveConfig.vehicleDB.GetConfiguration(parameters.GameProperties.ActiveVehicle);
+                RiderSkinConfiguration skinConfiguration = GameConfig.ActiveConfig.riderDB.GetConfiguration(parameters.GameProperties.ActiveRiderSkinID);
+
+                _parameterHair = parameters.GameProperties.ActiveRiderHair;
+                _parameterHelmet = parameters.GameProperties.ActiveRiderHelmet;
+
+                return CreateRider(
+                    vehicleConfiguration,
+                    vehicleConfiguration.GetRiderMeshList(parameters.GameProperties.GetBikeSkinID(vehicleConfiguration.ID)),
+                    skinConfiguration.GetColorizedMeshes(parameters.GameProperties.ActiveBodyType, parameters.GameProperties.ActiveRiderHair, parameters.GameProperties.ActiveRiderHelmet),
+                    parameters.GameProperties.ActiveRiderSkinColor,
+                    parameters.GameProperties.ActiveRiderHairColor, visibleLayer);
+            }),
+            new PrefabResolver(CreateRagdoll)
+        );    
+
+        return ra;
+    }
+
+    public GameObject BuildRider(List<ColorizedMesh> riderMeshList, List<ColorizedMesh> bikeMeshList)
+    {
+        return BuildRider(riderMeshList, bikeMeshList, 0, 0, HairType.None, HelmetType.Half);
+    }
+
+    public GameObject BuildRider(List<ColorizedMesh> riderMeshList, List<ColorizedMesh> bikeMeshList, int hueRider, int hueHair, HairType hair, HelmetType helmet)
+    {
+        _parameterHair = hair;
+        _parameterHelmet = helmet;
+
+        List<ColorizedMesh> filteredBikeMeshList = null;
+        
+        if (bikeMeshList != null)
+        {
+            filteredBikeMeshList = new List<ColorizedMesh>(bikeMeshList);
+            filteredBikeMeshList.RemoveAll(item => !item.AppliesTo(_parameterHelmet));
+            filteredBikeMeshList.RemoveAll(item => !item.AppliesTo(_parameterHair));
+        }
+
+        return CreateRider(null, riderMeshList, filteredBikeMeshList, hueRider, hueHair, -1);
+    }
+
+    private GameObject CreateRider(VehicleConfiguration vehicleConfiguration, List<ColorizedMesh> riderMeshList, List<ColorizedMesh> bikeMeshList, int hueRider, int hueHair, int visibleLayer)
+    {
+        _meshBuffer.Clear();
+
+        if (riderMeshList != null)
+        {
+            // add rider meshes
+            _meshBuffer.AddRange(riderMeshList);
+        }
+
+        if (bikeMeshList != null)
+        {
+            // add bike meshes
+            _meshBuffer.AddRange(bikeMeshList);
+        }
+
+        // prepare hue for divided colors
+        float hueSlotWidth = 1.0f / GameConfig.ActiveConfig.riderDB.AvailableSkinColors.Count; // normalized hue slot width
+        _skinHue = hueRider * hueSlotWidth + hueSlotWidth * 0.5f;
+
+        hueSlotWidth = 1.0f / GameConfig.ActiveConfig.riderDB.AvailableHairColors.Count;
+        _hairHue = hueHair * hueSlotWidth + hueSlotWidth * 0.5f;
+
+        GameObject r = InstantiateRider(false);
+
+        if(vehicleConfiguration!=null)
+        {
+
+            IGearControl animator = r.GetComponent<IGearControl>();
+            ILocomotionModel param = r.GetComponent<ILocomotionModel>();
+            param.Initialize(animator, vehicleConfiguration.locomotionParameter, visibleLayer);
+
+            _attachmentRendererCache.AddRange(r.GetComponentInChildren<MeshMerger>().GetComponentsInChildren<Renderer>(true));
+            param.SetRenderers(_attachmentRendererCache);
+        }
+
+        r.transform.position = Vector3.zero;
+        r.transform.rotation = Quaternion.identity;
+
+        return r;
+    }
+
+    private GameObject CreateRagdoll (Transform ragdollSource)
+    {
+        SkinnedMeshRenderer srcSmr = ragdollSource.GetComponentInChildren<SkinnedMeshRenderer>();
+        
+        var r = InstantiateRagdoll(true, srcSmr);
+
+        // transfer skeleton structure
+        BoneCopyUtility.SkeletonTransfer(ragdollSource, r.transform);
+        r.transform.position = Vector3.zero;
+        r.transform.rotation = Quaternion.identity;
+
+        return r;
+    }
+
+    private GameObject InstantiateRider(bool ragdoll)
+    { 
+        return InstantiateRagdoll(ragdoll, null);
+    }
+
+    private GameObject InstantiateRagdoll (bool ragdoll,SkinnedMeshRenderer mergedMeshForPose)
+    {
+        GameObject _default = Resources.Load<GameObject>(ragdoll ? PrefabPaths.RagDollPrefabPath : PrefabPaths.BikePrefabPath);
+        
+        // instantiate rider root
+        GameObject rider = UnityEngine.Object.Instantiate(_default);
+
+        if(!ragdoll || mergedMeshForPose==null)
+        {
+            // merge meshes and apply hues
+            var srd = rider.GetComponentInChildren<MeshMerger>();         
+            srd.MergeMeshes(_meshBuffer, _skinHue, _hairHue);            
+            SetupAttachment(rider.transform, srd.Material);
+        }
+        else
+        {
+            // content is ragdoll => use mesh for pose
+            var rct = rider.GetComponentInChildren<RagdollBoneMerger>();
+            rct.AttachSkinnedMesh(mergedMeshForPose);
+            SetupAttachment(rider.transform, mergedMeshForPose.material);
+        }
+        
+        return rider;
+    }
+
+    private void SetupAttachment(Transform itemConfigParent, Material material)
+    {
+        _attachmentRendererCache = new List<Renderer>();                
+
+        _attachmentRendererCache.AddRange(InstantiateAttachment(itemConfigParent, material, PrefabPaths.AttachmentPaths.HairAttachmentPath(_parameterHair, _parameterHelmet)));
+
+    }
+
+    // instantiate an attachment by name
+    private List<Renderer> InstantiateAttachment(Transform itemConfigParent, Material material, String resourceName)
+    {
+        if (resourceName != null)
+        {
+            // load attachment resource
+            GameObject go = Resources.Load<GameObject>(resourceName);
+
+            // instance attachment to transform
+            GameObject attachment = UnityEngine.Object.Instantiate(go);
+            attachment.transform.SetParent(itemConfigParent, false);
+
+            // retrieve component and initialize
+            RiderAttachment ra = attachment.GetComponent<RiderAttachment>();
+            ra.InitializeAttachment(itemConfigParent.Find("bike"), material, _skinHue, _hairHue);
+            return ra.AttachedRenderer;
+        }
+        return new List<Renderer>();
+    }
+}

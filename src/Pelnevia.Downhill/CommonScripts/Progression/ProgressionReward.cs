@@ -1,0 +1,54 @@
+using System;
+
+/// <summary>
+/// The rewards granted by a progression entry. Negative ids mean no reward of that kind.
+/// </summary>
+[Serializable]
+public class ProgressionReward
+{
+    public TrailUnlock Trail;
+    public int VehicleId;
+    public int CustomizationId;
+    public int SkinId;
+    public int UnlockItemId;
+
+    public bool HasTrail
+    {
+        get { return Trail.TimeOfDay > -1 && Trail.Mode != Sides.None && !string.IsNullOrEmpty(Trail.TrailName); }
+    }
+
+    public bool HasVehicle
+    {
+        get { return VehicleId > -1; }
+    }
+
+    public bool HasCustomization
+    {
+        get { return CustomizationId > -1; }
+    }
+
+    public bool HasSkin
+    {
+        get { return SkinId > -1; }
+    }
+
+    public bool HasUnlockItem
+    {
+        get { return UnlockItemId > -1; }
+    }
+
+    [Serializable]
+    public struct TrailUnlock
+    {
+        public string TrailName;
+        public int TimeOfDay;
+        public Sides Mode;
+    }
+
+    [Serializable]
+    public struct IntPair
+    {
+        public int First;
+        public int Second;
+    }
+}

@@ -1,0 +1,41 @@
+using Pelnevia.Downhill.Config;
+using UnityEngine;
+
+public class GroundedDeathTrigger : ImpactTriggerBase
+{
+	[SerializeField]
+	private bool m_isPartOfGround = true;
+
+	protected override Color GetGizmoColor()
+	{
+		return Color.red;
+	}
+
+	protected override string GetIconName()
+	{
+		return "kill.png";
+	}
+
+	protected override void InitializeTrigger()
+	{
+		base.gameObject.layer = ((!m_isPartOfGround) ? LayerNames.ObstacleLayer : LayerNames.GroundLayer);
+		base.gameObject.isStatic = !GameConfig.ActiveConfig.useGeometryInstancing;
+		m_resetTimeout = 0.01f;
+	}
+
+	protected override void ResetTrigger()
+	{
+		if (m_collider == null)
+		{
+			__nedeeb75328f1b1ad9ee2dbc8.__nc69cfd0aa9a71ad76c248c38(this, LogLevel.Debug, "Collider not found!");
+		}
+		m_collider.isTrigger = false;
+		m_whenNotInControl = true;
+		m_whenCrashed = false;
+	}
+
+	public override void OnTriggerFired(int playerIndex, bool isCollision)
+	{
+		(PlayerManager.dds(playerIndex).fuu.fuv as IRiderEvents).OnSeatChanged(currentImpact);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TargetHolder
+{
+	public GameObject Target;
+
+	public TargetHolder(GameObject target)
+	{
+		Target = target;
+	}
+}

@@ -1,0 +1,91 @@
+using System;
+using Pelnevia.Framework.EventSystem;
+using UnityEngine;
+
+/// <summary>
+/// Responsible for global logic and notifications related to overall Game State Changes
+/// </summary>
+public class SceneFlow : Singleton<SceneFlow>
+{
+	public static SceneFlow.SceneFlowState State {
+		get {
+			return SceneFlow.Instance.m_state;
+		}
+	}
+
+	public static void BeginLoad() {
+		bool flag = SceneFlow.Instance.m_state == SceneFlowState.Idle;
+		if(SceneFlow.Instance.m_state == SceneFlowState.Complete) {
+			EventBus.Publish(CheatEventId.GameLeft);
+		}
+		SceneFlow.Instance.SetPending();
+		EventBus.Publish(CheatEventId.MenuEntered);
+		if(flag) {
+			EventBus.Publish(EventType_ScreenState.Title);
+			return;
+		}
+		EventBus.Publish(EventType_ScreenState.MainMenu);
+	}
+
+	public static void CompleteLoad() {
+		if(SceneFlow.Instance.m_state == SceneFlowState.Pending) {
+			EventBus.Publish(CheatEventId.MenuLeft);
+		}
+		SceneFlow.Instance.SetComplete();
+		EventBus.Publish(CheatEventId.GameEntered);
+	}
+
+	protected override void Initialize() {
+		Application.wantsToQuit += new Func<bool>(this.OnWantsToQuit);
+		this.m_state = SceneFlowState.Idle;
+		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
+		EventBus.AddListener(__n10ecb61adce0200ea5ee15aa.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
+	}
+
+	private void SetPending() {
+		this.m_state = SceneFlowState.Pending;
+	}
+
+	private void SetComplete() {
+		this.m_state = SceneFlowState.Complete;
+	}
+
+	private void OnQuitRequested() {
+		this.OnWantsToQuit();
+	}
+
+	private bool OnWantsToQuit() {
+		if(!this.m_confirmedQuit) {
+			this.SaveBeforeQuit(new Action(this.QuitApplication));
+		}
+		return !this.m_quitting;
+	}
+
+	private void SaveBeforeQuit(Action a) {
+		this.m_quitting = true;
+		SettingsManager.ProfileStore.__nb3a297e2f410d37de53ace3d(true);
+		SettingsManager.UserSettingsStore.__nb3a297e2f410d37de53ace3d(true);
+		Scheduler.__n75fadd5543ceffd958acc4f1(a, 1);
+	}
+
+	private void QuitApplication() {
+		this.m_confirmedQuit = true;
+		this.m_quitting = false;
+		Application.Quit();
+	}
+
+	private void ResetState() {
+		this.m_state = SceneFlowState.Idle;
+	}
+
+	private SceneFlowState m_state;
+	private bool m_quitting;
+	private bool m_confirmedQuit;
+
+	public enum SceneFlowState
+	{
+		Idle = 0,
+		Pending = 10,
+		Complete = 100
+	}
+}

@@ -1,0 +1,259 @@
+using System;
+using UnityEngine;
+
+public partial class TouchInput : PlayerInputBehaviour
+{
+	public override Pelnevia.Downhill.Input.InputDevice InputDevice
+	{
+		get
+		{
+			return Pelnevia.Downhill.Input.InputDevice.Mouse;
+		}
+	}
+
+	public override string DeviceName
+	{
+		get
+		{
+			return "InputMethod_Touch";
+		}
+	}
+
+	public bool UseAccelerateButton
+	{
+		get
+		{
+			return this.m_useAccelerateButton;
+		}
+		set
+		{
+			this.m_useAccelerateButton = value;
+			this.UpdateAccelerationButton();
+		}
+	}
+
+	public bool UseBrakeButton
+	{
+		get
+		{
+			return this.m_useBrakeButton;
+		}
+		set
+		{
+			this.m_useBrakeButton = value;
+			this.UpdateAccelerationButton();
+		}
+	}
+
+	public override bool IsAvailable
+	{
+		get
+		{
+			return this.m_prevFrameMButton1;
+		}
+	}
+
+	public TouchInput.TouchControlMode ControlMode {
+		get
+		{
+			return this.m_controlMode;
+		}
+		set
+		{
+			this.m_controlMode = value;
+			this.UpdateAccelerationButton();
+			SettingsManager.UserSettingsStore.fxa.Input.Touch_UIMode = this.m_controlMode;
+		}
+	}
+
+	protected override void OnInitialize(int a) {
+		base.transform.SetParent(OverlayManager.MasterCanvas.transform, false);
+		base.transform.SetSiblingIndex(2);
+		this.cvv = this.m_steerInputField.GetComponent<__naafdf69236a349aa1335e675>();
+		this.m_gameIndicator = global::UnityEngine.Object.FindObjectOfType<TouchJoystick>();
+		this.m_lastAcceleration = 0f;
+		this.m_lastSteering = 0f;
+		this.m_controlMode = SettingsManager.UserSettingsStore.fxa.Input.Touch_UIMode;
+		this.UpdateAccelerationButton();
+	}
+
+	protected override void OnMenuModeChanged() {
+		if(!this.IsPlayMode) {
+			this.m_car = (RaceState.fuu.fuv as IVehicleMotion);
+		}
+		this.m_prevFrameMButton1 = false;
+	}
+
+	protected override void OnSecondaryStateChanged() {
+	}
+
+	public override void OnDestroy() {
+		global::UnityEngine.Object.Destroy(base.gameObject);
+	}
+
+	public override bool IsReady {
+		
+		get {
+			return this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37() || (this.m_useAccelerateButton && this.m_accelerationButton.__n20a57b3a73928d70374f719a()) || (this.m_useBrakeButton && this.m_decelerationButton.__n20a57b3a73928d70374f719a());
+		}
+	}
+
+	public override void GetSteeringAndThrottle(out float a, out float b) {
+		switch(this.m_controlMode) {
+			case TouchInput.TouchControlMode.Joystick:
+			case TouchInput.TouchControlMode.InvertedJoystick:
+				this.UpdateInput_LeftRight();
+				break;
+			case TouchInput.TouchControlMode.ScreenPointer:
+				this.UpdateInput_Steer(true);
+				break;
+			case TouchInput.TouchControlMode.WorldPointer:
+				this.UpdateInput_Steer(false);
+				break;
+		}
+		a = global::UnityEngine.Mathf.Clamp(this.m_lastSteering, -1f, 1f);
+		b = global::UnityEngine.Mathf.Clamp(this.m_lastAcceleration, -1f, 1f);
+		if(this.m_gameIndicator != null) {
+			this.m_gameIndicator.SetTouch(this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37(), this.m_steerInputField.__n4b196ec52c9e4af6fb5033fd(), this.m_controlMode != TouchInput.TouchControlMode.WorldPointer, true, this.m_controlMode == TouchInput.TouchControlMode.ScreenPointer || this.m_controlMode == TouchInput.TouchControlMode.WorldPointer);
+		}
+	}
+
+	public override void __n72eddee17d45d7c329c82593(Action a) {
+		this.cvv.__n08f33c549b50212194eca47c(a, false, true);
+	}
+
+	protected override void __n77fd2d5f078cabeca47a427f() {
+		this.m_prevFrameMButton1 = !this.IsPlayMode && global::UnityEngine.Input.GetMouseButton(1);
+		if(global::UnityEngine.Input.GetKeyDown(KeyCode.Escape)) {
+			EventBus.Publish(ButtonMessage.Cancel);
+		}
+		if(global::UnityEngine.Input.GetKeyDown(KeyCode.KeypadEnter) || global::UnityEngine.Input.GetKeyDown(KeyCode.Return)) {
+			EventBus.Publish(ButtonMessage.Submit);
+		}
+		if(global::UnityEngine.Input.GetKeyDown(KeyCode.O)) {
+			if(this.m_controlMode == TouchInput.TouchControlMode.WorldPointer) {
+				this.m_controlMode = TouchInput.TouchControlMode.ScreenPointer;
+			} else {
+				this.m_controlMode = TouchInput.TouchControlMode.WorldPointer;
+			}
+		}
+	}
+
+	private void UpdateAccelerationButton() {
+		switch(this.m_controlMode) {
+			case TouchInput.TouchControlMode.Joystick:
+			case TouchInput.TouchControlMode.InvertedJoystick:
+				this.m_accelerationButton.gameObject.SetActive(true);
+				this.m_decelerationButton.gameObject.SetActive(true);
+				this.m_steerInputField.gameObject.SetActive(true);
+				break;
+			case TouchInput.TouchControlMode.ScreenPointer:
+			case TouchInput.TouchControlMode.WorldPointer:
+				this.m_accelerationButton.gameObject.SetActive(this.m_useAccelerateButton);
+				this.m_decelerationButton.gameObject.SetActive(this.m_useBrakeButton);
+				this.m_steerInputField.gameObject.SetActive(true);
+				break;
+		}
+	}
+
+	private void UpdateInput_LeftRight() {
+		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, -this.m_steerInputField.__n91df023baf44aba729e1091e() * this.m_steerInputScale * ((this.m_controlMode == TouchInput.TouchControlMode.InvertedJoystick) ? -1f : 1f), this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+		float num = this.m_accelerationButton.__nc803677bc3e75fd9470fe21a();
+		float num2 = this.m_decelerationButton.__nc803677bc3e75fd9470fe21a();
+		float num3 = num - num2;
+		num3 += 0.01f;
+		if(num3 <= 0f) {
+			num3 -= this.m_lastSteering * this.m_lastSteering * 0.5f;
+		}
+		this.m_lastAcceleration = global::UnityEngine.Mathf.Lerp(this.m_lastAcceleration, num3, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+	}
+
+	private void UpdateInput_Steer(bool a) {
+		if(this.m_bikeMovement == null) {
+			this.m_bikeMovement = RaceState.fuu.fux;
+			if(this.m_bikeMovement == null) {
+				return;
+			}
+		}
+		float num = 0f;
+		if(this.m_useBrakeButton) {
+			num -= this.m_decelerationButton.__nc803677bc3e75fd9470fe21a();
+		}
+		if(this.m_useAccelerateButton) {
+			num += this.m_accelerationButton.__nc803677bc3e75fd9470fe21a();
+		}
+		float a2 = 0f;
+		if(this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37()) {
+			Vector2 vector = Vector2.zero;
+			if(a) {
+				vector = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.__n2da85ace101972651d5bfff4());
+			} else {
+				vector = this.GetCamera().WorldToViewportPoint(this.m_bikeMovement.position);
+			}
+			Vector2 vector2 = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.__n4b196ec52c9e4af6fb5033fd());
+			Vector2 a3 = vector2 - vector;
+			Vector3 a4 = this.GetCameraTransform().InverseTransformDirection(this.m_bikeMovement.forward);
+			float a5 = global::UnityEngine.Mathf.Atan2(a4.x, a4.z);
+			float b = global::UnityEngine.Mathf.Atan2(a3.x, a3.y);
+			float a6 = AngleMath.__naa097ada62e89c0272863ea4(a5, b);
+			a2 = this.SemiTerminator(a6);
+			float num2 = this.EvaluateAccelerationMapping(a3.magnitude, global::UnityEngine.Mathf.Abs(a6));
+			if(!this.m_useAccelerateButton) {
+				if(!this.m_useBrakeButton) {
+					num += num2;
+				} else {
+					num += global::UnityEngine.Mathf.Max(0f, num2);
+				}
+			}
+		}
+		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, a2, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+		this.m_lastAcceleration = global::UnityEngine.Mathf.Lerp(this.m_lastAcceleration, num, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+	}
+
+	private float SemiTerminator(float y) {
+		float num = -y * 0.63661975f;
+		float num2 = global::UnityEngine.Mathf.Sign(num);
+		float num3 = num - num2;
+		num3 *= num3;
+		if(global::UnityEngine.Mathf.Abs(y) > 1.5707964f) {
+			num3 *= num3;
+		}
+		float num4 = 1f - num3 * num3;
+		return num4 * num4 * num2;
+	}
+
+	public float EvaluateAccelerationMapping(float distance, float rad) {
+		float num = this.m_accelerationMapping.Evaluate(distance);
+		if(rad < 1.5707964f) {
+			return num;
+		}
+		if(rad < 2.9670599f) {
+			float num2 = 1f - (rad - 1.5707964f) / 1.3962635f;
+			return num2 * num + (num2 - 1f);
+		}
+		return -1f;
+	}
+
+	[SerializeField] private TouchInput.TouchControlMode m_controlMode;
+	[SerializeField] private bool m_useBrakeButton = true;
+	[SerializeField] private bool m_useAccelerateButton = true;
+	[SerializeField] private float m_steerInputScale = 1f;
+	[SerializeField] private float m_filterStrength = 1f;
+	[SerializeField] private AnimationCurve m_accelerationMapping;
+	private float m_lastSteering;
+	private float m_lastAcceleration;
+	private bool m_prevFrameMButton1;
+	private Transform m_bikeMovement;
+	private TouchJoystick m_gameIndicator;
+	private IVehicleMotion m_car;
+	private const float mpi2 = 1.5707964f;
+	private const float m170deg = 2.9670599f;
+
+	public enum TouchControlMode
+	{
+		Joystick,
+		InvertedJoystick,
+		ScreenPointer,
+		WorldPointer
+	}
+}

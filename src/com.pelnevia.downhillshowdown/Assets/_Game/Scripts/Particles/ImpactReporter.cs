@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class ImpactReporter
+{
+    private IVehicleMotion m_motion;
+    private PlayerInputBehaviour m_receiver;
+    private int m_maxInstances;
+
+    public ImpactReporter(IVehicleMotion motion, int instances)
+    {
+        m_motion = motion;
+        m_maxInstances = instances;
+    }
+
+    public PlayerInputBehaviour Receiver
+    {
+        set
+        {
+            m_receiver = value;
+        }
+    }
+
+    public void Report(float velocityAdd, float velocityMax)
+    {
+        if (velocityAdd > 0.15f && velocityMax > 0.05f)
+        {
+            ScreenManager.GamePanel.ShowImpact(velocityAdd, velocityMax);
+            m_receiver.Vibrate(m_maxInstances, velocityAdd, Mathf.Max(0.1f, velocityMax));
+        }
+    }
+}
