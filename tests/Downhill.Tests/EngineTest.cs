@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Downhill.Tests
+{
+	// Each test starts from a fresh engine and its own persistent-data folder.
+	public abstract class EngineTest : IDisposable
+	{
+		protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "downhill-tests-" + Guid.NewGuid().ToString("N"));
+
+		protected EngineTest()
+		{
+			Environment.SetEnvironmentVariable("DOWNHILL_DATA_PATH", DataPath);
+			Engine.Reset();
+		}
+
+		public virtual void Dispose()
+		{
+			Engine.Reset();
+			if (Directory.Exists(DataPath))
+				Directory.Delete(DataPath, true);
+		}
+	}
+}
