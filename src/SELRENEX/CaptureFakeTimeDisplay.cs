@@ -51,7 +51,7 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
 		m_finished = true;
 		if (m_renderOnlyBike)
 		{
-			Scheduler.RunDelayed(() =>
+			Scheduler.DelayedCall(() =>
 			{
 				ScreenManager.GamePanel.PlayCamera.cullingMask = LayerMask.GetMask("Bike");
 				ScreenManager.GamePanel.PlayCamera.clearFlags = CameraClearFlags.SolidColor;

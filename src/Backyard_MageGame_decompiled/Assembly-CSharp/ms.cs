@@ -316,7 +316,7 @@ public class OverlayManager : Singleton<OverlayManager>
 		masterTransform = Resources.Load<Transform>(GuiPaths.UiPath);
 		if (masterTransform == null)
 		{
-			Log.Error(new NullReferenceException("Master UI could not be created, not found in Resources. Check path in [ResourceCollection.UI.Base] and asset."));
+			Log.Exception(new NullReferenceException("Master UI could not be created, not found in Resources. Check path in [ResourceCollection.UI.Base] and asset."));
 		}
 		overlays = new Dictionary<Overlays.Types, IActionGate>();
 		masterTransform = UnityEngine.Object.Instantiate(masterTransform);
@@ -336,7 +336,7 @@ public class OverlayManager : Singleton<OverlayManager>
 		}
 		if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.updateNotification)
 		{
-			Scheduler.Delay(ShowUpdateNotifier, 5f);
+			Scheduler.DelayedCall(ShowUpdateNotifier, 5f);
 		}
 	}
 
@@ -417,7 +417,7 @@ public class OverlayManager : Singleton<OverlayManager>
 		System.Reflection.PropertyInfo property = overlaysType.GetProperty(type.ToString(), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
 		if (property == null)
 		{
-			Log.Error(new ArgumentException("Could not find entry for " + type + " asset in ResourceCollection.UI.Overlays"));
+			Log.Exception(new ArgumentException("Could not find entry for " + type + " asset in ResourceCollection.UI.Overlays"));
 		}
 		return (string)property.GetValue(null, null);
 	}

@@ -33,7 +33,7 @@ public class RunController : Singleton<RunController>
 		{
 			if(!_controllerIndicies.Contains(controllerIndex))
 			{
-				DebugLog.Info("Player " + controllerIndex + " joined!");
+				Log.Write("Player " + controllerIndex + " joined!");
 				_controllerIndicies.Add(controllerIndex);
 			}
 		}
@@ -41,7 +41,7 @@ public class RunController : Singleton<RunController>
 		{
 			if(_controllerIndicies.Contains(controllerIndex))
 			{
-				DebugLog.Info("Player " + controllerIndex + " left!");
+				Log.Write("Player " + controllerIndex + " left!");
 				_controllerIndicies.Remove(controllerIndex);
 			}
 		}
@@ -60,7 +60,7 @@ public class RunController : Singleton<RunController>
 
 		if(Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialAPICreateNewPlayerOnReset)
 		{
-			Scheduler.Schedule(CreateNewPlayerOnStart, 2);
+			Scheduler.DelayedCall(CreateNewPlayerOnStart, 2);
 		}
 	}
 
@@ -71,7 +71,7 @@ public class RunController : Singleton<RunController>
 		if(Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialAPICreateNewPlayerOnReset
 		&& highScorePostSend)
 		{
-			Scheduler.Schedule(CreateNewPlayerOnReset, 2);
+			Scheduler.DelayedCall(CreateNewPlayerOnReset, 2);
 		}
 
 		EventBus.RemoveListener(CheatEventId.EndRun, CleanupTrail);
@@ -313,11 +313,11 @@ public class RunController : Singleton<RunController>
 
 	private static void OnNewPlayerCreated(bool success)
 	{
-		DebugLog.Write(success ? "Created new player!" : "Failed to create new player!");
+		Log.Write(success ? "Created new player!" : "Failed to create new player!");
 	}
 
 	private static void OnNewPlayerCreatedOnReset(bool success)
 	{
-		DebugLog.Write(success ? "Created new player!" : "Failed to create new player!");
+		Log.Write(success ? "Created new player!" : "Failed to create new player!");
 	}
 }

@@ -36,7 +36,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 			}
 			catch(System.TypeLoadException)
 			{
-				DebugLog.Error("Error: Missing class for Screen type {0} (Full: {1}).", screenClassName, namespaceDirectory + screenClassName);
+				Log.Error("Error: Missing class for Screen type {0} (Full: {1}).", screenClassName, namespaceDirectory + screenClassName);
 				continue;
 			}
 			
@@ -98,7 +98,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 		GameObject resource = Resources.Load<GameObject>(resourcePath);
 		if(resource == null)
 		{
-			DebugLog.LogException(new System.NullReferenceException(string.Format("{0} could not be created, not found in Resources. Check path in [ResourceCollection.UI.Screens] and asset.", typeof(T).Name)));
+			Log.Exception(new System.NullReferenceException(string.Format("{0} could not be created, not found in Resources. Check path in [ResourceCollection.UI.Screens] and asset.", typeof(T).Name)));
 		}
 		GameObject newScreen = MonoBehaviour.Instantiate(resource);
 		Transform screenTransform = newScreen.transform;

@@ -65,7 +65,7 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_quitting = true;
 		SettingsManager.ProfileStore.__nb3a297e2f410d37de53ace3d(true);
 		SettingsManager.UserSettingsStore.__nb3a297e2f410d37de53ace3d(true);
-		Scheduler.__n75fadd5543ceffd958acc4f1(a, 1);
+		Scheduler.DoActionNextFrame(a, 1);
 	}
 
 	private void QuitApplication() {

@@ -232,7 +232,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             EventHandle_Reset();
 
-            Scheduler.Delay((() =>
+            Scheduler.DelayedCall((() =>
             {
                 RefreshLastDemoTime();
                 SetupProgressUI();
@@ -299,7 +299,7 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             m_staminaBar.Enabled = false;
             m_restartPanel.FadeInPanel();
-            Scheduler.Delay(SetupOverallTimeUI, 1);
+            Scheduler.DelayedCall(SetupOverallTimeUI, 1);
         }
 
         private void EventHandle_GameFinished()
@@ -308,7 +308,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_finished = true;
             if (m_resultScreenDelay >= 0f)
             {
-                Scheduler.Delay(() => EventBus.Publish(UiEvent.PROCEED_RESULT_SCREEN), m_resultScreenDelay);
+                Scheduler.DelayedCall(() => EventBus.Publish(UiEvent.PROCEED_RESULT_SCREEN), m_resultScreenDelay);
             }
         }
 
@@ -424,7 +424,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RefreshBestTime()
         {
-            RefreshBestTime(Scheduler.GetTime());
+            RefreshBestTime(Scheduler.GetElapsed());
         }
 
         private void RefreshBestTime(float i_liveContdownValue)
@@ -562,7 +562,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private float RefreshOverallTime()
         {
-            var currentDemoTime = m_previousOverallTime + Scheduler.GetTime();
+            var currentDemoTime = m_previousOverallTime + Scheduler.GetElapsed();
             m_overallTimeDisplay.text = TextFormatter2.FormatTime(currentDemoTime, false, true);
 
             return currentDemoTime;

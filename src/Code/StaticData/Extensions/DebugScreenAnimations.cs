@@ -8,7 +8,7 @@ public class DebugScreenAnimations : ScreenAnimations
     /// <param name="action"> Action to be invokes after animation ends </param>
     public override void Show( Action action )
     {
-        UnityDebug.Write("Show Screen Animation here");
+        Log.Write("Show Screen Animation here");
         action();
     }
 
@@ -18,7 +18,7 @@ public class DebugScreenAnimations : ScreenAnimations
     /// <param name="action"> Action to be invokes after animation ends </param>
     public override void Hide( Action action )
     {
-        UnityDebug.Write("Hide Screen Animation here");
+        Log.Write("Hide Screen Animation here");
         action();
     }
 }

@@ -42,7 +42,7 @@ public partial class SplineProjector : MonoBehaviour
         {
             if (depth > this.penetration)
             {
-                this.penetration = AngleMath.Damp(this.penetration, depth, this.m_softness, Scheduler.DeltaTime());
+                this.penetration = AngleMath.Damp(this.penetration, depth, this.m_softness, Scheduler.GetDeltaTime());
             }
             else
             {

@@ -27,7 +27,7 @@ public class GroundedDeathTrigger : ImpactTriggerBase
 	{
 		if (m_collider == null)
 		{
-			__nedeeb75328f1b1ad9ee2dbc8.__nc69cfd0aa9a71ad76c248c38(this, LogLevel.Debug, "Collider not found!");
+			Log.Error(this, LogLevel.Debug, "Collider not found!");
 		}
 		m_collider.isTrigger = false;
 		m_whenNotInControl = true;

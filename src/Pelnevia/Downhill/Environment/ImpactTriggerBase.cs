@@ -74,7 +74,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 
 	public void OnCollisionEnter(Collision collision)
 	{
-		if (nextTriggerTime > Scheduler.__na830d853040a2d954ea1de9b() || !RunController.IsRunning)
+		if (nextTriggerTime > Scheduler.GetTime() || !RunController.IsRunning)
 		{
 			return;
 		}
@@ -84,8 +84,8 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 			if (component.fjr.gcm || m_whenNotInControl || (component.fjr.gcn && m_whenCrashed))
 			{
 				currentImpact = new ImpactInfo(collision, component.fjs.gce);
-				__nedeeb75328f1b1ad9ee2dbc8.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.fic);
-				nextTriggerTime = Scheduler.__na830d853040a2d954ea1de9b() + m_resetTimeout;
+				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.fic);
+				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;
 				OnTriggerFired(component.fjq.gbz, true);
 			}
 		}
@@ -93,7 +93,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 
 	public void OnTriggerEnter(Collider other)
 	{
-		if (nextTriggerTime > Scheduler.__na830d853040a2d954ea1de9b() || !RunController.IsRunning)
+		if (nextTriggerTime > Scheduler.GetTime() || !RunController.IsRunning)
 		{
 			return;
 		}
@@ -103,7 +103,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 			if (component.fjr.gcm || m_whenNotInControl || (component.fjr.gcn && m_whenCrashed))
 			{
 				currentImpact = null;
-				nextTriggerTime = Scheduler.__na830d853040a2d954ea1de9b() + m_resetTimeout;
+				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;
 				OnTriggerFired(component.fjq.gbz, false);
 			}
 		}

@@ -183,7 +183,7 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 				ApplyWindShake(direction, shakeAmount);
 			}
 			yield return null;
-			elapsedTime += Scheduler.__n26110523b1e6a7bd1910a316() * inverseDuration;
+			elapsedTime += Scheduler.GetDeltaTime() * inverseDuration;
 			decayFactor = 1f - elapsedTime;
 		}
 		if (m_shakeTransform != null)

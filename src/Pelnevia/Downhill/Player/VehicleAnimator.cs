@@ -126,8 +126,8 @@ internal class VehicleAnimator : MonoBehaviour, IHandleLifecycle
 		{
 			float cubed = Mathf.Clamp(steerInput, -1f, 1f);
 			cubed = cubed * cubed * cubed;
-			steering = Mathf.Lerp(steering, cubed, Scheduler.__n26110523b1e6a7bd1910a316() * m_animSteerResponsivenss);
-			acceleration = Mathf.Lerp(acceleration, accelInput, Scheduler.__n26110523b1e6a7bd1910a316() * m_animAccelResponsivenss);
+			steering = Mathf.Lerp(steering, cubed, Scheduler.GetDeltaTime() * m_animSteerResponsivenss);
+			acceleration = Mathf.Lerp(acceleration, accelInput, Scheduler.GetDeltaTime() * m_animAccelResponsivenss);
 		}
 		isGrounded = frontContact > 0.85f || rearContact > 0.75f;
 	}

@@ -53,7 +53,7 @@ public class MeshMerger : MonoBehaviour {
             }
             catch (System.Exception ex)
             {
-                LogUtility.Log(this, LogLevel.Warning, "Invalid mesh '{0}':\n" + ex.Message, meshes[index].m_mesh.name.Trim());
+                Log.Write(this, LogLevel.Warning, "Invalid mesh '{0}':\n" + ex.Message, meshes[index].m_mesh.name.Trim());
             }
         }
 

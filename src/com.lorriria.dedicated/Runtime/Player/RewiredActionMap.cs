@@ -41,7 +41,7 @@ public static class RewiredActionMap
 			case 39:
 				return ButtonMessage.Special4;
 			default:
-				__nedeeb75328f1b1ad9ee2dbc8.__n023e9766a7d9fbb8ae79ebb0("Unmapped Rewired Action: " + a.ToString());
+				Log.Warning("Unmapped Rewired Action: " + a.ToString());
 				return ButtonMessage.None;
 		}
     }
@@ -77,7 +77,7 @@ public static class RewiredActionMap
 			case ButtonMessage.Option4:
 				return 20;
 			default:
-				__nedeeb75328f1b1ad9ee2dbc8.__n023e9766a7d9fbb8ae79ebb0("Unmapped Event!");
+				Log.Warning("Unmapped Event!");
 				return -1;
 		}
     }

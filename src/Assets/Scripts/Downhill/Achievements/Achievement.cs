@@ -97,7 +97,7 @@ namespace Pelnevia.Downhill.Achievements
             m_unlocked = m_progression >= m_targetProgress;
             if (!wasUnlocked && m_unlocked)
             {
-                DebugLog.Write("Achievement reached: {0}", SortOrder);
+                Log.Write("Achievement reached: {0}", SortOrder);
             }
             return !wasUnlocked && m_unlocked;
         }

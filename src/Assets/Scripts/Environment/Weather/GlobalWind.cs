@@ -122,7 +122,7 @@ public class GlobalWind : MonoBehaviour
         // Update the current world wind parameters
         UpdateWorldWindParameters();
         // Update the global wind on shader (global wind)
-        InternalUpdateGlobalWind(Scheduler.DeltaTime(), _currentWindParameter);
+        InternalUpdateGlobalWind(Scheduler.GetDeltaTime(), _currentWindParameter);
     }    
 
     private void InternalUpdateGlobalWind(float delta, Pelnevia.Downhill.Environment.Weather.WindParameter parameters)

@@ -85,7 +85,7 @@ public class ChoiceSetting : SettingItem
 
     private void OnLanguageChanged()
     {
-        Scheduler.InvokeAfterFrames(UpdateLabel, 1);
+        Scheduler.DoActionNextFrame(UpdateLabel, 1);
     }
 
     private void UpdateLabel()

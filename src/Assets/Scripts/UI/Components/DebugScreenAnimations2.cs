@@ -4,13 +4,13 @@ public class DebugScreenAnimations2 : ScreenAnimations
 {
     public override void Show(Action onComplete)
     {
-        GameLog.Write("Show Screen Animation here");
+        Log.Write("Show Screen Animation here");
         onComplete.Invoke();
     }
 
     public override void Hide(Action onComplete)
     {
-        GameLog.Write("Hide Screen Animation here");
+        Log.Write("Hide Screen Animation here");
         onComplete.Invoke();
     }
 }

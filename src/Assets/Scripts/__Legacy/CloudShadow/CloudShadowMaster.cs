@@ -168,7 +168,7 @@ public class CloudShadow : MonoBehaviour
     /// </summary>
     private void UpdateWindPhase()
     {
-        _windPhaseForCurrentFrame += Scheduler.DeltaTime();
+        _windPhaseForCurrentFrame += Scheduler.GetDeltaTime();
     }
 
     /// <summary>

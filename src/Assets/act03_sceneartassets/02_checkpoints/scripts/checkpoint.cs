@@ -105,7 +105,7 @@ public class Checkpoint : ImpactTriggerBase
                     //soft fail only
                     m_hasSpawnPoint = false;
 
-                    APLogger.LogError(this, LogLevel.CHECKPOINTS, "Invalid checkpoint: Missing ISceneTimeDisplay component in children! Checkpoint disabled...");
+                    Log.Error(this, LogLevel.CHECKPOINTS, "Invalid checkpoint: Missing ISceneTimeDisplay component in children! Checkpoint disabled...");
                 }
             }
             else

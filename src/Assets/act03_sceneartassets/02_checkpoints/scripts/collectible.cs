@@ -21,7 +21,7 @@ public class CollectibleTrigger : ImpactTriggerBase
         {
             if (m_collider == null)
             {
-                APLogger.LogError(this, LogLevel.CHECKPOINTS, "Collider not found!");
+                Log.Error(this, LogLevel.CHECKPOINTS, "Collider not found!");
             }
             var statusEffect = GetComponents<GroundedDeathTrigger>();
             if (statusEffect.Length == 0)
@@ -40,7 +40,7 @@ public class CollectibleTrigger : ImpactTriggerBase
                 return;
 
             _ReportError_0900_CollectibleNotImplemented = true;
-            APLogger.Log("Collected 'TrackCollectible' of type [not implemented].", LogLevel.CHECKPOINTS, this);
+            Log.Write(this, LogLevel.CHECKPOINTS, "Collected 'TrackCollectible' of type [not implemented].");
         }
 
     #endregion

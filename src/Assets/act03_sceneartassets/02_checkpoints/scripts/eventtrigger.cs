@@ -65,7 +65,7 @@ public class ChanceEventTrigger : ImpactTriggerBase
         {
             if (m_collider == null)
             {
-                APLogger.LogError(this, LogLevel.CHECKPOINTS, "Collider not found!");
+                Log.Error(this, LogLevel.CHECKPOINTS, "Collider not found!");
             }
             var statusEffect = GetComponents<GroundedDeathTrigger>();
             if(statusEffect.Length == 0)

@@ -56,12 +56,12 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			m_data.m_chunks.RemoveAll(delegate(ChunkData chunk) { return chunk == null; });
 			if (count == m_data.m_chunks.Count + 1)
 			{
-				Log.Print(LogLevel.Error,
+				Log.Write(LogLevel.Error,
 					"### A Chunk in TerrainData was NULL and is removed! Check scene if something is broken / chunks missing! ###");
 			}
 			else if (count > m_data.m_chunks.Count)
 			{
-				Log.Print(LogLevel.Error,
+				Log.Write(LogLevel.Error,
 					"### Multiple Chunks in TerrainData were NULL and are removed! Check scene if something is broken / chunks missing! ###");
 			}
 

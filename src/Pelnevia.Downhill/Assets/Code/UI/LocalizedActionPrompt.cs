@@ -218,7 +218,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 		}
 		else
 		{
-			DebugLog.Error("If this happens, keep code and remove error. If not... remove error and if check above");
+			global::Log.Error("If this happens, keep code and remove error. If not... remove error and if check above");
 		}
 	}
 

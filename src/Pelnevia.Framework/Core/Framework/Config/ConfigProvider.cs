@@ -43,7 +43,7 @@ public abstract class SaveDataBase {
 			JsonUtility.FromJsonOverwrite(loadedValues, data);
 		}
 		catch (Exception e) {
-			Log.Message(LogLevel.Error, "Unable to read savegame (object structure changed?).");
+			Log.Write(LogLevel.Error, "Unable to read savegame (object structure changed?).");
 			Log.Exception(LogLevel.Error, e);
 		}
 		Log.Write("Restored values for {0}.", data.GetType().Name);

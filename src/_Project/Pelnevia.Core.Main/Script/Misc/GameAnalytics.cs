@@ -77,7 +77,7 @@ public partial class AnalyticsTracker : MonoBehaviour
         maxDistanceSqr = m_playerPositionMaxDistance * m_playerPositionMaxDistance;
         _analyticsProviders = new List<TrackedEntry>();
         _analyticsProviders.Add(new TrackedEntry(new BigStateStore(), new RemoteTrackingProfile("GameAnalytics")));
-        Log.Debug(LogLevel.Analytics, "GameAnalytics active!");
+        Log.Write(LogLevel.Analytics, "GameAnalytics active!");
 
         singleProfile = _analyticsProviders.Count == 1;
 

@@ -234,7 +234,7 @@ public partial class FeedbackForm :MonoBehaviour
         else
         {
             m_offlineText.gameObject.SetActive(true);
-            Scheduler.DelayedCommand(UpdateOfflineWarning, timePassed + 0.05f);
+            Scheduler.DelayedCall(UpdateOfflineWarning, timePassed + 0.05f);
         }
     }
     
@@ -289,7 +289,7 @@ public partial class FeedbackForm :MonoBehaviour
 
     private void OnSubmitted(bool success)
     {
-        DebugLog.Write("FeedbackService: Submitting FeedbackMessage " + (success ? "successfully" : "failed"));
+        Log.Write("FeedbackService: Submitting FeedbackMessage " + (success ? "successfully" : "failed"));
         state = FormState.Submitted;
         RefreshStatus();
         StartCoroutine(ResetRoutine());

@@ -37,13 +37,13 @@ public void Tick()
 {
 if (isRunning && !isFinished)
 {
- label.text = Scheduler.TimePlayed().ToString("0.0");
+ label.text = Scheduler.GetElapsed().ToString("0.0");
  }
 }
 
 public void OnReset()
 {
-Scheduler.DelayedCommand(ShowBestTime);
+Scheduler.DoActionNextFrame(ShowBestTime);
 }
 
 private void ShowBestTime()

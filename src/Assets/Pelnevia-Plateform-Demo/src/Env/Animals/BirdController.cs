@@ -130,7 +130,7 @@ public class BirdController : SteeredAnimal
     private void PlayRandomSounds()
     {
         float randomValue = Mathf.Pow(UnityEngine.Random.Range(0f, 1f), m_randomSoundDelayDistributionGamma);
-        Scheduler.DelayedExec(TryStartPlaySound, m_minRandomSoundDelay + randomValue * (m_maxRandomSoundDelay - m_minRandomSoundDelay));
+        Scheduler.DelayedCall(TryStartPlaySound, m_minRandomSoundDelay + randomValue * (m_maxRandomSoundDelay - m_minRandomSoundDelay));
     }
 
     private void TryStartPlaySound()
@@ -248,7 +248,7 @@ public class BirdController : SteeredAnimal
                 m_sittingBird.SetActive(true);
                 SmoothedVelocity = Vector3.up;
                 PlaySittingState(Landing);
-                Scheduler.DelayedExec(UpdateIdleBehaviour, 0.1f);
+                Scheduler.DelayedCall(UpdateIdleBehaviour, 0.1f);
                 break;
             case BirdState.Flying:
                 m_flyingBird.SetActive(true);
@@ -284,7 +284,7 @@ public class BirdController : SteeredAnimal
         int poseIdx = Random.Range(0, Mathf.RoundToInt(poseCount * (1f + m_idleWaitChance)));
         if (poseIdx > 5) // wait again
         {
-            Scheduler.DelayedExec(UpdateIdleBehaviour, randomWaitTime);
+            Scheduler.DelayedCall(UpdateIdleBehaviour, randomWaitTime);
         } 
         else
         {
@@ -292,25 +292,25 @@ public class BirdController : SteeredAnimal
             {
                 case 0:
                     PlaySittingState(IdleStep0);
-                    Scheduler.DelayedExec(UpdateIdleBehaviour, randomWaitTime);
+                    Scheduler.DelayedCall(UpdateIdleBehaviour, randomWaitTime);
                     break;
                 case 1:
                     PlaySittingState(IdleStep1);
-                    Scheduler.DelayedExec(UpdateIdleBehaviour, randomWaitTime);
+                    Scheduler.DelayedCall(UpdateIdleBehaviour, randomWaitTime);
                     break;
                 case 2:
                     PlaySittingState(IdleStep2A);
-                    Scheduler.DelayedExec(FinishedShortPose, randomWaitTime * 0.5f);
+                    Scheduler.DelayedCall(FinishedShortPose, randomWaitTime * 0.5f);
                     break;
                 case 3:
                     PlaySittingState(IdleStep2B);
-                    Scheduler.DelayedExec(FinishedShortPose, randomWaitTime * 0.5f);
+                    Scheduler.DelayedCall(FinishedShortPose, randomWaitTime * 0.5f);
                     break;
                 case 4:
                 case 5: // Turn, Sit
                     PlaySittingState(Turn);
                     PlayTurnAnimation(m_turnDuration);
-                    Scheduler.DelayedExec(UpdateIdleBehaviour, randomWaitTime);
+                    Scheduler.DelayedCall(UpdateIdleBehaviour, randomWaitTime);
                     break;
             }
         }        
@@ -320,7 +320,7 @@ public class BirdController : SteeredAnimal
     {
         m_sittingAnimator.ResetTrigger(m_currentSittingState);
         m_sittingAnimator.SetTrigger(IdleReset);
-        Scheduler.DelayedExec(UpdateIdleBehaviour, Random.Range(m_minIdleWaitTime, m_maxIdleWaitTime));
+        Scheduler.DelayedCall(UpdateIdleBehaviour, Random.Range(m_minIdleWaitTime, m_maxIdleWaitTime));
     }
 
     private void PlayTurnAnimation(float time)

@@ -189,7 +189,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IPanelTransition
         }
         else
         {
-            GameLog.Write(LogLevel.Error, "ControlsSelection currently only works with new InputMethod_AdaptiveSwitch");
+            Log.Write(LogLevel.Error, "ControlsSelection currently only works with new InputMethod_AdaptiveSwitch");
             m_controlSwitcher = null;
             m_adaptiveControlsActive = false;
         }

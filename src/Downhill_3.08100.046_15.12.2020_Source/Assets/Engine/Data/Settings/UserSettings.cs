@@ -87,7 +87,7 @@ public class UserSettings : SaveRecord
 
     public void SaveSettings()
     {
-        TCFManager.TrackMessage(LogLevel.DEV_INFO, "Saving changes...");
+        Log.Write(LogLevel.DEV_INFO, "Saving changes...");
         SettingsManager.UserSettingsStore.Save(true);
         NotifyAllChanges();
     }
@@ -127,7 +127,7 @@ public class UserSettings : SaveRecord
         {
             message.Append("-- Upgrade from demo/pre alpha to alpha --");
         }
-        TCFManager.Write(Diagnostics2.ExpiredDisposeString(), LogLevel.DEV_WARNING);
+        Log.Write(LogLevel.DEV_WARNING, Diagnostics2.ExpiredDisposeString());
     }
 
     /// <summary>

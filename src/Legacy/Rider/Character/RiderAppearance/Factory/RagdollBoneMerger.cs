@@ -33,7 +33,7 @@ public class RagdollBoneMerger : MonoBehaviour
             bones[i] = FindBone(root, sourceBones[i].name);
             if (bones[i] == null)
             {
-                LogHelper.WriteFormat("Could not transfer bones from player to ragdoll -> Bone not found by name: " + sourceBones[i].name, LogLevel.Info);
+                Log.Write(LogLevel.Info, "Could not transfer bones from player to ragdoll -> Bone not found by name: " + sourceBones[i].name);
             }
         }
         return bones;

@@ -55,7 +55,7 @@ public class SettingsManager
         {
             StringBuilder sb = Diagnostics2.BlockInstanceBuilder();
             sb.Append("Version upgrade ").Append(instance()._mainVer).Append(".").Append(instance()._subVer).Append(" -> ").Append(AppVersion.MajorVersion()).Append(".").Append(AppVersion.MinorVersion()).Append(" - Checking for compatibility...");
-            TCFManager.TrackMessage(Diagnostics2.ExpiredDisposeString(), LogLevel.DEV_INFO);
+            Log.Write(LogLevel.DEV_INFO, Diagnostics2.ExpiredDisposeString());
         }
     }
 

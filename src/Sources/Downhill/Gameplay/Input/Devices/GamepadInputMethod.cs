@@ -242,7 +242,7 @@ public partial class GamepadInputMethod : IPlayerInput
             }
         }
         vibrationRequested++;
-        Scheduler.Delay(new Action(EndVibration), duration);
+        Scheduler.DelayedCall(new Action(EndVibration), duration);
     }
 
     public void EndVibration()

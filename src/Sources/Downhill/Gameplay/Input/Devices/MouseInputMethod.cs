@@ -234,7 +234,7 @@ public class MouseInputMethod : IPlayerInput
             else if (_mouseConfiguration == MouseConfigurations.ButtonBased)
             {
                 // Apply formula
-                throttle = Mathf.Lerp(Throttle, leftBtn ? 1f : rightBtn ? -1f : 0f, Scheduler.GetScaledDeltaTime() * 10);
+                throttle = Mathf.Lerp(Throttle, leftBtn ? 1f : rightBtn ? -1f : 0f, Scheduler.GetDeltaTime() * 10);
                 buttonHoldLockedMode = leftBtn && rightBtn;
             }
         }

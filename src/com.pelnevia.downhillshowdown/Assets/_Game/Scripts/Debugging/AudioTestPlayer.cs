@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using ComLog = CommonLog;
+using ComLog = Log;
 using Pelnevia.Framework.Audio;
 
 public class AudioTestPlayer : MonoBehaviour

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 
-using ComLog = CommonLog;
+using ComLog = Log;
 
 [ExecuteInEditMode]
 public class PostProcessingManager : MonoBehaviour 
@@ -124,7 +124,7 @@ public class PostProcessingManager : MonoBehaviour
             }
             else
             {
-                ComLog.LogWarning("No PostProcessProfile is assigned to the current Track and no previous Track exists. Assign a Profile at least to the first Track of a Route!");
+                ComLog.Warning("No PostProcessProfile is assigned to the current Track and no previous Track exists. Assign a Profile at least to the first Track of a Route!");
                 return;
             }
         }

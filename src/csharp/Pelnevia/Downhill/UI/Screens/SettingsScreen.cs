@@ -176,7 +176,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			enter.categoryIndex = index;
 			enter.owner = this;
 
-			DebugLog.Write("CreateCategoryEntry {0}", new object[1]
+			Log.Write("CreateCategoryEntry {0}", new object[1]
 			{
 				name
 			});
@@ -193,7 +193,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		private void CreateSettingsEntry_Toggle(string name, System.Func<bool> get, System.Action<bool> set, UnityEngine.Transform container)
 		{
-			DebugLog.Write("CreateSettingsEntry_Toggle {0}", new object[1]
+			Log.Write("CreateSettingsEntry_Toggle {0}", new object[1]
 			{
 				name
 			});
@@ -211,7 +211,7 @@ namespace Pelnevia.Downhill.UI.Screens
 		{
 			string optionNames = System.Linq.Enumerable.Aggregate(options.Entries.Keys, (left, right) => left + ", " + right);
 
-			DebugLog.Write("CreateSettingsEntry_Enum {0}, Option Count: {1} | Options:\n{2}", new object[3]
+			Log.Write("CreateSettingsEntry_Enum {0}, Option Count: {1} | Options:\n{2}", new object[3]
 			{
 				name,
 				options.Entries.Count,
@@ -229,7 +229,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		private void CreateSettingsEntry_Slider(string name, int min, int max, int defaultValue, System.Func<int> get, System.Action<int> set, UnityEngine.Transform container)
 		{
-			DebugLog.Write("CreateSettingsEntry_Slider {0}, {1}, {2}, {3}", new object[4]
+			Log.Write("CreateSettingsEntry_Slider {0}, {1}, {2}, {3}", new object[4]
 			{
 				name,
 				min,
@@ -248,7 +248,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		private void CreateSettingsEntry_Hint(string name, UnityEngine.Transform container)
 		{
-			DebugLog.Write("CreateSettingsEntry_Hint {0}", new object[1]
+			Log.Write("CreateSettingsEntry_Hint {0}", new object[1]
 			{
 				name
 			});

@@ -258,7 +258,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         UpdateMouseAndCursor();
 
-        Scheduler.DoWithDelay(UpdateMouseAndCursor, 2f);
+        Scheduler.DelayedCall(UpdateMouseAndCursor, 2f);
     }
 
     private void UpdateMouseAndCursor()
@@ -281,7 +281,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         SetInputMode(aController);
 
         UpdateMouseAndCursor();
-        Scheduler.DoWithDelay(UpdateMouseAndCursor, 2f);
+        Scheduler.DelayedCall(UpdateMouseAndCursor, 2f);
     }
 
     private void InitHandlers()
@@ -488,7 +488,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
             if (m_player.GetButtonDown(25))
             {
-                Scheduler.DoWithDelay(() => EventBus.Publish(RaceEvent.RacingStarted), 1);
+                Scheduler.DelayedCall(() => EventBus.Publish(RaceEvent.RacingStarted), 1);
             }
 
             if (m_player.GetButtonDown(16))
@@ -575,7 +575,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         if (!m_textInputMode)
         {
-            Log.Info(LogLevel.Debug, "Text input mode ENABLED");
+            Log.Write(LogLevel.Debug, "Text input mode ENABLED");
             m_textInputMode = true;
 
             ApplyConfigurations();
@@ -586,7 +586,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         if (m_textInputMode)
         {
-            Log.Info(LogLevel.Debug, "Text input mode DISABLED");
+            Log.Write(LogLevel.Debug, "Text input mode DISABLED");
             m_textInputMode = false;
 
             ApplyConfigurations();

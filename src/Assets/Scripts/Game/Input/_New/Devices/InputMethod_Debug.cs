@@ -62,6 +62,6 @@ public class DebugInputMethod : PlayerInputBehaviour
 
     private void StartGame()
     {
-        Scheduler.DoWithDelay(() => EventBus.Publish(RaceEvent.RacingStarted), 1f);
+        Scheduler.DelayedCall(() => EventBus.Publish(RaceEvent.RacingStarted), 1f);
     }
 }

@@ -139,7 +139,7 @@ public class Flock : ITrackSource
             return;
 
         foreach (var handler in m_boids)
-            Scheduler.LateCallRapid(() => handler.HandleProximity(state, false), Random.Range(0, 0.5f));
+            Scheduler.DelayedCall(() => handler.HandleProximity(state, false), Random.Range(0, 0.5f));
     }
 
     public bool HasTarget => m_hasUpdateFlockPosition;

@@ -257,7 +257,7 @@ public class FlockController : MonoBehaviour
     private void OnActionFinished()
     {
         float wait = m_currentState == Alignment.IdleNode ? NextIdleWaitTime : NextTravleWaitTime;
-        Scheduler.LateCallRapid(UpdateFlockMovement, wait);
+        Scheduler.DelayedCall(UpdateFlockMovement, wait);
         WriteDebug();
     }
 

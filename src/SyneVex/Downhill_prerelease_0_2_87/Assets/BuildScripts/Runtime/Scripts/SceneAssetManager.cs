@@ -126,7 +126,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
                     }
                     else
                     {
-                        APLogger.LogError("Missing prefab in PrefabMetaDataCollection!");
+                        Log.Error("Missing prefab in PrefabMetaDataCollection!");
                     }
                 }
             }
@@ -325,7 +325,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
         {
             if (m_PrefabPool.Count < 1)
             {
-                APLogger.Log(LogLevel.STREAMING, "Disabling SceneAssetManager loop as there are no objects to pool!");
+                Log.Write(LogLevel.STREAMING, "Disabling SceneAssetManager loop as there are no objects to pool!");
                 if (m_DoOnce != null)
                 {
                     m_DoOnce();

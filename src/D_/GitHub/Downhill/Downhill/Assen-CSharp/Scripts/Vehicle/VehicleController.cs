@@ -574,7 +574,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.gearControl.Reset();
 		this.state = VehicleController.VehicleState.Waiting;
 		this.SetupRagdoll();
-		Scheduler.Delay(new Action(this.OnGameResumed), 1);
+		Scheduler.DelayedCall(new Action(this.OnGameResumed), 1);
 		EventBus.AddListener(GameEvent.RunStarted, new UnityAction(this.OnRunStarted));
 	}
 
@@ -716,7 +716,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 			this.throttleInput = -1f;
 			break;
 		case VehicleController.VehicleState.LosingControl:
-			this.steerInput = Mathf.Cos(Scheduler.Time() * 5f) * 0.5f;
+			this.steerInput = Mathf.Cos(Scheduler.GetTime() * 5f) * 0.5f;
 			this.steerInput += this.steerCorrection;
 			this.throttleInput = 0f;
 			break;
@@ -740,10 +740,10 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					}
 					if (this.gearControl.IsShifting)
 					{
-						this.statistics.ShiftTime += Scheduler.DeltaTime();
+						this.statistics.ShiftTime += Scheduler.GetDeltaTime();
 					}
 				}
-				this.statistics.RideTime += Scheduler.DeltaTime();
+				this.statistics.RideTime += Scheduler.GetDeltaTime();
 				if (this.throttleInput > 0.05f)
 				{
 					this.statistics.CountThrottle();
@@ -758,7 +758,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					float num3 = Mathf.Max(0f, 1f - this.pitch * this.pitch * this.pitch * this.pitch * 1.2E-05f);
 					this.throttleInput = -0.3f * num2 * num2 * num3;
 				}
-				this.gearControl.Tick(Scheduler.DeltaTime());
+				this.gearControl.Tick(Scheduler.GetDeltaTime());
 				AnalyticsTracker.TrackPlayerPosition(this.position, this.yaw, this.totalSpeed, this.gearControl.IsShifting);
 				break;
 			}
@@ -782,7 +782,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			for (int i = 0; i < this.ragdollParts.Length; i++)
 			{
-				this.ragdollParts[i].Tick(Scheduler.DeltaTime());
+				this.ragdollParts[i].Tick(Scheduler.GetDeltaTime());
 			}
 		}
 	}
@@ -816,7 +816,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.previousVelocity.x = this.velocity.x;
 		this.previousVelocity.y = this.verticalSpeed;
 		this.previousVelocity.z = this.velocity.y;
-		float dt = Scheduler.FixedDeltaTime();
+		float dt = Scheduler.GetDeltaTime();
 		this.grip = this.GetGrip(this.locomotionParams.Grip, this.ground.Grip);
 		this.forward2D = new PlanarVector(this.vehicleRoot.forward).Normalized();
 		PlanarVector right = new PlanarVector(this.vehicleRoot.right).Normalized();
@@ -890,7 +890,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.planarSpeed = this.velocity.Magnitude();
 		if (Mathf.Abs(this.leanAngle) < 5f && this.planarSpeed > 0.1f && PlanarVector.Dot(this.velocity, this.forward2D) > 0.1)
 		{
-			this.velocity.MoveTowards(this.forward2D, Scheduler.DeltaTime() * 2f);
+			this.velocity.MoveTowards(this.forward2D, Scheduler.GetDeltaTime() * 2f);
 		}
 		this.accumulatedForce = PlanarVector.From(Vector2.zero);
 		this.accumulatedTorque = 0f;
@@ -920,7 +920,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 				{
 					if (forwardSpeed < -0.05f)
 					{
-						this.yawVelocity += Mathf.Sin(Scheduler.Timestamp() * 1f * forwardSpeed) * 100f * forwardSpeed;
+						this.yawVelocity += Mathf.Sin(Scheduler.GetTime() * 1f * forwardSpeed) * 100f * forwardSpeed;
 						float limit = this.minSpeedKph * Mathf.Max(0f, 1f - this.pitch * this.pitch * 0.0005f);
 						if (forwardSpeed < limit)
 						{
@@ -1110,12 +1110,12 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 		if (!this.isFalling)
 		{
-			this.fallDeadline = Scheduler.Time() + this.maxFreeFallTime;
+			this.fallDeadline = Scheduler.GetTime() + this.maxFreeFallTime;
 			this.fallStartHeight = this.position.y;
 			this.fallStartPosition = PlanarVector.From(this.position);
 			this.isFalling = true;
 		}
-		if (this.fallDeadline < Scheduler.Time())
+		if (this.fallDeadline < Scheduler.GetTime())
 		{
 			this.LoseControl(CrashReason.FallTime);
 		}
@@ -1152,7 +1152,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 		if (this.hasLostControl && !this.IsCrashed2)
 		{
-			if (impact > this.lostControlImpactTolerance || Scheduler.Timestamp() > this.lostControlDeadline)
+			if (impact > this.lostControlImpactTolerance || Scheduler.GetTime() > this.lostControlDeadline)
 			{
 				if (this.isFalling)
 				{
@@ -1187,12 +1187,12 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.state = VehicleController.VehicleState.LosingControl;
 		if (reason == CrashReason.ExternalTrigger || reason == CrashReason.ExtremSlope)
 		{
-			this.lostControlDeadline = Scheduler.Timestamp() + 0.5f;
+			this.lostControlDeadline = Scheduler.GetTime() + 0.5f;
 			this.lostControlImpactTolerance = 0.05f;
 		}
 		else
 		{
-			this.lostControlDeadline = Scheduler.Timestamp() + 4f;
+			this.lostControlDeadline = Scheduler.GetTime() + 4f;
 			this.lostControlImpactTolerance = 0.01f;
 		}
 		this.crashPosition = this.vehicleRoot.position;

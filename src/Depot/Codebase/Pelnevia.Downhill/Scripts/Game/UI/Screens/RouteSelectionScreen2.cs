@@ -467,7 +467,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
             case 3: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().Log(LocalizationTable.rowIds.ROUTESELECTION_MODE_TIMEOUT_EXPLANATION.ToString());
                     break; 
 
-            default: DebugLog.Print("Mode number doesn't exist. No name to display");
+            default: Log.Write("Mode number doesn't exist. No name to display");
                      m_modeNameDisplay.text = "ERROR";
                      break; 
         }
@@ -519,7 +519,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         }
         else
         {
-            DebugLog.Print("Attention please: You have more goals than the UI can display!");
+            Log.Write("Attention please: You have more goals than the UI can display!");
         }
     }
 
@@ -527,7 +527,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
     {
         if (Number > m_maxGoalNumber)
         {
-            DebugLog.Print("Attention please: You have more goals than the UI can display!");
+            Log.Write("Attention please: You have more goals than the UI can display!");
         }
 
         //Disable all

@@ -180,7 +180,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
       if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode)
       {
-        Scheduler.CreateTimeBasedTask(OnEnterNameBoxDisplayed, 0.25f);
+        Scheduler.DelayedCall(OnEnterNameBoxDisplayed, 0.25f);
       }
       updateFilterFromValues();
     }
@@ -476,7 +476,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
     private void OnActionNotImplemented()
     {
-      DebugLog.Write("Sorting / Filtering not implemented!");
+      Log.Write("Sorting / Filtering not implemented!");
     }
 
     public void OnShowNextPage()
@@ -585,7 +585,7 @@ namespace Pelnevia.Downhill.UI.Screens
       {
         if (SocialManager.Instance2.CurrentUser.GetPlayerName() == SocialManager.Instance2.CurrentUser.GetDefaultPlayerName())
         {
-          Scheduler.CreateTimeBasedTask(ShowCallToActionBox, 5);
+          Scheduler.DelayedCall(ShowCallToActionBox, 5);
         }
         m_isShowingPlayer = false;
       }
@@ -601,7 +601,7 @@ namespace Pelnevia.Downhill.UI.Screens
     private void refreshHighscoreValues()
     {
       ClearCurrentListEntries();
-      Scheduler.CreateTimeBasedTask(RequestHighscoreData, m_fadeOutEntriesDuration + 0.05f);
+      Scheduler.DelayedCall(RequestHighscoreData, m_fadeOutEntriesDuration + 0.05f);
     }
 
     private void OnReceiveHighScores(List<LeaderboardEntry> list)
@@ -615,7 +615,7 @@ namespace Pelnevia.Downhill.UI.Screens
           var highscoreEntryData = list[i];
           CreateNewEntryOnScreen(i, highscoreEntryData.GetScoringValue(), highscoreEntryData.GetProfileID(),
             highscoreEntryData.GetCarKey());
-          Scheduler.CreateTimeBasedTask(() =>
+          Scheduler.DelayedCall(() =>
           {
             if (currPage == m_currentPage)
               m_displayPool[j].SetFraction(m_fadeInEntriesDuration);
