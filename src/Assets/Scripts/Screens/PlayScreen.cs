@@ -175,7 +175,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             m_logoOverlay.gameObject.SetActive(GameConfig.ActiveConfig.gameLogoOverlay);
             m_permanentDescription.gameObject.SetActive(GameConfig.ActiveConfig.permanentDescriptionOverlay);
-            m_permanentDescription.text = GameConfig.ActiveConfig.niceBuildName + " v" + AppVersion.GetBuildVersion();
+            m_permanentDescription.text = GameConfig.ActiveConfig.niceBuildName + " v" + AppVersion.GetCurrentVersionString();
 
             m_showGoals = GameConfig.ActiveConfig.displayGoalsInPlayScreen;
             CreateGoalEntries();

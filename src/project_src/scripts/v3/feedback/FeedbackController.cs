@@ -131,7 +131,7 @@ public partial class FeedbackForm :MonoBehaviour
         ScreenshotCapture.Create(OnScreenshotCaptured, true);
         System.DateTime time = Pelnevia.Platforms.Current.Now;
         m_dateText.text = "<#ECAF50FF>Date</color> " + time.ToString();
-        m_versionText.text = "<#ECAF50FF>Version</color> " + AppVersion.GetVersion();
+        m_versionText.text = "<#ECAF50FF>Version</color> " + AppVersion.GetCurrentVersionString();
     }
 
     private void RefreshStatus()

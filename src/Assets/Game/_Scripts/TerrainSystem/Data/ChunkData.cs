@@ -1,5 +1,4 @@
 using System;
-using Pelnevia.Downhill.Tracks.Referee;
 using Pelnevia.Framework.Graphics;
 using UnityEngine;
 

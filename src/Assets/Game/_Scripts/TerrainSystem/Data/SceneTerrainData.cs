@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelnevia.Downhill.Tracks.Grounds;
-using Pelnevia.Downhill.Tracks.Referee;
 using UnityEngine;
 
 namespace Pelnevia.Downhill.TerrainSystem.Data

@@ -1,0 +1,33 @@
+// The game's version numbers and version text, defined here only.
+using UnityEngine;
+
+public class AppVersion : MonoBehaviour
+{
+	private const int Major = 1;
+	private const int Minor = 0;
+	private const int Patch = 0;
+
+	public void Initialize(string socialGameID)
+	{
+	}
+
+	public static int MajorVersion()
+	{
+		return Major;
+	}
+
+	public static int MinorVersion()
+	{
+		return Minor;
+	}
+
+	public static int PatchLevel()
+	{
+		return Patch;
+	}
+
+	public static string GetCurrentVersionString()
+	{
+		return Major + "." + Minor + "." + Patch;
+	}
+}
