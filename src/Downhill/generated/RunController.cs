@@ -160,7 +160,7 @@ public class RunController : Singleton<RunController>
 		Scheduler.Resume();
 
 		ScreenManager.GamePanel.Fade(soft ? 3f : 0f, -1);
-		EventBus.Publish(EventType_ScreenState.IngameScreen);
+		EventBus.Publish(EventType_ScreenState.PlayScreen);
 		EventBus.Publish(GameEvent.RunReady);
 		EventBus.AddListener(GameEvent.RunStarted, OnRunStarted);
 		EventBus.Publish(GameEvent.InGameUIInitialize);
@@ -233,7 +233,7 @@ public class RunController : Singleton<RunController>
 
 		if(Pelnevia.Downhill.Config.GameConfig.ActiveConfig.highscoreScreenShowcaseMode)
 		{
-			EventBus.Publish(EventType_ScreenState.HighscoreShowcaseScreen);
+			EventBus.Publish(EventType_ScreenState.HighscoreScreen);
 		}
 		else
 		{
@@ -247,7 +247,7 @@ public class RunController : Singleton<RunController>
 		EventBus.AddListener(PauseMenuEvent.Open, OnPause);
 		UpdateResultsListener();
 		Scheduler.Resume();
-		EventBus.Publish(EventType_ScreenState.IngameScreen);
+		EventBus.Publish(EventType_ScreenState.PlayScreen);
 		EventBus.Publish(GameEvent.Resumed);
 	}
 

@@ -21,10 +21,10 @@ public class SceneFlow : Singleton<SceneFlow>
 		SceneFlow.Instance.SetPending();
 		EventBus.Publish(CheatEventId.MenuEntered);
 		if(flag) {
-			EventBus.Publish(EventType_ScreenState.Title);
+			EventBus.Publish(EventType_ScreenState.MainMenuScreen);
 			return;
 		}
-		EventBus.Publish(EventType_ScreenState.MainMenu);
+		EventBus.Publish(EventType_ScreenState.GameMenuScreen);
 	}
 
 	public static void CompleteLoad() {
@@ -39,7 +39,7 @@ public class SceneFlow : Singleton<SceneFlow>
 		Application.wantsToQuit += new Func<bool>(this.OnWantsToQuit);
 		this.m_state = SceneFlowState.Idle;
 		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
-		EventBus.AddListener(__n10ecb61adce0200ea5ee15aa.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
+		EventBus.AddListener(AppEvent.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
 	}
 
 	private void SetPending() {

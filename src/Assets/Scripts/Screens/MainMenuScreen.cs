@@ -25,12 +25,12 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnStartButton()
         {
-            EventBus.Publish(EventType_ScreenState.PROCEED_GAME_START_REQUEST);
+            EventBus.Publish(EventType_ScreenState.GameMenuScreen);
         }
 
         public void OnSettingsButton()
         {
-            EventBus.Publish(EventType_ScreenState.PROCEED_SETTINGS_REQUEST);
+            EventBus.Publish(EventType_ScreenState.SettingsScreen);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnOptions()
         {
-            EventBus.Publish(EventType_ScreenState.PROCEED_SETTINGS_REQUEST);
+            EventBus.Publish(EventType_ScreenState.SettingsScreen);
         }
     }
 }

@@ -308,7 +308,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_finished = true;
             if (m_resultScreenDelay >= 0f)
             {
-                Scheduler.Delay(() => EventBus.Publish(UiEvent.PROCEED_RESULT_SCREEN), m_resultScreenDelay);
+                Scheduler.Delay(() => EventBus.Publish(PauseMenuEvent.ShowResults), m_resultScreenDelay);
             }
         }
 
@@ -390,7 +390,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnRestartPanel()
         {
-            EventBus.Publish(GameEvent.REQUEST_RESTART);
+            EventBus.Publish(PauseMenuEvent.Restart);
         }
 
         private IEnumerator UpdateEverySecond()

@@ -81,7 +81,7 @@ public class GameBootstrap : MonoBehaviour
         }
 
         if (!IsLaunchQueued)
-            EventBus.Publish(EventType_ScreenState.GAMEPLAY_MOUNTAIN_ENTERED);
+            EventBus.Publish(EventType_ScreenState.SplashScreen);
     }
 
     public void QueueLaunch(string sceneName, Sides loadingType)

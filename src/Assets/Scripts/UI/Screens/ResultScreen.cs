@@ -113,7 +113,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnGoToHighscoreScreen()
         {
-            EventBus.Publish(EventType_ScreenState.SetScreen_Highscore);
+            EventBus.Publish(EventType_ScreenState.HighscoreScreen);
         }
 
         public void OnGoToGameMenu()

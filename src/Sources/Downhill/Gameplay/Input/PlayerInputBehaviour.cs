@@ -105,8 +105,8 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
         EventBus.AddListener(GameEvent.LevelStarted, new UnityAction(OnDevicesEnabled));
         EventBus.AddListener(GameEvent.GamePaused, new UnityAction(OnMenuCalled));
-        EventBus.AddListener(MenuEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
-        EventBus.AddListener(MenuEvent.MenuOpened, new UnityAction(OnMenuCalled));
+        EventBus.AddListener(GameEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
+        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(OnMenuCalled));
         EventBus.AddListener(GameEvent.LevelCompleted, new UnityAction(OnMenuCalled));
         EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(OnMenuCalled));
         EventBus.AddListener(CheatEventId.CheatMenuClosed, new UnityAction(OnBackXPressed));
@@ -122,8 +122,8 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         EventBus.RemoveListener(GameEvent.LevelStarted, new UnityAction(OnDevicesEnabled));
         EventBus.RemoveListener(GameEvent.GamePaused, new UnityAction(OnMenuCalled));
-        EventBus.RemoveListener(MenuEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
-        EventBus.RemoveListener(MenuEvent.MenuOpened, new UnityAction(OnMenuCalled));
+        EventBus.RemoveListener(GameEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
+        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(OnMenuCalled));
         EventBus.RemoveListener(GameEvent.LevelCompleted, new UnityAction(OnMenuCalled));
         EventBus.RemoveListener(CheatEventId.CheatMenuOpened, new UnityAction(OnMenuCalled));
         EventBus.RemoveListener(CheatEventId.CheatMenuClosed, new UnityAction(OnBackXPressed));

@@ -369,7 +369,7 @@ namespace Pelnevia.Downhill.UI.Screens
 		private void OnHidden()
 		{
 			m_settings.ReloadSettings();
-			EventBus.Publish(Pelnevia.Framework.EventSystem.EventType_ScreenState.Back);
+			EventBus.Publish(Pelnevia.Framework.EventSystem.EventType_ScreenState.Previous);
 		}
 
 		private void DimCategoryButtons()

@@ -375,125 +375,125 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         {
             if (m_player.GetButtonDown(4))
             {
-                EventBus.Publish(ButtonMessage.Menu);
+                EventBus.Publish(ButtonMessage.Cancel);
             }
 
             if (m_player.GetButtonDown(5))
             {
-                EventBus.Publish(ButtonMessage.Pause);
+                EventBus.Publish(ButtonMessage.Submit);
                 RunController.OnPauseButton(RaceState.Current);
             }
 
             if (m_player.GetButtonDown(17))
             {
-                EventBus.Publish(ButtonMessage.ViewNext);
+                EventBus.Publish(ButtonMessage.PreviousTab);
             }
 
             if (m_player.GetButtonDown(18))
             {
-                EventBus.Publish(ButtonMessage.ViewPrevious);
+                EventBus.Publish(ButtonMessage.NextTab);
             }
 
             if (m_player.GetButtonDown(32))
             {
-                EventBus.Publish(ButtonMessage.TabLeft);
+                EventBus.Publish(ButtonMessage.Option5);
             }
 
             if (m_player.GetButtonDown(33))
             {
-                EventBus.Publish(ButtonMessage.TabRight);
+                EventBus.Publish(ButtonMessage.Option6);
             }
 
             if (m_player.GetButtonDown(19))
             {
-                EventBus.Publish(ButtonMessage.NavigateUp);
+                EventBus.Publish(ButtonMessage.Option1);
             }
 
             if (m_player.GetButtonDown(22))
             {
-                EventBus.Publish(ButtonMessage.NavigateDown);
+                EventBus.Publish(ButtonMessage.Option2);
             }
 
             if (m_player.GetButtonDown(21))
             {
-                EventBus.Publish(ButtonMessage.NavigateLeft);
+                EventBus.Publish(ButtonMessage.Option3);
             }
 
             if (m_player.GetButtonDown(20))
             {
-                EventBus.Publish(ButtonMessage.NavigateRight);
+                EventBus.Publish(ButtonMessage.Option4);
             }
 
             if (m_player.GetButtonDown(10))
             {
-                EventBus.Publish(ButtonMessage.Special);
+                EventBus.Publish(ButtonMessage.NavigateLeft);
             }
 
             if (m_player.GetButtonDown(13))
             {
-                EventBus.Publish(ButtonMessage.Info);
+                EventBus.Publish(ButtonMessage.NavigateRight);
             }
 
             if (m_player.GetButtonDown(12))
             {
-                EventBus.Publish(ButtonMessage.Confirm);
+                EventBus.Publish(ButtonMessage.NavigateUp);
             }
 
             if (m_player.GetButtonDown(11))
             {
-                EventBus.Publish(ButtonMessage.Back);
+                EventBus.Publish(ButtonMessage.NavigateDown);
             }
 
             if (m_player.GetButtonDown(36))
             {
-                EventBus.Publish(ButtonMessage.Shortcut1);
+                EventBus.Publish(ButtonMessage.Special1);
             }
 
             if (m_player.GetButtonDown(37))
             {
-                EventBus.Publish(ButtonMessage.Shortcut2);
+                EventBus.Publish(ButtonMessage.Special2);
             }
 
             if (m_player.GetButtonDown(38))
             {
-                EventBus.Publish(ButtonMessage.Shortcut3);
+                EventBus.Publish(ButtonMessage.Special3);
             }
 
             if (m_player.GetButtonDown(39))
             {
-                EventBus.Publish(ButtonMessage.Shortcut4);
+                EventBus.Publish(ButtonMessage.Special4);
             }
         }
         else
         {
             if (m_player.GetButtonDown(4))
             {
-                EventBus.Publish(RaceEvent.PauseRequested);
+                EventBus.Publish(PauseMenuEvent.Open);
             }
 
             if (m_player.GetButtonDown(5))
             {
-                EventBus.Publish(RaceEvent.PauseRequested);
+                EventBus.Publish(PauseMenuEvent.Open);
             }
 
             if (m_player.GetButtonDown(17))
             {
-                EventBus.Publish(ButtonMessage.ViewNext);
+                EventBus.Publish(ButtonMessage.PreviousTab);
             }
 
             if (m_player.GetButtonDown(18))
             {
-                EventBus.Publish(ButtonMessage.ViewPrevious);
+                EventBus.Publish(ButtonMessage.NextTab);
             }
 
             if (m_player.GetButtonDown(25))
             {
-                Scheduler.DoWithDelay(() => EventBus.Publish(RaceEvent.RacingStarted), 1);
+                Scheduler.DoWithDelay(() => EventBus.Publish(GameEvent.RunStarted), 1);
             }
 
             if (m_player.GetButtonDown(16))
             {
-                EventBus.Publish(RaceEvent.Respawn);
+                EventBus.Publish(PauseMenuEvent.NextSection);
             }
         }
 

@@ -62,6 +62,6 @@ public class DebugInputMethod : PlayerInputBehaviour
 
     private void StartGame()
     {
-        Scheduler.DoWithDelay(() => EventBus.Publish(RaceEvent.RacingStarted), 1f);
+        Scheduler.DoWithDelay(() => EventBus.Publish(GameEvent.RunStarted), 1f);
     }
 }

@@ -495,7 +495,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
     public void OnOpenHighscore()
     {
-        EventBus.Publish(Pelnevia.Framework.EventSystem.EventType_ScreenState.GameState_Highscore);
+        EventBus.Publish(Pelnevia.Framework.EventSystem.EventType_ScreenState.HighscoreScreen);
     }
 
     private void CreateGoalsDisplay()

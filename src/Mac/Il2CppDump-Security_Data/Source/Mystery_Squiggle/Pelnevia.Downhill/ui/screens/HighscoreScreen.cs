@@ -127,7 +127,7 @@ namespace Pelnevia.Downhill.UI.Screens
         return;
       }
 
-      EventBus.Publish(EventType_ScreenState.EventScreenStateToggle_E_ScreenTitle);
+      EventBus.Publish(EventType_ScreenState.MainMenuScreen);
     }
 
     protected override void OnInitialize()

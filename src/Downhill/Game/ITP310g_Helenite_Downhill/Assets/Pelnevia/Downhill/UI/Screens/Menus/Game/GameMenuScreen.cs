@@ -191,7 +191,7 @@ namespace Pelnevia.Downhill.UI.Screens
             }
             else
             {
-                EventBus.Publish(EventType_ScreenState.Home);
+                EventBus.Publish(EventType_ScreenState.MainMenuScreen);
             }
         }
 
