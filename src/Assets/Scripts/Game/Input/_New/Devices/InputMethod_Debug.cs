@@ -62,6 +62,6 @@ public class DebugInputMethod : PlayerInputBehaviour
 
     private void StartGame()
     {
-        Scheduler.DelayedCall(() => EventBus.Publish(RaceEvent.RacingStarted), 1f);
+        Scheduler.DelayedCall(() => EventBus.Publish(GameEvent.RunStarted), 1f);
     }
 }
