@@ -58,6 +58,38 @@ public static class TextFormatter2
 		return null;
 	}
 
+	// "FEATURE_REQUEST" -> "Feature Request" (words joined by separator).
+	public static string FormatEnumName(string name, char separator)
+	{
+		string[] words = name.ToLowerInvariant().Split('_');
+		for (int i = 0; i < words.Length; i++)
+		{
+			if (words[i].Length > 0)
+			{
+				words[i] = char.ToUpperInvariant(words[i][0]) + words[i].Substring(1);
+			}
+		}
+		return string.Join(separator.ToString(), words);
+	}
+
+	// Lower-case letters and digits; each run of other characters becomes one separator.
+	public static string Slugify(string text, char separator)
+	{
+		StringBuilder slug = new StringBuilder(text.Length);
+		foreach (char c in text.ToLowerInvariant())
+		{
+			if (char.IsLetterOrDigit(c))
+			{
+				slug.Append(c);
+			}
+			else if (slug.Length > 0 && slug[slug.Length - 1] != separator)
+			{
+				slug.Append(separator);
+			}
+		}
+		return slug.ToString().TrimEnd(separator);
+	}
+
 	private static void ResetBuilder()
 	{
 		if (s_builder == null)

@@ -435,7 +435,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RefreshWarning()
         {
-            m_resetWarning.SetLocaArgument(0, NumberFormatter.GetSecondsTimer((long)IdleTimeoutMonitor.RemainingSeconds, 1));
+            m_resetWarning.SetLocaArgument(0, NumberFormatter.Format((long)IdleTimeoutMonitor.RemainingSeconds, 1));
         }
 
         private void UpdateFatalityDebuffBeep()

@@ -28,16 +28,16 @@ public partial class SplineProjector : MonoBehaviour
         List<SplinePoint> list = this.m_spline.GetPoints();
         for (int i = 0; i < list.Count; i++)
         {
-            this.splinePoints.Add(PlanarVector.Convert(list[i].position));
+            this.splinePoints.Add(PlanarVector.From(list[i].position));
         }
     }
 
     public Vector3 ProjectOntoSpline(Vector3 position)
     {
-        this.localPoint = PlanarVector.Convert(position);
+        this.localPoint = PlanarVector.From(position);
         float depth;
         PlanarVector offset;
-        this.FindClosestOffset(PlanarVector.Convert(position), out depth, out offset);
+        this.FindClosestOffset(PlanarVector.From(position), out depth, out offset);
         if (depth > 0f)
         {
             if (depth > this.penetration)

@@ -124,7 +124,7 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 		}
 		if (impactParticles != null)
 		{
-			impactParticles.transform.rotation = Quaternion.LookRotation(PlanarVector.__n3a0196a602cd3a12bf46c5ba(currentImpact.fib), Vector3.up);
+			impactParticles.transform.rotation = Quaternion.LookRotation(PlanarVector.Convert(currentImpact.fib), Vector3.up);
 			ParticleSystem.Burst burst = new ParticleSystem.Burst(0f, (short)((float)(int)m_emissionCount * currentImpact.fic));
 			impactParticles.emission.SetBursts(new ParticleSystem.Burst[1] { burst }, 1);
 			impactParticles.Play();
@@ -167,8 +167,8 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 		float angularSpeed = m_shakeFrequency * m_shakeDuration;
 		float amplitude = m_shakeStrength * impact.fic;
 		float phase = UnityEngine.Random.Range(0f, (float)Math.PI);
-		PlanarVector direction = impact.fib.__n3deebb2e310f6f3734a69dde();
-		Vector3 shakeAxis = new Vector3(direction.__n8727c23dbb02194440cbe618, 0f, 0f - direction.__n7e8f9e0a86b055537ea52037);
+		PlanarVector direction = impact.fib.Normalized();
+		Vector3 shakeAxis = new Vector3(direction.y, 0f, 0f - direction.x);
 		float decayFactor = 1f;
 		float shakeAmount = 0f;
 		while (elapsedTime < 1f)
@@ -204,7 +204,7 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 
 	private void ApplyWindShake(PlanarVector direction, float amount)
 	{
-		propertyBlock.SetVector("_Wind", new Vector4(direction.__n7e8f9e0a86b055537ea52037, direction.__n8727c23dbb02194440cbe618, 0f, 0f) * 0.1f * amount + GlobalWind.WindVector);
+		propertyBlock.SetVector("_Wind", new Vector4(direction.x, direction.y, 0f, 0f) * 0.1f * amount + GlobalWind.WindVector);
 		vegetationRenderer.SetPropertyBlock(propertyBlock, 0);
 	}
 }

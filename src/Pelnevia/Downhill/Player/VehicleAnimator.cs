@@ -84,7 +84,7 @@ internal class VehicleAnimator : MonoBehaviour, IHandleLifecycle
 		rearContact = lifecycle.gbp;
 		frontHeight = lifecycle.gbq;
 		rearHeight = lifecycle.gbr;
-		velocityVector = new Vector3(motion.gce.__n7e8f9e0a86b055537ea52037, motion.Speed, motion.gce.__n8727c23dbb02194440cbe618);
+		velocityVector = new Vector3(motion.gce.x, motion.Speed, motion.gce.y);
 		velocity = motion.Throttle * inverseBoost;
 		UpdateInputs(trackStatus.Progress, trackStatus.Distance, trackStatus.Elevation, false);
 	}

@@ -210,7 +210,7 @@ public class MeshMerger : MonoBehaviour {
         mergedObject.layer = base.gameObject.layer;
         SkinnedMeshRenderer skinnedRenderer = mergedObject.AddComponent<SkinnedMeshRenderer>();
         skinnedRenderer.bones = bones.ToArray();
-        skinnedRenderer.rootBone = FindChildRecursive(transform, sources[0].Renderer.rootBone.name);
+        skinnedRenderer.rootBone = transform.FindInChildren(sources[0].Renderer.rootBone.name);
         skinnedRenderer.sharedMesh = mergedMesh;
         skinnedRenderer.sharedMaterial = m_material;
         skinnedRenderer.localBounds = mergedMesh.bounds;
@@ -236,7 +236,7 @@ public class MeshMerger : MonoBehaviour {
             int mappedIndex = bones.FindIndex(bone => bone.name == boneArray[boneIndex].name);
             if(mappedIndex < 0)
             {
-                bones.Add(FindChildRecursive(base.transform, boneArray[boneIndex].name));
+                bones.Add(base.transform.FindInChildren(boneArray[boneIndex].name));
                 bindposes.Add(sourceBindposes[boneIndex]);
                 mappedIndex = (bones.Count - 1);
             }

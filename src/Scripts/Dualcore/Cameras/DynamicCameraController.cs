@@ -236,9 +236,9 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 			return;
 		}
 
-		m_targetCenterBuffer.Reset(0.0f);
-		m_calculationBuffer.Reset(0.0f);
-		m_distanceBuffer.Reset(0.0f);
+		m_targetCenterBuffer.Fill(0.0f);
+		m_calculationBuffer.Fill(0.0f);
+		m_distanceBuffer.Fill(0.0f);
 
 		m_dynamicCameraParameters.SnapToDefault();
 
@@ -351,15 +351,15 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 		if (Scheduler.GetFrameRateFactor() < 0.99f && Application.isPlaying)
 		{
             float overspillRate = 1.0f - Scheduler.GetFrameRateFactor();
-			m_calculationBuffer.SetValue(xCalc * Scheduler.GetFrameRateFactor() + m_calculationBuffer.GetValue() * overspillRate);
-			m_targetCenterBuffer.SetValue(bias * Scheduler.GetFrameRateFactor() + m_targetCenterBuffer.GetValue() * overspillRate);
-			m_distanceBuffer.SetValue(secondaryParam * Scheduler.GetFrameRateFactor() + m_distanceBuffer.GetValue() * overspillRate);
+			m_calculationBuffer.Add(xCalc * Scheduler.GetFrameRateFactor() + m_calculationBuffer.Average() * overspillRate);
+			m_targetCenterBuffer.Add(bias * Scheduler.GetFrameRateFactor() + m_targetCenterBuffer.Average() * overspillRate);
+			m_distanceBuffer.Add(secondaryParam * Scheduler.GetFrameRateFactor() + m_distanceBuffer.Average() * overspillRate);
 		}
 		else
 		{
-			m_calculationBuffer.SetValue(xCalc);
-			m_targetCenterBuffer.SetValue(bias);
-			m_distanceBuffer.SetValue(secondaryParam);
+			m_calculationBuffer.Add(xCalc);
+			m_targetCenterBuffer.Add(bias);
+			m_distanceBuffer.Add(secondaryParam);
 		}
 	}
 
@@ -368,9 +368,9 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
     /// </summary>
     void FetchEvaluationCurve()
     {
-		float distanceEval = m_pitchCurve.Evaluate(m_calculationBuffer.GetValue());
-		float pitchEval = m_distanceCurve.Evaluate(m_targetCenterBuffer.GetValue());
-		float verticalShiftEval = m_verticalShiftCurve.Evaluate(m_distanceBuffer.GetValue());
+		float distanceEval = m_pitchCurve.Evaluate(m_calculationBuffer.Average());
+		float pitchEval = m_distanceCurve.Evaluate(m_targetCenterBuffer.Average());
+		float verticalShiftEval = m_verticalShiftCurve.Evaluate(m_distanceBuffer.Average());
 
         m_currentDistance = pitchEval * (m_frozenModifierParameters.distanceMax - m_frozenModifierParameters.distanceMin) + m_frozenModifierParameters.distanceMin;
         m_currentPitch = distanceEval * (m_frozenModifierParameters.pitchMax - m_frozenModifierParameters.pitchMin) + m_frozenModifierParameters.pitchMin;

@@ -146,7 +146,7 @@ public abstract partial class CameraRigBase : MonoBehaviour, IAnimatable {
 	/// <param name="planes">Resulting planes</param>
 	public void FitFrustumPlanes(float rejectionStepback, float frustumDepth, Vector3 playerPosition, ref FrustumBounds planes)
 	{
-		m_planarTarget = PlanarVector.FromVector3(playerPosition);
+		m_planarTarget = PlanarVector.From(playerPosition);
 
 		ActiveCamera.CalculateFrustumCorners(m_frustumRect, frustumDepth, Camera.MonoOrStereoscopicEye.Mono, m_frustumCorners);
 
@@ -155,12 +155,12 @@ public abstract partial class CameraRigBase : MonoBehaviour, IAnimatable {
 			m_projectedFrustomCorners[i] = m_transform.TransformPoint(m_frustumCorners[i]);
 		}
 
-		PlanarVector target = PlanarVector.FromVector3(playerPosition);
-		PlanarVector xAxis = PlanarVector.FromVector3(m_transform.right);
+		PlanarVector target = PlanarVector.From(playerPosition);
+		PlanarVector xAxis = PlanarVector.From(m_transform.right);
 
-		PlanarVector leftPlaneOrigin = PlanarVector.FromVector3(m_projectedFrustomCorners[0] - (m_transform.right * rejectionStepback));
-		PlanarVector rightPlaneOrigin = PlanarVector.FromVector3(m_projectedFrustomCorners[3] + (m_transform.right * rejectionStepback));
-		PlanarVector backPlaneOrigin = PlanarVector.FromVector3(m_transform.position - (m_transform.forward * rejectionStepback));
+		PlanarVector leftPlaneOrigin = PlanarVector.From(m_projectedFrustomCorners[0] - (m_transform.right * rejectionStepback));
+		PlanarVector rightPlaneOrigin = PlanarVector.From(m_projectedFrustomCorners[3] + (m_transform.right * rejectionStepback));
+		PlanarVector backPlaneOrigin = PlanarVector.From(m_transform.position - (m_transform.forward * rejectionStepback));
 
 		// Shift the side plane the player leans towards
 		float sideShift = PlanarVector.Dot(PlanarVector.Subtract(leftPlaneOrigin, rightPlaneOrigin).Normalized(), target);

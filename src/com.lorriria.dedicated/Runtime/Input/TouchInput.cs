@@ -195,7 +195,7 @@ public partial class TouchInput : PlayerInputBehaviour
 			Vector3 a4 = this.GetCameraTransform().InverseTransformDirection(this.m_bikeMovement.forward);
 			float a5 = global::UnityEngine.Mathf.Atan2(a4.x, a4.z);
 			float b = global::UnityEngine.Mathf.Atan2(a3.x, a3.y);
-			float a6 = AngleMath.__naa097ada62e89c0272863ea4(a5, b);
+			float a6 = AngleMath.removeAngleRedundancy(a5, b);
 			a2 = this.SemiTerminator(a6);
 			float num2 = this.EvaluateAccelerationMapping(a3.magnitude, global::UnityEngine.Mathf.Abs(a6));
 			if(!this.m_useAccelerateButton) {

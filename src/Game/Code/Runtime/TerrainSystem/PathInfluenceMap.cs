@@ -87,7 +87,7 @@ public class PathInfluenceMap
             v1 = vertices[i0];
             v2 = vertices[i1];
             v3 = vertices[i2];
-            TriangleHitTest bc = new TriangleHitTest(PlanarVector.FromXZ(v1), PlanarVector.FromXZ(v2), PlanarVector.FromXZ(v3), PlanarVector.FromXZ(vp));
+            TriangleHitTest bc = new TriangleHitTest(PlanarVector.From(v1), PlanarVector.From(v2), PlanarVector.From(v3), PlanarVector.From(vp));
             if (bc.Valid())
             {
                 // interpolate height and pass the result to caller

@@ -49,7 +49,7 @@ public partial class AnalyticsTracker : MonoBehaviour
     {
         if (Instance != null)
         {
-            instance.SetParameter(ParameterNames.Message, TextFormatter.Slugify(message, ' '));
+            instance.SetParameter(ParameterNames.Message, TextFormatter2.Slugify(message, ' '));
             instance.SendEvent(EventNames.Message, Stage.UI);
         }
     }

@@ -162,7 +162,7 @@ public partial class FeedbackForm :MonoBehaviour
             int enumNum = (int)enumArr.GetValue(i);
             if (enumNum != i) { break; }
             string text = Enum.GetName(typeof(FeedbackCategory), enumNum);
-            types.Add(TextFormatter.FormatEnumName(text, ' '));
+            types.Add(TextFormatter2.FormatEnumName(text, ' '));
         }
         m_dropdownType.AddOptions(types);
         UpdateDescription();

@@ -18,7 +18,7 @@ public class RagdollBoneMerger : MonoBehaviour
         merged.layer = gameObject.layer;
         SkinnedMeshRenderer mergedRenderer = merged.AddComponent<SkinnedMeshRenderer>();
         mergedRenderer.bones = MapBones(transform, source.bones);
-        mergedRenderer.rootBone = FindBone(transform, source.rootBone.name);
+        mergedRenderer.rootBone = transform.FindInChildren(source.rootBone.name);
         mergedRenderer.sharedMesh = source.sharedMesh;
         mergedRenderer.material = source.sharedMaterial;
         mergedRenderer.localBounds = source.sharedMesh.bounds;
@@ -30,7 +30,7 @@ public class RagdollBoneMerger : MonoBehaviour
         Transform[] bones = new Transform[sourceBones.Length];
         for (int i = 0; i < sourceBones.Length; i++)
         {
-            bones[i] = FindBone(root, sourceBones[i].name);
+            bones[i] = root.FindInChildren(sourceBones[i].name);
             if (bones[i] == null)
             {
                 LogHelper.WriteFormat("Could not transfer bones from player to ragdoll -> Bone not found by name: " + sourceBones[i].name, LogLevel.Info);

@@ -36,7 +36,7 @@ public partial class GamepadInputMethod : IPlayerInput
 
     public GamepadInputMethod()
     {
-        stick = PlanarVector.Create();
+        stick = PlanarVector.Zero();
     }
 
     public Pelnevia.Downhill.Input.Devices.GamepadConfigurations GamepadConfiguration

@@ -295,7 +295,7 @@ public class Flock : ITrackSource
         var velocity = boid.Velocity;
         //Get new direction
         velocity += m_flockBehaviour.CalculateSteering(boidID) * Scheduler.GetDeltaTime();
-        velocity = AngleMath.ApplyDrag(velocity, m_flockBehaviour.Drag, Scheduler.GetDeltaTime());
+        velocity = AngleMath.Damp(velocity, m_flockBehaviour.Drag, Scheduler.GetDeltaTime());
 
         boid.Velocity = velocity;
         boid.Simulate();

@@ -227,7 +227,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
 
                     if (IsInRange(h, false))
                     {
-                        m_CheckZone.Set(PlanarVector.FromVector3(m_VisibleSet[i].position));
+                        m_CheckZone.Set(PlanarVector.From(m_VisibleSet[i].position));
                         if (m_CheckZone.Contains())
                         {
                             m_VisibleSet[i].queued = true;
@@ -301,7 +301,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
             var p = go.transform.position;
             if (IsInRange(p.y, true))
             {
-                m_CheckZoneScaledDown.Set(PlanarVector.FromVector3(p));
+                m_CheckZoneScaledDown.Set(PlanarVector.From(p));
                 return m_CheckZoneScaledDown.Contains();
             }
             return false;

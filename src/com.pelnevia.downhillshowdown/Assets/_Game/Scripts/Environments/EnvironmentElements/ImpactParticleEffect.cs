@@ -76,7 +76,7 @@ public class ImpactParticleEffect : MonoBehaviour, IGroundParticles
 
         if (velocityMagnitude > 0.1f)
         {
-            turn = PlanarVector.Angle(normal.Normalized(), new PlanarVector(transform.right));
+            turn = PlanarVector.SignedAngle(normal.Normalized(), new PlanarVector(transform.right));
         }
 
         ParticleSystem.EmissionModule emission = m_particleSystem.emission;

@@ -892,7 +892,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			this.velocity.MoveTowards(this.forward2D, Scheduler.DeltaTime() * 2f);
 		}
-		this.accumulatedForce = PlanarVector.From(Vector2.zero);
+		this.accumulatedForce = PlanarVector.Zero();
 		this.accumulatedTorque = 0f;
 		Vector3 step = new Vector3(this.velocity.x * dt, 0f, this.velocity.y * dt);
 		this.position += step;
