@@ -3,7 +3,6 @@ using System.Text;
 using Google2u;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Config;
-using Pelnevia.Downhill.Platform;
 using Pelnevia.Downhill.Progression;
 using Pelnevia.Downhill.Scoring;
 using Pelnevia.Downhill.Tracks;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -16,6 +18,8 @@ namespace Downhill.Tests
 		{
 			Environment.SetEnvironmentVariable("DOWNHILL_DATA_PATH", DataPath);
 			Engine.Reset();
+			// The game's event bus is static, as in the game; a new test starts with no listeners.
+			((IDictionary)typeof(EventBus).GetField("m_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public virtual void Dispose()
