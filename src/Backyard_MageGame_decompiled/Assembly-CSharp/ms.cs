@@ -105,8 +105,8 @@ public class StatsTracker : Singleton<StatsTracker>
 	protected override void Initialize()
 	{
 		listeners = new Dictionary<StatisticKey, Action<float>>();
-		globalAggregator = SettingsManager.ProfileStore.ActiveSettings.Statistics.GlobalStatistics;
-		aggregatorCollection = SettingsManager.ProfileStore.ActiveSettings.Statistics.GlobalStatisticsCollection;
+		globalAggregator = SettingsManager.ProfileStore.Data.Statistics.GlobalStatistics;
+		aggregatorCollection = SettingsManager.ProfileStore.Data.Statistics.GlobalStatisticsCollection;
 		sessionAggregator = new StatisticsAggregator();
 		levelAggregator = new StatisticsAggregator();
 		VehicleAggregator = levelAggregator;
@@ -545,7 +545,7 @@ public partial class RiderModel : IRiderController
 			DestroyInstances();
 			CreateRider(settings);
 			attachments = riderRoot.GetComponentsInChildren<RiderAttachment>();
-			settings.GameProperties.ClearInstanceDirty();
+			settings.GameProperties.ClearDirty();
 		}
 		if (needsSecondary && createSecondary)
 		{

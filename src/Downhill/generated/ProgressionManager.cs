@@ -7,7 +7,7 @@ public class ProgressionManager : Singleton<ProgressionManager>
 	
 	public static ProgressionDB ProgressionDatabase => Instance._progressionDB;
 
-	public static GameSettings.RewardStateSettings RewardSettings => SettingsManager.ProfileStore.Settings.Rewards;
+	public static GameSettings.RewardStateSettings RewardSettings => SettingsManager.ProfileStore.Data.Rewards;
 
 	protected override void Initialize()
 	{
@@ -18,6 +18,6 @@ public class ProgressionManager : Singleton<ProgressionManager>
 	private void OnProgressDBReset()
 	{
 		_progressionDB = GameConfig.ActiveConfig.progressionDB;
-		_progressionDB.LoadFromSave(SettingsManager.ProfileStore.Settings);
+		_progressionDB.LoadFromSave(SettingsManager.ProfileStore.Data);
 	}
 }

@@ -21,6 +21,6 @@ public class AchievementManager : Singleton<AchievementManager> {
 
     private void ReloadDatabase() {
         this.m_database = GameConfig.ActiveConfig.achievementDB;
-        this.m_database.ApplyContextChanges(SettingsManager.ProfileStore.fxa);
+        this.m_database.ApplyContextChanges(SettingsManager.ProfileStore.Data);
     }
 }

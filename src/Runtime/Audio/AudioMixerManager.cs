@@ -62,7 +62,7 @@ public class AudioMixerManager : Singleton<AudioMixerManager> {
     }
 
     private void ApplyVolumes() {
-        UserSettings.AudioSettings audioSettings = SettingsManager.UserSettingsStore.fxa.Audio;
+        UserSettings.AudioSettings audioSettings = SettingsManager.UserSettingsStore.Data.Audio;
         this.m_masterVolume = audioSettings.MasterVolume;
         this.m_uiVolume = audioSettings.UIVolume;
         this.m_fxVolume = audioSettings.FXVolume;

@@ -35,7 +35,7 @@ public class ScreenManager : Singleton<ScreenManager> {
     }
 
     private void ApplyPostEffectsSetting() {
-        this.m_enablePostEffects = SettingsManager.UserSettingsStore.fxa.Graphics.PostEffects;
+        this.m_enablePostEffects = SettingsManager.UserSettingsStore.Data.Graphics.PostEffects;
         this.UpdatePostEffects();
     }
 

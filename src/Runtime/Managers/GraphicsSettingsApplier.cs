@@ -17,7 +17,7 @@ public class GraphicsSettingsApplier : Singleton<GraphicsSettingsApplier>{
     }
 
     private void ApplyDisplaySettings() {
-        UserSettings.DisplaySettings displaySettings = SettingsManager.UserSettingsStore.fxa.Display;
+        UserSettings.DisplaySettings displaySettings = SettingsManager.UserSettingsStore.Data.Display;
         bool isFullScreen = displaySettings.FullScreen;
         global::UnityEngine.Resolution resolution = displaySettings.Resolution;
         if(!global::UnityEngine.Screen.currentResolution.Equals(resolution) || global::UnityEngine.Screen.fullScreen != isFullScreen) {
@@ -27,7 +27,7 @@ public class GraphicsSettingsApplier : Singleton<GraphicsSettingsApplier>{
     }
 
     private void ApplyGraphicsSettings() {
-        UserSettings.GraphicSettings graphicSettings = SettingsManager.UserSettingsStore.fxa.Graphics;
+        UserSettings.GraphicSettings graphicSettings = SettingsManager.UserSettingsStore.Data.Graphics;
         this.ApplyShadows(graphicSettings.ShadowQuality);
         global::UnityEngine.QualitySettings.anisotropicFiltering = ((!graphicSettings.AnisotropicFiltering) ? AnisotropicFiltering.Disable : AnisotropicFiltering.Enable);
         this.ApplyParticles(graphicSettings.Particles);

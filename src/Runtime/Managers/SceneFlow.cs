@@ -63,8 +63,8 @@ public class SceneFlow : Singleton<SceneFlow>
 
 	private void SaveBeforeQuit(Action a) {
 		this.m_quitting = true;
-		SettingsManager.ProfileStore.__nb3a297e2f410d37de53ace3d(true);
-		SettingsManager.UserSettingsStore.__nb3a297e2f410d37de53ace3d(true);
+		SettingsManager.ProfileStore.Save(true);
+		SettingsManager.UserSettingsStore.Save(true);
 		Scheduler.__n75fadd5543ceffd958acc4f1(a, 1);
 	}
 
@@ -86,6 +86,9 @@ public class SceneFlow : Singleton<SceneFlow>
 	{
 		Idle = 0,
 		Pending = 10,
-		Complete = 100
+		Complete = 100,
+		MainMenu = Pending,
+		Playing = Complete,
+		E_ScreenEndRun = Complete
 	}
 }

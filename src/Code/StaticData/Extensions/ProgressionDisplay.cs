@@ -132,7 +132,7 @@ public class ProgressionDisplay : MonoBehaviour
         {
             
             int overall_collectables = TrackSelector.GetMountain(i).CountRunsInCategory(SessionState.SmallBag);
-            int current_collectables = SettingsManager.ProfileStore.Profile.Collectables.GetCollectableCount(TrackSelector.GetMountain(i).Name, SessionState.SmallBag);
+            int current_collectables = SettingsManager.ProfileStore.Data.Unlocks.CountItemUnlocks(TrackSelector.GetMountain(i).Name, SessionState.SmallBag);
             
 
             overall_flowers += overall_collectables;

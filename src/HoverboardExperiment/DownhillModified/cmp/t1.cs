@@ -27,7 +27,7 @@ public partial class SocialManager : Singleton<SocialManager>, ISocialPlatform
 	protected override void Initialize()
 	{
 		Platform = new SocialPlatform(Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialGameID, 
-			(ISocialSettings)SettingsManager.ProfileStore.Settings.Social);
+			(ISocialSettings)SettingsManager.ProfileStore.Data.Social);
 		Login(OnLoginCompleted);
 	}
 

@@ -1,8 +1,10 @@
-public class GameSettings : SaveRecord
+public partial class GameSettings : SaveRecord
 {
 	[System.Serializable]
 	public class SocialSettings : SaveRecord.RecordPart, ISocialSettings
 	{
+		[UnityEngine.SerializeField] string id, pwd;
+
 		public SocialSettings()
 		{
 		}
@@ -11,7 +13,7 @@ public class GameSettings : SaveRecord
 		{
 			get
 			{
-				return base.id;
+				return id;
 			}
 			set
 			{
@@ -27,7 +29,7 @@ public class GameSettings : SaveRecord
 		{
 			get
 			{
-				return base.pwd;
+				return pwd;
 			}
 			set
 			{
@@ -45,7 +47,7 @@ public class GameSettings : SaveRecord
 			pwd = null;
 		}
 
-		protected override GameEvent ProviderId
+		protected override GameEvent ChangeEvent
 		{
 			get
 			{

@@ -42,7 +42,7 @@ public class PostProcessingSettings : MonoBehaviour
 
 	private void GraphicsConfigChangedHandler()
 	{
-		GraphicsSettings currentSettings = SettingsManager.UserSettingsStore.Current.Graphics;
+		GraphicsSettings currentSettings = SettingsManager.UserSettingsStore.Data.Graphics;
 
 		if (m_myPostLayer != null)
 		{

@@ -48,7 +48,7 @@ namespace Pelnevia.Downhill.Progression
         {
             foreach (var entry in m_progressionEntries)
             {
-                if(settings.Unlocks.IsProgressionComplete(entry.Id))
+                if(settings.Unlocks.HasProgressUnlock(entry.Id))
                 {
                     entry.SetUnlocked(false);
                 }
@@ -139,14 +139,14 @@ namespace Pelnevia.Downhill.Progression
 
         public void UnlockByRider(SlotIndex slot)
         {
-            SettingsManager.ProfileStore.ProgressionState = ToggleState.On;
+            SettingsManager.ProfileStore.State = ToggleState.On;
             var matchingEntities = m_progressionEntries.Where(entry => !entry.IsUnlocked && slot == entry.Requirements.zone);
             foreach (var matchingEntitiy in matchingEntities)
             {
                 m_justUnlockedEntries.Add(matchingEntitiy);
                 matchingEntitiy.SetUnlocked(true);
             }
-            SettingsManager.ProfileStore.ProgressionState = ToggleState.Off;
+            SettingsManager.ProfileStore.State = ToggleState.Off;
         }
         /// <summary>
         /// Checks for match of the secondary index. Unlimited if value is negative.

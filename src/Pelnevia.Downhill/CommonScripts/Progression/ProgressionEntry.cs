@@ -65,7 +65,7 @@ namespace Pelnevia.Downhill.Progression
 
             InternalUnlockRewards(showUI);
 
-            SettingsManager.ProfileStore.CurrentSettings.Unlocks.MarkProgressionComplete(Id);
+            SettingsManager.ProfileStore.Data.Unlocks.AddProgressUnlock(Id);
         }
 
         public void ResetUnlock()
@@ -75,7 +75,7 @@ namespace Pelnevia.Downhill.Progression
 
             InternalUnlockRewards(true);
 
-            SettingsManager.ProfileStore.CurrentSettings.Unlocks.MarkProgressionIncomplete(Id);
+            SettingsManager.ProfileStore.Data.Unlocks.RemoveProgressUnlock(Id);
         }
 
         private void InternalUnlockRewards(bool withUi)

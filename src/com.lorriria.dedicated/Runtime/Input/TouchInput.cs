@@ -62,7 +62,7 @@ public partial class TouchInput : PlayerInputBehaviour
 		{
 			this.m_controlMode = value;
 			this.UpdateAccelerationButton();
-			SettingsManager.UserSettingsStore.fxa.Input.Touch_UIMode = this.m_controlMode;
+			SettingsManager.UserSettingsStore.Data.Input.Touch_UIMode = this.m_controlMode;
 		}
 	}
 
@@ -73,7 +73,7 @@ public partial class TouchInput : PlayerInputBehaviour
 		this.m_gameIndicator = global::UnityEngine.Object.FindObjectOfType<TouchJoystick>();
 		this.m_lastAcceleration = 0f;
 		this.m_lastSteering = 0f;
-		this.m_controlMode = SettingsManager.UserSettingsStore.fxa.Input.Touch_UIMode;
+		this.m_controlMode = SettingsManager.UserSettingsStore.Data.Input.Touch_UIMode;
 		this.UpdateAccelerationButton();
 	}
 
@@ -254,6 +254,7 @@ public partial class TouchInput : PlayerInputBehaviour
 		Joystick,
 		InvertedJoystick,
 		ScreenPointer,
-		WorldPointer
+		WorldPointer,
+		Adaptive
 	}
 }

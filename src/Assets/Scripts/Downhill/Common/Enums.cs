@@ -3,6 +3,8 @@ using System;
 public enum SessionState
 {
     Idle = 0,
+    Default = 0,
+    SmallBag = Default,
 }
 
 public enum SlotKind
@@ -11,6 +13,14 @@ public enum SlotKind
     Secondary = 1,
     Tertiary = 2,
     Quaternary = 3,
+    Off = Primary,
+    Low = Secondary,
+    Medium = Tertiary,
+    High = Quaternary,
+    Minimum = Off,
+    Mediocre = Low,
+    Better = Medium,
+    Great = High,
 }
 
 public enum EventCode
@@ -21,6 +31,12 @@ public enum EventCode
     Code403 = 403,
     Code404 = 404,
     Code405 = 405,
+    CrashesPerRunStarted = Code400,
+    CrashesPerRunFinished = Code401,
+    AirDistancePerTime = Code402,
+    AverageSpeed = Code403,
+    AirDistanceRatio = Code404,
+    OffTrailRatio = Code405,
 }
 
 public enum Stage
@@ -31,6 +47,12 @@ public enum Stage
     Step3 = 3,
     Step4 = 4,
     Step5 = 5,
+    UI = Step0,
+    GameplayMode = Step1,
+    Crash = Step2,
+    PlayerDeath = Step3,
+    Finish = Step4,
+    PlayerPath = Step5,
 }
 
 public enum Pose
@@ -41,6 +63,17 @@ public enum Pose
     Lean = 3,
     Crouch = 4,
     Jump = 5,
+    None = 0,
+    Personal = 1,
+    Daily = 2,
+    Weekly = 3,
+    Monthly = 4,
+    Alltime = 5,
+    Participant = Personal,
+    Bronze = Daily,
+    Silver = Weekly,
+    SilverGold = Monthly,
+    Gold = Alltime,
 }
 
 public enum Alignment
@@ -48,12 +81,21 @@ public enum Alignment
     Left = 0,
     Center = 1,
     Right = 2,
+    Unknown = 3,
+    Air = Unknown,
+    Idle = 4,
+    IdleNode = Idle,
+    Ground = Idle,
 }
 
 public enum ToggleState
 {
     Off = 0,
     On = 1,
+    None = Off,
+    Active = Off,
+    Suppressed = On,
+    ReadOnly = 2,
 }
 
 public enum RaceState2
@@ -62,6 +104,13 @@ public enum RaceState2
     Start = 1,
     Running = 2,
     Finished = 3,
+    Toggle = 4,
+    Dropdown = 5,
+    Slider = 6,
+    Hint = 7,
+    Bool = Toggle,
+    Enum = Dropdown,
+    Int = Slider,
 }
 
 [Flags]
@@ -71,20 +120,29 @@ public enum Sides
     Left = 1,
     Right = 2,
     Both = 3,
+    Day = Left,
+    MORNING = Day,
+    Default = Day,
+    Night = Right,
+    Any = Both,
+    GOAL = Both,
+    CAPTURES = Both,
 }
 
 public enum Tier
 {
-    Lowest = 0,
-    Low = 1,
-    Medium = 2,
-    High = 3,
-    Highest = 4,
+    Undefined = 0,
+    Lowest = 1,
+    Low = 2,
+    Medium = 3,
+    High = 4,
+    Highest = 5,
 }
 
 public enum SlotIndex
 {
     Unassigned = -1,
+    None = Unassigned,
     Slot0 = 0,
     Slot1 = 1,
     Slot2 = 2,

@@ -96,7 +96,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
     public override void Show(Action onComplete)
     {
 
-        var saveGameComponent = SettingsManager.ProfileStore.Settings;
+        var saveGameComponent = SettingsManager.ProfileStore.Data;
 
 
         m_bodyIndex = m_availableBodyTypes.IndexOf(saveGameComponent.GameProperties.ActiveBodyType);
@@ -315,7 +315,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
 
     private void UpdateParts(int index)
     {
-        GameSettings save = SettingsManager.ProfileStore.Settings;
+        GameSettings save = SettingsManager.ProfileStore.Data;
         switch (m_activeCategory)
         {
             case RiderCategory.Body:
@@ -451,7 +451,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
 
     private void UpdateColorIndex(int index)
     {
-        GameSettings save = SettingsManager.ProfileStore.Settings;
+        GameSettings save = SettingsManager.ProfileStore.Data;
         if (m_activeCategory == RiderCategory.Skin)
         {
             m_colorIndex = index;
@@ -623,7 +623,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
     {
         if(m_riderSkinIndex != m_riderSkinIndexNotConfirmed)
         {
-            var save= SettingsManager.ProfileStore.Settings;
+            var save= SettingsManager.ProfileStore.Data;
             save.GameProperties.ActiveRiderSkinID = m_riderSkinIndex.ID;
             PlayerUpdated();
         }

@@ -16,7 +16,8 @@ public abstract partial class SaveRecord {
 	}
 
 	public void MigrateVersion() {
-		if (SettingsManager.TryGetSavedVersion(out int savedVersion, out int currentVersion)) {
+		if (SettingsManager.TryGetSavedVersion(out int savedVersion, out _)) {
+			int currentVersion = AppVersion.MajorVersion();
 			OnMigrate(savedVersion, currentVersion);
 			PropertyInfo[] props = this.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
 			for (int i = 0; i < props.Length; i++) {
@@ -66,6 +67,8 @@ public abstract partial class SaveRecord {
 		private bool m_publishing;
 
 		public bool IsEnabled { get; set; }
+
+		protected abstract GameEvent ChangeEvent { get; }
 
 		public void Attach(SaveRecord owner, SaveDataBase store) {
 			m_owner = owner;

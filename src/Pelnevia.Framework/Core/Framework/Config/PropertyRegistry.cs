@@ -30,8 +30,8 @@ public class PropertyRegistry {
 		PropertyInfo[] props = group.GroupType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
 		for (int i = 0; i < props.Length; i++) {
 			foreach (ControlAttribute control in props[i].GetCustomAttributes(typeof(ControlAttribute), false)) {
-				if (PlatformInfo.IsCurrentPlatform(control.Platform)) {
-					return;
+				if (!PlatformInfo.IsCurrentPlatform(control.Platform)) {
+					continue;
 				}
 				PropertyEntry entry = new PropertyEntry(props[i], control, group.GetOwner(m_settings));
 				group.Entries.Add(entry);

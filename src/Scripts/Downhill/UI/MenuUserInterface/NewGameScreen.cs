@@ -35,9 +35,9 @@ public class RouteSelectionScreen : GameMenuSubScreen
 	public override void Show(System.Action callback)
 	{
 		//Fix missing mountain ID in player savegame
-		if (SettingsManager.ProfileStore.Settings.GameProperties.ActiveFullTrackRouteID != string.Empty)
+		if (SettingsManager.ProfileStore.Data.GameProperties.ActiveFullTrackRouteID != string.Empty)
 		{
-			TrackSelector.SelectMountain(TrackSelector.GetMountainForRoute(SettingsManager.ProfileStore.Settings.GameProperties.ActiveFullTrackRouteID));
+			TrackSelector.SelectMountain(TrackSelector.GetMountainForRoute(SettingsManager.ProfileStore.Data.GameProperties.ActiveFullTrackRouteID));
 		}
 
 		ApplyScreenTitle();
@@ -143,7 +143,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 
 		//Calculate total number of objectives completed.
 		int flowersTotal = TrackSelector.GetCurrentMountain().CountRunsInCategory(SessionState.Default);
-		int flowersCollected = SettingsManager.ProfileStore.Settings.Unlocks.CountCollected(mountainID, SessionState.Default);
+		int flowersCollected = SettingsManager.ProfileStore.Data.Unlocks.CountItemUnlocks(mountainID, SessionState.Default);
 
 		m_flowersFoundDisplay.text = flowersCollected + " / " + flowersTotal;
 
@@ -164,7 +164,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		Mountain activeMountain = TrackSelector.GetCurrentMountain();
 		string modeID = activeMountain.GetTrail(0).ID;
 
-		if (SettingsManager.ProfileStore.Settings.Rewards.HasAnyOfKind(GameSettings.RewardStateSettings.RewardKind.TrailUnlock))
+		if (SettingsManager.ProfileStore.Data.Rewards.HasAnyOfKind(GameSettings.RewardStateSettings.RewardKind.TrailUnlock))
 		{
 			//Put all time trial IDs inside their own list.
 			List<int> timeTrialIDs = new List<int>(8);
@@ -174,7 +174,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 				timeTrialIDs.Add(ItemCodes.GetModeIDNumber(activeMountain.GetTrail(i).ID));
 			}
 
-			List<int> timePassedBuckets = SettingsManager.ProfileStore.Settings.Rewards.GetRewardIds(timeTrialIDs);
+			List<int> timePassedBuckets = SettingsManager.ProfileStore.Data.Rewards.GetRewardIds(timeTrialIDs);
 
 			int ID = 0;
 			int magnitude = 0;

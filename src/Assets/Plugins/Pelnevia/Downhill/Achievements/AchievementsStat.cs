@@ -26,7 +26,7 @@ namespace Pelnevia.Downhill.Achievements
                 .Where(ach => ach.Kind == AchievementKind.Cumulative)
                 .Select(ach =>
                 {
-                    if (settings.Achievements.IsAchievementCompleted(ach.SortOrder))
+                    if (settings.Achievements.HasAchievement(ach.SortOrder))
                         ach.Unlock();
                     return ach;
                 })
@@ -99,7 +99,7 @@ namespace Pelnevia.Downhill.Achievements
 
         private void SetAchievementStatus(Achievement ach)
         {
-            SettingsManager.ProfileStore.Settings.Achievements.UpSertAchievementData(ach.SortOrder);
+            SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
         }
 
         public float GetAchievementValue(int id)

@@ -47,7 +47,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IPanelTransition
 
     public void Initialize()
     {
-        m_activeSettings = SettingsManager.UserSettingsStore.Current.Input;
+        m_activeSettings = SettingsManager.UserSettingsStore.Data.Input;
         m_adaptiveControlsActive = GameConfig.ActiveConfig.showGamepadConfig || GameConfig.ActiveConfig.showKeyboardMouseConfig;
 
         SetupAdaptiveInput();

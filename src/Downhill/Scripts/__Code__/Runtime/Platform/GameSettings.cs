@@ -15,6 +15,7 @@ public partial class GameSettings : SaveRecord
 	[SerializeField] private RewardStateSettings rwd;				 // Reward states
 	[SerializeField] private AchievementSettings acv;				 // Achievements granted
 	[SerializeField] private StatisticsSettings sts;             // Saved statistics data  
+	[SerializeField] private SocialSettings scl;                 // Social credentials
  
 	public GameSettings()
 	{
@@ -34,7 +35,7 @@ public partial class GameSettings : SaveRecord
 		}
 	}
 	
-	public SocialSettings	Social		{ get; private set; }
+	public SocialSettings	Social		{ get { return scl; } private set { scl = value; } }
 	public UnlockSettings 	Unlocks 		{ 
 		get { return unlock; }
 		private set { unlock = value; } 
@@ -63,15 +64,15 @@ public partial class GameSettings : SaveRecord
 
 	public void SaveProgress()
 	{
-		SettingsManager.ProfileStore.SaveUserPreferences(true);
+		SettingsManager.ProfileStore.Save(true);
 	}
 
     protected override void OnLoaded()
     {
         if (!Application.isPlaying)
             return;
-        ProgressionManager.ProgressionDatabase.CloudSyncBegin(this);
-        AchievementManager.Achievements.CloudSyncBegin(this);
+        ProgressionManager.ProgressionDatabase.LoadFromSave(this);
+        AchievementManager.Achievements.ApplyContextChanges(this);
     }
 
 	#region Unlock Settings
@@ -114,7 +115,7 @@ public partial class GameSettings : SaveRecord
 			timeOfDayValue = 1;
 		}
 
-		protected override GameEvent Mode
+		protected override GameEvent ChangeEvent
 		{
 			get { return default(GameEvent); }
 		}
@@ -336,7 +337,7 @@ public partial class GameSettings : SaveRecord
 				}
 
 			if( !hasTargetMount )
-				trackRouteId = TrackRoutes[0].GetTrail(0).ID;
+				trackRouteId = TrackRoutes[0].GetTrail(0).Name;
 
 			if( shouldDirtySettings )
 				Run(true);
@@ -418,7 +419,7 @@ public partial class GameSettings : SaveRecord
 			return Mathf.RoundToInt(ItemCodes.GetItemTypeId(itemTypeName) * 0.01f) * 100;
 		}
 		
-		protected override GameEvent Mode
+		protected override GameEvent ChangeEvent
 		{
 			get { return default(GameEvent); }
 		}
@@ -436,7 +437,14 @@ public partial class GameSettings : SaveRecord
 			Level2 = 20,
 			Level2Bonus = 21,
 			Level3 = 30,
-			Level3Bonus = 31		
+			Level3Bonus = 31,
+			TrailInformation = 1,
+			TrailUnlock = TrailInformation,
+			GameMode = TrailInformation,
+			Vehicle = 2,
+			VEHICLE_UNLOCK = Vehicle,
+			VehicleVariant = 3,
+			RiderSkin = 4
 		}
 
 		[System.Serializable]
@@ -524,7 +532,7 @@ public partial class GameSettings : SaveRecord
 			return rwdIds;
 		}
 
-		protected override GameEvent Mode
+		protected override GameEvent ChangeEvent
 		{
 			get { return default(GameEvent); }
 		}
@@ -572,7 +580,7 @@ public partial class GameSettings : SaveRecord
 			Run(false);
 		}
 
-		protected override GameEvent Mode
+		protected override GameEvent ChangeEvent
 		{
 			get { return default(GameEvent); }
 		}
@@ -603,7 +611,7 @@ public partial class GameSettings : SaveRecord
 			get { return globalAggregatorCollection; }
 		}
 
-		protected override GameEvent Mode
+		protected override GameEvent ChangeEvent
 		{
 			get { return default(GameEvent); }
 		}

@@ -31,13 +31,13 @@ public class UserSettings : SaveRecord
 
         //graphics
         graphics.PostEffects = true;
-        graphics.QualityLevel = Tier.High;
         graphics.ShadowQuality = SlotKind.High;
         graphics.AmbientOcclusion = SlotKind.High;
         graphics.AntiAliasing = SlotKind.High;
         graphics.DepthOfField = SlotKind.High;
         graphics.Particles = SlotKind.High;
         graphics.Water = SlotKind.High;
+        graphics.QualityLevel = Tier.High;
 
         //display
         display.Resolution = Screen.currentResolution;
@@ -143,7 +143,7 @@ public class UserSettings : SaveRecord
         [SerializeField] bool bld;
         [SerializeField] int lng;
 
-        protected override GameEvent Category => GameEvent.GAME_SETTINGS_CHAPTER_GAME;
+        protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_GAME;
 
         public int MainVersion { get => mnV; set { if (mnV != value) { mnV = value; Run(false); } } }
         public int SubVersion { get => sbV; set { if (sbV != value) { sbV = value; Run(false); } } }
@@ -169,9 +169,9 @@ public class UserSettings : SaveRecord
         [SerializeField] int adMO;
         [SerializeField] bool hptc;
 
-        protected override GameEvent Category => GameEvent.GAME_SETTINGS_CHAPTER_INPUT;
+        protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_INPUT;
 
-        public InputManager.InputMethod Mode { get => InputManager.InputMethod.Adaptive; set { if (mod != (int)value) { mod = (int)value; Run(false); } } }
+        public InputManager.InputMethod Mode { get => (InputManager.InputMethod)mod; set { if (mod != (int)value) { mod = (int)value; Run(false); } } }
         [Dropdown("OPTIONS_CONTROLS_GAMEPAD", typeof(Pelnevia.Downhill.Input.Devices.GamepadConfigurations_LOCA), false, 10, false, TargetPlatform.Everything)]
         public Pelnevia.Downhill.Input.Devices.GamepadConfigurations AdaptiveGamepad { get => (Pelnevia.Downhill.Input.Devices.GamepadConfigurations)adGP; set { if (adGP != (int)value) { adGP = (int)value; Run(true); } } }
         [Dropdown("OPTIONS_CONTROLS_KEYBOARD", typeof(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations_LOCA), false, 20, false, TargetPlatform.Everything)]
@@ -181,7 +181,7 @@ public class UserSettings : SaveRecord
         [Toggle("OPTIONS_CONTROLS_VIBRATION", 12, true, TargetPlatform.Everything)]
         public bool Haptic { get => hptc; set { if (hptc != value) { hptc = value; Run(false); } } }
         [Obsolete("Old input method, not used anymore at the moment! Do not show in settings menu.")]
-        public TouchInput.TouchControlMode Touch_UIMode { get => TouchInput.TouchControlMode.Adaptive; set => throw new NotImplementedException("Deprecated input mode"); }
+        public TouchInput.TouchControlMode Touch_UIMode { get => TouchInput.TouchControlMode.Adaptive; set { } }
     }
 
     /// <summary>
@@ -201,7 +201,7 @@ public class UserSettings : SaveRecord
             AvaiableResolutions = Screen.resolutions;
         }
 
-        protected override GameEvent Category => GameEvent.GAME_SETTINGS_CHAPTER_DISPLAY;
+        protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_DISPLAY;
 
         public Resolution Resolution { get => dRs; set { if(!dRs.Equals(value)) { dRs = value; Run(false); } } }
         [Dropdown("OPTIONS_DISPLAY_RESOLUTION", typeof(ResolutionOptions), false, 0, false, TargetPlatform.Demo | TargetPlatform.Release | TargetPlatform.PC)]        
@@ -278,7 +278,7 @@ public class UserSettings : SaveRecord
         bool m_isCustom = false;
         bool m_isOverriding = false;
 
-        protected override GameEvent Category => GameEvent.GAME_SETTINGS_CHAPTER_GRAPHICS;
+        protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_GRAPHICS;
 
         [Dropdown("OPTIONS_GRAPHICS_PRESET", typeof(QualityPreset_LOCA), false, 0, true, TargetPlatform.Everything)]
         public Tier QualityLevel
@@ -326,7 +326,7 @@ public class UserSettings : SaveRecord
         }
         public bool PostEffects
         {
-            get => true;
+            get => pFX;
             set {
                 if (pFX != value) { 
                     pFX = value;
@@ -389,7 +389,7 @@ public class UserSettings : SaveRecord
         [SerializeField] int vUI;
         [SerializeField] int vMu;
 
-        protected override GameEvent Category => GameEvent.GAME_SETTINGS_CHAPTER_AUDIO;
+        protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_AUDIO;
 
         [Slider("OPTIONS_AUDIO_MASTER", 0, 100, 5, 0, true, TargetPlatform.Everything)]
         public int MasterVolume { get => vMst; set { if (vMst != value) { vMst = Mathf.Clamp(value, 0, 100); Run(false); } } }

@@ -28,7 +28,7 @@ public class RiderModelBuilder
 
                 return CreateRider(
                     vehicleConfiguration,
-                    vehicleConfiguration.GetRiderMeshList(parameters.GameProperties.GetBikeSkinID(vehicleConfiguration.ID)),
+                    vehicleConfiguration.GetRiderMeshList(parameters.GameProperties.GetVariantId(vehicleConfiguration.ID)),
                     skinConfiguration.GetColorizedMeshes(parameters.GameProperties.ActiveBodyType, parameters.GameProperties.ActiveRiderHair, parameters.GameProperties.ActiveRiderHelmet),
                     parameters.GameProperties.ActiveRiderSkinColor,
                     parameters.GameProperties.ActiveRiderHairColor, visibleLayer);

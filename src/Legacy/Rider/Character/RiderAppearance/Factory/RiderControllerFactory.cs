@@ -8,6 +8,6 @@ public class RiderControllerFactory
 
     private GameSettings GetSettings(int slot)
     {
-        return SettingsManager.ProfileStore.CurrentSettings;
+        return SettingsManager.ProfileStore.Data;
     }
 }

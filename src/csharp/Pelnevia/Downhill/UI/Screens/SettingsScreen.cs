@@ -41,7 +41,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		protected override void OnInitialize()
 		{
-			m_settings = SettingsManager.UserSettingsStore.Settings;
+			m_settings = SettingsManager.UserSettingsStore.Data;
 			InitializeSettings();
 
 			m_categoryButtonMouseHoverColor = new UnityEngine.UI.ColorBlock();
@@ -67,7 +67,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		protected override void OnBeginShow()
 		{
-			SettingsManager.UserSettingsStore.SettingsMenuState = ToggleState.On;
+			SettingsManager.UserSettingsStore.State = ToggleState.On;
 
 			m_defaultSelection = m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).gameObject;
 			SelectDefault();
@@ -84,7 +84,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		protected override void OnBeginHide()
 		{
-			SettingsManager.UserSettingsStore.SettingsMenuState = ToggleState.Off;
+			SettingsManager.UserSettingsStore.State = ToggleState.Off;
 			EventBus.RemoveListener(GameEvent.Input_Changed_InputDevice, OnInputDeviceChanged);
 			EventBus.RemoveListener(GameEvent.Input_Changed_ActionMode_Settings, OnChanged_MenuContext);
 		}
@@ -144,12 +144,12 @@ namespace Pelnevia.Downhill.UI.Screens
 						break;
 
 					case RaceState2.Enum:
-						CreateSettingsEntry_Enum(tmp.Name, tmp.AsFloatEntry.Options, tmp.AsFloatEntry.CanChange, tmp.GetValue<int>, tmp.SetValue<int>, container);
+						CreateSettingsEntry_Enum(tmp.Name, tmp.AsFloatEntry.Options, tmp.AsFloatEntry.localized, tmp.GetValue<int>, tmp.SetValue<int>, container);
 						break;
 
 					case RaceState2.Int:
-						CreateSettingsEntry_Slider(tmp.Name, tmp.AsBoolEntry.Min,
-							tmp.AsBoolEntry.Max, tmp.AsBoolEntry.DefaultValue, tmp.GetValue<int>, tmp.SetValue<int>,
+						CreateSettingsEntry_Slider(tmp.Name, tmp.AsBoolEntry.MinValue,
+							tmp.AsBoolEntry.MaxValue, tmp.AsBoolEntry.Step, tmp.GetValue<int>, tmp.SetValue<int>,
 							container);
 						break;
 

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 public class InputManager : Singleton<InputManager> {
-	public enum InputMethod { Keyboard, Gamepad, Mouse, Touch };
+	public enum InputMethod { Keyboard, Gamepad, Mouse, Touch, Adaptive };
 	private InputMethod currentInputMethod;
 
 	private List<PlayerInputBehaviour> controllerPrompts;
@@ -127,7 +127,7 @@ public class InputManager : Singleton<InputManager> {
 		inputTypeDict.Add(inputType, controllerPrompts.Count-1);
 		currentInputMethod = promptType;
 
-		SettingsManager.UserSettingsStore.Data.InputSettings.Mode = currentInputMethod;
+		SettingsManager.UserSettingsStore.Data.Input.Mode = currentInputMethod;
 		EventBus.Publish(GameEvent.InputChange);
 		return prompt;
 	}

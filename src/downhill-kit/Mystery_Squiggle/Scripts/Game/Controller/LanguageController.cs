@@ -37,7 +37,7 @@ public class Localizer : Singleton<Localizer> {
 	}
 
 	private void SwitchActiveLanguage() {
-		Language language = SettingsManager.UserSettingsStore.Data.VideoSettings.Language;
+		Language language = SettingsManager.UserSettingsStore.Data.Game.Language;
 		if (CurrentLanguage != language) {
 			LoadLanguageFile(language);
 			EventBus.Publish(GameEvent.LocalizationLanguageChanged);

@@ -39,7 +39,7 @@ public class CollisionParticleEmitter : MonoBehaviour
 
         m_transform = m_particleSystem.transform;
 
-        m_allowBlood = GameConfig.ActiveConfig.allowBlood && SettingsManager.UserSettingsStore.Data.options.Blood;
+        m_allowBlood = GameConfig.ActiveConfig.allowBlood && SettingsManager.UserSettingsStore.Data.Game.Blood;
         
 	}
 

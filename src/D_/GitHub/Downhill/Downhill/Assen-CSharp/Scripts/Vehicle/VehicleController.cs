@@ -648,7 +648,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 
 	private void OnGameResumed()
 	{
-		if (SceneFlow.State != SceneFlowState.Playing)
+		if (SceneFlow.State != SceneFlow.SceneFlowState.Playing)
 		{
 			return;
 		}

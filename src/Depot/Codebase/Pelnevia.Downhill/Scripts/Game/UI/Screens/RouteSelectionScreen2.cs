@@ -155,7 +155,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         int gameModeIndex = 0;
         int gameModeCount = GameConfig.ActiveConfig.enabledGameModes.Length;
-        int activeGameModeID = SettingsManager.ProfileStore.Settings.GameProperties.ActiveGameModeID;
+        int activeGameModeID = SettingsManager.ProfileStore.Data.GameProperties.ActiveGameModeID;
         //find the index of the active game mode
         for (; gameModeIndex < gameModeCount; gameModeIndex++)
         {

@@ -18,7 +18,7 @@ public class MountainItemTracker : ImpactTriggerBase
     {
         m_mountainID      = TrackSelector.GetCurrentMountain().racePath;
         m_collectibleUIDisplay = GetComponent<ISwitchable>();
-        m_isCollected     = SettingsManager.ProfileStore.SaveData.mastery.CollectibleExists( m_mountainID, m_itemPerMountainID, m_itemCategory );
+        m_isCollected     = SettingsManager.ProfileStore.Data.Unlocks.HasItemUnlock( m_mountainID, m_itemPerMountainID, m_itemCategory );
         m_collectibleUIDisplay.SetState( m_isCollected, m_itemPerMountainID );
         yield break;
     }
@@ -27,7 +27,7 @@ public class MountainItemTracker : ImpactTriggerBase
     {
         if ( !m_isCollected )
         {
-            SettingsManager.ProfileStore.SaveData.mastery.AddCollectibleInLevel( TrackSelector.GetCurrentMountain().racePath, m_itemPerMountainID, m_itemCategory );
+            SettingsManager.ProfileStore.Data.Unlocks.AddItemUnlock( TrackSelector.GetCurrentMountain().racePath, m_itemPerMountainID, m_itemCategory );
 
             CheckMountainFlowersProgress();
 
@@ -45,7 +45,7 @@ public class MountainItemTracker : ImpactTriggerBase
         int collectedTileCount = 0;
         for ( int i = 0; i < flowerCountInTracks; i++ )
         {
-            if ( SettingsManager.ProfileStore.SaveData.mastery.CollectibleExists( m_mountainID, flowersPerTrack[ i ].Index, m_itemCategory ) )
+            if ( SettingsManager.ProfileStore.Data.Unlocks.HasItemUnlock( m_mountainID, flowersPerTrack[ i ].Index, m_itemCategory ) )
             {
                 collectedTileCount++;
             }

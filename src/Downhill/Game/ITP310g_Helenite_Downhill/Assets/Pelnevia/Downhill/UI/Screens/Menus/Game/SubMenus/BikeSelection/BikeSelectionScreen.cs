@@ -89,7 +89,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
     public override void Show(System.Action onCompleteAction)
     {
-        SettingsManager.ProfileStore.MenuInputMode = ToggleState.On;
+        SettingsManager.ProfileStore.State = ToggleState.On;
         this.gameObject.SetActive(true);
 
         ApplyScreenTitle();
@@ -106,9 +106,9 @@ public class BikeSelectionScreen : GameMenuSubScreen
         m_vehiclesList = GameConfig.ActiveConfig.vehicleDB
             .GetAllUnlockedCustomizationVariants();
 
-        if (SettingsManager.ProfileStore.Settings.GameProperties.ActiveVehicle >= 0)
+        if (SettingsManager.ProfileStore.Data.GameProperties.ActiveVehicle >= 0)
         {
-            int selectedVehicle = SettingsManager.ProfileStore.Settings.GameProperties.ActiveVehicle;
+            int selectedVehicle = SettingsManager.ProfileStore.Data.GameProperties.ActiveVehicle;
 
             m_activeBikeVariantIndex = GameConfig.ActiveConfig.vehicleDB.
                 GetAllUnlockedCustomizationVariants().
@@ -131,7 +131,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
     public override void Hide(System.Action onCompleteAction)
     {
-        SettingsManager.ProfileStore.MenuInputMode = ToggleState.Off;
+        SettingsManager.ProfileStore.State = ToggleState.Off;
 
         SetBikeVariant(m_activeBikeVariantIndex, m_activePaintJobIndex);
 
@@ -150,8 +150,8 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
     private void SetBikeVariant(int bikeVariantIndex, int paintJobIndex)
     {
-        SettingsManager.ProfileStore.Settings.GameProperties.ActiveVehicle = m_vehiclesList[m_activeBikeVariantIndex].ID;
-        SettingsManager.ProfileStore.Settings.GameProperties.SetPaintJobForVehicle(m_vehiclesList[m_activeBikeVariantIndex].ID, m_variants[paintJobIndex].ID);
+        SettingsManager.ProfileStore.Data.GameProperties.ActiveVehicle = m_vehiclesList[m_activeBikeVariantIndex].ID;
+        SettingsManager.ProfileStore.Data.GameProperties.SetVariant(m_vehiclesList[m_activeBikeVariantIndex].ID, m_variants[paintJobIndex].ID);
     }
 
 
@@ -230,11 +230,11 @@ public class BikeSelectionScreen : GameMenuSubScreen
         m_variants = m_vehiclesList[m_activeBikeVariantIndex].
             GetUnlockedCustomizationVariants();
 
-        if (SettingsManager.ProfileStore.Settings.GameProperties.GetPaintJobForVehicle(m_vehiclesList[m_activeBikeVariantIndex].ID) >= 0)
+        if (SettingsManager.ProfileStore.Data.GameProperties.GetVariantId(m_vehiclesList[m_activeBikeVariantIndex].ID) >= 0)
         {
             int selectedPaintJob = SettingsManager
-                .ProfileStore.Settings.GameProperties
-                .GetPaintJobForVehicle(m_vehiclesList[m_activeBikeVariantIndex].ID);
+                .ProfileStore.Data.GameProperties
+                .GetVariantId(m_vehiclesList[m_activeBikeVariantIndex].ID);
 
             m_activePaintJobIndex = m_variants.
                 FindIndex(x => x.ID == selectedPaintJob);
