@@ -17,6 +17,9 @@ namespace Pelnevia.Downhill {
 			public int SortOrder;
 			public Sprite Picture;
 			public Sprite Thumbnail;
+			public Sprite NightPreviewImage;
+			public string MountainLocation;
+			public int MountainHeight;
 #pragma warning restore 0649
 		}
 

@@ -103,7 +103,7 @@ public static class TextFormatter2
 				s_builder.Append(" ").Append(Localizer.Translate(LocalizationTable.rowIds.GOALS_GENERIC_WITH.ToString())).Append(" ")
 					.Append(Localizer.Translate(LocalizationTable.rowIds.GENERIC_BIKE.ToString()))
 					.Append(" ")
-					.Append(Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicle(goal.secondaryIndex).nameLocaKey));
+					.Append(Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(goal.secondaryIndex).nameLocaKey));
 			}
 		}
 		else if (goal.HasRate)
@@ -175,9 +175,9 @@ public static class TextFormatter2
 		RewardKind rewardKind = RewardKind.Unlocked;
 		if (message.HasTrail)
 		{
-			string text = message.Trail.RouteId;
+			string text = message.Trail.TrailName;
 			Mountain mountain = TrackSelector.GetMountainForRoute(text);
-			bool flag = mountain.GetTrail(0).RouteId == message.Trail.RouteId;
+			bool flag = mountain.GetTrail(0).Name == message.Trail.TrailName;
 			bool flag2 = message.Trail.GameModeId == 1;
 			bool flag3 = message.Trail.TimeOfDay == Sides.Default;
 			bool flag4 = mountain.Name == TrackSelector.GetCurrentMountain().Name;
@@ -188,7 +188,7 @@ public static class TextFormatter2
 					if (flag)
 					{
 						list.Add(Localizer.Translate(LocalizationTable.rowIds.GENERIC_NEWMOUNTAIN.ToString()));
-						colorVideString = Localizer.Translate(TrackSelector.GetMountainForRoute(text).Details.NameKey);
+						colorVideString = Localizer.Translate(TrackSelector.GetMountainForRoute(text).Details.Title);
 					}
 					else if (flag4)
 					{
@@ -224,7 +224,7 @@ public static class TextFormatter2
 		else if (message.HasVehicle)
 		{
 			rewardKind = RewardKind.Collected;
-			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicle(message.VehicleId).nameLocaKey);
+			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(message.VehicleId).nameLocaKey);
 			if (valueOnly)
 			{
 				list.Add(Localizer.Translate(LocalizationTable.rowIds.GENERIC_NEWBIKEPART.ToString()));
@@ -237,7 +237,7 @@ public static class TextFormatter2
 		else if (message.HasCustomization)
 		{
 			int b = VehicleCustomizationVariant.GetVehicleId(message.CustomizationId);
-			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicle(b).nameLocaKey);
+			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(b).nameLocaKey);
 			if (valueOnly)
 			{
 				list.Add(Localizer.Translate(LocalizationTable.rowIds.GENERIC_NEWPAINTJOB.ToString()));
@@ -249,7 +249,7 @@ public static class TextFormatter2
 		}
 		else if (message.HasSkin)
 		{
-			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.riderDB.GetRider(message.SkinId).nameLocaKey);
+			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.riderDB.FindConfiguration(message.SkinId).nameLocaKey);
 			if (valueOnly)
 			{
 				list.Add(Localizer.Translate(LocalizationTable.rowIds.GENERIC_NEWOUTFIT.ToString()));

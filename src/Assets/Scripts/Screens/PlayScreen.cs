@@ -467,7 +467,7 @@ namespace Pelnevia.Downhill.UI.Screens
             if (!m_showGoals)
                 return;
 
-            var entries = ProgressionManager.ProgressionDatabase.GetProgressAssets(TrackSelector.GetCurrentRouteInfo().ProgressPreset, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
+            var entries = ProgressionManager.ProgressionDatabase.GetProgressAssets(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
 
             int entriesReadCount = 0;
             string entryString = string.Empty;
@@ -543,7 +543,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void SetupProgressUI()
         {
-            var value = TrackSelector.GetCurrentRouteInfo().SectionCount - 1;
+            var value = TrackSelector.GetCurrentRouteInfo().Id - 1;
             m_sectionDisplay.text = (Mathf.Min(RunController.CurrentRace.CurrentSection + 1, value)).ToString() + "/" + value.ToString();
         }
 

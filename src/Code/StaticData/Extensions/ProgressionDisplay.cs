@@ -38,7 +38,7 @@ public class ProgressionDisplay : MonoBehaviour
 
             for (int j = 0; j < TrackSelector.GetMountain(i).TrailCount; j++)
             {
-                if (TrackSelector.GetMountain(i).GetTrail(j).GetState(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.GOAL))
+                if (TrackSelector.GetMountain(i).GetTrail(j).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.GOAL))
                 {
                     current_unlocked_trails++;
                 }
@@ -57,7 +57,7 @@ public class ProgressionDisplay : MonoBehaviour
             {
                 for (int k = 0; k < GameConfig.ActiveConfig.enabledGameModes.Length; k++)
                 {
-                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.GetProgressionEntries(TrackSelector.GetMountain(i).GetTrail(j).hash, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.GOAL);
+                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.GetProgressionEntries(TrackSelector.GetMountain(i).GetTrail(j).Name, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.GOAL);
 
                     overall_goals += goals.Count;
 
@@ -79,12 +79,12 @@ public class ProgressionDisplay : MonoBehaviour
         int overall_paintjobs = 0;
 
 
-        List<VehicleConfiguration> unlockable_vehicles = GameConfig.ActiveConfig.vehicleDB.GetAllVehicleConfigurations();
+        List<VehicleConfiguration> unlockable_vehicles = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigurations();
 
         for (int i = 0; i < unlockable_vehicles.Count; i++)
         {
 
-            List<VehicleCustomizationVariant> cosmetics = unlockable_vehicles[i].GetCosmeticVariants();
+            List<VehicleCustomizationVariant> cosmetics = unlockable_vehicles[i].GetVariants();
 
 
             overall_paintjobs += cosmetics.Count;
@@ -110,7 +110,7 @@ public class ProgressionDisplay : MonoBehaviour
 
         int current_outfits = 0;
 
-        List<RiderSkinConfiguration> riders = GameConfig.ActiveConfig.riderDB.GetAllSkins();
+        List<RiderSkinConfiguration> riders = GameConfig.ActiveConfig.riderDB.GetConfigurations();
         int overall_outfits = riders.Count;
 
         for (int i = 0; i < riders.Count; i++)

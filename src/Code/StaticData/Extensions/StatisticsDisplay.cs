@@ -33,7 +33,7 @@ public class StatisticsDisplay : MonoBehaviour
         List<Mountain> avaliable_mountains_stats = new List<Mountain>();
         available_vehicles_stats.Clear();
 
-        List<VehicleConfiguration> available_vehicles = GameConfig.ActiveConfig.vehicleDB.GetAllVehicleConfigurations();
+        List<VehicleConfiguration> available_vehicles = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigurations();
 
         for (int i = 0; i < available_vehicles.Count; i++)
         {
@@ -62,7 +62,7 @@ public class StatisticsDisplay : MonoBehaviour
         for (int i = 0; i < avaliable_mountains_stats.Count; i++)
         {
             statisticsCategory.Add(StatsTracker.AggregatorCollection.GetMountainAggregator(avaliable_mountains_stats[i].Name));
-            categoryDisplayNames.Add(avaliable_mountains_stats[i].Details.name_displayName);
+            categoryDisplayNames.Add(avaliable_mountains_stats[i].Details.Title);
         }
 
         for (int i = 0; i < available_vehicles_stats.Count; i++)

@@ -77,7 +77,7 @@ namespace Pelnevia.Downhill.Progression
         /// </summary>
         private void UpdateVehicleUnlocks()
         {
-            foreach (var vehicle in GameConfig.ActiveConfig.vehicleDB.GetAllConfigurations())
+            foreach (var vehicle in GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigurations())
             {
                 vehicle.SetUnlockCount(GetVehicleUnlockCount(vehicle.ID));
             }
@@ -89,7 +89,7 @@ namespace Pelnevia.Downhill.Progression
             {
                 progressionEntry.ResetUnlock();
             }
-            foreach (var vehicleConfiguration in GameConfig.ActiveConfig.vehicleDB.GetAllConfigurations())
+            foreach (var vehicleConfiguration in GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigurations())
             {
                 vehicleConfiguration.ResetUnlock();
                 foreach (var variant in vehicleConfiguration.GetVariants())
@@ -195,14 +195,14 @@ namespace Pelnevia.Downhill.Progression
         /// </summary>
         private bool IsCorrectRiderDaytimeIndex(ProgressionEntry entry, int daytimeIndex)
         {
-            return daytimeIndex == entry.Reward.Trail.TimeOfDay;
+            return daytimeIndex == entry.Reward.Trail.GameModeId;
         }
         /// <summary>
         /// Checks for match of the rewarded trail's mode.
         /// </summary>
         private bool IsCorrectRewardMode(ProgressionEntry entry, Sides mode)
         {
-            return mode == entry.Reward.Trail.Mode;
+            return mode == entry.Reward.Trail.TimeOfDay;
         }
         /// <summary>
         /// Checks for match of the rewarded vehicle.

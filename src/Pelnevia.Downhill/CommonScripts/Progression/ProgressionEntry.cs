@@ -93,16 +93,16 @@ namespace Pelnevia.Downhill.Progression
         {
             if (!string.IsNullOrEmpty(m_rewards.Trail.TrailName))
             {
-                if (m_rewards.Trail.TimeOfDay > -1 && m_rewards.Trail.Mode != Sides.Any)
+                if (m_rewards.Trail.GameModeId > -1 && m_rewards.Trail.TimeOfDay != Sides.Any)
                 {
                     var trail = TrackSelector.GetRouteInfo(m_rewards.Trail.TrailName);
                     if (trail != null)
                     {
-                        trail.SetFlags(IsUnlocked, m_rewards.Trail.Mode, m_rewards.Trail.TimeOfDay);
+                        trail.SetFlags(IsUnlocked, m_rewards.Trail.TimeOfDay, m_rewards.Trail.GameModeId);
                         if (withUi)
                         {
                             TryShowRewardUI(GameSettings.RewardStateSettings.RewardKind.TrailInformation, TrackSelector.GetSavedValue(
-                                trail.Name, m_rewards.Trail.TimeOfDay, m_rewards.Trail.Mode));
+                                trail.Name, m_rewards.Trail.GameModeId, m_rewards.Trail.TimeOfDay));
                         }
 
                     }
@@ -124,7 +124,7 @@ namespace Pelnevia.Downhill.Progression
         {
             if (m_rewards.VehicleId > -1)
             {
-                var vehicleConfig = GameConfig.ActiveConfig.vehicleDB.GetConfigurationAt(m_rewards.VehicleId);
+                var vehicleConfig = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(m_rewards.VehicleId);
                 vehicleConfig.UpdateUnlockState();
                 if (withUi)
                 {
@@ -142,7 +142,7 @@ namespace Pelnevia.Downhill.Progression
         {
             if (m_rewards.CustomizationId > -1)
             {
-                var vehicleConfigList = GameConfig.ActiveConfig.vehicleDB.GetAllConfigurations();
+                var vehicleConfigList = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigurations();
                 foreach (var config in vehicleConfigList)
                 {
                     var variants = config.GetVariants();
@@ -168,7 +168,7 @@ namespace Pelnevia.Downhill.Progression
         {
             if (m_rewards.SkinId > -1)
             {
-                var skinList = GameConfig.ActiveConfig.riderDB.GetAllConfigurations();
+                var skinList = GameConfig.ActiveConfig.riderDB.GetConfigurations();
                 foreach (var skin in skinList)
                 {
                     if (skin.ID == m_rewards.SkinId)

@@ -14,7 +14,7 @@ public class ProgressionReward
 
     public bool HasTrail
     {
-        get { return Trail.TimeOfDay > -1 && Trail.Mode != Sides.None && !string.IsNullOrEmpty(Trail.TrailName); }
+        get { return Trail.GameModeId > -1 && Trail.TimeOfDay != Sides.None && !string.IsNullOrEmpty(Trail.TrailName); }
     }
 
     public bool HasVehicle
@@ -41,8 +41,8 @@ public class ProgressionReward
     public struct TrailUnlock
     {
         public string TrailName;
-        public int TimeOfDay;
-        public Sides Mode;
+        public int GameModeId;
+        public Sides TimeOfDay;
     }
 
     [Serializable]

@@ -582,11 +582,11 @@ public class RiderSelectionScreen : GameMenuSubScreen
                 {
                     m_modeCondition.gameObject.SetActive(false);
                     Mountain m = TrackSelector.GetMountainForRoute(uC.key);
-                    m_trailCondition.text = Localizer.Translate(m.Details.locaKey);
+                    m_trailCondition.text = Localizer.Translate(m.Details.Title);
                     m_goalCondition.text = $"Find {uC.rate*100f}% of all flowers!";
                 }
 
-                if (uC.key != TrackSelector.GetCurrentRouteInfo().ID)
+                if (uC.key != TrackSelector.GetCurrentRouteInfo().Name)
                 {
                     m_trailCondition.color = UiColors.DarkRed;
                 }

@@ -96,7 +96,7 @@ public class TrackSelector : Singleton<TrackSelector> {
 	}
 
 	private static string GenerateTrackName(Mountain mountain, int index) {
-		return Localizer.Translate(mountain.Details.mountainName) + " | " + Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_ROUTE.ToString()) + " " + (index + 1);
+		return Localizer.Translate(mountain.Details.Title) + " | " + Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_ROUTE.ToString()) + " " + (index + 1);
 	}
 
 	public static bool SelectRoute(int index) {

@@ -107,7 +107,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 	private void UpdateTimeOfDayAndBackgroundDisplay()
 	{
 		//If the current mountain has a night version, show button to switch, otherwise disable button. 
-		if (TrackSelector.GetCurrentMountain().GetTrail(0).IsModeAvailable(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.Night))
+		if (TrackSelector.GetCurrentMountain().GetTrail(0).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.Night))
 			m_timeOfDayDisplay.gameObject.SetActive(true);
 		else
 			m_timeOfDayDisplay.gameObject.SetActive(false);
@@ -162,7 +162,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		bool newActive = false;
 
 		Mountain activeMountain = TrackSelector.GetCurrentMountain();
-		string modeID = activeMountain.GetTrail(0).ID;
+		string modeID = activeMountain.GetTrail(0).Name;
 
 		if (SettingsManager.ProfileStore.Settings.Rewards.HasAnyOfKind(GameSettings.RewardStateSettings.RewardKind.TrailUnlock))
 		{
@@ -171,7 +171,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 
 			for (int i = 0; i < activeMountain.TrailCount; ++i)
 			{
-				timeTrialIDs.Add(ItemCodes.GetModeIDNumber(activeMountain.GetTrail(i).ID));
+				timeTrialIDs.Add(ItemCodes.GetItemTypeId(activeMountain.GetTrail(i).Name));
 			}
 
 			List<int> timePassedBuckets = SettingsManager.ProfileStore.Settings.Rewards.GetRewardIds(timeTrialIDs);

@@ -75,7 +75,7 @@ public class RouteInformationDisplay : MonoBehaviour
 
 	private void UpdateText()
 	{
-		m_mountainName.text = Localizer.Translate(TrackSelector.GetCurrentMountain().Details.MountainName.ToString());
+		m_mountainName.text = Localizer.Translate(TrackSelector.GetCurrentMountain().Details.Title.ToString());
 		m_mountainLocation.text = Localizer.Translate(TrackSelector.GetCurrentMountain().Details.MountainLocation.ToString());
 		m_mountainHeight.text = TrackSelector.GetCurrentMountain().Details.MountainHeight.ToString() + " " + Localizer.Translate("GENERIC_METERS");
 	}

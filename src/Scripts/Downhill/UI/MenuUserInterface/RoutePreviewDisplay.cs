@@ -47,7 +47,7 @@ public class RoutePreviewDisplay : MonoBehaviour
 	//Called when changing mountains next/previous, as opposed to when selecting a different time of day.
 	public void RefreshPreview()
 	{
-		ChangeMountainPreviewImage(TrackSelector.GetCurrentMountain().Details.DayPreviewImage);
+		ChangeMountainPreviewImage(TrackSelector.GetCurrentMountain().Details.Picture);
 	}
 
 	public void ShowPreviewForTimeOfDay()
@@ -55,7 +55,7 @@ public class RoutePreviewDisplay : MonoBehaviour
 		if (TrackSelector.TimeOfDay == Sides.Night)
 			ChangeMountainPreviewImage(TrackSelector.GetCurrentMountain().Details.NightPreviewImage);
 		else
-			ChangeMountainPreviewImage(TrackSelector.GetCurrentMountain().Details.DayPreviewImage);
+			ChangeMountainPreviewImage(TrackSelector.GetCurrentMountain().Details.Picture);
 	}
 
 	public void FadeIn()
@@ -64,7 +64,7 @@ public class RoutePreviewDisplay : MonoBehaviour
 		if (TrackSelector.TimeOfDay == Sides.Night)
 			m_previewImage_1.sprite = TrackSelector.GetCurrentMountain().Details.NightPreviewImage;
 		else
-			m_previewImage_1.sprite = TrackSelector.GetCurrentMountain().Details.DayPreviewImage;
+			m_previewImage_1.sprite = TrackSelector.GetCurrentMountain().Details.Picture;
 
 		m_preview1Animator.OnShow(m_fadeInTime, Ease.Linear);
 		m_preview2Animator.OnHide(true);

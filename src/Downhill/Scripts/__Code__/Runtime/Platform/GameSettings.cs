@@ -336,7 +336,7 @@ public partial class GameSettings : SaveRecord
 				}
 
 			if( !hasTargetMount )
-				trackRouteId = TrackRoutes[0].GetTrail(0).ID;
+				trackRouteId = TrackRoutes[0].GetTrail(0).Name;
 
 			if( shouldDirtySettings )
 				Run(true);

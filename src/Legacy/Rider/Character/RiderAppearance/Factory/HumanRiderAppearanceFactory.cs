@@ -20,8 +20,8 @@ public class RiderModelBuilder
         IRiderController ra = new RiderModel(
             new PrefabFactory(parameters =>
             {
-                VehicleConfiguration vehicleConfiguration = GameConfig.ActiveConfig.vehicleDB.GetConfiguration(parameters.GameProperties.ActiveVehicle);
-                RiderSkinConfiguration skinConfiguration = GameConfig.ActiveConfig.riderDB.GetConfiguration(parameters.GameProperties.ActiveRiderSkinID);
+                VehicleConfiguration vehicleConfiguration = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(parameters.GameProperties.ActiveVehicle);
+                RiderSkinConfiguration skinConfiguration = GameConfig.ActiveConfig.riderDB.FindConfiguration(parameters.GameProperties.ActiveRiderSkinID);
 
                 _parameterHair = parameters.GameProperties.ActiveRiderHair;
                 _parameterHelmet = parameters.GameProperties.ActiveRiderHelmet;

@@ -178,7 +178,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
     {
         base.ApplyScreenTitle();
 
-        m_gameMenuAnimations.SetSelectedSubmenu(Localizer.Translate(TrackSelector.GetCurrentMountain().Definition.NameLocaKey));
+        m_gameMenuAnimations.SetSelectedSubmenu(Localizer.Translate(TrackSelector.GetCurrentMountain().Details.Title));
     }
 
     private void HandleShowAnimations()
@@ -244,7 +244,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         if(this.m_currentTrail < 0)
         {
-            this.m_currentTrail = TrackSelector.GetCurrentMountain().RouteCount - 1;
+            this.m_currentTrail = TrackSelector.GetCurrentMountain().TrailCount - 1;
         }
 
         TrackSelector.SelectRoute(this.m_currentTrail);
@@ -258,7 +258,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
     {
         this.m_currentTrail++;
 
-        if(this.m_currentTrail >= TrackSelector.GetCurrentMountain().RouteCount)
+        if(this.m_currentTrail >= TrackSelector.GetCurrentMountain().TrailCount)
         {
             this.m_currentTrail = 0;
         }
@@ -279,13 +279,13 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         GameMode mode = GameConfig.ActiveConfig.enabledGameModes[m_activeModeID];
 
         //Query the rank
-        ScoreSubmitter.SubmitScore(TrackSelector.GetCurrentRouteInfo().RouteId, -1, mode, new System.Action<long>((rank) =>
+        ScoreSubmitter.SubmitScore(TrackSelector.GetCurrentRouteInfo().Name, -1, mode, new System.Action<long>((rank) =>
         {
             SetRankDisplay(updateSlot, rank);
         }));
 
         //Query the record time
-        ScoreSubmitter.FetchLeaderboard(TrackSelector.GetCurrentRouteInfo().RouteId, -1, mode, 0, 1, LeaderboardScope.All, new System.Action<List<LeaderboardEntry>>((leaderboardList) =>
+        ScoreSubmitter.FetchLeaderboard(TrackSelector.GetCurrentRouteInfo().Name, -1, mode, 0, 1, LeaderboardScope.All, new System.Action<List<LeaderboardEntry>>((leaderboardList) =>
         {
             SetRecordDisplay(updateSlot, leaderboardList);
         }));
@@ -321,7 +321,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         {
             m_bestTimeDisplay.text = TextFormatter2.FormatTime(TimeConversion.ToSeconds(leaderboardList[0].GetScore()), true, true);
 
-            string bikeName = GameConfig.ActiveConfig.vehicleDB.GetEntry(leaderboardList[0].GetBikeId()).nameLocaKey;
+            string bikeName = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(leaderboardList[0].GetBikeId()).nameLocaKey;
             m_bikeDisplay.text = Localizer.Translate(bikeName);
         }
         else
@@ -346,7 +346,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         TrackSelector.SelectGameMode(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID]);
 
-        bool isUnlocked = TrackSelector.GetCurrentRouteInfo().IsGameModeUnlocked(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, Sides.Both);
+        bool isUnlocked = TrackSelector.GetCurrentRouteInfo().IsActive(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, Sides.Both);
 
         if (isUnlocked)
         {
@@ -361,7 +361,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         //Remove the reward state of the selected mode
 
-        string routeId = TrackSelector.GetRouteInfo(this.m_currentTrail).RouteId;
+        string routeId = TrackSelector.GetRouteInfo(this.m_currentTrail).Name;
         ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.GameMode, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
     }
 
@@ -387,7 +387,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         if (state)
         {
-            List<ProgressionEntry> goalList = ProgressionManager.ProgressionDatabase.GetUpcomingGoals(TrackSelector.GetCurrentRouteInfo().RouteId, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
+            List<ProgressionEntry> goalList = ProgressionManager.ProgressionDatabase.GetUpcomingGoals(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
             if (goalList.Count > 0)
             {
                 int nextDisplayIndex = 0;

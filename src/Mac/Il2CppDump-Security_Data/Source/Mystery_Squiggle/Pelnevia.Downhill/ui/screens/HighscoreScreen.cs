@@ -671,7 +671,7 @@ namespace Pelnevia.Downhill.UI.Screens
       m_displayPool[position].RankText = finalRank.ToString("0");
       m_displayPool[position].PlayerNameText = "...";
       m_displayPool[position].Icon = default(UserLeaderboardIcon);
-      VehicleConfiguration vc = GameConfig.ActiveConfig.vehicleDB.RetrieveVehicleConfigWithKey(carPrefKey);
+      VehicleConfiguration vc = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(carPrefKey);
       if (vc != null)
         m_displayPool[position].BikeText = Localizer.Translate(vc.nameLocaKey);
       else m_displayPool[position].BikeText = "?";
@@ -756,7 +756,7 @@ namespace Pelnevia.Downhill.UI.Screens
       List<string> options = new List<string>();
       for (int i = 0; i < TrackSelector.MountainCount; i++)
       {
-        options.Add(Localizer.Translate(TrackSelector.GetMountain(i).Details.mountainLocaID));
+        options.Add(Localizer.Translate(TrackSelector.GetMountain(i).Details.Title));
       }
       m_mountainFilter.AddOptions(options);
 

@@ -16,7 +16,7 @@ public class MountainItemTracker : ImpactTriggerBase
 
     IEnumerator Start()
     {
-        m_mountainID      = TrackSelector.GetCurrentMountain().racePath;
+        m_mountainID      = TrackSelector.GetCurrentMountain().Name;
         m_collectibleUIDisplay = GetComponent<ISwitchable>();
         m_isCollected     = SettingsManager.ProfileStore.SaveData.mastery.CollectibleExists( m_mountainID, m_itemPerMountainID, m_itemCategory );
         m_collectibleUIDisplay.SetState( m_isCollected, m_itemPerMountainID );
@@ -27,7 +27,7 @@ public class MountainItemTracker : ImpactTriggerBase
     {
         if ( !m_isCollected )
         {
-            SettingsManager.ProfileStore.SaveData.mastery.AddCollectibleInLevel( TrackSelector.GetCurrentMountain().racePath, m_itemPerMountainID, m_itemCategory );
+            SettingsManager.ProfileStore.SaveData.mastery.AddCollectibleInLevel( TrackSelector.GetCurrentMountain().Name, m_itemPerMountainID, m_itemCategory );
 
             CheckMountainFlowersProgress();
 
@@ -39,7 +39,7 @@ public class MountainItemTracker : ImpactTriggerBase
 
     void CheckMountainFlowersProgress()
     {
-        List<SaveEntry> flowersPerTrack     = TrackSelector.GetCurrentMountain().challenges;
+        List<SaveEntry> flowersPerTrack     = TrackSelector.GetCurrentMountain().Runs;
         int      flowerCountInTracks = flowersPerTrack.Count;
 
         int collectedTileCount = 0;

@@ -104,14 +104,14 @@ public class BikeSelectionScreen : GameMenuSubScreen
             .FadeIn(ImageTextFader.Region.Secondary);
 
         m_vehiclesList = GameConfig.ActiveConfig.vehicleDB
-            .GetAllUnlockedCustomizationVariants();
+            .GetVehicleConfigurations();
 
         if (SettingsManager.ProfileStore.Settings.GameProperties.ActiveVehicle >= 0)
         {
             int selectedVehicle = SettingsManager.ProfileStore.Settings.GameProperties.ActiveVehicle;
 
             m_activeBikeVariantIndex = GameConfig.ActiveConfig.vehicleDB.
-                GetAllUnlockedCustomizationVariants().
+                GetVehicleConfigurations().
                 FindIndex(x => x.ID == selectedVehicle);
         }
         else
@@ -228,7 +228,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
         ProgressionManager.RewardSettings.MarkRewardSeen(GameSettings.RewardStateSettings.RewardKind.VEHICLE_UNLOCK, m_vehiclesList[m_activeBikeVariantIndex].ID);
 
         m_variants = m_vehiclesList[m_activeBikeVariantIndex].
-            GetUnlockedCustomizationVariants();
+            GetVariants();
 
         if (SettingsManager.ProfileStore.Settings.GameProperties.GetPaintJobForVehicle(m_vehiclesList[m_activeBikeVariantIndex].ID) >= 0)
         {
