@@ -220,12 +220,6 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo field in SerializedFields.Of(from.GetType()))
 				field.SetValue(to, CloneValue(field.GetValue(from), map, 0));
-			// The stand-in's own components keep their state in [SerializeField] fields of UnityEngine types.
-			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-				if (t.Namespace == "UnityEngine")
-					foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-						if (field.IsDefined(typeof(SerializeField), false))
-							field.SetValue(to, CloneValue(field.GetValue(from), map, 0));
 		}
 
 		static object CloneValue(object value, Dictionary<Object, Object> map, int depth)

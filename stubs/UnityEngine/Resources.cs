@@ -180,7 +180,8 @@ namespace UnityEngine
 				foreach (KeyValuePair<Component, JsonElement> pair in values)
 					JsonUtility.Overwrite(pair.Value, pair.Key, resolve);
 				foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>(true))
-					FillPlaceholders(script);
+					if (script.GetType().Assembly != typeof(Object).Assembly)
+						FillPlaceholders(script);
 				return root;
 			}
 		}

@@ -20,14 +20,16 @@ namespace UnityEngine.Serialization
 					return known;
 			}
 			var chain = new List<Type>();
-			for (Type t = type; t != null && t != typeof(object) && !(t.Namespace == "UnityEngine" && IsObjectType(t)); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
 				chain.Insert(0, t);
 			var fields = new List<FieldInfo>();
 			foreach (Type t in chain)
 			{
+				// The stand-in's own components keep their state in [SerializeField] fields only.
+				bool standIn = t.Assembly == typeof(Object).Assembly && IsObjectType(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && ((f.IsPublic && !standIn) || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
 						fields.Add(f);
 				}
 			}
