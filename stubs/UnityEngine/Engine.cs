@@ -76,6 +76,7 @@ namespace UnityEngine
 			{
 				Time.BeginFixedStep();
 				Call(b => b.messages.FixedUpdate);
+				Physics.Step();
 				Resume(Coroutine.Phase.FixedUpdate);
 				Time.EndFixedStep();
 			}

@@ -1,0 +1,245 @@
+// Stand-in for UnityEngine.Collider, BoxCollider, SphereCollider and MeshCollider (Unity is not on these machines): shapes that keep their settings and answer world bounds, ClosestPoint and ray tests for Physics.
+using System;
+
+namespace UnityEngine
+{
+	public abstract class Collider : Component
+	{
+		[SerializeField] bool m_Enabled = true;
+		[SerializeField] bool m_IsTrigger;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+		// World axis-aligned box around the shape's box in local space.
+		public virtual Bounds bounds
+		{
+			get
+			{
+				Bounds l = LocalBounds();
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Vector3 e = l.extents;
+				Vector3 size = new Vector3(Math.Abs(m.m00) * e.x + Math.Abs(m.m01) * e.y + Math.Abs(m.m02) * e.z, Math.Abs(m.m10) * e.x + Math.Abs(m.m11) * e.y + Math.Abs(m.m12) * e.z, Math.Abs(m.m20) * e.x + Math.Abs(m.m21) * e.y + Math.Abs(m.m22) * e.z);
+				return new Bounds(m.MultiplyPoint3x4(l.center), size * 2f);
+			}
+		}
+
+		internal virtual Bounds LocalBounds()
+		{
+			return new Bounds();
+		}
+
+		// The point of the solid shape nearest to position (position itself when inside).
+		public abstract Vector3 ClosestPoint(Vector3 position);
+
+		// Ray with a unit world direction; fills hit and returns true for the first entry before maxDistance.
+		internal abstract bool Raycast(Ray ray, float maxDistance, ref RaycastHit hit);
+
+		internal bool Hit(Ray ray, float distance, float maxDistance, Vector3 normal, ref RaycastHit hit)
+		{
+			if (distance > maxDistance)
+				return false;
+			hit = new RaycastHit { m_Point = ray.GetPoint(distance), m_Normal = normal.normalized, m_Distance = distance, m_Collider = this, m_TriangleIndex = -1 };
+			return true;
+		}
+
+		// A local-space face normal in world space (inverse transpose of the local-to-world matrix).
+		internal static Vector3 WorldNormal(Matrix4x4 w, Vector3 n)
+		{
+			return new Vector3(w.m00 * n.x + w.m10 * n.y + w.m20 * n.z, w.m01 * n.x + w.m11 * n.y + w.m21 * n.z, w.m02 * n.x + w.m12 * n.y + w.m22 * n.z);
+		}
+
+		internal override void OnBecameActive()
+		{
+			Physics.s_Colliders.Add(this);
+		}
+
+		internal override void OnBecameInactive()
+		{
+			Physics.s_Colliders.Remove(this);
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+		internal override Bounds LocalBounds()
+		{
+			return new Bounds(m_Center, m_Size);
+		}
+
+		public override Vector3 ClosestPoint(Vector3 position)
+		{
+			Vector3 p = transform.InverseTransformPoint(position) - m_Center;
+			Vector3 h = m_Size * 0.5f;
+			return transform.TransformPoint(m_Center + new Vector3(Mathf.Clamp(p.x, -h.x, h.x), Mathf.Clamp(p.y, -h.y, h.y), Mathf.Clamp(p.z, -h.z, h.z)));
+		}
+
+		// Slab test in local space; the direction keeps world length, so the distances are world distances.
+		internal override bool Raycast(Ray ray, float maxDistance, ref RaycastHit hit)
+		{
+			Matrix4x4 w = transform.worldToLocalMatrix;
+			Vector3 o = w.MultiplyPoint3x4(ray.origin) - m_Center, d = w.MultiplyVector(ray.direction), h = m_Size * 0.5f, n = Vector3.zero;
+			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				if (d[i] == 0f)
+				{
+					if (Math.Abs(o[i]) > h[i])
+						return false;
+					continue;
+				}
+				float a = (-h[i] - o[i]) / d[i], b = (h[i] - o[i]) / d[i];
+				if (Math.Min(a, b) > enter)
+				{
+					enter = Math.Min(a, b);
+					n = Vector3.zero;
+					n[i] = -Math.Sign(d[i]);
+				}
+				exit = Math.Min(exit, Math.Max(a, b));
+			}
+			return enter > 0f && enter <= exit && Hit(ray, enter, maxDistance, WorldNormal(w, n), ref hit);
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] float m_Radius = 0.5f;
+
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
+
+		Vector3 WorldCenter { get { return transform.TransformPoint(m_Center); } }
+
+		float WorldRadius
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				return m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+			}
+		}
+
+		public override Bounds bounds
+		{
+			get { return new Bounds(WorldCenter, Vector3.one * (2f * WorldRadius)); }
+		}
+
+		public override Vector3 ClosestPoint(Vector3 position)
+		{
+			Vector3 c = WorldCenter, offset = position - c;
+			float r = WorldRadius;
+			return offset.sqrMagnitude <= r * r ? position : c + offset.normalized * r;
+		}
+
+		internal override bool Raycast(Ray ray, float maxDistance, ref RaycastHit hit)
+		{
+			Vector3 c = WorldCenter, oc = ray.origin - c;
+			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), e = oc.sqrMagnitude - r * r, disc = b * b - e;
+			if (e <= 0f || disc < 0f)
+				return false;
+			float t = -b - (float)Math.Sqrt(disc);
+			return t >= 0f && Hit(ray, t, maxDistance, ray.GetPoint(t) - c, ref hit);
+		}
+	}
+
+	[Flags]
+	public enum MeshColliderCookingOptions
+	{
+		WeldColocatedVertices = 8
+	}
+
+	public class MeshCollider : Collider
+	{
+		[SerializeField] Mesh m_Mesh;
+		[SerializeField] bool m_Convex;
+		[SerializeField] MeshColliderCookingOptions m_CookingOptions;
+
+		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+		public bool convex { get { return m_Convex; } set { m_Convex = value; } }
+		public MeshColliderCookingOptions cookingOptions { get { return m_CookingOptions; } set { m_CookingOptions = value; } }
+
+		internal override Bounds LocalBounds()
+		{
+			Vector3[] v = m_Mesh != null ? m_Mesh.vertices : null;
+			if (v == null || v.Length == 0)
+				return new Bounds();
+			Bounds b = new Bounds(v[0], Vector3.zero);
+			foreach (Vector3 p in v)
+				b.Encapsulate(p);
+			return b;
+		}
+
+		// Nearest point of the triangles (in local space); a convex mesh also counts its inside.
+		public override Vector3 ClosestPoint(Vector3 position)
+		{
+			if (m_Mesh == null)
+				return position;
+			Vector3[] v = m_Mesh.vertices;
+			int[] t = m_Mesh.triangles;
+			Vector3 p = transform.InverseTransformPoint(position), best = p;
+			float bestSqr = float.PositiveInfinity;
+			bool inside = m_Convex;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]], n = Vector3.Cross(b - a, c - a);
+				inside &= Vector3.Dot(p - a, n) <= 0f;
+				Vector3 q = p - n * (Vector3.Dot(p - a, n) / n.sqrMagnitude);
+				if (!(Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0f && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0f && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0f))
+				{
+					q = OnSegment(p, a, b);
+					Vector3 q2 = OnSegment(p, b, c), q3 = OnSegment(p, c, a);
+					if ((q2 - p).sqrMagnitude < (q - p).sqrMagnitude)
+						q = q2;
+					if ((q3 - p).sqrMagnitude < (q - p).sqrMagnitude)
+						q = q3;
+				}
+				if ((q - p).sqrMagnitude < bestSqr)
+				{
+					bestSqr = (q - p).sqrMagnitude;
+					best = q;
+				}
+			}
+			return inside ? position : transform.TransformPoint(best);
+		}
+
+		static Vector3 OnSegment(Vector3 p, Vector3 a, Vector3 b)
+		{
+			Vector3 ab = b - a;
+			return a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / Math.Max(ab.sqrMagnitude, 1e-12f));
+		}
+
+		// Front faces only (Unity's clockwise winding), tested in local space.
+		internal override bool Raycast(Ray ray, float maxDistance, ref RaycastHit hit)
+		{
+			if (m_Mesh == null || !bounds.IntersectRay(ray, out float near) || near > maxDistance)
+				return false;
+			Matrix4x4 w = transform.worldToLocalMatrix;
+			Vector3 o = w.MultiplyPoint3x4(ray.origin), d = w.MultiplyVector(ray.direction);
+			Vector3[] v = m_Mesh.vertices;
+			int[] t = m_Mesh.triangles;
+			bool found = false;
+			for (int i = 0; i + 2 < t.Length; i += 3)
+			{
+				Vector3 a = v[t[i]], e1 = v[t[i + 1]] - a, e2 = v[t[i + 2]] - a, p = Vector3.Cross(d, e2);
+				float det = Vector3.Dot(e1, p);
+				if (det <= 0f)
+					continue;
+				Vector3 s = o - a, q = Vector3.Cross(s, e1);
+				float u = Vector3.Dot(s, p) / det, k = Vector3.Dot(d, q) / det, distance = Vector3.Dot(e2, q) / det;
+				if (u < 0f || k < 0f || u + k > 1f || distance < 0f || !Hit(ray, distance, maxDistance, WorldNormal(w, Vector3.Cross(e1, e2)), ref hit))
+					continue;
+				hit.m_TriangleIndex = i / 3;
+				hit.m_Barycentric = new Vector3(1f - u - k, u, k);
+				maxDistance = distance;
+				found = true;
+			}
+			return found;
+		}
+	}
+}

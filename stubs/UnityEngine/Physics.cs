@@ -1,0 +1,186 @@
+// Stand-in for UnityEngine.Physics, RaycastHit, Collision and ContactPoint (Unity is not on these machines): raycasts against the enabled colliders honouring layer masks and QueryTriggerInteraction, and, each fixed step, OnTriggerEnter/OnTriggerExit when a rigidbody's colliders start or stop overlapping a trigger. No forces or collision response: Collision is only the type that OnCollisionEnter handlers declare.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public enum QueryTriggerInteraction
+	{
+		UseGlobal,
+		Ignore,
+		Collide
+	}
+
+	public struct RaycastHit
+	{
+		internal Vector3 m_Point, m_Normal, m_Barycentric;
+		internal float m_Distance;
+		internal int m_TriangleIndex;
+		internal Collider m_Collider;
+
+		public Vector3 point { get { return m_Point; } }
+		public Vector3 normal { get { return m_Normal; } }
+		public float distance { get { return m_Distance; } }
+		public Collider collider { get { return m_Collider; } }
+		public int triangleIndex { get { return m_TriangleIndex; } }
+		public Vector3 barycentricCoordinate { get { return m_Barycentric; } }
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point { get; }
+	}
+
+	public class Collision
+	{
+		public Rigidbody rigidbody { get; }
+		public Vector3 relativeVelocity { get; }
+		public ContactPoint[] contacts { get; } = new ContactPoint[0];
+	}
+
+	public static class Physics
+	{
+		internal static readonly List<Collider> s_Colliders = new List<Collider>();
+		internal static readonly List<Rigidbody> s_Moved = new List<Rigidbody>();
+		static readonly HashSet<long> s_Ignored = new HashSet<long>();
+		static readonly Dictionary<Type, MethodInfo[]> s_Messages = new Dictionary<Type, MethodInfo[]>();
+		static Dictionary<long, Collider[]> s_Touching = new Dictionary<long, Collider[]>();
+
+		// Colliders whose ray starts inside them are not hit, as in Unity.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = new RaycastHit();
+			if (direction == Vector3.zero)
+				return false;
+			Ray ray = new Ray(origin, direction.normalized);
+			bool found = false;
+			foreach (Collider c in s_Colliders)
+				if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && !(c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) && c.Raycast(ray, maxDistance, ref hitInfo))
+				{
+					maxDistance = hitInfo.distance;
+					found = true;
+				}
+			return found;
+		}
+
+		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+		{
+			if (ignore)
+				s_Ignored.Add(Key(collider1, collider2));
+			else
+				s_Ignored.Remove(Key(collider1, collider2));
+		}
+
+		static long Key(Collider a, Collider b)
+		{
+			long x = a.GetInstanceID(), y = b.GetInstanceID();
+			return x < y ? (x << 32) | (uint)y : (y << 32) | (uint)x;
+		}
+
+		// The physics step, run by the frame loop after FixedUpdate: queued moves, then trigger messages.
+		// A collider that is disabled, deactivated or destroyed inside a trigger gets no exit message, as in Unity.
+		internal static void Step()
+		{
+			foreach (Rigidbody body in s_Moved.ToArray())
+				if (body)
+					body.ApplyMove();
+			s_Moved.Clear();
+
+			List<Collider> live = s_Colliders.FindAll(c => c.enabled);
+			Rigidbody[] bodies = live.ConvertAll(c => c.attachedRigidbody).ToArray();
+			Bounds[] bounds = live.ConvertAll(c => c.bounds).ToArray();
+			Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
+			for (int i = 0; i < live.Count; i++)
+			{
+				if (bodies[i] == null)
+					continue;
+				for (int j = 0; j < live.Count; j++)
+				{
+					if (bodies[j] == bodies[i] || (bodies[j] != null && j < i) || !(live[i].isTrigger || live[j].isTrigger))
+						continue;
+					long key = Key(live[i], live[j]);
+					if (!s_Ignored.Contains(key) && bounds[i].Intersects(bounds[j]) && Overlap(live[i], live[j], bounds[j].center))
+						touching[key] = new[] { live[i], live[j] };
+				}
+			}
+			Dictionary<long, Collider[]> previous = s_Touching;
+			s_Touching = touching;
+			foreach (KeyValuePair<long, Collider[]> pair in touching)
+				if (!previous.ContainsKey(pair.Key))
+					Send(pair.Value, 0);
+			foreach (KeyValuePair<long, Collider[]> pair in previous)
+				if (!touching.ContainsKey(pair.Key) && Live(pair.Value[0]) && Live(pair.Value[1]))
+					Send(pair.Value, 1);
+		}
+
+		static bool Live(Collider c)
+		{
+			return c && c.enabled && c.gameObject.activeInHierarchy;
+		}
+
+		// Alternating nearest points: they meet when the shapes share a point, and stop closing in when apart.
+		static bool Overlap(Collider a, Collider b, Vector3 start)
+		{
+			Vector3 p = a.ClosestPoint(start);
+			float last = float.PositiveInfinity;
+			for (int i = 0; i < 32; i++)
+			{
+				Vector3 q = b.ClosestPoint(p);
+				float gap = (q - p).sqrMagnitude;
+				if (gap < 1e-8f)
+					return true;
+				if (gap >= last - 1e-7f)
+					return false;
+				last = gap;
+				p = a.ClosestPoint(q);
+			}
+			return false;
+		}
+
+		// As in Unity: to the scripts of each collider's object and of its rigidbody's object, disabled scripts included.
+		static void Send(Collider[] pair, int message)
+		{
+			for (int k = 0; k < 2; k++)
+			{
+				Collider self = pair[k], other = pair[1 - k];
+				Rigidbody body = self.attachedRigidbody;
+				SendTo(self.gameObject, other, message);
+				if (body != null && body.gameObject != self.gameObject)
+					SendTo(body.gameObject, other, message);
+			}
+		}
+
+		static void SendTo(GameObject go, Collider other, int message)
+		{
+			if (!go)
+				return;
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				if (!(c is MonoBehaviour b) || b.m_Destroyed)
+					continue;
+				MethodInfo method = Messages(b.GetType())[message];
+				try
+				{
+					method?.Invoke(b, new object[] { other });
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException, b);
+				}
+			}
+		}
+
+		static MethodInfo[] Messages(Type type)
+		{
+			if (s_Messages.TryGetValue(type, out MethodInfo[] found))
+				return found;
+			found = new MethodInfo[2];
+			string[] names = { "OnTriggerEnter", "OnTriggerExit" };
+			for (int i = 0; i < 2; i++)
+				for (Type t = type; t != typeof(MonoBehaviour) && found[i] == null; t = t.BaseType)
+					found[i] = t.GetMethod(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(Collider) }, null);
+			return s_Messages[type] = found;
+		}
+	}
+}
