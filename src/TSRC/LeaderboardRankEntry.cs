@@ -2,7 +2,6 @@ using System.Diagnostics;
 using Google2u;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Config;
-using Pelnevia.Downhill.Platform;
 using Pelnevia.Downhill.Progression;
 using Pelnevia.Framework.Social;
 using TMPro;
@@ -24,6 +23,7 @@ public partial class LeaderboardRankEntry : MonoBehaviour
 	private TextMeshProUGUI m_bike;
 	[SerializeField]
 	private Image m_iconImage;
+	private RowAnimation m_animation;
 	
 	/// <summary>SHOW / HIDE ITS AN ACTIVE COMPONENT</summary>
 	private bool m_isVisible = true;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using Google2u;
 using Pelnevia.Downhill;
+using Pelnevia.Framework.Social;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,6 +19,8 @@ public partial class ResultRankPanel : MonoBehaviour
 	private TextMeshProUGUI m_improvementValue;
 	[SerializeField]
 	private Image m_improvementIcon;
+	[SerializeField]
+	private LeaderboardScope m_filter;
 
 	/// <summary>SHOW / HIDE ITS AN ACTIVE COMPONENT</summary>
 	private bool m_isVisible = true;

@@ -292,7 +292,7 @@ public static class TextFormatter2
 		}
 		else if (message.HasUnlockItem)
 		{
-			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.achievementDB.GetAchievement(message.UnlockItemId).titleLocaKey);
+			colorVideString = Localizer.Translate(GameConfig.ActiveConfig.achievementDB.FindAchievement(message.UnlockItemId).Title);
 			if (valueOnly)
 			{
 				list.Add(Localizer.Translate(LocalizationTable.rowIds.GENERIC_NEWACHIEVEMENT.ToString()));

@@ -285,7 +285,7 @@ public class RunController : Singleton<RunController>
 		int index = currentTrail.CurrentSection - 1;
 
 		highScorePostSend = true;
-		ScoreSubmitter.CurrentSession.SubmitSection(index, Scheduler.GetElapsed());
+		ScoreSubmitter.CurrentSession.SubmitSectionTime(index, Scheduler.GetElapsed());
 		StatsTracker.RestartLevel();
 		AnalyticsTracker.TrackFinish();
 		if(finished)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Pelnevia.Downhill.Scoring;
+using Pelnevia.Framework.Social;
 
 public class ScoreSubmitter : Singleton<ScoreSubmitter>
 {
@@ -44,7 +45,7 @@ public class ScoreSubmitter : Singleton<ScoreSubmitter>
 	}
 
 	public static void SubmitScore(string a, int b, GameMode c, LeaderboardScope i, Action<long> j) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).__n35ad51162dd99c14b4c8ec27(i, j);
+		ScoreSubmitter.GetLeaderboard(a, b, c).RequestUserRank(i, j);
 	}
 
 	public static void SubmitTime(string a, GameMode b, Action<long> c) {
@@ -58,7 +59,7 @@ public class ScoreSubmitter : Singleton<ScoreSubmitter>
 		ScoreSubmitter.SubmitTime(a, b, c, LeaderboardScope.All, j);
 	}
 	public static void SubmitTime(string a, int b, GameMode c, LeaderboardScope i, Action<long> j) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).__n97047b32683fd60d9a4bf81c(i, j);
+		ScoreSubmitter.GetLeaderboard(a, b, c).RequestEntryCount(i, j);
 	}
 
 	public static void FetchLeaderboard(string a, int b, GameMode c, int g, Action<List<LeaderboardEntry>> i) {
@@ -71,12 +72,12 @@ public class ScoreSubmitter : Singleton<ScoreSubmitter>
 		ScoreSubmitter.FetchLeaderboard(a, b, c, g, i, LeaderboardScope.All, r);
 	}
 	public static void FetchLeaderboard(string a, int b, GameMode c, int g, int i, LeaderboardScope r, Action<List<LeaderboardEntry>> w) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).__n82d929a62b2c2ef3ed88d6d4(new LeaderboardService(g, i), r, w);
+		ScoreSubmitter.GetLeaderboard(a, b, c).LoadScores(new LeaderboardService(g, i), r, w);
 	}
 
 	// Looks up the leaderboard for the route, level and mode
 	private static Leaderboard GetLeaderboard(string a, int b, GameMode c) {
-		return SocialManager.Instance2.GetScores(ScoreSubmitter.BuildBoardId(a, b, c), __nd12e1136e18f1765f114ad0c.Score);
+		return SocialManager.Instance2.GetScores(ScoreSubmitter.BuildBoardId(a, b, c), LeaderboardScope.All);
 	}
 
 	public static string BuildBoardId(string a, int b, GameMode c)

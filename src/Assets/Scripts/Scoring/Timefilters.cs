@@ -7,5 +7,6 @@ namespace Pelnevia.Downhill.Scoring{
 	public class TimeFilter : ScriptableObject {
 		[LocaEnum( "Loca Key", "GENERIC_" )]
 		public String locaKey;
+		public TimeFilterId scoreFilterTime;
 	}
 }

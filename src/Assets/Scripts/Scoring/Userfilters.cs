@@ -7,5 +7,6 @@ namespace Pelnevia.Downhill.Scoring{
 	public class UserFilter : ScriptableObject {
 		[LocaEnum( "Loca Key", "GENERIC_" )]
 		public String locaKey;
+		public UserFilterId scoreFilterUser;
 	}
 }

@@ -269,7 +269,7 @@ namespace Pelnevia.Downhill.UI.Screens
         private void EventHandle_Reset()
         {
             EventBus.AddListener(GameEvent.RUN_RESUMED, EventHandle_Resumed);
-            ScoreSubmitter.CurrentSession.RequestBestTime(RunController.CurrentRace.CurrentSection, (a) => m_previousDemoTime = a);
+            ScoreSubmitter.CurrentSession.RequestSectionPreviousBest(RunController.CurrentRace.CurrentSection, (a) => m_previousDemoTime = a);
             RefreshBestTime(0f);
 
             m_restartPanel.FadeOutPanel();
@@ -467,7 +467,7 @@ namespace Pelnevia.Downhill.UI.Screens
             if (!m_showGoals)
                 return;
 
-            var entries = ProgressionManager.ProgressionDatabase.GetProgressAssets(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
+            var entries = ProgressionManager.ProgressionDatabase.FindEntries(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
 
             int entriesReadCount = 0;
             string entryString = string.Empty;
@@ -549,7 +549,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void SetupOverallTimeUI()
         {
-            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetStat(StatisticKey.CRASHES));
+            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.CRASHES));
             m_crashCounterDisplay.text = crashes.ToString();
 
             TimeBasedCrashGoalColoring(crashes);
@@ -557,7 +557,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RefreshLastDemoTime()
         {
-            m_previousOverallTime = ScoreSubmitter.CurrentSession.GetAccumulatedTime();
+            m_previousOverallTime = ScoreSubmitter.CurrentSession.GetCurrentRunTotalTime();
         }
 
         private float RefreshOverallTime()

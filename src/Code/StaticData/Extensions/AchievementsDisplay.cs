@@ -52,7 +52,7 @@ public class AchievementsDisplay : MonoBehaviour
 
     private void InitiateAchievements()
     {
-        current_achievements = AchievementManager.Achievements.GetAllAchievements();
+        current_achievements = AchievementManager.Achievements.GetAchievements();
         achievements = new List<ProgressionScreenAchievementEntry>();
 
         for (int i = 0; i < current_achievements.Count; i++)
@@ -79,12 +79,12 @@ public class AchievementsDisplay : MonoBehaviour
     /// </summary>
     public void RefreshAchievements()
     {
-        current_achievements = AchievementManager.Achievements.GetAllAchievements();
+        current_achievements = AchievementManager.Achievements.GetAchievements();
         for (int i = 0; i < current_achievements.Count; i++)
         {
             Achievement achievement = current_achievements[i];
 
-            if (achievement.Kind == AchievementKind.Discrete)
+            if (achievement.Kind == AchievementKind.Binary)
             {
                 achievements[i].SetState(achievement.IsUnlocked);
             }

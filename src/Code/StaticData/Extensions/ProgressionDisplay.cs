@@ -57,7 +57,7 @@ public class ProgressionDisplay : MonoBehaviour
             {
                 for (int k = 0; k < GameConfig.ActiveConfig.enabledGameModes.Length; k++)
                 {
-                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.GetProgressionEntries(TrackSelector.GetMountain(i).GetTrail(j).Name, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.GOAL);
+                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.FindEntries(TrackSelector.GetMountain(i).GetTrail(j).Name, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.GOAL);
 
                     overall_goals += goals.Count;
 

@@ -1,3 +1,5 @@
+using Pelnevia.Framework.Social;
+
 public partial class SocialManager : Singleton<SocialManager>, ISocialPlatform
 {
 	public SocialManager()
@@ -11,6 +13,8 @@ public partial class SocialManager : Singleton<SocialManager>, ISocialPlatform
 			return Singleton<SocialManager>.Instance;
 		}
 	}
+
+	private ISocialPlatform platform;
 
 	private ISocialPlatform Platform
 	{
@@ -163,6 +167,11 @@ public partial class SocialManager : Singleton<SocialManager>, ISocialPlatform
 	public void Post(UnityEngine.Texture2D image, System.Action<bool> callback)
 	{
 		Platform.Post(image, callback);
+	}
+
+	public void SetPlayerNameAndUpdateOnServer(string name, System.Action<bool> accepted)
+	{
+		Platform.SetPlayerNameAndUpdateOnServer(name, accepted);
 	}
 
 	public void ShareLink(string url, string text, System.Action<bool> callback)

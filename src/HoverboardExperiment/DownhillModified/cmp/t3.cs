@@ -1,3 +1,5 @@
+using Pelnevia.Framework.Social;
+
 public partial class GameSettings : SaveRecord
 {
 	[System.Serializable]

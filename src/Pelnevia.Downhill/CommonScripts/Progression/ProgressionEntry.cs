@@ -190,7 +190,7 @@ namespace Pelnevia.Downhill.Progression
         {
             if (m_rewards.UnlockItemId != -1)
             {
-                AchievementManager.Achievements.SetUnlocked(m_rewards.UnlockItemId, true, withUi);
+                AchievementManager.Achievements.SetBinaryAchievement(m_rewards.UnlockItemId, true, withUi);
             }
         }
         #endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Pelnevia.Downhill.Scoring;
+using Pelnevia.Framework.Social;
 using UnityEngine;
 
 /// <summary>
@@ -34,7 +35,14 @@ public partial class SectionTimeTracker
     #region cached Ranks
     //Times of the current run per section, the last entry holds the whole route
     private List<long> m_unsentSectionTimes;
+    //Best times and ranks of the local player per scope, the last entry holds the whole route
+    private Dictionary<LeaderboardScope, List<long>> m_bestSectionTimes;
+    private Dictionary<LeaderboardScope, List<long>> m_existingSectionRanks;
     #endregion
+
+    //Leaderboard per section, the last entry is the whole route
+    private List<Leaderboard> m_resultsRankRequestBuilder;
+    private string m_localPlayerGUID;
 
     private Action m_onSectionsReady;
 
@@ -56,7 +64,7 @@ public partial class SectionTimeTracker
         m_onRankRequestCompleted = null;
         m_rankRequestBusy = false;
         InitSectionsData(sectionCount);
-        ProgressionManager.ProgressionDatabase.BeginLocalRun();
+        ProgressionManager.ProgressionDatabase.ClearApplied();
         m_endpointIndex = -1;
     }
 
@@ -173,7 +181,7 @@ public partial class SectionTimeTracker
             }
         }
 
-        ProgressionManager.ProgressionDatabase.SubmitRunComplete(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.VehicleId, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)));
+        ProgressionManager.ProgressionDatabase.UnlockByCriteria(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.VehicleId, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)));
 
         m_inSync = false;
     }
@@ -212,7 +220,7 @@ public partial class SectionTimeTracker
         {
             m_unsentSectionTimes[sectionIndex] = timeMS;
             m_resultsRankRequestBuilder[sectionIndex].Submit(timeMS, PlayerManager.FirstPlayer.VehicleId, false, (success) => { });
-            Base.Write("New highscore time for section {0}: {1}", sectionIndex, time);
+            Log.Write("New highscore time for section {0}: {1}", sectionIndex, time);
         }
 
         m_endpointIndex = sectionIndex;
@@ -268,7 +276,7 @@ public partial class SectionTimeTracker
         }
         else
         {
-            Base.Log("No matching existingRank entry found for filter: " + filter);
+            Log.Write("No matching existingRank entry found for filter: " + filter);
         }
 
         return -1;
@@ -291,7 +299,7 @@ public partial class SectionTimeTracker
         }
         else
         {
-            Base.Log("No matching existingRank entry found for filter: " + filter);
+            Log.Write("No matching existingRank entry found for filter: " + filter);
         }
 
         return -1;

@@ -6,6 +6,16 @@ namespace Pelnevia.Downhill.Achievements
     [CreateAssetMenu(fileName = "newAchievement", menuName = "Pelnevia Industries/Config/Achievement", order = 91)]
     public partial class Achievement : ScriptableObject, IAchievable
     {
+        [SerializeField] private int m_sortOrder;
+        [SerializeField] private Sprite m_icon;
+        [SerializeField] private AchievementKind m_kind;
+        [SerializeField] private int m_points;           // the StatisticKey a cumulative achievement follows
+        [SerializeField] private int m_targetProgress;
+        [SerializeField] private string m_title;         // loca key
+        [SerializeField] private string m_description;   // loca key, {0} = target
+        private float m_progression;
+        private bool m_unlocked;
+
         public int SortOrder
         {
             get { return m_sortOrder; }
@@ -69,7 +79,7 @@ namespace Pelnevia.Downhill.Achievements
 
         public void Unlock()
         {
-            if (m_kind != AchievementKind.Progression)
+            if (m_kind == AchievementKind.Progression)
             {
                 throw new ArgumentException("Progression Achievement cannot be set to be unlocked with bool!");
             }
@@ -88,7 +98,7 @@ namespace Pelnevia.Downhill.Achievements
 
         public bool SetProgression(float progression)
         {
-            if (m_kind != AchievementKind.Binary)
+            if (m_kind == AchievementKind.Binary)
             {
                 throw new ArgumentException("Binary Achievement cannot IncreaseProgression()!");
             }

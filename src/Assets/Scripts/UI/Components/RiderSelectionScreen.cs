@@ -559,7 +559,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
         if( !ridersSkinData.unlocked )
         {
 
-            List<SpawnData> unlockConditions = ProgressionManager.ProgressionDatabase.GetGoalsBySkinId(ridersSkinData.ID);
+            List<SpawnData> unlockConditions = ProgressionManager.ProgressionDatabase.GetSkinRequirements(ridersSkinData.ID);
 
             foreach (var uC in unlockConditions)
             {

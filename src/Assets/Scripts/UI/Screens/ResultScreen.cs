@@ -2,6 +2,7 @@ using DG.Tweening;
 using Google2u;
 using Pelnevia.Downhill.Progression;
 using Pelnevia.Framework.EventSystem;
+using Pelnevia.Framework.Social;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
@@ -392,12 +393,12 @@ namespace Pelnevia.Downhill.UI.Screens
                     if (m_displayMode == SortMode.Rank)
                     {
                         int index = i;
-                        long previousRank = ScoreSubmitter.CurrentSession.GetPreviousSectionRank(index, LeaderboardScope.All);
-                        ScoreSubmitter.CurrentSession.RequestSectionRank(index, r => PopulateRankValue(index, r, previousRank));
+                        long previousRank = ScoreSubmitter.CurrentSession.GetPreviousBestTimeForFilter(index, LeaderboardScope.All);
+                        ScoreSubmitter.CurrentSession.RequestSectionScore(index, r => PopulateRankValue(index, r, previousRank));
                     }
                     else
                     {
-                        PopulateTimeValue(i, ScoreSubmitter.CurrentSession.GetSectionTime(i), ScoreSubmitter.CurrentSession.GetBestSectionTime(i));
+                        PopulateTimeValue(i, ScoreSubmitter.CurrentSession.GetCurrentRunSectionTime2(i), ScoreSubmitter.CurrentSession.GetPreviousBestTime2(i));
                     }
                 }
                 else
@@ -407,12 +408,12 @@ namespace Pelnevia.Downhill.UI.Screens
 
                 if (m_displayMode == SortMode.Rank)
                 {
-                    long previousTotalRank = ScoreSubmitter.CurrentSession.GetPreviousTotalRank(LeaderboardScope.All);
-                    ScoreSubmitter.CurrentSession.RequestTotalRank(r => PopulateTotalRank(r, previousTotalRank));
+                    long previousTotalRank = ScoreSubmitter.CurrentSession.GetExistingRank(LeaderboardScope.All);
+                    ScoreSubmitter.CurrentSession.RequestCurrentRunScore(r => PopulateTotalRank(r, previousTotalRank));
                 }
                 else
                 {
-                    PopulateTotalTime(ScoreSubmitter.CurrentSession.GetTotalTime(), ScoreSubmitter.CurrentSession.GetBestTotalTime());
+                    PopulateTotalTime(ScoreSubmitter.CurrentSession.GetCurrentRunRouteTime(), ScoreSubmitter.CurrentSession.GetFinalPreviousBestTime());
                 }
             }
 
@@ -482,13 +483,13 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             if (m_activeIndex >= m_maxEntries)
             {
-                long previousRank = ScoreSubmitter.CurrentSession.GetPreviousTotalRank(entry.Filter);
-                ScoreSubmitter.CurrentSession.RequestTotalRank(entry.Filter, r => SetEntryValue(r, previousRank, requestId, entry));
+                long previousRank = ScoreSubmitter.CurrentSession.GetExistingRank(entry.Filter);
+                ScoreSubmitter.CurrentSession.RequestCurrentRunScore(entry.Filter, r => SetEntryValue(r, previousRank, requestId, entry));
             }
             else
             {
-                long previousRank = ScoreSubmitter.CurrentSession.GetPreviousSectionRank(m_activeIndex, entry.Filter);
-                ScoreSubmitter.CurrentSession.RequestSectionRank(m_activeIndex, entry.Filter, r => SetEntryValue(r, previousRank, requestId, entry));
+                long previousRank = ScoreSubmitter.CurrentSession.GetPreviousBestTimeForFilter(m_activeIndex, entry.Filter);
+                ScoreSubmitter.CurrentSession.RequestSectionScore(m_activeIndex, entry.Filter, r => SetEntryValue(r, previousRank, requestId, entry));
             }
         }
 
@@ -557,7 +558,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_rewardControls.gameObject.SetActive(true);
             m_rewardControls.FadeIn(ImageTextFader.Region.All);
 
-            List<ProgressionEntry> rewards = ProgressionManager.ProgressionDatabase.GetRewardsToDisplay();
+            List<ProgressionEntry> rewards = ProgressionManager.ProgressionDatabase.GetAppliedEntries();
             if(rewards.Count > 0)
             {
                 for (int i = 0; i < rewards.Count; i++)
@@ -579,7 +580,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private bool HasResults()
         {
-            return ProgressionManager.ProgressionDatabase.GetRewardsToDisplay().Count > 0;
+            return ProgressionManager.ProgressionDatabase.GetAppliedEntries().Count > 0;
         }
 
 

@@ -147,8 +147,8 @@ public class RouteSelectionScreen : GameMenuSubScreen
 
 		m_flowersFoundDisplay.text = flowersCollected + " / " + flowersTotal;
 
-		int goalsCompleted = ProgressionManager.ProgressionDatabase.NumCompletedGoalsPerMountain(mountainID, false, false, true);
-		int goalsTotal = ProgressionManager.ProgressionDatabase.NumCompletedGoalsPerMountain(mountainID, false, false, false);
+		int goalsCompleted = ProgressionManager.ProgressionDatabase.CountByNamePrefix(mountainID, false, false, true);
+		int goalsTotal = ProgressionManager.ProgressionDatabase.CountByNamePrefix(mountainID, false, false, false);
 
 		m_goalsCompletedDisplay.text = goalsCompleted + " / " + goalsTotal;
 	}

@@ -11,31 +11,31 @@ public class RemoteTrackingProfile : ITrackingConfig
     {
         _analyticsProviderName = analyticsProviderName;
 
-        Profile2 = new TrackingProfile();
-        Mode2 = (TrackingProfileMode)RemoteSettings.GetInt("analyticsTrackingProfile_" + _analyticsProviderName, 0);
+        Profile = new TrackingProfile();
+        Mode = (TrackingProfileMode)RemoteSettings.GetInt("analyticsTrackingProfile_" + _analyticsProviderName, 0);
         RemoteSettings.Updated += OnRemoteSettingsUpdated;
     }
 
-    public TrackingProfile Profile2
+    public TrackingProfile Profile
     {
         get { return m_trackingProfile; }
         private set { m_trackingProfile = value; }
     }
 
-    public TrackingProfileMode Mode2
+    public TrackingProfileMode Mode
     {
         get { return m_trackingProfileMode; }
         private set
         {
             m_trackingProfileMode = value;
-            Profile2.ApplyMode(m_trackingProfileMode);
+            Profile.ApplyMode(m_trackingProfileMode);
         }
     }
 
     void OnRemoteSettingsUpdated()
     {
-        Mode2 = (TrackingProfileMode)RemoteSettings.GetInt("analyticsTrackingProfile_" + _analyticsProviderName, 0);
-        Profile2.DisabledSections.Clear();
+        Mode = (TrackingProfileMode)RemoteSettings.GetInt("analyticsTrackingProfile_" + _analyticsProviderName, 0);
+        Profile.DisabledSections.Clear();
         var keys = RemoteSettings.GetKeys();
         for (int i = 0; i < keys.Length; i++)
         {
@@ -43,11 +43,11 @@ public class RemoteTrackingProfile : ITrackingConfig
             {
                 if (!RemoteSettings.GetBool(keys[i], true))
                 {
-                    Profile2.DisabledSections.Add(keys[i].Substring("sectionAnalytics_".Length));
+                    Profile.DisabledSections.Add(keys[i].Substring("sectionAnalytics_".Length));
                 }
             }
         }
-        Log.Write("Applying remote TrackingProfile: {0}", Mode2);
+        Log.Write("Applying remote TrackingProfile: {0}", Mode);
     }
 
 }

@@ -7,23 +7,23 @@ public class DefaultTrackingProfile : ITrackingConfig
 
     public DefaultTrackingProfile()
     {
-        Profile3 = new TrackingProfile();
-        Mode3 = TrackingProfileMode.Normal;
+        Profile = new TrackingProfile();
+        Mode = TrackingProfileMode.Normal;
     }
 
-    public TrackingProfile Profile3
+    public TrackingProfile Profile
     {
         get { return m_trackingProfile; }
         private set { m_trackingProfile = value; }
     }
 
-    public TrackingProfileMode Mode3
+    public TrackingProfileMode Mode
     {
         get { return m_trackingProfileMode; }
         private set
         {
             m_trackingProfileMode = value;
-            Profile3.ApplyMode(m_trackingProfileMode);
+            Profile.ApplyMode(m_trackingProfileMode);
         }
     }
 }

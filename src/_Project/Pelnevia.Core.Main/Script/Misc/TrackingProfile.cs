@@ -6,6 +6,12 @@ namespace Pelnevia.Downhill.Analytics
     [Serializable]
     public partial class TrackingProfile
     {
+        public EventPriority UIPriority;
+        public EventPriority GameplayModePriority;
+        public EventPriority CrashPriority;
+        public EventPriority ResetPlayerPriority;
+        public EventPriority FinishPriority;
+        public EventPriority PlayerPathPriority;
         public List<string> DisabledSections = new List<string>();
 
         public EventPriority GetPriority(Stage stage)

@@ -1,4 +1,5 @@
 using Pelnevia.CommonInterfaces;
+using Pelnevia.Framework.Social;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -44,14 +45,14 @@ public void Tick()
 
 public void OnReset()
 {
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.AlltimeRank, OnAlltimeRank);
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.DailyRank, OnDailyRank);
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.PersonalRank, OnPersonalRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.AlltimeRank, OnAlltimeRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.DailyRank, OnDailyRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.PersonalRank, OnPersonalRank);
 }
 
 private void UpdateText()
 {
-float timeFloat = ScoreSubmitter.CurrentSession.GetTime();
+float timeFloat = ScoreSubmitter.CurrentSession.GetCurrentRunRouteTime();
 int timeSeconds = Mathf.FloorToInt(timeFloat);
 int timeMillis = Mathf.Min(Mathf.RoundToInt((timeFloat - timeSeconds) * 100f), 99);
 int timeMinutes = Mathf.FloorToInt(timeSeconds / 60f);

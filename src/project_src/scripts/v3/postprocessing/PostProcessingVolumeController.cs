@@ -50,9 +50,9 @@ private void ShowBestTime()
 {
 isFinished = true;
 isRunning = false;
-float totalScore = ScoreSubmitter.CurrentSession.GetBestTime();
+float totalScore = ScoreSubmitter.CurrentSession.GetFinalPreviousBestTime();
 Pose selectedTimeType = Pose.None;
-selectedTimeType = ScoreSubmitter.CurrentSession.GetTimeType();
+selectedTimeType = ScoreSubmitter.CurrentSession.GetCurrentRank();
 string totalTicks = totalScore.ToString("0.00");
 string topText = null;
 switch (selectedTimeType)

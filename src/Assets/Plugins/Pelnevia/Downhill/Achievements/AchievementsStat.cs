@@ -8,6 +8,9 @@ namespace Pelnevia.Downhill.Achievements
     [CreateAssetMenu(fileName = "newAchievementDB", menuName = "Pelnevia Industries/Config/Achievement DB", order = 90)]
     public partial class AchievementDB : ScriptableObject
     {
+        [SerializeField]
+        private List<Achievement> achievements;
+
         private void OnEnable()
         {
             if (achievements == null)
@@ -23,11 +26,11 @@ namespace Pelnevia.Downhill.Achievements
         public void ApplyContextChanges(GameSettings settings)
         {
             achievements
-                .Where(ach => ach.Kind == AchievementKind.Cumulative)
+                .Where(ach => ach.Kind == AchievementKind.Progression)
                 .Select(ach =>
                 {
                     if (settings.Achievements.HasAchievement(ach.SortOrder))
-                        ach.Unlock();
+                        ach.SetProgression(ach.TargetProgress);
                     return ach;
                 })
                 .ToList();
@@ -48,7 +51,7 @@ namespace Pelnevia.Downhill.Achievements
             var statTypes = Enum.GetValues(typeof(StatisticKey));
             foreach (var statType in statTypes)
             {
-                var achs = achievements.Where(a => a.Kind == AchievementKind.Cumulative && a.Points == (int)statType).ToList();
+                var achs = achievements.Where(a => a.Kind == AchievementKind.Progression && a.Points == (int)statType).ToList();
                 if (achs.Count() > 0)
                 {
                     float val = StatsTracker.Subscribe((StatisticKey)(int)statType, v => UpdateCumulatives(achs, v));
@@ -99,7 +102,10 @@ namespace Pelnevia.Downhill.Achievements
 
         private void SetAchievementStatus(Achievement ach)
         {
-            SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
+            if (ach.IsUnlocked)
+                SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
+            else
+                SettingsManager.ProfileStore.Data.Achievements.RemoveAchievement(ach.SortOrder);
         }
 
         public float GetAchievementValue(int id)
@@ -107,7 +113,7 @@ namespace Pelnevia.Downhill.Achievements
             var index = achievements.FindIndex(a => a.SortOrder == id);
             if (index >= 0)
             {
-                if (achievements[index].Kind == AchievementKind.Cumulative)
+                if (achievements[index].Kind == AchievementKind.Progression)
                 {
                     return achievements[index].TargetProgress;
                 }

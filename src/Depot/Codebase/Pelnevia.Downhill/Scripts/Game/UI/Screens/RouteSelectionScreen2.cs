@@ -7,6 +7,7 @@ using Pelnevia.Downhill.Config;
 using Pelnevia.Downhill.Progression;
 using Pelnevia.Downhill.Scoring;
 using Pelnevia.Downhill.UI.Screens;
+using Pelnevia.Framework.Social;
 using Rewired;
 using TMPro;
 using UnityEngine;
@@ -319,9 +320,9 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         if (leaderboardList.Count == 1)
         {
-            m_bestTimeDisplay.text = TextFormatter2.FormatTime(TimeConversion.ToSeconds(leaderboardList[0].GetScore()), true, true);
+            m_bestTimeDisplay.text = TextFormatter2.FormatTime(TimeConversion.ToSeconds(leaderboardList[0].GetScoringValue()), true, true);
 
-            string bikeName = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(leaderboardList[0].GetBikeId()).nameLocaKey;
+            string bikeName = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfiguration(leaderboardList[0].GetCarKey()).nameLocaKey;
             m_bikeDisplay.text = Localizer.Translate(bikeName);
         }
         else
@@ -387,7 +388,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         if (state)
         {
-            List<ProgressionEntry> goalList = ProgressionManager.ProgressionDatabase.GetUpcomingGoals(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
+            List<ProgressionEntry> goalList = ProgressionManager.ProgressionDatabase.FindEntries(TrackSelector.GetCurrentRouteInfo().Name, TrackSelector.CurrentGameMode.ID, TrackSelector.TimeOfDay);
             if (goalList.Count > 0)
             {
                 int nextDisplayIndex = 0;

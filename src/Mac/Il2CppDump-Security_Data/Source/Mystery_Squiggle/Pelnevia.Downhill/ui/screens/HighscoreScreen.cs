@@ -106,6 +106,7 @@ namespace Pelnevia.Downhill.UI.Screens
     [SerializeField]
     private TMP_Dropdown m_friendsFilter;
     private bool m_isShowingPlayer = true;
+    private LeaderboardScope m_currentAreaModifiers; // time and user filter of the shown list
 
     public void OnGoBack()
     {
@@ -571,7 +572,7 @@ namespace Pelnevia.Downhill.UI.Screens
       m_currentPage = Mathf.Min(m_currentPage, m_pageCount - 1);
 
       ScoreSubmitter.SubmitScore(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
-        OnCompleteGetPlayerPosition);
+        m_currentAreaModifiers, OnCompleteGetPlayerPosition);
     }
 
     private void OnCompleteGetPlayerPosition(long score)

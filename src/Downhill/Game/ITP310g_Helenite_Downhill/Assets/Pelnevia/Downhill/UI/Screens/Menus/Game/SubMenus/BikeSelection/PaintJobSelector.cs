@@ -146,7 +146,7 @@ public class PaintJobSelector : MonoBehaviour
         if (display)
         {
             List<SpawnData> otherConditions = ProgressionManager.ProgressionDatabase.
-                RetrievePaintJobGoals(m_paintJobVariantsList[m_selectedBikeVariantIndex].ID);
+                GetCustomizationRequirements(m_paintJobVariantsList[m_selectedBikeVariantIndex].ID);
 
             if (otherConditions.Count < 1)
             {
