@@ -77,7 +77,7 @@ public class TerrainPathModifier : MonoBehaviour
 					InfluenceMap = new PathInfluenceMap();
 				}
 
-				InfluenceMap.Rebuild(area, this);
+				InfluenceMap.Build(area, this);
 				m_lastPathHash = pathHash;
 				return true;
 			}
@@ -100,7 +100,7 @@ public class TerrainPathModifier : MonoBehaviour
 			m_influences = new List<PathInfluence>();
 		}
 
-		if (InfluenceMap.GetInfluences(position, ref m_influences))
+		if (InfluenceMap.Sample(position, ref m_influences))
 		{
 			if (m_influences.Count == 0)
 			{
@@ -112,8 +112,8 @@ public class TerrainPathModifier : MonoBehaviour
 
 			for (int i = 0; i < m_influences.Count; i++)
 			{
-				weightedHeight += m_influences[i].height * m_influences[i].weight;
-				totalWeight += m_influences[i].weight;
+				weightedHeight += m_influences[i].height * m_influences[i].blend;
+				totalWeight += m_influences[i].blend;
 			}
 
 			// if several paths overlap we take the weighted average of them,

@@ -45,4 +45,10 @@ namespace UnityEngine
 		public static float fogEndDistance { get; set; } = 300f;
 		public static Material skybox { get; set; }
 	}
+
+	// Lighting is not baked here: updating the environment lighting does nothing.
+	public static class DynamicGI
+	{
+		public static void UpdateEnvironment() { }
+	}
 }

@@ -126,6 +126,11 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
 
+		public void Translate(float x, float y, float z, Space relativeTo)
+		{
+			Translate(new Vector3(x, y, z), relativeTo);
+		}
+
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(eulers);

@@ -27,6 +27,17 @@ public partial class CameraMoveController : CameraRigBase, IEaseAnimator, IAnima
         this.Animate(target, this.m_defaultTime, this.m_defaultEaseMode);
     }
 
+    public void Animate(AnimationTarget target, float duration, Ease easeMode)
+    {
+        Transform targetTransform;
+        float focusDistance;
+        if (this.positionTable == null || !this.positionTable.TryGetPosition(target, out targetTransform, out focusDistance))
+        {
+            return;
+        }
+        new MoveTweenState { targetTransform = targetTransform, duration = duration, easeMode = easeMode, endValue = focusDistance, owner = this }.RunTween();
+    }
+
     [SerializeField]
     private float m_defaultTime = 0.8f;
 

@@ -70,14 +70,14 @@ public partial class CameraRigController : CameraRigBase, CameraHolder, IAnimata
         this.CameraRig.ResetBlend();
     }
 
-    public void AddFocusTarget(CameraFocusTarget target)
+    public void Register(ITrackable target)
     {
-        this.CameraRig.AddFocusTarget(target);
+        this.CameraRig.AddOriginPoint(target);
     }
 
-    public void RemoveFocusTarget(CameraFocusTarget target)
+    public void Unregister(ITrackable target)
     {
-        this.CameraRig.RemoveFocusTarget(target);
+        this.CameraRig.RemoveOriginPoint(target);
     }
 
     public void RegisterSpline(SplineProjector spline)
@@ -105,22 +105,27 @@ public partial class CameraRigController : CameraRigBase, CameraHolder, IAnimata
         this.CameraRig.Shake(duration, flags);
     }
 
-    public void SetLimits(float min, float max)
+    public void Fade(float duration, int mode)
+    {
+        this.CameraRig.Shake(duration, mode);
+    }
+
+    public void ShowImpact(float min, float max)
     {
         this.cameraShake.StartShake(min, max);
     }
 
     public float GetSmoothing()
     {
-        return this.CameraRig.Blend;
+        return this.CameraRig.Heading;
     }
 
-    public void SetSmoothing(float smoothing)
+    public void SetRotation(float smoothing)
     {
-        this.CameraRig.Blend = smoothing;
+        this.CameraRig.Heading = smoothing;
     }
 
-    public void SetOffset(float offset)
+    public void SetFatigueEffect(float offset)
     {
         this.lensController.FocusOffset = offset;
     }
@@ -130,9 +135,26 @@ public partial class CameraRigController : CameraRigBase, CameraHolder, IAnimata
         this.FocusDistance = distance;
     }
 
+    public void ResetView()
+    {
+        this.CameraRig.ResetBlend();
+    }
+
+    private void LateUpdate()
+    {
+        if (!this.updateEnabled)
+        {
+            return;
+        }
+        this.CameraRig.OnUpdate();
+        this.cameraShake.ApplyShake();
+    }
+
     private CameraShake cameraShake;
 
     private bool updateEnabled;
 
     private ICameraController cameraRig;
+
+    private LensController lensController;
 }

@@ -161,6 +161,10 @@ public partial class SplineProjector : MonoBehaviour
 
     private float penetration;
 
+    private List<PlanarVector> splinePoints;
+
+    private PlanarVector localPoint;
+
     [SerializeField]
     private float m_softness = 2f;
 }

@@ -68,6 +68,13 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 	Vector3 m_targetCenter;
 	FollowCameraTrigger m_followTrigger;
 	System.Action<float> m_onReviewDistanceToFocusPoint;
+
+	List<ITrackable> primaryTargets = new List<ITrackable>();
+	List<ITrackable> constraintTargets = new List<ITrackable>();
+	List<ITrackable> secondaryTargets = new List<ITrackable>();
+	SmoothedValue m_calculationBuffer;
+	SmoothedValue m_targetCenterBuffer;
+	SmoothedValue m_distanceBuffer;
 	#endregion members
 
 
@@ -77,7 +84,7 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 	/// Add a camera target.
 	/// </summary>
 	/// <param name="point">Item that informs the camera.</param>
-	public void AddOriginPoint(CameraFocusTarget point)
+	public void AddOriginPoint(ITrackable point)
 	{
 		switch (point.Kind)
 		{
@@ -108,7 +115,7 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 	/// Remove a camera target.
 	/// </summary>
 	/// <param name="point">Item will be removed.</param>
-	public void RemoveOriginPoint(CameraFocusTarget point)
+	public void RemoveOriginPoint(ITrackable point)
 	{
 		switch (point.Kind)
 		{

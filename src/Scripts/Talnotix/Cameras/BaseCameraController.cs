@@ -17,6 +17,7 @@ public abstract partial class CameraRigBase : MonoBehaviour, IAnimatable {
 	Vector3[] m_frustumCorners;
 	Vector3[] m_projectedFrustomCorners;
 	Rect m_frustumRect;
+	PlanarVector m_planarTarget;
 	#endregion members
 
 	#region properties
@@ -45,6 +46,13 @@ public abstract partial class CameraRigBase : MonoBehaviour, IAnimatable {
 	/// </summary>
 	public virtual void OnInitSubclass()
 	{		
+	}
+
+	/// <summary>
+	/// Runs the per-frame camera update once now.
+	/// </summary>
+	public virtual void ForceUpdate()
+	{
 	}
 
 	/// <summary>

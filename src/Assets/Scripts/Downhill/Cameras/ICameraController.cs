@@ -4,7 +4,9 @@ using UnityEngine;
 
 public interface ICameraController
 {
-    float Blend { get; set; }
+    float Heading { get; set; }
+    void AddOriginPoint(ITrackable point);
+    void RemoveOriginPoint(ITrackable point);
     void Subscribe(Action<float> callback);
     void Register(SplineProjector projector);
     void Unregister(SplineProjector projector);
@@ -12,6 +14,6 @@ public interface ICameraController
     void ApplyFollow(Transform target, float distance, float duration);
     void Shake(float strength, int count);
     void ResetBlend();
-    void Recenter();
+    void OnUpdate();
     void Release();
 }

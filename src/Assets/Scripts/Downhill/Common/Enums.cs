@@ -82,10 +82,10 @@ public enum Alignment
     Center = 1,
     Right = 2,
     Unknown = 3,
-    Air = Unknown,
+    Ground = Unknown,
     Idle = 4,
     IdleNode = Idle,
-    Ground = Idle,
+    Air = Idle,
 }
 
 public enum ToggleState

@@ -5,4 +5,5 @@ public interface IAnimatable
 {
     Transform transform { get; }
     void Initialize();
+    bool IsBoundsInFrustum(Bounds bounds, float distance);
 }

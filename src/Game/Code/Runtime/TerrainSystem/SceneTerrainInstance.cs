@@ -25,6 +25,8 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		private List<TerrainChunk> m_chunkListQueryResult = new List<TerrainChunk>(128);
 
 		private List<TerrainPathModifier> m_pathInstances = new List<TerrainPathModifier>(32);
+
+		private SpatialGrid<TerrainChunk> m_chunkInstances;
 		
 		public TerrainHeightField GetChunkDataAccessor()
 		{

@@ -45,7 +45,7 @@ public class CameraModifierVolume : MonoBehaviour, IInfluenceSource
     #endregion
     #region Implementation of 'IInfluenceSource'
 
-        public CameraModifierParameters Parameters2 { get => m_parameters; }
+        public CameraModifierParameters Parameters { get => m_parameters; }
         /// <summary>
         /// Returns the amount of influence the camera modifier has on the given position. [0:1]
         /// </summary>

@@ -142,9 +142,9 @@ public class Flock : ITrackSource
             Scheduler.DelayedCall(() => handler.HandleProximity(state, false), Random.Range(0, 0.5f));
     }
 
-    public bool HasTarget => m_hasUpdateFlockPosition;
-    public Vector3 Center => m_targetPosition;
-    public int BoidCount => m_boids.Count;
+    public bool IsClosed => m_hasUpdateFlockPosition;
+    public Vector3 CenterPoint => m_targetPosition;
+    public int PointCount => m_boids.Count;
     public bool ContainsProgress(int boidID, int otherBoidID, float range)
     {
         int a = boidID, b = otherBoidID;

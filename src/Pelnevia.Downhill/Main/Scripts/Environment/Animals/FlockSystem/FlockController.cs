@@ -160,7 +160,7 @@ public class FlockController : MonoBehaviour
         if (check)
         {
             m_flockBoundsCache = m_flockComps.GetBounds(m_boundingBoxSize + (IsFlockVisible ? 0 : s_fccdBuffer));
-            SetVisibility(!ScreenManager.CurrentScreen.IsInView(m_flockBoundsCache, m_cullingDistance));
+            SetVisibility(!ScreenManager.CurrentScreen.IsBoundsInFrustum(m_flockBoundsCache, m_cullingDistance));
         }
         if (check || !IsFlockVisible)
         {
@@ -264,7 +264,7 @@ public class FlockController : MonoBehaviour
     private void OnTriggerFlock()
     {
         if (m_triggerSound != null)
-            AudioPlayer.CreateAudioSourceAndPlayOneshot(m_triggerSound, 1f, m_playerTrigger.transform);
+            AudioPlayer.Play(m_triggerSound, 1f, m_playerTrigger.transform);
         UpdateFlockMovement();
     }
 
