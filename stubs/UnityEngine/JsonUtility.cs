@@ -205,6 +205,8 @@ namespace UnityEngine
 					return value.GetRawText();
 				return kind == JsonValueKind.Null ? "" : current;
 			}
+			if (type == typeof(LayerMask) && kind == JsonValueKind.String)
+				return (LayerMask)LayerMask.GetMask(Array.ConvertAll(value.GetString().Split(','), name => name.Trim()));
 			if (type.IsPrimitive || type.IsEnum)
 				return ReadScalar(value, type) ?? current;
 			Type element = SerializedFields.ElementType(type);

@@ -6,6 +6,7 @@
 //   <path>.prefab.json  a prefab: {"name", "active", "layer", "tag", "components": [{"type": full type
 //                       name, "values": {serialized fields}}], "children": [same shape]}; {"ref":
 //                       "child/path"} refers to an object inside the prefab ("" is the root).
+// In either, a LayerMask may be given by layer names: "Ground, Obstacle".
 // A prefab's serialized object reference that the file leaves unset gets a blank placeholder of the
 // declared type, standing in for the art and layout a designer would have wired. Art that has no file
 // (sprites, textures, clips, materials, ...) loads as a blank placeholder named after its path.

@@ -46,10 +46,10 @@ public class PlayerManager : Singleton<PlayerManager>
 
 	public static void Inactivate()
 	{
-		Instance.SetActive(new List<int>());
 		Instance.ForEachPlayer(player => player.SetVisible(false), false);
 
 		DeactivateAll();
+		Instance.SetActive(new List<int>());
 	}
 
 	public static void FinishAll()
@@ -66,8 +66,8 @@ public class PlayerManager : Singleton<PlayerManager>
 	{
 		Instance.ForEachPlayer(player =>
 		{
-			(player.Controller.Model as IVehicleMotion).SetPosition(offset);
-			player.Controller.RootTransform.position += offset;
+			(player.Controller.Vehicle as IVehicleMotion).SetPosition(offset);
+			player.Controller.SeatTransform.position += offset;
 		}, false);
 	}
 
@@ -75,13 +75,13 @@ public class PlayerManager : Singleton<PlayerManager>
 	{
 		Instance.ForEachPlayer(player =>
 		{
-			player.Controller.Respawn(source.position, source.rotation);
+			player.Controller.Teleport(source.position, source.rotation);
 		}, false);
 	}
 	
 	public static void RefreshLocomotion()
 	{
-		Instance.ForEachPlayer(p => (p.Controller.Model as ILocomotionModel).Refresh(), false);
+		Instance.ForEachPlayer(p => (p.Controller.Vehicle as ILocomotionModel).Refresh(), false);
 	}
 
 	protected override void Initialize()
@@ -130,7 +130,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		{
 			if (forceCollect || _players[n].IsEnabled)
 			{
-				collectedTransforms.Add(_players[n].Controller.Transform);
+				collectedTransforms.Add(_players[n].Controller.SeatTransform);
 			}
 		}
 

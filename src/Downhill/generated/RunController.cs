@@ -27,6 +27,15 @@ public class RunController : Singleton<RunController>
 
 	public static bool IsRunning => Instance.isRunning;
 
+	// The pause button pressed while a menu is up: back into the race, if there is one.
+	public static void OnPauseButton(IRiderState player)
+	{
+		if(CurrentRace != null)
+		{
+			EventBus.Publish(PauseMenuEvent.Resume);
+		}
+	}
+
 	private void HandleControllers(int controllerIndex, bool addToList)
 	{
 		if(addToList)
@@ -136,7 +145,7 @@ public class RunController : Singleton<RunController>
 	{
 		sceneLoader.ActivateScene();
 		ScoreSubmitter.StartSession(TrackSelector.CurrentGameMode);
-		StatsTracker.BeginSession(TrackSelector.GetCurrentMountain().Name, PlayerManager.FirstPlayer.SeatCount, (PlayerManager.FirstPlayer.Controller.Model as ILocomotionModel).Wheels);
+		StatsTracker.BeginSession(TrackSelector.GetCurrentMountain().Name, PlayerManager.FirstPlayer.SeatCount, (PlayerManager.FirstPlayer.Controller.Vehicle as ILocomotionModel).Wheels);
 
 		EventBus.AddListener(CheatEventId.EndRun, CleanupTrail);
 		EventBus.AddListener(GameEvent.SectionEnded, OnSectionFinished);
@@ -285,7 +294,7 @@ public class RunController : Singleton<RunController>
 		int index = currentTrail.CurrentSection - 1;
 
 		highScorePostSend = true;
-		ScoreSubmitter.CurrentSession.SubmitSection(index, Scheduler.GetElapsed());
+		ScoreSubmitter.CurrentSession.SubmitSectionTime(index, Scheduler.GetElapsed());
 		StatsTracker.RestartLevel();
 		AnalyticsTracker.TrackFinish();
 		if(finished)

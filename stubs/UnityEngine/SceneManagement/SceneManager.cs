@@ -140,6 +140,7 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Later(() => Load(sceneName, mode)); }
 		public static AsyncOperation UnloadSceneAsync(string sceneName) { return Later(() => Unload(GetSceneByName(sceneName))); }
 		public static AsyncOperation UnloadSceneAsync(Scene scene) { return Later(() => Unload(scene)); }
+		public static void MoveGameObjectToScene(GameObject go, Scene scene) { go.m_Scene = scene; }
 
 		static string BuildName(int index)
 		{

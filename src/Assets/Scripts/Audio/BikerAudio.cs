@@ -38,6 +38,9 @@ public partial class BikerAudio : MonoBehaviour
     private Transform m_transform;
     private float m_nextGroundImpactTime;
     private int m_groundGroupHash;
+    private WindAudioSource windSound;
+    private DualBlendedAudioSource rollSound;
+    private DualBlendedAudioSource slideSound;
 
     private void OnEnable()
     {
@@ -59,6 +62,8 @@ public partial class BikerAudio : MonoBehaviour
     {
         EventBus.RemoveListener(GameEvent.BIKER_START_RUNNING, BeginRide);
         EventBus.RemoveListener(CheatEventId.BIKER_END_RUNNING, EndRide);
+        EventBus.RemoveListener(GameEvent.GROUND_IMPACT, GroundImpactHandler);
+        EventBus.RemoveListener(GameEvent.BIKER_START_FREEFALL, FreefallHandler);
     }
 
     public void BeginRide()
@@ -89,7 +94,7 @@ public partial class BikerAudio : MonoBehaviour
         m_waterDist = m_wheelController.Progress; //normWaterdist
         
         m_usedCurveMultiplier = Mathf.Lerp(m_usedCurveMultiplier, (m_accelerationController.Grip + m_accelerationController.Drift) * 0.5f, Time.deltaTime * 10f);
-        m_characterSideSlopePower = Mathf.Lerp(m_characterSideSlopePower, m_groundCollisions.WorldInAir < 0.1f || m_groundCollisions.WorldAboutInAir < 0.1f ? 1f : 0f, Time.deltaTime * 10f);
+        m_characterSideSlopePower = Mathf.Lerp(m_characterSideSlopePower, m_groundCollisions.LeftRayDistance < 0.1f || m_groundCollisions.RightRayDistance < 0.1f ? 1f : 0f, Time.deltaTime * 10f);
 
         m_characterUpSlopePower = Mathf.Lerp(m_characterUpSlopePower, m_normSpeed, Time.deltaTime * 10f);
 
@@ -109,7 +114,7 @@ public partial class BikerAudio : MonoBehaviour
     {
         //groundAudio
 
-        GroundAudioGroup groundAudioGroup = m_groundCollisions.GroundAheadInfo.GroundAudioGroup;
+        GroundAudioGroup groundAudioGroup = m_groundCollisions.CurrentGround.GroundAudio;
         int groundGroupHash = groundAudioGroup.GetHashCode();
         if (groundGroupHash != m_groundGroupHash)
         {
@@ -118,12 +123,12 @@ public partial class BikerAudio : MonoBehaviour
             m_groundGroupHash = groundGroupHash;
         }
 
-        if (m_groundCollisions.FreeGroundExtension > 0.1f || m_groundCollisions.FreeGroundExtension > 0.1f)
+        if (m_groundCollisions.LeftSlipIntensity > 0.1f || m_groundCollisions.RightSlipIntensity > 0.1f)
         {
             if (m_nextGroundImpactTime < Scheduler.GetTime())
             {
                 m_nextGroundImpactTime = Scheduler.GetTime() + m_mindGroundImpactTimeout;
-                AudioPlayer.Play(groundAudioGroup.impactAudio, m_groundCollisions.ClingExtension, m_transform, m_groundCollisions.ClingExtension + m_groundCollisions.FreeGroundExtension);
+                AudioPlayer.Play(groundAudioGroup.impactAudio, m_groundCollisions.RightSlipIntensity, m_transform, m_groundCollisions.RightSlipIntensity + m_groundCollisions.LeftSlipIntensity);
             }
         }
     

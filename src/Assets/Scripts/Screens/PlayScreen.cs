@@ -34,7 +34,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             public void RefreshStaminaInfo()
             {
-                m_staminaInfo = PlayerManager.FirstPlayer.Rider.Body;
+                m_staminaInfo = PlayerManager.FirstPlayer.Controller.Rig;
             }
 
             public bool Enabled

@@ -6,15 +6,12 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 		isUnlimited = true;
 	}
 
-	public bool IsDestroyed
+	public bool IsInvalid()
 	{
-		get
-		{
-			return this == null;
-		}
+		return this == null;
 	}
 
-	public float TrackingDistance
+	public float Range
 	{
 		get
 		{
@@ -22,7 +19,7 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public float VisibleDistance
+	public float Radius
 	{
 		get
 		{
@@ -30,11 +27,11 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public TargetKind Priority
+	public TargetKind Kind
 	{
 		get
 		{
-			return isUnlimited ? TargetKind.Primary : TargetKind.Secondary;
+			return isUnlimited ? TargetKind.CameraFocus : TargetKind.CameraException;
 		}
 	}
 
@@ -42,27 +39,27 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 	{
 		get
 		{
-			return targetFrame.Normal;
+			return targetFrame.ReferencePosition;
 		}
 	}
 
-	public UnityEngine.Vector3 TargetPosition
+	public UnityEngine.Vector3 FocalPoint
 	{
 		get
 		{
-			return targetFrame.Normal + currentOffset;
+			return targetFrame.ReferencePosition + currentOffset;
 		}
 	}
 
-	public UnityEngine.Vector3 Origin
+	public UnityEngine.Vector3 OriginPoint
 	{
 		get
 		{
-			return targetFrame.Normal;
+			return targetFrame.ReferencePosition;
 		}
 	}
 
-	public UnityEngine.Vector3 Anchor
+	public UnityEngine.Vector3 Direction
 	{
 		get
 		{
@@ -70,7 +67,7 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public float Distance
+	public float Impact
 	{
 		get
 		{
@@ -138,4 +135,18 @@ public partial class FollowMover : UnityEngine.MonoBehaviour, ITrackable
 	{
 		SetRegistered(false);
 	}
+
+	private float m_speed2Distance;
+
+	private bool isUnlimited;
+
+	private IVehicleMotion targetFrame;
+
+	private ITrackStatus settings;
+
+	private VectorSmoother smoother;
+
+	private bool isConfigured;
+
+	private UnityEngine.Vector3 currentOffset;
 }

@@ -5,15 +5,12 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		m_maxStrength = 1f;
 	}
 
-	public bool IsDestroyed
+	public bool IsInvalid()
 	{
-		get
-		{
-			return this == null;
-		}
+		return this == null;
 	}
 
-	public float LockRange
+	public float Range
 	{
 		get
 		{
@@ -21,7 +18,7 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public float ResolvedLockDistance
+	public float Radius
 	{
 		get
 		{
@@ -30,15 +27,15 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public TargetKind Layer
+	public TargetKind Kind
 	{
 		get
 		{
-			return TargetKind.Secondary;
+			return TargetKind.CameraException;
 		}
 	}
 
-	public UnityEngine.Vector3 TriggerCenter
+	public UnityEngine.Vector3 FocalPoint
 	{
 		get
 		{
@@ -46,7 +43,7 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public UnityEngine.Vector3 Origin
+	public UnityEngine.Vector3 OriginPoint
 	{
 		get
 		{
@@ -62,7 +59,7 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public UnityEngine.Vector3 Offset
+	public UnityEngine.Vector3 Direction
 	{
 		get
 		{
@@ -70,7 +67,7 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		}
 	}
 
-	public float Padding
+	public float Impact
 	{
 		get
 		{
@@ -106,17 +103,31 @@ public partial class LockOnZone : UnityEngine.MonoBehaviour, ITrackable
 		{
 			cachedTransform = base.transform;
 		}
-		UnityEngine.Vector3 vector = Origin;
-		UnityEngine.Vector3 vector2 = TriggerCenter;
+		UnityEngine.Vector3 vector = OriginPoint;
+		UnityEngine.Vector3 vector2 = FocalPoint;
 		m_lockOnDistance = UnityEngine.Mathf.Min(m_ignoreDistance * 0.9f, m_lockOnDistance);
 		UnityEngine.Gizmos.color = UnityEngine.Color.red;
 		UnityEngine.Gizmos.DrawWireSphere(vector, 1f);
 		UnityEngine.Gizmos.color = ((m_maxStrength < 0.999f) ? UnityEngine.Color.green : UnityEngine.Color.yellow);
-		UnityEngine.Gizmos.DrawWireSphere(vector2, LockRange);
+		UnityEngine.Gizmos.DrawWireSphere(vector2, Range);
 		bool flag2 = m_maxStrength > 0.999f;
 		if (flag2)
 		{
-			UnityEngine.Gizmos.DrawSphere(vector2, ResolvedLockDistance);
+			UnityEngine.Gizmos.DrawSphere(vector2, Radius);
 		}
 	}
+
+	[UnityEngine.SerializeField]
+	private float m_maxStrength;
+
+	[UnityEngine.SerializeField]
+	private float m_ignoreDistance;
+
+	[UnityEngine.SerializeField]
+	private float m_lockOnDistance;
+
+	[UnityEngine.SerializeField]
+	private UnityEngine.Vector3 m_triggerCenterOffset;
+
+	private UnityEngine.Transform cachedTransform;
 }

@@ -42,8 +42,8 @@ namespace Pelnevia.Downhill.Rider
             {
                 var list = m_submeshCollections.Find(subMesh => (subMesh.riderType & riderBodyType) > 0);
                 var outList = new List<ColorizedMesh>(list.subMeshes);
-                outList.RemoveAll(submesh => !submesh.Contains(helmetBodyPart));
-                outList.RemoveAll(submesh => !submesh.Contains(riderHairType));
+                outList.RemoveAll(submesh => !submesh.AppliesTo(helmetBodyPart));
+                outList.RemoveAll(submesh => !submesh.AppliesTo(riderHairType));
                 return outList;
             }
             catch

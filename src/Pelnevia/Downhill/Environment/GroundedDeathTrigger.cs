@@ -36,6 +36,6 @@ public class GroundedDeathTrigger : ImpactTriggerBase
 
 	public override void OnTriggerFired(int playerIndex, bool isCollision)
 	{
-		(PlayerManager.dds(playerIndex).fuu.fuv as IRiderEvents).OnSeatChanged(currentImpact);
+		(PlayerManager.Get(playerIndex).Controller.Vehicle as IRiderEvents).OnSeatChanged(currentImpact);
 	}
 }

@@ -81,12 +81,12 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 		if (collision.rigidbody.tag == "Player")
 		{
 			IVehicleBinder component = collision.rigidbody.GetComponent<IVehicleBinder>();
-			if (component.fjr.gcm || m_whenNotInControl || (component.fjr.gcn && m_whenCrashed))
+			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed2 && m_whenCrashed))
 			{
-				currentImpact = new ImpactInfo(collision, component.fjs.gce);
-				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.fic);
+				currentImpact = new ImpactInfo(collision, component.Vehicle.PlanarVelocity);
+				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.Impulse);
 				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;
-				OnTriggerFired(component.fjq.gbz, true);
+				OnTriggerFired(component.Vehicle.Level, true);
 			}
 		}
 	}
@@ -100,11 +100,11 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 		if (other.attachedRigidbody.tag == "Player")
 		{
 			IVehicleBinder component = other.attachedRigidbody.GetComponent<IVehicleBinder>();
-			if (component.fjr.gcm || m_whenNotInControl || (component.fjr.gcn && m_whenCrashed))
+			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed2 && m_whenCrashed))
 			{
 				currentImpact = null;
 				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;
-				OnTriggerFired(component.fjq.gbz, false);
+				OnTriggerFired(component.Vehicle.Level, false);
 			}
 		}
 	}

@@ -80,11 +80,11 @@ internal class VehicleAnimator : MonoBehaviour, IHandleLifecycle
 
 	private void ReadState()
 	{
-		frontContact = lifecycle.gbo;
-		rearContact = lifecycle.gbp;
-		frontHeight = lifecycle.gbq;
-		rearHeight = lifecycle.gbr;
-		velocityVector = new Vector3(motion.gce.x, motion.Speed, motion.gce.y);
+		frontContact = lifecycle.LeftContact2;
+		rearContact = lifecycle.RightContact2;
+		frontHeight = lifecycle.LeftRayDistance;
+		rearHeight = lifecycle.RightRayDistance;
+		velocityVector = new Vector3(motion.PlanarVelocity.x, motion.Speed, motion.PlanarVelocity.y);
 		velocity = motion.Throttle * inverseBoost;
 		UpdateInputs(trackStatus.Progress, trackStatus.Distance, trackStatus.Elevation, false);
 	}

@@ -69,7 +69,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	protected override void OnInitialize(int a) {
 		base.transform.SetParent(OverlayManager.MasterCanvas.transform, false);
 		base.transform.SetSiblingIndex(2);
-		this.cvv = this.m_steerInputField.GetComponent<__naafdf69236a349aa1335e675>();
+		this.cvv = this.m_steerInputField.GetComponent<TouchField>();
 		this.m_gameIndicator = global::UnityEngine.Object.FindObjectOfType<TouchJoystick>();
 		this.m_lastAcceleration = 0f;
 		this.m_lastSteering = 0f;
@@ -79,7 +79,7 @@ public partial class TouchInput : PlayerInputBehaviour
 
 	protected override void OnMenuModeChanged() {
 		if(!this.IsPlayMode) {
-			this.m_car = (RaceState.fuu.fuv as IVehicleMotion);
+			this.m_car = (RaceState.Current.Controller.Vehicle as IVehicleMotion);
 		}
 		this.m_prevFrameMButton1 = false;
 	}
@@ -94,7 +94,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	public override bool IsReady {
 		
 		get {
-			return this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37() || (this.m_useAccelerateButton && this.m_accelerationButton.__n20a57b3a73928d70374f719a()) || (this.m_useBrakeButton && this.m_decelerationButton.__n20a57b3a73928d70374f719a());
+			return this.m_steerInputField.IsTouched() || (this.m_useAccelerateButton && this.m_accelerationButton.IsPressed()) || (this.m_useBrakeButton && this.m_decelerationButton.IsPressed());
 		}
 	}
 
@@ -114,15 +114,15 @@ public partial class TouchInput : PlayerInputBehaviour
 		a = global::UnityEngine.Mathf.Clamp(this.m_lastSteering, -1f, 1f);
 		b = global::UnityEngine.Mathf.Clamp(this.m_lastAcceleration, -1f, 1f);
 		if(this.m_gameIndicator != null) {
-			this.m_gameIndicator.SetTouch(this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37(), this.m_steerInputField.__n4b196ec52c9e4af6fb5033fd(), this.m_controlMode != TouchInput.TouchControlMode.WorldPointer, true, this.m_controlMode == TouchInput.TouchControlMode.ScreenPointer || this.m_controlMode == TouchInput.TouchControlMode.WorldPointer);
+			this.m_gameIndicator.SetTouch(this.m_steerInputField.IsTouched(), this.m_steerInputField.GetPosition(), this.m_controlMode != TouchInput.TouchControlMode.WorldPointer, true, this.m_controlMode == TouchInput.TouchControlMode.ScreenPointer || this.m_controlMode == TouchInput.TouchControlMode.WorldPointer);
 		}
 	}
 
-	public override void __n72eddee17d45d7c329c82593(Action a) {
-		this.cvv.__n08f33c549b50212194eca47c(a, false, true);
+	public override void SetButtonAction(Action a) {
+		this.cvv.AddListener(a, false, true);
 	}
 
-	protected override void __n77fd2d5f078cabeca47a427f() {
+	protected override void Upkeep() {
 		this.m_prevFrameMButton1 = !this.IsPlayMode && global::UnityEngine.Input.GetMouseButton(1);
 		if(global::UnityEngine.Input.GetKeyDown(KeyCode.Escape)) {
 			EventBus.Publish(ButtonMessage.Cancel);
@@ -157,9 +157,9 @@ public partial class TouchInput : PlayerInputBehaviour
 	}
 
 	private void UpdateInput_LeftRight() {
-		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, -this.m_steerInputField.__n91df023baf44aba729e1091e() * this.m_steerInputScale * ((this.m_controlMode == TouchInput.TouchControlMode.InvertedJoystick) ? -1f : 1f), this.m_filterStrength * global::UnityEngine.Time.deltaTime);
-		float num = this.m_accelerationButton.__nc803677bc3e75fd9470fe21a();
-		float num2 = this.m_decelerationButton.__nc803677bc3e75fd9470fe21a();
+		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, -this.m_steerInputField.GetHorizontal() * this.m_steerInputScale * ((this.m_controlMode == TouchInput.TouchControlMode.InvertedJoystick) ? -1f : 1f), this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+		float num = this.m_accelerationButton.GetValue();
+		float num2 = this.m_decelerationButton.GetValue();
 		float num3 = num - num2;
 		num3 += 0.01f;
 		if(num3 <= 0f) {
@@ -170,27 +170,27 @@ public partial class TouchInput : PlayerInputBehaviour
 
 	private void UpdateInput_Steer(bool a) {
 		if(this.m_bikeMovement == null) {
-			this.m_bikeMovement = RaceState.fuu.fux;
+			this.m_bikeMovement = RaceState.Current.Controller.SeatTransform;
 			if(this.m_bikeMovement == null) {
 				return;
 			}
 		}
 		float num = 0f;
 		if(this.m_useBrakeButton) {
-			num -= this.m_decelerationButton.__nc803677bc3e75fd9470fe21a();
+			num -= this.m_decelerationButton.GetValue();
 		}
 		if(this.m_useAccelerateButton) {
-			num += this.m_accelerationButton.__nc803677bc3e75fd9470fe21a();
+			num += this.m_accelerationButton.GetValue();
 		}
 		float a2 = 0f;
-		if(this.m_steerInputField.__n7fe9760ceb4fc911c4f2ff37()) {
+		if(this.m_steerInputField.IsTouched()) {
 			Vector2 vector = Vector2.zero;
 			if(a) {
-				vector = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.__n2da85ace101972651d5bfff4());
+				vector = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.GetPressPosition());
 			} else {
 				vector = this.GetCamera().WorldToViewportPoint(this.m_bikeMovement.position);
 			}
-			Vector2 vector2 = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.__n4b196ec52c9e4af6fb5033fd());
+			Vector2 vector2 = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.GetPosition());
 			Vector2 a3 = vector2 - vector;
 			Vector3 a4 = this.GetCameraTransform().InverseTransformDirection(this.m_bikeMovement.forward);
 			float a5 = global::UnityEngine.Mathf.Atan2(a4.x, a4.z);
@@ -246,6 +246,10 @@ public partial class TouchInput : PlayerInputBehaviour
 	private Transform m_bikeMovement;
 	private TouchJoystick m_gameIndicator;
 	private IVehicleMotion m_car;
+	[SerializeField] private TouchField m_steerInputField;
+	[SerializeField] private TouchButton m_accelerationButton;
+	[SerializeField] private TouchButton m_decelerationButton;
+	private TouchField cvv;
 	private const float mpi2 = 1.5707964f;
 	private const float m170deg = 2.9670599f;
 

@@ -41,9 +41,9 @@ public class WheelGroundParticles : MonoBehaviour, IOwned
 		var speed = m_wheel == WheelPosition.Front ? m_vehicleMotion.Drift : m_vehicleMotion.Grip;
 		var velocity = m_vehicleMotion.Throttle;
 		var normal = (Vector2)m_vehicleMotion.GroundDirection;
-		var impactCoefficient = m_wheel == WheelPosition.Front ? m_vehicleLifecycle.ImpactFront : m_vehicleLifecycle.ImpactBack;
+		var impactCoefficient = m_wheel == WheelPosition.Front ? m_vehicleLifecycle.LeftSlipIntensity : m_vehicleLifecycle.RightSlipIntensity;
 
-		if( m_wheel == WheelPosition.Front && m_vehicleLifecycle.KantedFront > 0.1f || m_wheel == WheelPosition.Rear && m_vehicleLifecycle.KantedBack > 0.1f )
+		if( m_wheel == WheelPosition.Front && m_vehicleLifecycle.LeftRayDistance > 0.1f || m_wheel == WheelPosition.Rear && m_vehicleLifecycle.RightRayDistance > 0.1f )
 		{
 			speed = 0;
 			velocity = 0;

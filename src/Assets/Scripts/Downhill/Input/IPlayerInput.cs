@@ -5,10 +5,10 @@ using UnityEngine;
 public interface IPlayerInput
 {
     void Initialize();
-    bool IsPressed { get; }
+    bool IsActive { get; }
     bool GetButton(int actionId);
-    float Sensitivity { get; }
-    float DeadZone { get; }
+    float Steering { get; }
+    float Throttle { get; }
     void BindPlayer(Player player, Func<Transform> getCamera, Func<Transform> getTarget);
     void SetInvert(bool invertHorizontal, bool invertVertical);
 }

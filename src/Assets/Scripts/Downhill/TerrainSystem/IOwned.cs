@@ -1,4 +1,4 @@
 public interface IOwned
 {
-    GroundSampler Owner { set; }
+    GroundSampler GroundInfo { set; }
 }

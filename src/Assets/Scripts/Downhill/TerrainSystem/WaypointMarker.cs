@@ -5,40 +5,40 @@ public class WaypointMarker : ITrackable
     public WaypointMarker(Vector3 position, TargetKind surface, float height, float scale)
     {
         Position = position;
-        Surface = surface;
-        Scale = scale;
-        Height = height;
+        Kind = surface;
+        Range = scale;
+        Radius = height;
     }
 
-    public bool IsDestroyed
+    public bool IsInvalid()
     {
-        get { return this == null; }
+        return this == null;
     }
 
-    public float Scale { get; private set; }
+    public float Range { get; private set; }
 
-    public float Height { get; private set; }
+    public float Radius { get; private set; }
 
-    public TargetKind Surface { get; private set; }
+    public TargetKind Kind { get; private set; }
 
     public Vector3 Position { get; set; }
 
-    public Vector3 WorldPosition
+    public Vector3 FocalPoint
     {
         get { return Position; }
     }
 
-    public Vector3 SpawnPosition
+    public Vector3 OriginPoint
     {
         get { return Position; }
     }
 
-    public Vector3 Origin
+    public Vector3 Direction
     {
         get { return Vector3.zero; }
     }
 
-    public float DefaultWeight
+    public float Impact
     {
         get { return 0f; }
     }

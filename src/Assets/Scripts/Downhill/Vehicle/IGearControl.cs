@@ -1,7 +1,7 @@
 public interface IGearControl
 {
-    bool IsShifting { get; }
-    bool IsBraking { get; }
+    bool IsBoosting { get; }
+    bool CanSprint { get; }
     void Stop();
     void Tick(float deltaTime);
     void Reset();

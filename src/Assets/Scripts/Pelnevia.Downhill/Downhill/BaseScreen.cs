@@ -175,7 +175,7 @@ public abstract class BaseScreen : MonoBehaviour
     /// </summary>
     void OnCursorChanged()
     {
-        if (InputManager.FirstInput.Device == InputDevice.Mouse)
+        if (InputManager.FirstInput.InputDevice == InputDevice.Mouse)
         {
             m_lastSelection = EventSystem.current.currentSelectedGameObject;
         }

@@ -21,8 +21,8 @@ public class KillZone : ImpactTriggerBase
 
         public override void OnTriggerFired(int playerIndex, bool missed)
         {
-            var player = PlayerManager.GetPlayer(playerIndex);
-            var attached = player.ActiveRider.Controller as IRiderEvents;
+            var player = PlayerManager.Get(playerIndex);
+            var attached = player.Controller.Vehicle as IRiderEvents;
             attached.OnDismount();
         }
 

@@ -21,7 +21,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     private bool skipUpdate;
 
     public abstract void GetSteeringAndThrottle(out float steering, out float throttle);
-    public abstract void SetCallback(Action callback);
+    public abstract void SetButtonAction(Action callback);
 
     /// <summary>True if active, false otherwise.</summary>
     public abstract bool IsAvailable { get; }
@@ -41,13 +41,14 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>Called when the class is initialized for the first time.</summary>
     /// <param name="playerId">Rewired Player ID.</param>
     protected abstract void OnInitialize(int playerId);
-    protected abstract void OnUpdate();
+    protected abstract void Upkeep();
 
     private bool playInput = true; // inMenuMode
     private bool testInput = true;
 
     public virtual void OnFocusChanged(bool value) { }
     public virtual void setBrakesAssist(int level, float coeffAcc, float coeffDec) { }
+    public virtual void SetVibration(int joystickId, float leftMotor, float rightMotor) { }
 
     /// <summary>Whether it can do work or not.</summary>
     protected bool IsInitialized { get { return hasComponentStarted; } }
@@ -88,7 +89,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         if (playerSlot != null && playerSlot.Controller != null)
         {
-            return playerSlot.Controller.FrontPoint;
+            return playerSlot.Controller.SeatTransform;
         }
         return null;
     }
@@ -112,7 +113,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         EventBus.AddListener(CheatEventId.CheatMenuClosed, new UnityAction(OnBackXPressed));
         EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(OnStartYPressed));
 
-        playerSlot = PlayerManager.GetRiderState(playerId);
+        playerSlot = PlayerManager.Get(playerId);
         skipUpdate = false;
         hasComponentStarted = true;
     }
@@ -150,7 +151,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         }
         else
         {
-            OnUpdate();
+            Upkeep();
         }
     }
 

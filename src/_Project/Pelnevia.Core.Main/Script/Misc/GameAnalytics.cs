@@ -124,7 +124,7 @@ public partial class AnalyticsTracker : MonoBehaviour
     {
         if (trackedEntity == null)
         {
-            trackedEntity = PlayerManager.FirstPlayer.Rider.Controller;
+            trackedEntity = PlayerManager.FirstPlayer.Controller.Vehicle;
         }
     }
 
@@ -316,7 +316,7 @@ public partial class AnalyticsTracker : MonoBehaviour
         int index = 0;
         if (RunController.CurrentRace != null)
         {
-            index = RunController.CurrentRace.SectionIndex;
+            index = RunController.CurrentRace.CurrentSection;
         }
         return id + "_" + index.ToString("000");
     }

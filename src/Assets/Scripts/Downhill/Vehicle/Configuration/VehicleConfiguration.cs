@@ -1,6 +1,7 @@
 // One bike: its name, menu ratings, handling and paint jobs; unlocked once all progression entries granting it are unlocked.
 using System.Collections.Generic;
 using Pelnevia.Downhill.Config;
+using Pelnevia.Framework.Graphics;
 using UnityEngine;
 
 namespace Pelnevia.Downhill.Vehicle.Configuration
@@ -32,6 +33,12 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
         public List<VehicleCustomizationVariant> GetVariants()
         {
             return m_variants;
+        }
+
+        // The bike's part meshes in the paint job (variant) given.
+        public List<ColorizedMesh> GetRiderMeshList(int variantId)
+        {
+            return (m_variants.Find(v => v.ID == variantId) ?? defaultVariant).meshes;
         }
 
         public void SetUnlockCount(int count)

@@ -1,6 +1,8 @@
 // A paint job of a bike; unlocked by a progression entry.
 using System;
+using System.Collections.Generic;
 using Pelnevia.Downhill.Config;
+using Pelnevia.Framework.Graphics;
 
 namespace Pelnevia.Downhill.Vehicle.Configuration
 {
@@ -9,6 +11,7 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
     {
         public int ID;
         public string nameLocaKey;
+        public List<ColorizedMesh> meshes;
 
         public bool unlocked { get; private set; }
 

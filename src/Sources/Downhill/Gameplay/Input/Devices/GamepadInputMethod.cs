@@ -31,6 +31,8 @@ public partial class GamepadInputMethod : IPlayerInput
     /// </summary>
     private float gamepadJoystickX;
     private int vibrationRequested;
+    private PlanarVector stick;
+    private PlanarVector horizontalInputTmp;
     
     private Pelnevia.Downhill.Input.Devices.GamepadConfigurations _gamepadConfiguration;
 

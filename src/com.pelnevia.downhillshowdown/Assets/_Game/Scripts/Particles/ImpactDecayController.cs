@@ -39,7 +39,7 @@ public class ImpactDecayController : MonoBehaviour
         {
             rbody = rbodys[i].gameObject.GetComponent<CollisionListener>();
 
-            rbody.added_onCollisionEnter += ColHandler;
+            rbody.OnCollisionEnterHandler += ColHandler;
         }
     }
 

@@ -25,7 +25,7 @@ public class ImpactReporter
         if (velocityAdd > 0.15f && velocityMax > 0.05f)
         {
             ScreenManager.GamePanel.ShowImpact(velocityAdd, velocityMax);
-            m_receiver.Vibrate(m_maxInstances, velocityAdd, Mathf.Max(0.1f, velocityMax));
+            m_receiver.SetVibration(m_maxInstances, velocityAdd, Mathf.Max(0.1f, velocityMax));
         }
     }
 }

@@ -294,7 +294,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).GetComponent<UnityEngine.UI.Button>().Select();
 			SetLastSelected(m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).gameObject);
 
-			if (InputManager.FirstInput.CurrentDevice == Pelnevia.Downhill.Input.InputDevice.Mouse)
+			if (InputManager.FirstInput.InputDevice == Pelnevia.Downhill.Input.InputDevice.Mouse)
 			{
 				m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).GetComponent<UnityEngine.UI.Button>().colors = m_categoryButtonMouseHoverColor;
 			}
@@ -307,7 +307,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		private void EnterCategory()
 		{
-			if (InputManager.FirstInput.CurrentDevice != Pelnevia.Downhill.Input.InputDevice.Mouse)
+			if (InputManager.FirstInput.InputDevice != Pelnevia.Downhill.Input.InputDevice.Mouse)
 			{
 				m_settingsContainers[m_currentContainerIndex].Activate();
 				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
@@ -342,7 +342,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		private void OnInputDeviceChanged()
 		{
-			if (InputManager.FirstInput.CurrentDevice == Pelnevia.Downhill.Input.InputDevice.Mouse)
+			if (InputManager.FirstInput.InputDevice == Pelnevia.Downhill.Input.InputDevice.Mouse)
 			{
 				m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).GetComponent<UnityEngine.UI.Button>().colors = m_categoryButtonMouseHoverColor;
 

@@ -540,7 +540,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     private void QueryInputValues(IPlayerInput method, out float acceleration, out bool bounce)
     {
         method.Initialize();
-        acceleration = method.DeadZone;
+        acceleration = method.Throttle;
         bounce = method.GetButton(15);
     }
 

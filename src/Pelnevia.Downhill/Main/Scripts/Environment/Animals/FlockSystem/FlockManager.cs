@@ -89,7 +89,7 @@ class FlockManager : MonoBehaviour
                 m_refCountedPrefabs[id] = refCount;
                 if (refCount < 1)
                 {
-                    m_pools[id].Destroy();
+                    m_pools[id].Release();
                     m_pools.Remove(id);
                 }
             }
@@ -101,7 +101,7 @@ class FlockManager : MonoBehaviour
     {
         var prefabID = go.GetInstanceID();
         BoidPool pool = m_pools[prefabID];
-        var boid = pool.Create(() => { }).GetComponent<SteeredAnimal>();
+        var boid = pool.GetObject(() => { }).GetComponent<SteeredAnimal>();
 
         boid.Step = prefabID;
         return boid;

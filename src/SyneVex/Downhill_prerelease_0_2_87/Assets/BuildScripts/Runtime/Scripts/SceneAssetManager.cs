@@ -83,13 +83,21 @@ public partial class SceneAssetStreamer : MonoBehaviour
         private Vector3 m_SunRayOffset;
         private bool m_UseOffset = true;
 
+        private Dictionary<int, BoidPool> m_PrefabPool;
+        private Dictionary<int, BoidPool>.Enumerator m_CurrentPrefabPool;
+        private SpatialGrid<PrefabMetaData> m_ZonedTree;
+        private FrustumBounds m_CheckZone;
+        private FrustumBounds m_CheckZoneScaledDown;
+        private HeightRange m_RangeUnscaled;
+        private HeightRange m_RangeDownScaled;
+
     #endregion
 
     #region Custom Methods
 
         public void Initialize(System.Action theCB)
         {
-            m_prefabMetaDataCollection.Init();
+            m_prefabMetaDataCollection.EnableLevel();
 
             m_PrefabPool = new Dictionary<int, BoidPool>(16);
             m_VisibleSet = new List<PrefabMetaData>(256);
@@ -177,8 +185,8 @@ public partial class SceneAssetStreamer : MonoBehaviour
             m_RangeDownScaled = m_RangeUnscaled;
 
             float verticalMargin = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
-            m_RangeDownScaled.Min -= verticalMargin;
-            m_RangeDownScaled.Max += verticalMargin;
+            m_RangeDownScaled.SetMin(m_RangeDownScaled.Min() - verticalMargin);
+            m_RangeDownScaled.SetMax(m_RangeDownScaled.Max() + verticalMargin);
         }
 
         private void SweepThroughTree()
@@ -210,7 +218,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
                 m_Bounds = fr;
 
                 m_VisibleSet.Clear();
-                m_ZonedTree.GatherZone(new Rect(fr.min.x, fr.min.z, fr.size.x, fr.size.z), ref m_VisibleSet);
+                m_ZonedTree.Query(new Rect(fr.min.x, fr.min.z, fr.size.x, fr.size.z), ref m_VisibleSet);
             }
 
             if ((!m_UseOffset) || forceGather)
@@ -243,7 +251,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
 
                 if (bSomethignNew)
                 {
-                    m_PlayerPosition = PlayerManager.FirstPlayer.ActiveRider.Root.position;
+                    m_PlayerPosition = PlayerManager.FirstPlayer.Controller.SeatTransform.position;
                     m_ToBeVisibleSet.Sort(SortByDistanceFromCamera);
                 }
             }

@@ -28,8 +28,8 @@ public class CollisionParticleEmitter : MonoBehaviour
             rbody = rbodys[i].gameObject.GetComponent<CollisionListener>();
 
             //Detect collision and add new particles WHOOSPH!
-            rbody.added_onCollisionEnter += ColHandler;
-            rbody.added_onCollisionStay += ColHandler;
+            rbody.OnCollisionEnterHandler += ColHandler;
+            rbody.OnCollisionStayHandler += ColHandler;
         }
 
         ParticleSystem.EmissionModule emission = m_particleSystem.emission;

@@ -297,9 +297,25 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 
 	private bool forceToggle;
 
+	private PlanarVector velocity;
+
+	private PlanarVector forward2D;
+
+	private PlanarVector accumulatedForce;
+
+	private PlanarVector fallStartPosition;
+
+	private SmoothedValue frontSlip;
+
+	private SmoothedValue rearSlip;
+
+	private SmoothedValue impactHistory;
+
+	private RagdollBodyPart[] ragdollParts;
+
 	private static Color gizmoColor = new Color(0.2f, 1f, 0.4f);
 
-	public Vector3 Position2
+	public Vector3 Position
 	{
 		get
 		{
@@ -335,7 +351,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float ForwardSpeed2
+	public float Throttle
 	{
 		get
 		{
@@ -343,7 +359,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float TotalSpeed2
+	public float Brake
 	{
 		get
 		{
@@ -351,7 +367,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public PlanarVector Velocity2
+	public PlanarVector PlanarVelocity
 	{
 		get
 		{
@@ -359,7 +375,23 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float VerticalSpeed2
+	public Vector3 Velocity
+	{
+		get
+		{
+			return new Vector3(this.velocity.x, this.verticalSpeed, this.velocity.y);
+		}
+	}
+
+	public Vector3 GroundDirection
+	{
+		get
+		{
+			return this.groundHit.normal;
+		}
+	}
+
+	public float Speed
 	{
 		get
 		{
@@ -367,7 +399,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float Yaw2
+	public float Steering
 	{
 		get
 		{
@@ -375,13 +407,13 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float RightSkid2 { get; private set; }
+	public float Grip { get; private set; }
 
-	public float LeftSkid2 { get; private set; }
+	public float Drift { get; private set; }
 
-	public float ResidualSkid2 { get; private set; }
+	public float Boost { get; private set; }
 
-	public float Throttle2
+	public float Distance
 	{
 		get
 		{
@@ -389,7 +421,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float Acceleration
+	public float Progress
 	{
 		get
 		{
@@ -397,7 +429,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public float Boost2
+	public float Elevation
 	{
 		get
 		{
@@ -405,7 +437,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public string SessionLabel
+	public string Label
 	{
 		get
 		{
@@ -413,7 +445,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public GroundSampler GroundInfo2
+	public GroundSampler GroundInfo
 	{
 		set
 		{
@@ -487,7 +519,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 
 	public bool IsCrashed2 { get; private set; }
 
-	public CrashReason CrashCause
+	public CrashReason Reason
 	{
 		get
 		{
@@ -495,7 +527,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public Vector3 CrashPointAbove
+	public Vector3 ImpactPoint
 	{
 		get
 		{
@@ -503,7 +535,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public int SlotIndex2
+	public int Level
 	{
 		get
 		{
@@ -511,7 +543,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public IWheelState Statistics2
+	public IWheelState Wheels
 	{
 		get
 		{
@@ -530,8 +562,8 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.vehicleRoot = base.transform;
 		this.gearControl = gearControl;
 		this.locomotionParams = locomotionParameters;
-		this.ResidualSkid2 = 20f;
-		this.inverseReferenceSpeed = 1f / this.ResidualSkid2;
+		this.Boost = 20f;
+		this.inverseReferenceSpeed = 1f / this.Boost;
 		this.colliders = this.rayCollider.GetComponentsInChildren<Collider>();
 		this.body = this.rayCollider.GetComponent<Rigidbody>();
 		this.lifecycle = base.GetComponent<IHandleLifecycle>();
@@ -730,15 +762,15 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					{
 						this.gearControl.Stop();
 					}
-					if (!this.gearControl.IsBraking)
+					if (!this.gearControl.CanSprint)
 					{
 						this.throttleInput = 0f;
 					}
-					else if (this.gearControl.IsShifting)
+					else if (this.gearControl.IsBoosting)
 					{
 						this.throttleInput *= this.shiftThrottleFactor;
 					}
-					if (this.gearControl.IsShifting)
+					if (this.gearControl.IsBoosting)
 					{
 						this.statistics.ShiftTime += Scheduler.GetDeltaTime();
 					}
@@ -759,7 +791,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					this.throttleInput = -0.3f * num2 * num2 * num3;
 				}
 				this.gearControl.Tick(Scheduler.GetDeltaTime());
-				AnalyticsTracker.TrackPlayerPosition(this.position, this.yaw, this.totalSpeed, this.gearControl.IsShifting);
+				AnalyticsTracker.TrackPlayerPosition(this.position, this.yaw, this.totalSpeed, this.gearControl.IsBoosting);
 				break;
 			}
 		}
@@ -804,8 +836,8 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 		if (this.IsCrashed2)
 		{
-			this.RightSkid2 = 0f;
-			this.LeftSkid2 = 0f;
+			this.Grip = 0f;
+			this.Drift = 0f;
 			this.frontSlip.Fill(0f);
 			this.rearSlip.Fill(0f);
 			this.totalSpeed = 0f;
@@ -862,7 +894,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		float turn = this.locomotionParams.TurnRate(this.planarSpeed) * this.steerCurve.Evaluate(steerSign * this.steerInput) * steerSign;
 		this.ApplyWheelForce(PlanarVector.From(frontOrigin), PlanarVector.Scale(right, turn), this.airSteerFactor + this.frontContact * (1f - this.airSteerFactor));
 		this.ApplyWheelForce(PlanarVector.From(rearOrigin), PlanarVector.Scale(right, -turn), this.airSteerFactor - this.frontContact);
-		float acceleration = this.locomotionParams.Acceleration(this.planarSpeed * (this.gearControl.IsShifting ? this.shiftSpeedFactor : 1f)) * this.throttleInput;
+		float acceleration = this.locomotionParams.Acceleration(this.planarSpeed * (this.gearControl.IsBoosting ? this.shiftSpeedFactor : 1f)) * this.throttleInput;
 		float braking = this.locomotionParams.Braking(this.planarSpeed) * this.brakeInput;
 		float lateral = 0f;
 		PlanarVector frontForce = PlanarVector.Scale(1f + this.forceBalance, this.ComputeWheelForce(leanedForward, this.frontHit.normal, frontOrigin, 0f, braking * 0.4f, out lateral));
@@ -1058,8 +1090,8 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		PlanarVector side = new PlanarVector(-this.forward2D.y, this.forward2D.x);
 		float sideSpeed = Mathf.Abs(PlanarVector.Dot(side, this.velocity)) / (this.planarSpeed + 0.01f);
 		float brakeLoad = this.brakeInput * this.planarSpeed;
-		this.LeftSkid2 = (brakeLoad * 0.05f + sideSpeed) * Mathf.Min(1f, this.frontContact * 5f);
-		this.RightSkid2 = (brakeLoad * 0.1f + sideSpeed) * Mathf.Min(1f, this.rearContact * 5f);
+		this.Drift = (brakeLoad * 0.05f + sideSpeed) * Mathf.Min(1f, this.frontContact * 5f);
+		this.Grip = (brakeLoad * 0.1f + sideSpeed) * Mathf.Min(1f, this.rearContact * 5f);
 		this.UpdateStatistics(grounded);
 		this.vehicleRoot.SetPositionAndRotation(this.position, Quaternion.Euler(0f, this.yaw, 0f) * Quaternion.Euler(this.pitch, 0f, 0f));
 		this.body.MovePosition(this.vehicleRoot.position);
@@ -1275,7 +1307,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 
 	private void SetupRagdoll()
 	{
-		this.ragdollRoot = PlayerManager.GetPlayer(this.slotIndex).Rider.Ragdoll;
+		this.ragdollRoot = PlayerManager.Get(this.slotIndex).Controller.HandTransform;
 		this.ragdollParts = this.ragdollRoot.GetComponentsInChildren<RagdollBodyPart>();
 		ImpactDecayController[] decayControllers = this.ragdollRoot.GetComponentsInChildren<ImpactDecayController>();
 		for (int i = 0; i < decayControllers.Length; i++)

@@ -744,7 +744,7 @@ namespace Pelnevia.Downhill.UI.Screens
       updateSectionFilter();
       updateModeFilter();
       UpdateTimeFilterValues();
-      if (InputManager.FirstInput.ActiveDevice != InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice != InputDevice.Mouse)
       {
         StopEditingFilter();
       }
@@ -888,7 +888,7 @@ namespace Pelnevia.Downhill.UI.Screens
       {
         m_filters[i].ResetSelection();
       }
-      if (InputManager.FirstInput.ActiveDevice != InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice != InputDevice.Mouse)
       {
         for (int i = 0; i < m_filters.Count; i++)
         {
@@ -936,7 +936,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
     private void ToggleFilter()
     {
-      if (InputManager.FirstInput.ActiveDevice == InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice == InputDevice.Mouse)
       {
         StopEditingFilter();
       }

@@ -52,6 +52,6 @@ public class MountainItemTracker : ImpactTriggerBase
         }
 
         float completionPercentage = (float) collectedTileCount / (float) flowerCountInTracks;
-        ProgressionManager.ProgressionDatabase.UpdateIfCurrentCategory( m_mountainID, completionPercentage );
+        ProgressionManager.ProgressionDatabase.UnlockByMinimumTime( m_mountainID, completionPercentage );
     }
 }

@@ -33,6 +33,63 @@ public partial class SceneLoader : MonoBehaviour
         onComplete();
     }
 
+    // Loads the route scene beside the running ones, readies its triggers, lighting and ground, hands over its route,
+    // and reports done once the scene's props are streamed in.
+    private IEnumerator LoadSceneRoutine( string trackId, string sceneName, Sides timeOfDay, Action<TrackRoute> onRouteLoaded, Action onDone )
+    {
+        yield return SceneManager.LoadSceneAsync( sceneName, LoadSceneMode.Additive );
+
+        m_scene = SceneManager.GetSceneByName( sceneName );
+        m_terrainInstance = FindObjectOfType<SceneTerrainInstance>();
+        m_triggers = new List<ImpactTriggerBase>();
+        m_assetStreamer = null;
+        TrackRoute route = null;
+
+        foreach ( GameObject root in m_scene.GetRootGameObjects() )
+        {
+            m_triggers.AddRange( root.GetComponentsInChildren<ImpactTriggerBase>( true ) );
+            route = route ?? root.GetComponentInChildren<TrackRoute>( true );
+            m_assetStreamer = m_assetStreamer ?? root.GetComponentInChildren<SceneAssetStreamer>( true );
+        }
+
+        foreach ( ImpactTriggerBase trigger in m_triggers )
+        {
+            trigger.Reset();
+        }
+
+        route.ApplyLighting( timeOfDay );
+        AssignGround();
+        onRouteLoaded( route );
+
+        if ( m_assetStreamer != null )
+        {
+            bool streamed = false;
+            m_assetStreamer.Initialize( () => streamed = true );
+            EventBus.Publish( GameEvent.LoadBegin );
+            yield return new WaitUntil( () => streamed );
+        }
+
+        onDone();
+    }
+
+    // Gives the riders' wheels (the IOwned parts of each player) the ground sampler of this route.
+    private void AssignGround()
+    {
+        GroundSampler ground = new GroundSampler();
+        foreach ( Transform player in PlayerManager.PlayerTransforms )
+        {
+            foreach ( IOwned owned in player.GetComponentsInChildren<IOwned>( true ) )
+            {
+                owned.GroundInfo = ground;
+            }
+        }
+    }
+
+    public void ActivateScene()
+    {
+        SceneManager.SetActiveScene( m_scene );
+    }
+
     public void SetBounds( Rect bounds )
     {
         m_terrainInstance.UpdateVisibility( bounds, true );

@@ -206,7 +206,7 @@ public class TrackRoute : MonoBehaviour
         {
             if ( m_currentSectionEnabledIndex >= 0 )
             {
-                sections[ m_currentSectionEnabledIndex ].SetChildrenState( Checkpoint.CheckpointState.Ready );
+                sections[ m_currentSectionEnabledIndex ].SetChildrenState( Checkpoint.CheckpointState.Visible );
             }
 
             yield return null;
@@ -228,7 +228,7 @@ public class TrackRoute : MonoBehaviour
 
             if ( IsSectionEnabled( m_nextSectionIndex ) )
             {
-                sections[ m_currentSectionIndex ].SetChildrenState( Checkpoint.CheckpointState.Idle );
+                sections[ m_currentSectionIndex ].SetChildrenState( Checkpoint.CheckpointState.Hidden );
 
                 m_sectionNumber++;
 
@@ -236,18 +236,18 @@ public class TrackRoute : MonoBehaviour
 
                 m_currentSectionEnabledIndex = GetNextSectionEnabledIndex();
 
-                sections[ m_currentSectionIndex ].SetChildrenState( Checkpoint.CheckpointState.Active );
+                sections[ m_currentSectionIndex ].SetChildrenState( Checkpoint.CheckpointState.Labeled );
 
                 if ( m_currentSectionEnabledIndex >= 0 )
                 {
-                    sections[ m_currentSectionEnabledIndex ].SetChildrenState( Checkpoint.CheckpointState.Ready );
+                    sections[ m_currentSectionEnabledIndex ].SetChildrenState( Checkpoint.CheckpointState.Visible );
                 }
 
                 wasCurrent = true;
             }
             else
             {
-                sections[ m_nextSectionIndex ].SetVisualState( Checkpoint.CheckpointState.Active );
+                sections[ m_nextSectionIndex ].SetVisualState( Checkpoint.CheckpointState.Labeled );
             }
 
             m_nextSectionIndex++;

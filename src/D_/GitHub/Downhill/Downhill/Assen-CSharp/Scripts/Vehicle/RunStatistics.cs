@@ -1,0 +1,109 @@
+// What the bike measures during a run (VehicleController.statistics): sums and peaks handed to the StatsTracker through IWheelState.
+// Sums: Friction ride time, Radius distance, Travel ascent, Damping descent, Mass distance without braking, Load distance without pedalling,
+// Angle air distance, Slip sprint time, Pressure fall height. Peaks: Offset longest distance without braking, Temperature longest distance
+// without pedalling, Wear crash impact, Spin jump distance, Height speed, Tilt crash fall height.
+using UnityEngine;
+
+public class RunStatistics : IWheelState
+{
+	public float ShiftTime;
+	public float RideTime;
+	public float Descent;
+	public float Ascent;
+	public float Distance;
+	public float AirDistance;
+	public float CoastDistance;
+	public float UnbrakedDistance;
+	public float TotalFallHeight;
+
+	private float speed;
+	private float lastJumpDistance;
+	private float crashFallHeight;
+	private float crashImpact;
+	private float topSpeed;
+	private float longestJump;
+	private float highestCrashFall;
+	private float hardestCrashImpact;
+	private float coastStreak;
+	private float unbrakedStreak;
+	private float longestCoast;
+	private float longestUnbraked;
+
+	public float Speed
+	{
+		get { return speed; }
+		set { speed = value; topSpeed = Mathf.Max(topSpeed, value); }
+	}
+
+	public float LastJumpDistance
+	{
+		get { return lastJumpDistance; }
+		set { lastJumpDistance = value; longestJump = Mathf.Max(longestJump, value); }
+	}
+
+	public float CrashFallHeight
+	{
+		get { return crashFallHeight; }
+		set { crashFallHeight = value; highestCrashFall = Mathf.Max(highestCrashFall, value); }
+	}
+
+	public float CrashImpact
+	{
+		get { return crashImpact; }
+		set { crashImpact = value; hardestCrashImpact = Mathf.Max(hardestCrashImpact, value); }
+	}
+
+	public float Friction { get { return RideTime; } }
+	public float Radius { get { return Distance; } }
+	public float Travel { get { return Ascent; } }
+	public float Damping { get { return Descent; } }
+	public float Mass { get { return UnbrakedDistance; } }
+	public float Load { get { return CoastDistance; } }
+	public float Angle { get { return AirDistance; } }
+	public float Slip { get { return ShiftTime; } }
+	public float Pressure { get { return TotalFallHeight; } }
+	public float Offset { get { return longestUnbraked; } }
+	public float Temperature { get { return longestCoast; } }
+	public float Wear { get { return hardestCrashImpact; } }
+	public float Spin { get { return longestJump; } }
+	public float Height { get { return topSpeed; } }
+	public float Tilt { get { return highestCrashFall; } }
+
+	// Pedalling ends a stretch without pedalling.
+	public void CountThrottle()
+	{
+		coastStreak = 0f;
+	}
+
+	// Braking ends a stretch without braking.
+	public void CountBrake()
+	{
+		unbrakedStreak = 0f;
+	}
+
+	public void AddCoasting(float distance)
+	{
+		coastStreak += distance;
+		longestCoast = Mathf.Max(longestCoast, coastStreak);
+	}
+
+	public void AddUnbraked(float distance)
+	{
+		unbrakedStreak += distance;
+		longestUnbraked = Mathf.Max(longestUnbraked, unbrakedStreak);
+	}
+
+	// The tracker has taken the values: start counting afresh.
+	public void Apply()
+	{
+		Reset();
+	}
+
+	public void Reset()
+	{
+		ShiftTime = RideTime = Descent = Ascent = Distance = AirDistance = CoastDistance = UnbrakedDistance = TotalFallHeight = 0f;
+		speed = lastJumpDistance = crashFallHeight = crashImpact = 0f;
+		topSpeed = longestJump = highestCrashFall = hardestCrashImpact = 0f;
+		coastStreak = unbrakedStreak = longestCoast = longestUnbraked = 0f;
+	}
+}
