@@ -533,7 +533,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private bool IsApplicable(ProgressionEntry a)
         {
-            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.RiderIndex;
+            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.SeatCount;
         }
 
         private void SetupGameModeUI()

@@ -1,7 +1,7 @@
 public interface IGearControl
 {
-    bool IsBoosting { get; }
-    bool CanSprint { get; }
+    bool IsShifting { get; }
+    bool IsBraking { get; }
     void Stop();
     void Tick(float deltaTime);
     void Reset();

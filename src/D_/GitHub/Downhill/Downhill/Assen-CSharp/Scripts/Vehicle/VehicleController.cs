@@ -762,15 +762,15 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					{
 						this.gearControl.Stop();
 					}
-					if (!this.gearControl.CanSprint)
+					if (!this.gearControl.IsBraking)
 					{
 						this.throttleInput = 0f;
 					}
-					else if (this.gearControl.IsBoosting)
+					else if (this.gearControl.IsShifting)
 					{
 						this.throttleInput *= this.shiftThrottleFactor;
 					}
-					if (this.gearControl.IsBoosting)
+					if (this.gearControl.IsShifting)
 					{
 						this.statistics.ShiftTime += Scheduler.GetDeltaTime();
 					}
@@ -791,7 +791,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 					this.throttleInput = -0.3f * num2 * num2 * num3;
 				}
 				this.gearControl.Tick(Scheduler.GetDeltaTime());
-				AnalyticsTracker.TrackPlayerPosition(this.position, this.yaw, this.totalSpeed, this.gearControl.IsBoosting);
+				AnalyticsTracker.TrackPlayerPosition(this.position, this.yaw, this.totalSpeed, this.gearControl.IsShifting);
 				break;
 			}
 		}
@@ -894,7 +894,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		float turn = this.locomotionParams.TurnRate(this.planarSpeed) * this.steerCurve.Evaluate(steerSign * this.steerInput) * steerSign;
 		this.ApplyWheelForce(PlanarVector.From(frontOrigin), PlanarVector.Scale(right, turn), this.airSteerFactor + this.frontContact * (1f - this.airSteerFactor));
 		this.ApplyWheelForce(PlanarVector.From(rearOrigin), PlanarVector.Scale(right, -turn), this.airSteerFactor - this.frontContact);
-		float acceleration = this.locomotionParams.Acceleration(this.planarSpeed * (this.gearControl.IsBoosting ? this.shiftSpeedFactor : 1f)) * this.throttleInput;
+		float acceleration = this.locomotionParams.Acceleration(this.planarSpeed * (this.gearControl.IsShifting ? this.shiftSpeedFactor : 1f)) * this.throttleInput;
 		float braking = this.locomotionParams.Braking(this.planarSpeed) * this.brakeInput;
 		float lateral = 0f;
 		PlanarVector frontForce = PlanarVector.Scale(1f + this.forceBalance, this.ComputeWheelForce(leanedForward, this.frontHit.normal, frontOrigin, 0f, braking * 0.4f, out lateral));
