@@ -745,7 +745,7 @@ namespace Pelnevia.Downhill.UI.Screens
       updateSectionFilter();
       updateModeFilter();
       UpdateTimeFilterValues();
-      if (InputManager.FirstInput.ActiveDevice != InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice != InputDevice.Mouse)
       {
         StopEditingFilter();
       }
@@ -889,7 +889,7 @@ namespace Pelnevia.Downhill.UI.Screens
       {
         m_filters[i].ResetSelection();
       }
-      if (InputManager.FirstInput.ActiveDevice != InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice != InputDevice.Mouse)
       {
         for (int i = 0; i < m_filters.Count; i++)
         {
@@ -937,7 +937,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
     private void ToggleFilter()
     {
-      if (InputManager.FirstInput.ActiveDevice == InputDevice.Mouse)
+      if (InputManager.FirstInput.InputDevice == InputDevice.Mouse)
       {
         StopEditingFilter();
       }
