@@ -37,8 +37,8 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
     {
 		if(m_renderOnlyBike)
         {
-			ScreenManager.GamePanel.PlayCamera.cullingMask = int.MaxValue;
-			ScreenManager.GamePanel.PlayCamera.clearFlags = CameraClearFlags.Skybox;
+			ScreenManager.GamePanel.ActiveCamera.cullingMask = int.MaxValue;
+			ScreenManager.GamePanel.ActiveCamera.clearFlags = CameraClearFlags.Skybox;
 			RenderSettings.fog = true;
 		}
 		m_time = m_startTime;
@@ -53,9 +53,9 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
 		{
 			Scheduler.DelayedCall(() =>
 			{
-				ScreenManager.GamePanel.PlayCamera.cullingMask = LayerMask.GetMask("Bike");
-				ScreenManager.GamePanel.PlayCamera.clearFlags = CameraClearFlags.SolidColor;
-				ScreenManager.GamePanel.PlayCamera.backgroundColor = new Color(0f, 0f, 0f, 1f);
+				ScreenManager.GamePanel.ActiveCamera.cullingMask = LayerMask.GetMask("Bike");
+				ScreenManager.GamePanel.ActiveCamera.clearFlags = CameraClearFlags.SolidColor;
+				ScreenManager.GamePanel.ActiveCamera.backgroundColor = new Color(0f, 0f, 0f, 1f);
 				RenderSettings.fog = false;
 			}, m_delayTime);
 		}

@@ -5,7 +5,7 @@ namespace UnityEngine.Rendering.PostProcessing
 {
 	public sealed class PostProcessVolume : MonoBehaviour
 	{
-		public PostProcessProfile sharedProfile;
+		[SerializeField] public PostProcessProfile sharedProfile;
 		public bool isGlobal;
 		public float blendDistance;
 		public float weight = 1f;
@@ -14,7 +14,7 @@ namespace UnityEngine.Rendering.PostProcessing
 
 	public sealed class PostProcessProfile : ScriptableObject
 	{
-		public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
+		[SerializeField] public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 
 		public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
 		{

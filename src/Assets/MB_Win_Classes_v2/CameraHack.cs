@@ -7,6 +7,6 @@ public class CameraHack : MonoBehaviour {
 	}
 	
 	private void Update () {
-		ScreenManager.CullingMath.SetCameraHeading(m_cameraHeading);
+		ScreenManager.GamePanel.SetRotation(m_cameraHeading);
 	}
 }

@@ -439,9 +439,9 @@ public class RiderSlot : IRiderState
 
 	private bool isPaused;
 
-	public int RiderIndex => riderIndex;
+	public int ActiveSlot => riderIndex;
 
-	public IRiderController Rider
+	public IRiderController Controller
 	{
 		get
 		{
@@ -453,9 +453,9 @@ public class RiderSlot : IRiderState
 		}
 	}
 
-	public int ActiveVehicle => settings.GameProperties.ActiveVehicle;
+	public int SeatCount => settings.GameProperties.ActiveVehicle;
 
-	public bool IsPaused
+	public bool IsEnabled
 	{
 		get
 		{
@@ -471,13 +471,13 @@ public class RiderSlot : IRiderState
 	{
 		riderIndex = index;
 		settings = gameSettings;
-		Rider = riderController;
-		IsPaused = false;
+		Controller = riderController;
+		IsEnabled = false;
 	}
 
 	public void SetVisible(bool visible)
 	{
-		Rider.SetPose(visible, settings, IsPaused);
+		Controller.SetPose(visible, settings, IsEnabled);
 	}
 
 	public void Activate()
@@ -487,12 +487,12 @@ public class RiderSlot : IRiderState
 
 	public void Finish()
 	{
-		Rider.Prepare();
+		Controller.Prepare();
 	}
 
 	public void Deactivate()
 	{
-		Rider.Release();
+		Controller.Release();
 	}
 }
 public partial class RiderModel : IRiderController
@@ -507,19 +507,21 @@ public partial class RiderModel : IRiderController
 
 	private RiderAttachment[] attachments;
 
+	private FollowMover followMover;
+
 	private bool needsSecondary = true;
 
 	private PrefabFactory prefabFactory;
 
 	private PrefabResolver prefabResolver;
 
-	public IRiderController2 Controller => locomotion;
+	public IRiderController2 Vehicle => locomotion;
 
-	public Transform RiderRoot => riderRoot;
+	public Transform SeatTransform => riderRoot;
 
-	public Transform SecondaryRoot => secondaryRoot;
+	public Transform HandTransform => secondaryRoot;
 
-	public IRiderBody RiderBody
+	public IRiderBody Rig
 	{
 		get
 		{
@@ -561,9 +563,9 @@ public partial class RiderModel : IRiderController
 
 	public void Prepare()
 	{
-		if (RiderRoot != null)
+		if (SeatTransform != null)
 		{
-			RiderRoot.gameObject.SetActive(true);
+			SeatTransform.gameObject.SetActive(true);
 		}
 		if (secondaryRoot != null)
 		{
@@ -574,9 +576,9 @@ public partial class RiderModel : IRiderController
 
 	public void Release()
 	{
-		if (RiderRoot != null)
+		if (SeatTransform != null)
 		{
-			RiderRoot.gameObject.SetActive(false);
+			SeatTransform.gameObject.SetActive(false);
 		}
 		if (secondaryRoot != null)
 		{
@@ -589,14 +591,14 @@ public partial class RiderModel : IRiderController
 	{
 		GameObject gameObject = prefabFactory(settings);
 		riderRoot = gameObject.transform;
-		RiderBody = riderRoot.GetComponent<IRiderBody>();
+		Rig = riderRoot.GetComponent<IRiderBody>();
 		locomotion = gameObject.GetComponent<ILocomotionModel>();
 		SceneHierarchy.Attach(riderRoot);
 	}
 
 	private void CreateSecondary()
 	{
-		GameObject gameObject = prefabResolver(RiderRoot);
+		GameObject gameObject = prefabResolver(SeatTransform);
 		secondaryRoot = gameObject.transform;
 		needsSecondary = false;
 	}
@@ -689,7 +691,7 @@ public class PlayerStamina : MonoBehaviour, IGearControl, IRiderBody
 		}
 	}
 
-	public bool IsBoosting
+	public bool IsShifting
 	{
 		get
 		{
@@ -711,7 +713,7 @@ public class PlayerStamina : MonoBehaviour, IGearControl, IRiderBody
 	{
 	}
 
-	public bool CanSprint
+	public bool IsBraking
 	{
 		get
 		{
@@ -728,26 +730,26 @@ public class PlayerStamina : MonoBehaviour, IGearControl, IRiderBody
 
 	private void StartBoost()
 	{
-		if (stamina > m_minRequiredBoostStamina || (IsBoosting && stamina > m_minRequiredStamina))
+		if (stamina > m_minRequiredBoostStamina || (IsShifting && stamina > m_minRequiredStamina))
 		{
-			IsBoosting = true;
+			IsShifting = true;
 			boostEndTime = Scheduler.GetTime() + m_minBoostDuration;
 		}
 	}
 
 	private void UpdateBoost()
 	{
-		if (IsBoosting && (boostEndTime < Scheduler.GetTime() || stamina < 0.1f))
+		if (IsShifting && (boostEndTime < Scheduler.GetTime() || stamina < 0.1f))
 		{
-			IsBoosting = false;
+			IsShifting = false;
 		}
 	}
 
 	public void Tick(float deltaTime)
 	{
 		UpdateBoost();
-		stamina -= deltaTime * (IsBoosting ? m_staminaUsageWithBoost : (isExerting ? m_staminaUsageRegular : 0f));
-		stamina += deltaTime * (IsBoosting ? 0f : (isExerting ? m_recoveryRateSlow : m_recoveryRate));
+		stamina -= deltaTime * (IsShifting ? m_staminaUsageWithBoost : (isExerting ? m_staminaUsageRegular : 0f));
+		stamina += deltaTime * (IsShifting ? 0f : (isExerting ? m_recoveryRateSlow : m_recoveryRate));
 		stamina = Mathf.Clamp(stamina, 0f, m_maxStamina);
 		isExerting = false;
 		isResting = false;
@@ -759,7 +761,7 @@ public class PlayerStamina : MonoBehaviour, IGearControl, IRiderBody
 		stamina = m_defaultStamina;
 		isExerting = false;
 		isResting = false;
-		IsBoosting = false;
+		IsShifting = false;
 		boostEndTime = 0f;
 		Tick(0f);
 	}

@@ -58,7 +58,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 		System.Action action = this.ShowScreen<BaseScreen>;
 		System.Reflection.MethodInfo mgMethodInfo = action.Method;
 
-		System.Reflection.MethodInfo targetMethod = base.GetType().GetMethod(mgMethodInfo.Name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		System.Reflection.MethodInfo targetMethod = mgMethodInfo.GetGenericMethodDefinition();
 		System.Reflection.MethodInfo genMethod = targetMethod.MakeGenericMethod(t);
 		genMethod.Invoke(this, null);
 	}

@@ -66,7 +66,7 @@ public class ScreenManager : Singleton<ScreenManager> {
         ScreenManager.CurrentScreen = a;
         ScreenManager.CurrentScreen.Initialize();
         this.UpdatePostEffects();
-        __ndb47685818ce95233a720af0.__n0e58c75e131cfff944982f5b(ScreenManager.CurrentScreen.fmk);
+        GeoChunkManager.SetCamera(ScreenManager.CurrentScreen.ActiveCamera);
     }
 
     // Loads a prefab from Resources, instantiates it and returns its component of type T

@@ -63,7 +63,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             private void Refresh(float i_duration)
             {
-                float value = m_staminaInfo.percentStamina;
+                float value = m_staminaInfo.StaminaRatio;
                 if (value <= 0.99f && !m_active && Enabled)
                 {
                     MakeVisible(i_duration);
@@ -75,7 +75,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
                 m_image.fillAmount = value;
 
-                m_image.color = m_staminaColor.Evaluate(m_staminaInfo.percentStamina);
+                m_image.color = m_staminaColor.Evaluate(m_staminaInfo.StaminaRatio);
 
                 ScreenManager.GamePanel.SetFatigueEffect(m_active ? m_maxFatigueEffect - m_maxFatigueEffect * value : 0.0f);
             }

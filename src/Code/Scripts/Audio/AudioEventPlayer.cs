@@ -12,7 +12,7 @@ public class AudioEventPlayer : MonoBehaviour, IPopupPresenter
 	{
 	    if (trick != null)
 	    {
-	        AudioPlayer.Play(m_audioClipGroup, m_volume, m_audioClipGroup.Is3DSound ? transform : null, trick.Volume);
+	        AudioPlayer.Play(m_audioClipGroup, m_volume, m_audioClipGroup.Is3DSound ? transform : null, trick.Impulse);
         }
 	    else
 	    {

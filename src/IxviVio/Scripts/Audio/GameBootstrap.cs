@@ -65,6 +65,7 @@ public class GameBootstrap : MonoBehaviour
         if (GameConfig.ActiveConfig.idleTimeout)
 			gameObject.GetComponent<IdleTimeoutMonitor>(true);
 
+        EventBus.Publish(AppEvent.Ready);
         HandleScenes();
 	}
 

@@ -84,7 +84,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 			if (component.fjr.gcm || m_whenNotInControl || (component.fjr.gcn && m_whenCrashed))
 			{
 				currentImpact = new ImpactInfo(collision, component.fjs.gce);
-				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.fic);
+				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.Impulse);
 				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;
 				OnTriggerFired(component.fjq.gbz, true);
 			}

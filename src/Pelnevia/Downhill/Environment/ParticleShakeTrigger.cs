@@ -124,8 +124,8 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 		}
 		if (impactParticles != null)
 		{
-			impactParticles.transform.rotation = Quaternion.LookRotation(PlanarVector.Convert(currentImpact.fib), Vector3.up);
-			ParticleSystem.Burst burst = new ParticleSystem.Burst(0f, (short)((float)(int)m_emissionCount * currentImpact.fic));
+			impactParticles.transform.rotation = Quaternion.LookRotation(PlanarVector.Convert(currentImpact.Velocity), Vector3.up);
+			ParticleSystem.Burst burst = new ParticleSystem.Burst(0f, (short)((float)(int)m_emissionCount * currentImpact.Impulse));
 			impactParticles.emission.SetBursts(new ParticleSystem.Burst[1] { burst }, 1);
 			impactParticles.Play();
 			WindForceController component = impactParticles.GetComponent<WindForceController>();
@@ -133,7 +133,7 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 		}
 		if (m_impactAudioGroup != null)
 		{
-			AudioPlayer.__n03a9fdac604b37bd9d805bb7(m_impactAudioGroup, currentImpact.fic);
+			AudioPlayer.Play(m_impactAudioGroup, currentImpact.Impulse);
 		}
 		if (m_eventObjects.Count <= 0)
 		{
@@ -165,9 +165,9 @@ public class ParticleShakeTrigger : GroundedDeathTrigger
 		float inverseDuration = 1f / m_shakeDuration;
 		float elapsedTime = 0f;
 		float angularSpeed = m_shakeFrequency * m_shakeDuration;
-		float amplitude = m_shakeStrength * impact.fic;
+		float amplitude = m_shakeStrength * impact.Impulse;
 		float phase = UnityEngine.Random.Range(0f, (float)Math.PI);
-		PlanarVector direction = impact.fib.Normalized();
+		PlanarVector direction = impact.Velocity.Normalized();
 		Vector3 shakeAxis = new Vector3(direction.y, 0f, 0f - direction.x);
 		float decayFactor = 1f;
 		float shakeAmount = 0f;

@@ -27,6 +27,9 @@ public abstract partial class CameraRigBase : MonoBehaviour, IAnimatable {
 	/// <value>The CAMERA.</value>
 	public Camera ActiveCamera { get; protected set; }
 
+	// The rider the cameras follow.
+	public Transform MainCharacterTransform => PlayerManager.FirstPlayer.Controller.SeatTransform;
+
 	/// <summary>
 	/// Point in front of the camera at the current focal distance.
 	/// </summary>

@@ -27,7 +27,7 @@ public class SunLightSync : MonoBehaviour
 	{
 		if( m_postProcessLayerMainCamera == null || !m_postProcessLayerMainCamera.gameObject.activeInHierarchy )
 		{
-			m_postProcessLayerMainCamera = ScreenManager.CurrentScreen.MainCamera.GetComponent<PostProcessLayer>();
+			m_postProcessLayerMainCamera = ScreenManager.CurrentScreen.ActiveCamera.GetComponent<PostProcessLayer>();
 			return;
 		}
 

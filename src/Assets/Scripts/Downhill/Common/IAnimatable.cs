@@ -5,4 +5,6 @@ public interface IAnimatable
 {
     Transform transform { get; }
     void Initialize();
+    Camera ActiveCamera { get; }
+    Transform MainCharacterTransform { get; }
 }

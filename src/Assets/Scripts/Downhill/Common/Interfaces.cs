@@ -17,7 +17,7 @@ public interface IStateHandler
 {
     void OnEnter();
     void OnUpdate();
-    void OnExit();
+    void OnWait();
     void OnReset();
 }
 

@@ -105,7 +105,7 @@ public abstract class BaseScreen : MonoBehaviour
 
         for (int i = 0; i < m_subScreens.Count; i++)
         {
-            m_subScreens[i].OnBeginShow();
+            m_subScreens[i].Show();
         }
 
         EventBus.AddListener(GameEvent.InputDeviceChanged, OnCursorChanged);
@@ -134,7 +134,7 @@ public abstract class BaseScreen : MonoBehaviour
         OnBeginHide();
         for (int i = 0; i < m_subScreens.Count; i++)
         {
-            m_subScreens[i].OnBeginHide();
+            m_subScreens[i].Hide();
         }
         DayInterval(false);
 

@@ -149,7 +149,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
         SelectCategory(4);
 
         UpdateParts(GetPartIndex());
-        ScreenManager.MenuPanel.Play(AnimationTarget.MoveRight);
+        ScreenManager.MenuPanel.Animate(AnimationTarget.MoveRight);
     }
 
     private void AnimateCategories()
@@ -201,42 +201,42 @@ public class RiderSelectionScreen : GameMenuSubScreen
                 ToggleColorSelectionActive(false);
                 TogglePartsSelectionActive(true);
         
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveRight);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveRight);
                 break;
             case 1:
                 OnCategorySelected(RiderCategory.Skin);
                 ToggleColorSelectionActive(true);
                 TogglePartsSelectionActive(false);
          
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveRight);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveRight);
                 break;
             case 2:
                 OnCategorySelected(RiderCategory.Hair);
                 ToggleColorSelectionActive(false);
                 TogglePartsSelectionActive(true);
           
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveLeft);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveLeft);
                 break;
             case 3:
                 OnCategorySelected(RiderCategory.HairColor);
                 ToggleColorSelectionActive(true);
                 TogglePartsSelectionActive(false);
         
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveLeft);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveLeft);
                 break;
             case 4:
                 OnCategorySelected(RiderCategory.Outfit);
                 ToggleColorSelectionActive(false);
                 TogglePartsSelectionActive(true);
            
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveRight);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveRight);
                 break;
             case 5:
                 OnCategorySelected(RiderCategory.Helmet);
                 ToggleColorSelectionActive(false);
                 TogglePartsSelectionActive(true);
             
-                ScreenManager.MenuPanel.Play(AnimationTarget.MoveRight);
+                ScreenManager.MenuPanel.Animate(AnimationTarget.MoveRight);
                 break;
         }
     }

@@ -74,8 +74,8 @@ public class SceneController : Singleton<SceneController> {
 		}
 		IRiderState player = PlayerManager.FirstPlayer;
 		player.SetVisible(false);
-		player.Controller.ResetTransform(targetTransform.position, targetTransform.rotation);
-		(player.Controller.Locomotion as ILocomotionModel).Reset();
+		player.Controller.Teleport(targetTransform.position, targetTransform.rotation);
+		(player.Controller.Vehicle as ILocomotionModel).Reset();
 		player.Finish();
 	}
 }

@@ -30,4 +30,20 @@ public class AppVersion : MonoBehaviour
 	{
 		return Major + "." + Minor + "." + Patch;
 	}
+
+	// This platform has no coupon mail service, so no coupon is ever sent.
+	public static PlatformStatus GetMailStatus()
+	{
+		return PlatformStatus.UNAVAILABLE;
+	}
+
+	public static bool HasCouponCodeBeenSent()
+	{
+		return GetMailStatus() == PlatformStatus.READY;
+	}
+
+	public static string GetCouponMailURL()
+	{
+		return UrlResolver.Resolve("http://coupon.example/coupon");
+	}
 }

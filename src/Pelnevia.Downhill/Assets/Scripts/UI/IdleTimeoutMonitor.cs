@@ -134,7 +134,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 	{
 		CheckInput();
 
-		if (InputManager.FirstInput.HasAnyInput)
+		if (InputManager.FirstInput.IsReady)
 		{
 			OnOpenMenu();
 		}

@@ -21,4 +21,25 @@ public partial class PopupWindowBase : MonoBehaviour
 	{
 		InitializeWindow();
 	}
+
+	// Window state
+
+	protected void InitializeWindow()
+	{
+		isOpen = false;
+		SetWindowVisible(false);
+	}
+
+	protected void OpenWindow()
+	{
+		isOpen = true;
+		SetWindowVisible(true);
+	}
+
+	private void SetWindowVisible(bool visible)
+	{
+		m_windowGroup.alpha = visible ? 1f : 0f;
+		m_windowGroup.blocksRaycasts = visible;
+		m_windowGroup.interactable = visible;
+	}
 }

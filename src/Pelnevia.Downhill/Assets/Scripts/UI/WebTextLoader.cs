@@ -11,6 +11,11 @@ public class WebTextLoader : MonoBehaviour, IPanelTransition
 	private bool m_hasUpdate;
 	private bool m_isEnable;
 
+	public void Initialize()
+	{
+		StartDownload();
+	}
+
 	public void StartDownload()
 	{
 		StartCoroutine(DownloadTextRoutine());
@@ -37,11 +42,11 @@ public class WebTextLoader : MonoBehaviour, IPanelTransition
 			m_hasUpdate = true;
 
 			if (m_isEnable)
-				ShowContent();
+				Show();
 		}
 	}
 
-	public float ShowContent()
+	public float Show()
 	{
 		m_isEnable = true;
 		if (m_hasUpdate)
@@ -49,7 +54,7 @@ public class WebTextLoader : MonoBehaviour, IPanelTransition
 		return 0f;
 	}
 
-	public float HideContent()
+	public float Hide()
 	{
 		m_isEnable = false;
 		m_content.SetActive(false);

@@ -61,7 +61,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		m_mountainSelection.RaiseSetForScreen((float)m_onShowMovement, m_onShowMovementTime, m_onShowMovementEase, -1);
 		UpdateNewModeAvailableNotification();
 
-		ScreenManager.MenuPanel.SetTarget(AnimationTarget.RouteSelection);
+		ScreenManager.MenuPanel.Animate(AnimationTarget.RouteSelection);
 	}
 
 	public override void Hide(System.Action callback)

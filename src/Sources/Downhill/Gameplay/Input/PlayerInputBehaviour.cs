@@ -62,7 +62,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
             CameraHolder holder = ScreenManager.GamePanel;
             if (holder != null)
             {
-                _camera = holder.MainCamera;
+                _camera = holder.ActiveCamera;
             }
         }
         return _camera;

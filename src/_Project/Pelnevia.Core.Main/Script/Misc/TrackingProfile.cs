@@ -7,6 +7,12 @@ namespace Pelnevia.Downhill.Analytics
     public partial class TrackingProfile
     {
         public List<string> DisabledSections = new List<string>();
+        public EventPriority UIPriority;
+        public EventPriority GameplayModePriority;
+        public EventPriority CrashPriority;
+        public EventPriority ResetPlayerPriority;
+        public EventPriority FinishPriority;
+        public EventPriority PlayerPathPriority;
 
         public EventPriority GetPriority(Stage stage)
         {

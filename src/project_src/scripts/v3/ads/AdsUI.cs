@@ -17,6 +17,15 @@ public partial class ConfirmDialog :PopupWindowBase
         Open(a, b, c, c);
     }
 
+    public void Open(string heading, string description, Action confirm, Action cancel)
+    {
+        m_dialogHeading.text = heading;
+        m_dialogDescription.text = description;
+        onConfirm = confirm;
+        onCancel = cancel;
+        OpenWindow();
+    }
+
     public void Reset()
     {
         onConfirm = null;

@@ -78,6 +78,7 @@ public partial class FeedbackForm :MonoBehaviour
     private string systemInfo;
     private bool isBusy;
     private FormState state;
+    private FeedbackReporter reporter;
 
     [SerializeField]
     private string m_url = "http://feedback.example/feedbackAPI/report.php";

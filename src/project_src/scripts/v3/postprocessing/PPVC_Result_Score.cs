@@ -38,20 +38,20 @@ public void OnEnter()
 hasEntered = true;
 }
 
-public void Tick()
+public void OnWait()
 {
 }
 
 public void OnReset()
 {
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.AlltimeRank, OnAlltimeRank);
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.DailyRank, OnDailyRank);
-ScoreSubmitter.CurrentSession.GetRank(LeaderboardScope.PersonalRank, OnPersonalRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.All, OnAlltimeRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.Daily, OnDailyRank);
+ScoreSubmitter.CurrentSession.RequestCurrentRunScore(LeaderboardScope.Friends, OnPersonalRank);
 }
 
 private void UpdateText()
 {
-float timeFloat = ScoreSubmitter.CurrentSession.GetTime();
+float timeFloat = ScoreSubmitter.CurrentSession.GetCurrentRunTotalTime();
 int timeSeconds = Mathf.FloorToInt(timeFloat);
 int timeMillis = Mathf.Min(Mathf.RoundToInt((timeFloat - timeSeconds) * 100f), 99);
 int timeMinutes = Mathf.FloorToInt(timeSeconds / 60f);

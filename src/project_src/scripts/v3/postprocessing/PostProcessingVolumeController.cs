@@ -33,7 +33,7 @@ label.text = string.Empty;
 }
 }
 
-public void Tick()
+public void OnWait()
 {
 if (isRunning && !isFinished)
 {
@@ -50,9 +50,9 @@ private void ShowBestTime()
 {
 isFinished = true;
 isRunning = false;
-float totalScore = ScoreSubmitter.CurrentSession.GetBestTime();
+float totalScore = ScoreSubmitter.CurrentSession.GetLastSectionTime();
 Pose selectedTimeType = Pose.None;
-selectedTimeType = ScoreSubmitter.CurrentSession.GetTimeType();
+selectedTimeType = ScoreSubmitter.CurrentSession.GetCurrentRank();
 string totalTicks = totalScore.ToString("0.00");
 string topText = null;
 switch (selectedTimeType)

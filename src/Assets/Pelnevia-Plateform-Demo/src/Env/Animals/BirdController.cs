@@ -139,7 +139,7 @@ public class BirdController : SteeredAnimal
         {
             return;
         }
-        AudioPlayer.PlayClipGroup3D(m_randomSounds, UnityEngine.Random.Range(0.8f, 1f), transform);
+        AudioPlayer.Play(m_randomSounds, UnityEngine.Random.Range(0.8f, 1f), transform);
 
         PlayRandomSounds();
     }

@@ -41,13 +41,13 @@ public class CameraOverrideTrigger : ImpactTriggerBase
 		switch (m_mode)
 		{
 			case OverrideMode.ParameterOverride:
-                ScreenManager.CullingMath.ChangeCamera(m_overrideParameter, m_blendTime);
+                ScreenManager.GamePanel.BlendTo(m_overrideParameter, m_blendTime);
                 break;
 			case OverrideMode.ReplacementCamera:
-				ScreenManager.CullingMath.ChangeCamera(m_replacementCamera, m_maxInfluence, m_blendTime);
+				ScreenManager.GamePanel.BlendTo(m_replacementCamera, m_maxInfluence, m_blendTime);
                 break;
             case OverrideMode.ResetBlend:
-                ScreenManager.CullingMath.RestoreCamParameters(m_blendTime, (int)m_resetFlags);
+                ScreenManager.GamePanel.ResetBlend(m_blendTime, (int)m_resetFlags);
                 break;
         }
 	}

@@ -24,7 +24,7 @@ public class AudioTestPlayer : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.A))
         {
             ComLog.Write("Play random audio..");
-            AudioPlayer.PlaySFX(group, 1f);
+            AudioPlayer.Play(group, 1f);
         }
         if (Input.GetKeyDown(KeyCode.L))
         {

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public partial class TestStochasticFilter : MonoBehaviour
 {
+    private ApprovalFilter[] m_filter;
     private int[] m_filterApprovals;
     private int m_filterApprovalsHighest;
     private int m_filterApprovalsHigh;

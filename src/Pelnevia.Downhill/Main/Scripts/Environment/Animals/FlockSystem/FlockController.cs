@@ -264,7 +264,7 @@ public class FlockController : MonoBehaviour
     private void OnTriggerFlock()
     {
         if (m_triggerSound != null)
-            AudioPlayer.CreateAudioSourceAndPlayOneshot(m_triggerSound, 1f, m_playerTrigger.transform);
+            AudioPlayer.Play(m_triggerSound, 1f, m_playerTrigger.transform);
         UpdateFlockMovement();
     }
 

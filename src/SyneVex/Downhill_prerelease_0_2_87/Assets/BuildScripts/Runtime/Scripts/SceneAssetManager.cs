@@ -173,7 +173,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
 
         private void UpdateVisibilityZone()
         {
-            m_RangeUnscaled = ScreenManager.CullingMath.GetVerticalRange(m_verticalIncludeMarginAroundCamera);
+            m_RangeUnscaled = ScreenManager.GamePanel.GetHeightRange(m_verticalIncludeMarginAroundCamera);
             m_RangeDownScaled = m_RangeUnscaled;
 
             float verticalMargin = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
@@ -206,7 +206,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
         {
             if ((m_UseOffset) || forceGather)
             {
-                Bounds fr = ScreenManager.CullingMath.GetCameraBounds(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset);
+                Bounds fr = ScreenManager.GamePanel.GetFrustumBounds(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset);
                 m_Bounds = fr;
 
                 m_VisibleSet.Clear();
@@ -351,7 +351,7 @@ public partial class SceneAssetStreamer : MonoBehaviour
                 {
                     yield return new WaitForEndOfFrame();
 
-                    ScreenManager.CullingMath.GuessCameraArea(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset, ref m_CheckZone);
+                    ScreenManager.GamePanel.FitFrustumPlanes(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset, ref m_CheckZone);
                     m_CheckZoneScaledDown = m_CheckZone;
                     UpdateVisibilityZone();
                     SweepThroughTree();
@@ -360,13 +360,13 @@ public partial class SceneAssetStreamer : MonoBehaviour
 
                 if (useOffset)
                 {
-                    ScreenManager.CullingMath.GuessCameraArea(m_includeMarginAroundCamera * m_disableFactor, m_maxAssetDistance * m_disableFactor, m_SunRayOffset * m_disableFactor, ref m_CheckZoneScaledDown);
+                    ScreenManager.GamePanel.FitFrustumPlanes(m_includeMarginAroundCamera * m_disableFactor, m_maxAssetDistance * m_disableFactor, m_SunRayOffset * m_disableFactor, ref m_CheckZoneScaledDown);
                     UpdateVisibilityZone();
                     SweepThroughTree();
                 }
                 else
                 {
-                    ScreenManager.CullingMath.GuessCameraArea(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset, ref m_CheckZone);
+                    ScreenManager.GamePanel.FitFrustumPlanes(m_includeMarginAroundCamera, m_maxAssetDistance, m_SunRayOffset, ref m_CheckZone);
                     UpdateVisibilityZone();
                     GatherPotentialVisible(false);
                 }

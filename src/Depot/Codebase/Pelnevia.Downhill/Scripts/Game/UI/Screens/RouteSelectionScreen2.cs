@@ -171,7 +171,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         HandleShowAnimations();
 
-        ScreenManager.MenuPanel.PlayAnimation(AnimationTarget.Route);
+        ScreenManager.MenuPanel.Animate(AnimationTarget.Route);
     }
 
     public override void ApplyScreenTitle()

@@ -28,6 +28,7 @@ public class TrackRoute : MonoBehaviour
 
     public Trail      TrackRouteInfo => m_trackRouteInfo;
     public string     TrackRouteId   => m_trackRouteID;
+    public int NumberOfAttemps { get; private set; }
     public Color RouteColor => m_routeColor;
 
     public void ApplyLighting( Sides timeOfDay )
@@ -140,6 +141,7 @@ public class TrackRoute : MonoBehaviour
         this.gameObject.SetActive( true );
 
         IsFinished = false;
+        NumberOfAttemps++;
 
         m_sectionNumber = 0;
         m_nextSectionIndex = 1;

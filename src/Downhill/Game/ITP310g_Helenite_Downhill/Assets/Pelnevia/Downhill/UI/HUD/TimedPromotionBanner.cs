@@ -9,17 +9,17 @@ public class TimedPromotionBanner : MonoBehaviour, IActionGate
     [SerializeField]
     [Range(0, 3)]
     private int m_priority = 3;
-    public int Priority4 => m_priority;
+    public int Priority => m_priority;
 
     [SerializeField]
     private float m_checkDelay = 5f;
     [SerializeField]
     private float m_visibleDuration = 10.0f;
 
-    public bool IsDisabled => false;
+    public bool IsLocked => false;
 
     private bool m_isVisible = false;
-    public bool IsVisible2
+    public bool IsVisible
     {
         get => m_isVisible;
         private set => m_isVisible = value;
@@ -50,7 +50,7 @@ public class TimedPromotionBanner : MonoBehaviour, IActionGate
 
     public void Open()
     {
-        IsVisible2 = true;
+        IsVisible = true;
         m_registered = true;
         EventBus.RemoveListener(FeedbackEvent.MAIL_SERVICE_CONNECTED, Open);
 
@@ -76,7 +76,7 @@ public class TimedPromotionBanner : MonoBehaviour, IActionGate
 
     public void Close()
     {
-        IsVisible2 = false;
+        IsVisible = false;
         m_canvasGroup.gameObject.SetActive(false);
     }
 

@@ -58,7 +58,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         protected override void OnBeginShow()
         {
-            ScreenManager.MenuPanel.PlayAnimation(AnimationTarget.GameMenu);
+            ScreenManager.MenuPanel.Animate(AnimationTarget.GameMenu);
 
             // Turn off display
             TurnOffActiveMenu();

@@ -125,7 +125,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
         NotifyBikeChanged();
 
-        ScreenManager.MenuPanel.PlayAnimation(AnimationTarget.BikeSelection);
+        ScreenManager.MenuPanel.Animate(AnimationTarget.BikeSelection);
     }
 
 

@@ -1,0 +1,6 @@
+// State of a platform service (e.g. the coupon mail service).
+public enum PlatformStatus
+{
+	UNAVAILABLE,
+	READY,
+}

@@ -1,0 +1,4 @@
+public interface IRiderBody
+{
+    float StaminaRatio { get; }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace Pelnevia.CommonInterfaces
+{
+    // Takes a screenshot at the end of the current frame (optionally at half resolution) and hands it over.
+    public class ScreenshotCapture : MonoBehaviour
+    {
+        public static void Create(Action<Texture2D> onCaptured, bool halfResolution)
+        {
+            ScreenshotCapture capture = new GameObject("ScreenshotCapture").AddComponent<ScreenshotCapture>();
+            capture.StartCoroutine(capture.Capture(onCaptured, halfResolution ? 2 : 1));
+        }
+
+        private IEnumerator Capture(Action<Texture2D> onCaptured, int divisor)
+        {
+            yield return new WaitForEndOfFrame();
+            Texture2D screenshot = new Texture2D(Screen.width / divisor, Screen.height / divisor, TextureFormat.RGBA32, false, false);
+            screenshot.Apply(false);
+            onCaptured(screenshot);
+            Destroy(gameObject);
+        }
+    }
+}
