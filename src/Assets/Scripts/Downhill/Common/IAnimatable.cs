@@ -6,4 +6,6 @@ public interface IAnimatable
     Transform transform { get; }
     void Initialize();
     bool IsBoundsInFrustum(Bounds bounds, float distance);
+    Camera ActiveCamera { get; }
+    Transform MainCharacterTransform { get; }
 }

@@ -39,7 +39,7 @@ public void OnEnter()
 hasEntered = true;
 }
 
-public void Tick()
+public void OnWait()
 {
 }
 

@@ -33,7 +33,7 @@ label.text = string.Empty;
 }
 }
 
-public void Tick()
+public void OnWait()
 {
 if (isRunning && !isFinished)
 {

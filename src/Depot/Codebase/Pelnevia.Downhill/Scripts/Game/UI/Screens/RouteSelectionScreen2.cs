@@ -172,7 +172,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         HandleShowAnimations();
 
-        ScreenManager.MenuPanel.PlayAnimation(AnimationTarget.Route);
+        ScreenManager.MenuPanel.Animate(AnimationTarget.Route);
     }
 
     public override void ApplyScreenTitle()
