@@ -176,12 +176,12 @@ public partial class SectionTimeTracker
                 if (m_bestSectionTimes[LeaderboardScope.Friends][i] > m_unsentSectionTimes[i] && m_unsentSectionTimes[i] < TimeConversion.ToMilliseconds(INVALID_TIME))
                 {
                     m_rankRequestBusy = true;
-                    m_resultsRankRequestBuilder[i].Submit(total, PlayerManager.FirstPlayer.VehicleId, false, OnRankRequestCompleted);
+                    m_resultsRankRequestBuilder[i].Submit(total, PlayerManager.FirstPlayer.SeatCount, false, OnRankRequestCompleted);
                 }
             }
         }
 
-        ProgressionManager.ProgressionDatabase.UnlockByCriteria(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.VehicleId, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)));
+        ProgressionManager.ProgressionDatabase.UnlockByCriteria(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.SeatCount, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)));
 
         m_inSync = false;
     }
@@ -219,7 +219,7 @@ public partial class SectionTimeTracker
         if (m_unsentSectionTimes[sectionIndex] > timeMS)
         {
             m_unsentSectionTimes[sectionIndex] = timeMS;
-            m_resultsRankRequestBuilder[sectionIndex].Submit(timeMS, PlayerManager.FirstPlayer.VehicleId, false, (success) => { });
+            m_resultsRankRequestBuilder[sectionIndex].Submit(timeMS, PlayerManager.FirstPlayer.SeatCount, false, (success) => { });
             Log.Write("New highscore time for section {0}: {1}", sectionIndex, time);
         }
 

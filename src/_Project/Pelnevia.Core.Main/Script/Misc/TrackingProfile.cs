@@ -13,12 +13,6 @@ namespace Pelnevia.Downhill.Analytics
         public EventPriority FinishPriority;
         public EventPriority PlayerPathPriority;
         public List<string> DisabledSections = new List<string>();
-        public EventPriority UIPriority;
-        public EventPriority GameplayModePriority;
-        public EventPriority CrashPriority;
-        public EventPriority ResetPlayerPriority;
-        public EventPriority FinishPriority;
-        public EventPriority PlayerPathPriority;
 
         public EventPriority GetPriority(Stage stage)
         {
