@@ -185,6 +185,8 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				if (m_Done)
+					return; // the routine's own step stopped it (e.g. deactivated its object)
 				if (!more)
 				{
 					m_Stack.Pop();

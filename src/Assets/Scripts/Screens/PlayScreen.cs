@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using Pelnevia.Downhill.Config;
 using Pelnevia.Downhill.Progression;
 using Pelnevia.Framework.Audio;
@@ -20,6 +21,7 @@ namespace Pelnevia.Downhill.UI.Screens
             [SerializeField] private Gradient m_staminaColor;
             [SerializeField] private IRiderBody m_staminaInfo;
             [SerializeField] private Image m_image;
+            [SerializeField] private PanelSlider m_animSlider;
             [SerializeField, Range(0, 1)] private float m_maxFatigueEffect = .33f;
 
             private bool m_active;
@@ -125,7 +127,32 @@ namespace Pelnevia.Downhill.UI.Screens
             }
         }
 
+        // Slides a HUD panel along x between its hidden (min) and shown (max) anchored position.
+        [Serializable]
+        public class PanelSlider
+        {
+            [SerializeField] private RectTransform m_panel;
+            [SerializeField] private float m_minPosition;
+            [SerializeField] private float m_maxPosition;
+
+            public void Initialize()
+            {
+                m_panel.anchoredPosition = new Vector2(m_minPosition, m_panel.anchoredPosition.y);
+            }
+
+            public void AnimateToMax(float i_duration)
+            {
+                m_panel.DOAnchorPosX(m_maxPosition, i_duration);
+            }
+
+            public void AnimateToMin(float i_duration)
+            {
+                m_panel.DOAnchorPosX(m_minPosition, i_duration);
+            }
+        }
+
         [SerializeField] private CanvasGroup m_liveTimePanel;
+        [SerializeField] private PanelSlider m_liveTimePanel_Slider;
         [SerializeField] private CanvasGroup m_finishOverlayPanel;
         [SerializeField] private TextMeshProUGUI m_timePanelText;
         [SerializeField] private TextMeshProUGUI m_bestTimePanelText;
@@ -549,7 +576,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void SetupOverallTimeUI()
         {
-            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetStat(StatisticKey.CRASHES));
+            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.CRASHES));
             m_crashCounterDisplay.text = crashes.ToString();
 
             TimeBasedCrashGoalColoring(crashes);

@@ -38,8 +38,8 @@ public class AchievementsDisplay : MonoBehaviour
     public void ShowAchievements()
     {
         gameObject.SetActive(true);
-        GetComponent<UIFadeMover>().TweenOutwards(256, 0.5f, DG.Tweening.Ease.OutBack, -1);
-        GetComponent<UIFadeMover>().TweenToggleCanvasGroup(0.5f, DG.Tweening.Ease.InExpo);
+        GetComponent<UIFadeMover>().SetupBlendableAnimation(256, 0.5f, DG.Tweening.Ease.OutBack, -1);
+        GetComponent<UIFadeMover>().SetupFadeIn(0.5f, DG.Tweening.Ease.InExpo);
     }
 
     /// <summary>

@@ -18,8 +18,8 @@ public class ProgressionDisplay : MonoBehaviour
     public void ShowProgression()
     {
         gameObject.SetActive(true);
-        GetComponent<UIFadeMover>().TweenOutwards(256, 0.5f, DG.Tweening.Ease.OutBack, -1);
-        GetComponent<UIFadeMover>().TweenToggleCanvasGroup(0.5f, DG.Tweening.Ease.InExpo);
+        GetComponent<UIFadeMover>().SetupBlendableAnimation(256, 0.5f, DG.Tweening.Ease.OutBack, -1);
+        GetComponent<UIFadeMover>().SetupFadeIn(0.5f, DG.Tweening.Ease.InExpo);
     }
 
     public void HideProgression()

@@ -11,6 +11,9 @@ public class ProgressionReward
     public int CustomizationId;
     public int SkinId;
     public int UnlockItemId;
+    // Set on entries kept off the route selection's goal list.
+    public bool goal;
+    public bool achieved;
 
     public bool HasTrail
     {

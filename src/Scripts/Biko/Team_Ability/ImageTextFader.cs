@@ -11,7 +11,17 @@ public class ImageTextFader : MonoBehaviour
         Left,
         Right,
         Middle,
-        All
+        All,
+        Back = Left,
+        Forward = Right,
+        ForwardAndBack = All,
+        Primary = Left,
+        Secondary = Middle,
+        Play = Right,
+        Title = Left,
+        Navigation = Middle,
+        Select = Right,
+        Highscore_View = All
     }
 
     [SerializeField]

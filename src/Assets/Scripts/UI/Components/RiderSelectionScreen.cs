@@ -154,32 +154,32 @@ public class RiderSelectionScreen : GameMenuSubScreen
 
     private void AnimateCategories()
     {
-        m_categoriesLayout.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, 1);
+        m_categoriesLayout.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, 1);
     }
 
     private void AnimateCategoryDisplay()
     {
-        m_categoriesHeaderDisplay.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+        m_categoriesHeaderDisplay.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
     }
 
     private void AnimateColorSelection()
     {
-        m_colorSelectionDisplay.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+        m_colorSelectionDisplay.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
     }
 
     private void AnimatePartsSelection()
     {
-        m_partsSelectionDisplay.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+        m_partsSelectionDisplay.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
     }
 
     private void AnimateConditionDisplay()
     {
-        m_conditionDisplay.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+        m_conditionDisplay.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
     }
 
     private void AnimateGoalDisplay()
     {
-        m_goalDisplay.AnimateOnShow(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+        m_goalDisplay.SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
     }
 
     public override void Hide( Action onComplete)

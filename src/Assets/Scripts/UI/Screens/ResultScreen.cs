@@ -187,14 +187,14 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 if (!isSectionTracking)
                 {
-                    m_allResults[i].GetComponent<UIFadeMover>().FadeOut(0f, Ease.Linear);
+                    m_allResults[i].GetComponent<UIFadeMover>().SetupFadeOut(0f, Ease.Linear);
                 }
 
                 m_allResults[i].gameObject.SetActive(true);
             }
             if(!isSectionTracking)
             {
-                m_totalResult.GetComponent<UIFadeMover>().FadeOut(0f, Ease.Linear);
+                m_totalResult.GetComponent<UIFadeMover>().SetupFadeOut(0f, Ease.Linear);
             }
             m_totalResult.gameObject.SetActive(true);
 
@@ -202,7 +202,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 if (!isSectionTracking)
                 {
-                    m_rewardDisplays[i].GetComponent<UIFadeMover>().FadeOut(0f, Ease.Linear);
+                    m_rewardDisplays[i].GetComponent<UIFadeMover>().SetupFadeOut(0f, Ease.Linear);
                 }
                 m_rewardDisplays[i].gameObject.SetActive(true);
             }
@@ -269,7 +269,7 @@ namespace Pelnevia.Downhill.UI.Screens
                     yield return new WaitForSeconds(0.5f);
                 }
 
-                m_sectionResults[i].GetComponent<UIFadeMover>().FadeIn(m_leaderboardEntryFadeInTime, m_leaderboardEntryFadeInEase);
+                m_sectionResults[i].GetComponent<UIFadeMover>().SetupFadeIn(m_leaderboardEntryFadeInTime, m_leaderboardEntryFadeInEase);
                 var rt = m_sectionResults[i].GetComponent<RectTransform>();
                 rt.DOBlendableLocalMoveBy(new Vector3(-m_leaderboardEntryMovement, 0, 0), 0.0f);
                 rt.DOBlendableLocalMoveBy(new Vector3(m_leaderboardEntryMovement, 0, 0), 0.5f).SetEase(m_leaderboardEntryMovementEase);
@@ -542,7 +542,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_rankingControls.FadeIn(ImageTextFader.Region.All);
 
             m_trackState = ResultPage.Rankings;
-            m_resultRankDisplay.GetComponent<UIFadeMover>().SlideIn();
+            m_resultRankDisplay.GetComponent<UIFadeMover>().SetupBlendableAnimation();
         }
 
         private void HideRankDisplay()
@@ -637,8 +637,8 @@ namespace Pelnevia.Downhill.UI.Screens
                     m_rewardDisplays[i].gameObject.SetActive(true);
                     yield return new WaitForSeconds(0.001f);
 
-                    m_rewardDisplays[i].GetComponent<UIFadeMover>().SlideIn(m_rewardsEntryMovement, m_rewardsEntryMovementTime, m_rewardsEntryMovementEase, -1);
-                    m_rewardDisplays[i].GetComponent<UIFadeMover>().FadeIn(m_rewardsEntryFadeInTime, m_rewardsEntryMovementEase);
+                    m_rewardDisplays[i].GetComponent<UIFadeMover>().SetupBlendableAnimation(m_rewardsEntryMovement, m_rewardsEntryMovementTime, m_rewardsEntryMovementEase, -1);
+                    m_rewardDisplays[i].GetComponent<UIFadeMover>().SetupFadeIn(m_rewardsEntryFadeInTime, m_rewardsEntryMovementEase);
                     yield return new WaitForSeconds(m_rewardsEntryDelay);
                 }
                 else

@@ -16,6 +16,8 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
     [FormerlySerializedAs("m_delegates")]
 	[SerializeField] private EventTrigger.Entry m_delegatesOnActivate;
 	[SerializeField] private EventTrigger.Entry m_delegatesOnSelect;
+	[SerializeField] private EventOnGame m_eventOnActivate;
+	[SerializeField] private EventOnGame m_eventOnSelect;
 	
 	[LocaEnum]
 	[SerializeField] private string m_locaKeyString = string.Empty;
@@ -304,7 +306,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 
 	private void RefreshIcon()
 	{
-        RewiredIconProvider.ResolveIcon(m_rewiredActionID, PlayerManager.FirstPlayer.Id, out m_icon, out m_iconSpriteAsset);
+        RewiredIconProvider.ResolveIcon(m_rewiredActionID, PlayerManager.FirstPlayer.ActiveSlot, out m_icon, out m_iconSpriteAsset);
 
 		if (string.IsNullOrEmpty(m_icon))
 		{

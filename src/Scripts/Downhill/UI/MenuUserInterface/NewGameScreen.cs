@@ -47,7 +47,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		m_screenAnimations.Show(callback);
 		m_routePreviewDisplay.FadeIn();
 		m_routePreviewDisplay.SetButtonInteractable(TrackSelector.GetCurrentMountain().IsEnabledForActiveMode);
-		m_timeOfDayDisplay.OnShow();
+		m_timeOfDayDisplay.SetupFadeIn();
 		m_routeInformationDisplay.FadeIn();
 
 		UpdateMountainNumberDisplay();
@@ -57,8 +57,8 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		UpdateRoutesUnlockedDisplay();
 
 		//Animate in preview and switchers
-		m_routePreviewDisplay.GetComponent<UIFadeMover>().RaiseSetForScreen((float)m_onShowMovement, m_onShowMovementTime, m_onShowMovementEase, 1);
-		m_mountainSelection.RaiseSetForScreen((float)m_onShowMovement, m_onShowMovementTime, m_onShowMovementEase, -1);
+		m_routePreviewDisplay.GetComponent<UIFadeMover>().SetupBlendableAnimation((float)m_onShowMovement, m_onShowMovementTime, m_onShowMovementEase, 1);
+		m_mountainSelection.SetupBlendableAnimation((float)m_onShowMovement, m_onShowMovementTime, m_onShowMovementEase, -1);
 		UpdateNewModeAvailableNotification();
 
 		ScreenManager.MenuPanel.SetTarget(AnimationTarget.RouteSelection);
@@ -70,7 +70,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 
 		m_routePreviewDisplay.FadeOut();
 		m_routeInformationDisplay.FadeOut();
-		m_timeOfDayDisplay.OnHide();
+		m_timeOfDayDisplay.SetupFadeOut();
 	}
 	
 	public void ShowNextMountain()
@@ -124,7 +124,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		//Switch day/night in game and update UI.
 		TrackSelector.SelectTimeOfDay(TrackSelector.TimeOfDay == Sides.Day ? Sides.Night : Sides.Day);
 
-		m_timeOfDayLabel.text = TrackSelector.TimeOfDay.ToString();
+		UpdateTimeOfDayAndBackgroundDisplay();
 		UpdateCollectiblesFoundDisplay();
 		UpdateTimePassedDisplay();
 		m_routePreviewDisplay.ShowPreviewForTimeOfDay();
@@ -220,11 +220,11 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		List<string> message = new List<string>();
 
 		message.Add(Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_NEWTRAIL.ToString()));
-		m_newTrailAvailableNotification.GetComponentInChildren<TextMeshProUGUI>().text = Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_AVAILABLE.ToString(), message);
+		m_newTrailAvailableNotification.GetComponentInChildren<TextMeshProUGUI>(true).text = Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_AVAILABLE.ToString(), message);
 
 		message.Clear();
 		message.Add(Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_NEWMODE.ToString()));
-		m_newModeAvailableNotification.GetComponentInChildren<TextMeshProUGUI>().text = Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_AVAILABLE.ToString(), message);
+		m_newModeAvailableNotification.GetComponentInChildren<TextMeshProUGUI>(true).text = Localizer.Translate(Google2u.LocalizationTable.rowIds.GENERIC_AVAILABLE.ToString(), message);
 	}
 
 	private void UpdateRoutesUnlockedDisplay()

@@ -52,22 +52,22 @@ public class RouteInformationDisplay : MonoBehaviour
 				m_fadeList[i].GetComponent<TextMeshProUGUI>().DOFade(0, m_fadeOutTime).SetEase(m_fadeOutEase);
 		}
 
-		m_goalDisplay.OnHide();
-		m_lockedDisplay.OnHide();
+		m_goalDisplay.SetupFadeOut();
+		m_lockedDisplay.SetupFadeOut();
 	}
 
 	public void ShiftMountain(int movement, float time, Ease ease)
 	{
-		m_headerLabels.OnHide(0f, Ease.Linear);
-		m_progressionLabels.OnHide(0f, Ease.Linear);
+		m_headerLabels.SetupFadeOut(0f, Ease.Linear);
+		m_progressionLabels.SetupFadeOut(0f, Ease.Linear);
 
         for (int i = 0; i < m_moveList.Count; i++)
         {
             m_moveList[i].DOAnchorPosX(-movement, 0);
             m_moveList[i].DOAnchorPosX(0, time);
         }
-	    m_headerLabels.OnShow();
-	    m_progressionLabels.OnShow();
+	    m_headerLabels.SetupFadeIn();
+	    m_progressionLabels.SetupFadeIn();
 
         UpdateText();
 		UpdateGoalLockedDisplay();
@@ -84,13 +84,13 @@ public class RouteInformationDisplay : MonoBehaviour
 	{
 		if (TrackSelector.GetCurrentMountain().IsEnabledForActiveMode)
 		{
-			m_goalDisplay.RaiseSetForScreen();
+			m_goalDisplay.SetupBlendableAnimation();
 			m_lockedDisplay.gameObject.SetActive(false);
 		}
 		else
 		{
 			m_goalDisplay.gameObject.SetActive(false);
-			m_lockedDisplay.RaiseSetForScreen();
+			m_lockedDisplay.SetupBlendableAnimation();
 		}
 	}
 }

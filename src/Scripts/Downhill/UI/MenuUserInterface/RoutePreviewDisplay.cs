@@ -27,19 +27,19 @@ public class RoutePreviewDisplay : MonoBehaviour
 		//Switches the image for the new mountain smoothly
 		if (m_testFlip == true)
 		{
-			m_preview1Animator.OnHide(true);
+			m_preview1Animator.SetupFadeOut(true);
 			m_previewImage_2.sprite = image;
 			m_previewImage_2.gameObject.SetActive(true);
-			m_preview2Animator.OnShow();
+			m_preview2Animator.SetupFadeIn();
 			m_testFlip = false;
 		}
 
 		else if (m_testFlip == false)
 		{
-			m_preview2Animator.OnHide(true);
+			m_preview2Animator.SetupFadeOut(true);
 			m_previewImage_1.sprite = image;
 			m_previewImage_1.gameObject.SetActive(true);
-			m_preview1Animator.OnShow();
+			m_preview1Animator.SetupFadeIn();
 			m_testFlip = true;
 		}
 	}
@@ -66,8 +66,8 @@ public class RoutePreviewDisplay : MonoBehaviour
 		else
 			m_previewImage_1.sprite = TrackSelector.GetCurrentMountain().Details.Picture;
 
-		m_preview1Animator.OnShow(m_fadeInTime, Ease.Linear);
-		m_preview2Animator.OnHide(true);
+		m_preview1Animator.SetupFadeIn(m_fadeInTime, Ease.Linear);
+		m_preview2Animator.SetupFadeOut(true);
 
 		m_background.DOFade(1, m_fadeInTime);
 

@@ -180,7 +180,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IPanelTransition
 
     void SetupAdaptiveInput()
     {
-        var adaptive = InputManager.GetInput(PlayerManager.FirstPlayer.Id);
+        var adaptive = InputManager.GetInput(PlayerManager.FirstPlayer.ActiveSlot);
 
         if (adaptive.GetType().Equals(typeof(AdaptiveSwitchInputMethod)))
         {

@@ -178,7 +178,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
     {
         base.ApplyScreenTitle();
 
-        m_gameMenuAnimations.SetSelectedSubmenu(Localizer.Translate(TrackSelector.GetCurrentMountain().Details.Title));
+        m_gameMenuAnimations.SetSubheader(Localizer.Translate(TrackSelector.GetCurrentMountain().Details.Title));
     }
 
     private void HandleShowAnimations()

@@ -251,7 +251,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
     private void ShowBikeSelection()
     {
         m_bikeSelection.
-            Show(m_onShowMovement, m_onShowTime, m_onShowMovementEase, 1);
+            SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, 1);
     }
 
 
@@ -338,7 +338,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
             m_collectedPartsNumber.text = total2 + "/" + total;
 
             m_partsDisplay.
-                Show(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
+                SetupBlendableAnimation(m_onShowMovement, m_onShowTime, m_onShowMovementEase, -1);
         }
         else
         {

@@ -94,7 +94,7 @@ public class PaintJobSelector : MonoBehaviour
 
         DisplayIndividualPaintJob();
 
-        GetComponent<UIFadeMover>().Show();
+        GetComponent<UIFadeMover>().SetupBlendableAnimation();
     }
 
 
@@ -173,7 +173,7 @@ public class PaintJobSelector : MonoBehaviour
                         m_modeCondition.text = gameMode;
                         m_goalCondition.text = goalString;
 
-                        if (otherCondition.key != TrackSelector.GetCurrentRouteInfo().Id)
+                        if (otherCondition.key != TrackSelector.GetCurrentRouteInfo().Name)
                         {
                             m_trailCondition.color = UiColors.DarkRed;
                         }
