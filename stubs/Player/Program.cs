@@ -16,6 +16,12 @@ static class Program
 	{
 		Application.logMessageReceived += (text, stack, type) => Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
 		SceneManager.RegisterScene("Boot", () => new GameObject("GameBootstrap").AddComponent<GameBootstrap>());
+		// The menu backdrop the menus load: where the rider stands, and its lighting (scene art is not part of the project).
+		SceneManager.RegisterScene("MenuScene", () =>
+		{
+			new GameObject("PlayerPosition");
+			new GameObject("Lighting").AddComponent<EnvironmentLighting>();
+		});
 		SceneManager.LoadScene(0);
 		Engine.Frame();
 		string line;

@@ -18,8 +18,18 @@ namespace Downhill.Tests
 		{
 			Environment.SetEnvironmentVariable("DOWNHILL_DATA_PATH", DataPath);
 			Engine.Reset();
+			// The game's own signal that drops the settings singleton, so each test loads its own files.
+			EventBus.Publish(GameEvent.Update);
 			// The game's event bus is static, as in the game; a new test starts with no listeners.
 			((IDictionary)typeof(EventBus).GetField("m_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		}
+
+		// What the player does: play the boot scene, whose object carries GameBootstrap, for one frame.
+		protected static void BootGame()
+		{
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Boot", () => new GameObject("GameBootstrap").AddComponent<GameBootstrap>());
+			UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+			Engine.Frame();
 		}
 
 		public virtual void Dispose()

@@ -1,0 +1,42 @@
+using System.Linq;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	public class BootTests : EngineTest
+	{
+		static T Shown<T>() where T : Component
+		{
+			return Object.FindObjectsOfType<T>().FirstOrDefault();
+		}
+
+		static void Click(string name)
+		{
+			Button button = Object.FindObjectsOfType<Button>().First(b => b.name == name);
+			button.OnPointerClick(new PointerEventData(EventSystem.current));
+			Engine.RunSeconds(1f);
+		}
+
+		[Fact]
+		public void TheBootSceneShowsTheSplashThenTheMainMenuWhoseButtonsLeadOn()
+		{
+			BootGame();
+
+			Assert.NotNull(Shown<SplashScreen>());
+			Engine.RunSeconds(5f);
+			Assert.Null(Shown<SplashScreen>());
+			Assert.NotNull(Shown<MainMenuScreen>());
+
+			Click("Settings");
+			Assert.NotNull(Shown<SettingsScreen>());
+			Click("Back");
+			Assert.NotNull(Shown<MainMenuScreen>());
+			Click("Play");
+			Assert.NotNull(Shown<GameMenuScreen>());
+		}
+	}
+}
