@@ -1,4 +1,5 @@
 using Pelnevia.Downhill.Environment.Animals.Flocking.Movement;
+using Pelnevia.Downhill.TerrainSystem.Data;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,34 @@ namespace Downhill.Tests
 			float[] seconds = TimeConversion.ToSeconds(new long[] { 1500, 1 });
 			Assert.Equal(1.5f, seconds[0], 5);
 			Assert.Equal(0.001f, seconds[1], 5);
+		}
+
+		[Fact]
+		public void TextFormatterWritesRunTimesAndTopPercentages()
+		{
+			Assert.Equal("1:15.50", TextFormatter2.FormatTime(75.5f));
+			Assert.Equal("-0:03.00", TextFormatter2.FormatTime(-3f));
+			Assert.Equal("5.25", TextFormatter2.FormatTime(5.25f, true, false));
+			Assert.Equal("2:05", TextFormatter2.FormatTime(125f, false));
+			Assert.Equal("3", TextFormatter2.FormatCompletion(3, 100));
+			Assert.Equal("30", TextFormatter2.FormatCompletion(27, 100));
+			Assert.Null(TextFormatter2.FormatCompletion(80, 100));
+			Assert.Null(TextFormatter2.FormatCompletion(1, 100));
+		}
+
+		[Fact]
+		public void ChunkDataKeepsEachHeightAtItsOwnGridPoint()
+		{
+			ChunkData chunk = ScriptableObject.CreateInstance<ChunkData>();
+			chunk.Initialize(3);
+
+			chunk.SetHeight(5, 2, 1.5f);
+			chunk.SetHeight(31, 31, -2f);
+
+			Assert.Equal(1.5f, chunk.GetHeight(5, 2));
+			Assert.Equal(0f, chunk.GetHeight(2, 5));
+			Assert.Equal(-2f, chunk.GetHeight(31, 31));
+			Assert.Equal(3, chunk.Hash);
 		}
 
 		[Fact]
