@@ -117,7 +117,7 @@ namespace UnityEngine
 		// The messages a script type answers, found once per type.
 		internal sealed class Messages
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
 			static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
 			public static Messages Of(Type type)
@@ -126,16 +126,16 @@ namespace UnityEngine
 					return m;
 				m = new Messages();
 				foreach (FieldInfo field in typeof(Messages).GetFields())
-					field.SetValue(m, Find(type, field.Name));
+					field.SetValue(m, Find(type, field.Name, field.Name.StartsWith("OnTrigger") ? new[] { typeof(Collider) } : Type.EmptyTypes));
 				s_Cache[type] = m;
 				return m;
 			}
 
-			internal static MethodInfo Find(Type type, string name)
+			static MethodInfo Find(Type type, string name, Type[] parameters)
 			{
 				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
-					MethodInfo method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					MethodInfo method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 					if (method != null)
 						return method;
 				}

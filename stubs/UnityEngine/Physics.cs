@@ -44,7 +44,6 @@ namespace UnityEngine
 		internal static readonly List<Collider> s_Colliders = new List<Collider>();
 		internal static readonly List<Rigidbody> s_Moved = new List<Rigidbody>();
 		static readonly HashSet<long> s_Ignored = new HashSet<long>();
-		static readonly Dictionary<Type, MethodInfo[]> s_Messages = new Dictionary<Type, MethodInfo[]>();
 		static Dictionary<long, Collider[]> s_Touching = new Dictionary<long, Collider[]>();
 
 		// Colliders whose ray starts inside them are not hit, as in Unity.
@@ -159,7 +158,7 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour b) || b.m_Destroyed)
 					continue;
-				MethodInfo method = Messages(b.GetType())[message];
+				MethodInfo method = message == 0 ? b.messages.OnTriggerEnter : b.messages.OnTriggerExit;
 				try
 				{
 					method?.Invoke(b, new object[] { other });
@@ -169,18 +168,6 @@ namespace UnityEngine
 					Debug.LogException(e.InnerException, b);
 				}
 			}
-		}
-
-		static MethodInfo[] Messages(Type type)
-		{
-			if (s_Messages.TryGetValue(type, out MethodInfo[] found))
-				return found;
-			found = new MethodInfo[2];
-			string[] names = { "OnTriggerEnter", "OnTriggerExit" };
-			for (int i = 0; i < 2; i++)
-				for (Type t = type; t != typeof(MonoBehaviour) && found[i] == null; t = t.BaseType)
-					found[i] = t.GetMethod(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(Collider) }, null);
-			return s_Messages[type] = found;
 		}
 	}
 }
