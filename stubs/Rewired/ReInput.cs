@@ -1,4 +1,5 @@
-// Stand-in for Rewired's ReInput (Rewired is not on these machines): ready while a Rewired InputManager lives; players by id, one keyboard and mouse, no joysticks.
+// Stand-in for Rewired's ReInput (Rewired is not on these machines): ready while a Rewired InputManager lives;
+// players by id, the keyboard, the mouse and the gamepad, the last active controller, the actions by id or name.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,9 @@ namespace Rewired
 		internal static readonly Dictionary<int, Player> s_Players = new Dictionary<int, Player>();
 		internal static readonly Keyboard s_Keyboard = new Keyboard();
 		internal static readonly Mouse s_Mouse = new Mouse();
+		internal static Joystick s_Joystick;
+		internal static Controller s_LastActive;
+		internal static Action<Controller> s_LastActiveChanged;
 
 		public static bool isReady
 		{
@@ -20,6 +24,43 @@ namespace Rewired
 		public static ControllerHelper controllers { get; } = new ControllerHelper();
 		public static MappingHelper mapping { get; } = new MappingHelper();
 		public static TimeHelper time { get; } = new TimeHelper();
+
+		internal static Controller ControllerOf(ControllerType type)
+		{
+			switch (type)
+			{
+				case ControllerType.Keyboard: return s_Keyboard;
+				case ControllerType.Mouse: return s_Mouse;
+				case ControllerType.Joystick: return s_Joystick;
+				default: return null;
+			}
+		}
+
+		// The controller used most recently becomes the last active one: of those in use this frame, the one that
+		// started latest; the change delegates hear of it.
+		internal static void UpdateLastActive(int frame)
+		{
+			Controller latest = s_LastActive;
+			foreach (Controller controller in new Controller[] { s_Joystick, s_Keyboard, s_Mouse })
+			{
+				if (controller == null)
+					continue;
+				if (!controller.IsActive(frame))
+				{
+					controller.m_ActiveSince = -1;
+					continue;
+				}
+				controller.MarkActive();
+				if (controller.m_ActiveSince < 0)
+					controller.m_ActiveSince = frame;
+				if (latest == null || latest.m_ActiveSince < 0 || controller.m_ActiveSince > latest.m_ActiveSince)
+					latest = controller;
+			}
+			if (latest == s_LastActive)
+				return;
+			s_LastActive = latest;
+			s_LastActiveChanged?.Invoke(latest);
+		}
 
 		public sealed class PlayerHelper
 		{
@@ -41,9 +82,9 @@ namespace Rewired
 			{
 			}
 
-			// The feed is per action, not per device, so no controller ever becomes the last active one.
 			public void AddLastActiveControllerChangedDelegate(Action<Controller> callback)
 			{
+				s_LastActiveChanged += callback;
 			}
 		}
 
@@ -55,7 +96,12 @@ namespace Rewired
 
 			public InputAction GetAction(int actionId)
 			{
-				return new InputAction(actionId);
+				return s_Manager == null ? null : s_Manager.actions.Find(a => a.id == actionId);
+			}
+
+			public InputAction GetAction(string actionName)
+			{
+				return s_Manager == null ? null : s_Manager.actions.Find(a => a.name == actionName);
 			}
 		}
 

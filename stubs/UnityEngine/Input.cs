@@ -5,21 +5,34 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
+		Backspace = 8,
 		Tab = 9,
 		Return = 13,
 		Escape = 27,
+		Space = 32,
 		Plus = 43,
 		Minus = 45,
 		A = 97,
+		D = 100,
+		E = 101,
 		L = 108,
 		O = 111,
 		P = 112,
+		Q = 113,
+		R = 114,
+		S = 115,
 		T = 116,
 		U = 117,
+		W = 119,
 		Z = 122,
 		KeypadMinus = 269,
 		KeypadPlus = 270,
 		KeypadEnter = 271,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276,
+		LeftShift = 304,
 		LeftControl = 306
 	}
 
@@ -38,6 +51,20 @@ namespace UnityEngine
 		static bool IsDown(int code)
 		{
 			return s_Held.TryGetValue(code, out int frame) && frame == Time.frameCount;
+		}
+
+		// For the Rewired stand-in's devices: a key (KeyCode value) or mouse button (-1 - button) held as seen in a frame.
+		internal static bool HeldAt(int code, int frame)
+		{
+			return s_Held.TryGetValue(code, out int pressed) && pressed <= frame;
+		}
+
+		internal static bool AnyHeldAt(int frame, bool keys)
+		{
+			foreach (KeyValuePair<int, int> held in s_Held)
+				if ((held.Key >= 0) == keys && held.Value <= frame)
+					return true;
+			return false;
 		}
 
 		// Stand-in only: the player program (or a test) presses and releases keys and mouse buttons and
