@@ -24,6 +24,11 @@ namespace UnityEngine.EventSystems
 		void OnSubmit(BaseEventData eventData);
 	}
 
+	public interface ICancelHandler : IEventSystemHandler
+	{
+		void OnCancel(BaseEventData eventData);
+	}
+
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
@@ -116,7 +121,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		// As Unity's ExecuteEvents: every enabled handler on the active object; a handler's exception is logged.
-		static void Send<T>(GameObject target, Action<T> call)
+		internal static void Send<T>(GameObject target, Action<T> call)
 		{
 			if (target == null || !target.activeInHierarchy)
 				return;
