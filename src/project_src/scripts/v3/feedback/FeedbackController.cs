@@ -115,7 +115,10 @@ public partial class FeedbackForm :MonoBehaviour
     private void CloseForm()
     {
         EventBus.Publish(FeedbackEvent.FormClosed);
-        EventBus.Publish(GameEvent.MenuClosed);
+        if (m_feedbackUICanvas.gameObject.activeSelf)
+        {
+            EventBus.Publish(GameEvent.MenuClosed);
+        }
         m_feedbackUICanvas.gameObject.SetActive(false);
         m_feedbackUIBackground.gameObject.SetActive(false);
         m_openFeedbackUIButton.gameObject.SetActive(true);
