@@ -66,10 +66,12 @@ public struct PlanarVector
 		return Subtract(a, b).Magnitude();
 	}
 
-	// Degrees from a to b, positive counter-clockwise (from +x towards +y).
+	// How far a and b point the same way, -1..1 as the callers use it (1 - s*s, s^10, sign, 80 * s degrees):
+	// the cosine of the angle between them, 1 alike, 0 square, -1 opposite.
 	public static float SignedAngle(PlanarVector a, PlanarVector b)
 	{
-		return Mathf.Atan2(a.x * b.y - a.y * b.x, Dot(a, b)) * Mathf.Rad2Deg;
+		float m = a.Magnitude() * b.Magnitude();
+		return m > 1e-5f ? Mathf.Clamp(Dot(a, b) / m, -1f, 1f) : 0f;
 	}
 
 	public float Magnitude()
