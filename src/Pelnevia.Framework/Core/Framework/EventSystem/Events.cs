@@ -75,6 +75,8 @@ public enum GameEvent {
 	SetMenuControls = TextInputMode_TabKey,
 	GAMEPLAY_ENDED,
 	RiderUpdated,
+	ON_CONTROL_UPDATE_ADVANCED = RiderUpdated,
+	OnDynamicLoadPlayer = RiderUpdated,
 	ProgressionReset,
 	ProfileLoaded,
 	Boot,
@@ -105,7 +107,13 @@ public enum GameEvent {
 	LoadBegin,
 	ReloadLevelInstance,
 	RiderReset,
-	SectionContinue
+	SectionContinue,
+	OnVisualsLoaded,
+	TimeOfDayNext,
+	TimeOfDayDown,
+	WeatherNext,
+	LightingUp,
+	LightingDown
 }
 
 public enum CheatEventId {
@@ -150,14 +158,15 @@ public enum FeedbackEvent {
 	MAIL_SERVICE_CONNECTED
 }
 
-public enum WorldEvent {
-	OnVisualsLoaded,
-	OnDynamicLoadPlayer,
-	TimeOfDayNext,
-	TimeOfDayDown,
-	WeatherNext,
-	LightingUp,
-	LightingDown
+// WorldEvent and GameEventType name values of GameEvent, so that the rider and bike choices reach the menu rider (SceneController).
+public static class WorldEvent {
+	public const GameEvent OnVisualsLoaded = GameEvent.OnVisualsLoaded;
+	public const GameEvent OnDynamicLoadPlayer = GameEvent.OnDynamicLoadPlayer;
+	public const GameEvent TimeOfDayNext = GameEvent.TimeOfDayNext;
+	public const GameEvent TimeOfDayDown = GameEvent.TimeOfDayDown;
+	public const GameEvent WeatherNext = GameEvent.WeatherNext;
+	public const GameEvent LightingUp = GameEvent.LightingUp;
+	public const GameEvent LightingDown = GameEvent.LightingDown;
 }
 
 public enum VisualizationEvent {
@@ -179,8 +188,8 @@ public enum EventOnGame {
 	ResettingFromIdle
 }
 
-public enum GameEventType {
-	ON_CONTROL_UPDATE_ADVANCED
+public static class GameEventType {
+	public const GameEvent ON_CONTROL_UPDATE_ADVANCED = GameEvent.ON_CONTROL_UPDATE_ADVANCED;
 }
 
 public enum AppEvent {
