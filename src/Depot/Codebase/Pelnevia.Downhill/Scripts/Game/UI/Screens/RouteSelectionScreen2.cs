@@ -35,6 +35,10 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
     private int m_currentTrail;
 
+    private int m_unlockedTrail;
+
+    private int m_unlockedModeID;
+
     [Header("Goal Display"), SerializeField]
     private int m_maxGoalNumber;
 
@@ -132,6 +136,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
     public override void Hide(Action onComplete)
     {
+        UpdateTrailSelection();
+
         base.gameObject.SetActive(false);
 
         onComplete.Invoke();
@@ -351,6 +357,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         if (isUnlocked)
         {
+            m_unlockedTrail = m_currentTrail;
+            m_unlockedModeID = m_activeModeID;
             DisplayGoalsUnlockedForMode(true);
             SetSelectable(true);
         }
@@ -364,6 +372,18 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         string routeId = TrackSelector.GetRouteInfo(this.m_currentTrail).Name;
         ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.GameMode, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
+    }
+
+    // Leaving the page with a locked route or mode shown selects the last unlocked one again, as the rider page does with outfits.
+    private void UpdateTrailSelection()
+    {
+        if (m_unlockedTrail != m_currentTrail || m_unlockedModeID != m_activeModeID)
+        {
+            GameMode[] gameModes = GameConfig.ActiveConfig.enabledGameModes;
+            Log.Warning("Route " + (m_currentTrail + 1) + " " + Localizer.Translate(gameModes[m_activeModeID].locaKey) + " is not unlocked yet: back to route " + (m_unlockedTrail + 1) + " " + Localizer.Translate(gameModes[m_unlockedModeID].locaKey));
+            TrackSelector.SelectRoute(m_unlockedTrail);
+            TrackSelector.SelectGameMode(gameModes[m_unlockedModeID]);
+        }
     }
 
     private void SetSelectable(bool state)
