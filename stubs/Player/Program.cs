@@ -15,13 +15,7 @@ static class Program
 	static int Main()
 	{
 		Application.logMessageReceived += (text, stack, type) => Console.WriteLine(type == LogType.Log ? text : "[" + type + "] " + text);
-		SceneManager.RegisterScene("Boot", () => new GameObject("GameBootstrap").AddComponent<GameBootstrap>());
-		// The menu backdrop the menus load: where the rider stands, and its lighting (scene art is not part of the project).
-		SceneManager.RegisterScene("MenuScene", () =>
-		{
-			new GameObject("PlayerPosition");
-			new GameObject("Lighting").AddComponent<EnvironmentLighting>();
-		});
+		Scenes.Register();
 		SceneManager.LoadScene(0);
 		Engine.Frame();
 		string line;
