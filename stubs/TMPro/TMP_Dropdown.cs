@@ -1,13 +1,20 @@
-// Stand-in for TextMesh Pro's TMP_Dropdown (TextMesh Pro is not on these machines): holds its options and value, shows the chosen option in its caption; Show opens a "Dropdown List" child (ScrollRect, one Toggle per option; turning one on picks it and closes the list).
+// Stand-in for TextMesh Pro's TMP_Dropdown (TextMesh Pro is not on these machines): holds its options and value, shows the chosen option in its caption and raises onValueChanged when the value changes; a click or submit (Show) opens a "Dropdown List" child (ScrollRect, one Toggle per option carrying its text, the chosen one selected; a click or submit on one picks it and closes the list).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-	public class TMP_Dropdown : Selectable
+	public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
 	{
+		[Serializable]
+		public class DropdownEvent : UnityEvent<int>
+		{
+		}
+
 		[Serializable]
 		public class OptionData
 		{
@@ -23,6 +30,7 @@ namespace TMPro
 		[SerializeField] TMP_Text m_CaptionText;
 		[SerializeField] List<OptionData> m_Options = new List<OptionData>();
 		[SerializeField] int m_Value;
+		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 		GameObject m_Dropdown;
 
 		public List<OptionData> options
@@ -39,7 +47,23 @@ namespace TMPro
 					return;
 				m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
 				RefreshShownValue();
+				m_OnValueChanged.Invoke(m_Value);
 			}
+		}
+
+		public DropdownEvent onValueChanged
+		{
+			get { return m_OnValueChanged; }
+		}
+
+		public void OnPointerClick(PointerEventData eventData)
+		{
+			Show();
+		}
+
+		public void OnSubmit(BaseEventData eventData)
+		{
+			Show();
 		}
 
 		public void ClearOptions()
@@ -64,7 +88,7 @@ namespace TMPro
 
 		public void Show()
 		{
-			if (m_Dropdown != null)
+			if (m_Dropdown != null || !IsActive() || !IsInteractable())
 				return;
 			m_Dropdown = new GameObject("Dropdown List", typeof(RectTransform), typeof(ScrollRect));
 			m_Dropdown.transform.SetParent(transform, false);
@@ -72,16 +96,16 @@ namespace TMPro
 			{
 				GameObject item = new GameObject("Item " + i + ": " + m_Options[i].text, typeof(RectTransform));
 				item.transform.SetParent(m_Dropdown.transform, false);
+				item.AddComponent<TextMeshProUGUI>().text = m_Options[i].text;
 				Toggle toggle = item.AddComponent<Toggle>();
 				toggle.isOn = i == m_Value;
+				if (toggle.isOn)
+					toggle.Select();
 				int index = i;
 				toggle.onValueChanged.AddListener(on =>
 				{
-					if (on)
-					{
-						value = index;
-						Hide();
-					}
+					value = index;
+					Hide();
 				});
 			}
 		}
@@ -89,7 +113,10 @@ namespace TMPro
 		public void Hide()
 		{
 			if (m_Dropdown != null)
+			{
 				Destroy(m_Dropdown);
+				Select();
+			}
 			m_Dropdown = null;
 		}
 	}

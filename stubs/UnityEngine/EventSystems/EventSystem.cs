@@ -24,6 +24,11 @@ namespace UnityEngine.EventSystems
 		void OnSubmit(BaseEventData eventData);
 	}
 
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Selectable, Navigation and ColorBlock (Unity UI is not on these machines): interactable state (with parent CanvasGroups), selection through the EventSystem, and navigation: explicit targets, or else the nearest selectable in that direction.
+// Stand-in for UnityEngine.UI's Selectable, Navigation and ColorBlock (Unity UI is not on these machines): interactable state (with parent CanvasGroups), selection through the EventSystem (a pointer press selects), and navigation: explicit targets, or else the nearest selectable in that direction.
 using System;
 using UnityEngine.EventSystems;
 
@@ -44,7 +44,7 @@ namespace UnityEngine.UI
 		public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
 	}
 
-	public class Selectable : UIBehaviour
+	public class Selectable : UIBehaviour, IPointerDownHandler
 	{
 		[SerializeField] Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
 		[SerializeField] ColorBlock m_Colors = new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.784f, 0.784f, 0.784f, 1f), colorMultiplier = 1f };
@@ -98,6 +98,14 @@ namespace UnityEngine.UI
 			EventSystem es = EventSystem.current;
 			if (es != null && !es.m_SelectionGuard)
 				es.SetSelectedGameObject(gameObject);
+		}
+
+		// A pointer press selects what it presses, as in Unity.
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			EventSystem es = EventSystem.current;
+			if (IsInteractable() && m_Navigation.mode != Navigation.Mode.None && es != null)
+				es.SetSelectedGameObject(gameObject, eventData);
 		}
 
 		public Selectable FindSelectableOnUp() { return Find(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up); }
