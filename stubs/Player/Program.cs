@@ -1,8 +1,11 @@
 // Stand-in for the Unity player (Unity is not on these machines): plays the boot scene, a GameObject
 // carrying GameBootstrap, runs the frame loop and takes typed commands, one a line:
-//   wait S, press ACTION, hold ACTION VALUE S, key KEYCODE, click NAME, show, quit
-// ACTION is a RewiredConsts.Action name; log lines are printed as they come.
+//   wait S, press ACTION, hold ACTION VALUE [ACTION VALUE ...] S, key KEY[+KEY...], click NAME|PATH|TEXT,
+//   type TEXT, show, quit
+// ACTION is a RewiredConsts.Action name; log lines are printed as they come. What show prints and click
+// finds are the UI objects a user sees (active, not under a CanvasGroup at alpha 0).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
@@ -51,20 +54,25 @@ static class Program
 				Engine.RunSeconds(Number(words[1]));
 				break;
 			case "press":
-				Hold(Action(words[1]), 1f, 3);
+				Hold(new[] { words[0], words[1], "1" }, 3);
 				break;
 			case "hold":
-				Hold(Action(words[1]), Number(words[2]), Mathf.Max(1, Mathf.RoundToInt(Number(words[3]) / Engine.FrameTime)));
+				Hold(words, Mathf.Max(1, Mathf.RoundToInt(Number(words[words.Length - 1]) / Engine.FrameTime)));
 				break;
 			case "key":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
-				Input.SetKey(key, true);
+				KeyCode[] keys = Array.ConvertAll(words[1].Split('+'), key => (KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+				foreach (KeyCode key in keys)
+					Input.SetKey(key, true);
 				Engine.RunFrames(2);
-				Input.SetKey(key, false);
+				foreach (KeyCode key in keys)
+					Input.SetKey(key, false);
 				Engine.Frame();
 				break;
 			case "click":
 				Click(string.Join(" ", words, 1, words.Length - 1));
+				break;
+			case "type":
+				Type(string.Join(" ", words, 1, words.Length - 1));
 				break;
 			case "show":
 				Show();
@@ -92,57 +100,144 @@ static class Program
 		return (int)field.GetValue(null);
 	}
 
-	static void Hold(int action, float value, int frames)
+	// words: the command, then ACTION VALUE pairs (a trailing seconds word is left out).
+	static void Hold(string[] words, int frames)
 	{
 		Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
-		player.SetButton(action, value != 0f);
-		player.SetAxis(action, value);
+		int[] actions = new int[(words.Length - 1) / 2];
+		float[] values = new float[actions.Length];
+		for (int i = 0; i < actions.Length; i++)
+		{
+			actions[i] = Action(words[1 + 2 * i]);
+			values[i] = Number(words[2 + 2 * i]);
+		}
+		for (int i = 0; i < actions.Length; i++)
+		{
+			player.SetButton(actions[i], values[i] != 0f);
+			player.SetAxis(actions[i], values[i]);
+		}
 		Engine.RunFrames(frames);
-		player.SetButton(action, false);
-		player.SetAxis(action, 0f);
+		foreach (int action in actions)
+		{
+			player.SetButton(action, false);
+			player.SetAxis(action, 0f);
+		}
 		Engine.Frame();
 	}
 
+	// The seen selectable with that name or path (its last names), else the one showing that text; pressed
+	// (which selects it) and clicked, as a pointer does.
 	static void Click(string name)
 	{
-		foreach (Selectable selectable in UnityEngine.Object.FindObjectsOfType<Selectable>())
+		List<Selectable> found = Matching(name);
+		if (found.Count == 0)
+			found = Seen().FindAll(s => Shown(s.transform) == name);
+		if (found.Count != 1)
 		{
-			if (selectable.name != name || !(selectable is IPointerClickHandler handler))
-				continue;
-			handler.OnPointerClick(new PointerEventData(EventSystem.current));
-			Engine.Frame();
+			Console.WriteLine(found.Count == 0 ? "! nothing to click named " + name : "! " + name + " is shared: " + string.Join(", ", found.ConvertAll(s => Label(s.transform))));
 			return;
 		}
-		Console.WriteLine("! nothing to click named " + name);
+		PointerEventData pointer = new PointerEventData(EventSystem.current);
+		found[0].OnPointerDown(pointer);
+		if (found[0] is IPointerClickHandler handler)
+			handler.OnPointerClick(pointer);
+		Engine.Frame();
 	}
 
-	// Each active UI object's text, toggles, sliders and the selection, then the debug values.
+	static void Type(string text)
+	{
+		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+		TMPro.TMP_InputField field = selected != null ? selected.GetComponent<TMPro.TMP_InputField>() : null;
+		if (field == null || !field.IsInteractable())
+		{
+			Console.WriteLine("! no input field selected");
+			return;
+		}
+		foreach (char c in text)
+			field.text += c;
+		Engine.Frame();
+	}
+
+	static bool Visible(Transform t)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return false;
+		for (; t != null; t = t.parent)
+			if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.enabled && group.alpha == 0f)
+				return false;
+		return true;
+	}
+
+	static List<Selectable> Seen()
+	{
+		return new List<Selectable>(UnityEngine.Object.FindObjectsOfType<Selectable>()).FindAll(s => Visible(s.transform));
+	}
+
+	static string Path(Transform t)
+	{
+		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+	}
+
+	static List<Selectable> Matching(string path)
+	{
+		return Seen().FindAll(s => ("/" + Path(s.transform)).EndsWith("/" + path, StringComparison.Ordinal));
+	}
+
+	// The name, or as many of the last names of the path as tell it from the others seen.
+	static string Label(Transform t)
+	{
+		string label = t.name;
+		for (Transform p = t.parent; p != null && Matching(label).Count > 1; p = p.parent)
+			label = p.name + "/" + label;
+		return label;
+	}
+
+	// The text on the object or, for a button, on its first child that has one.
+	static string Shown(Transform t)
+	{
+		if (t.GetComponent<Text>() is Text label)
+			return label.text;
+		if (t.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp)
+			return tmp.text;
+		foreach (Transform child in t)
+			if (child.GetComponent<Selectable>() == null && (child.GetComponent<Text>() != null || child.GetComponent<TMPro.TMP_Text>() != null))
+				return Shown(child);
+		return null;
+	}
+
+	// Each seen UI object's text, buttons, toggles, sliders, fields, dropdowns and fills, the selection, then the debug values.
 	static void Show()
 	{
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 			if (t.parent == null)
 				Print(t, 0);
 		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
-		Console.WriteLine("selected: " + (selected != null ? selected.name : "none"));
+		Console.WriteLine("selected: " + (selected != null ? Label(selected.transform) : "none"));
 		foreach (var entry in DebuggingOutput.Entries)
 			Console.WriteLine(entry.Key + ": " + entry.Value);
 	}
 
 	static void Print(Transform t, int depth)
 	{
-		if (!t.gameObject.activeInHierarchy)
+		if (!Visible(t))
 			return;
 		string text = null;
-		if (t.GetComponent<Text>() is Text label)
-			text = "\"" + label.text + "\"";
-		else if (t.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp)
-			text = "\"" + tmp.text + "\"";
-		else if (t.GetComponent<Toggle>() is Toggle toggle)
-			text = "[" + (toggle.isOn ? "x" : " ") + "] " + t.name;
+		if (t.GetComponent<Toggle>() is Toggle toggle)
+			text = "[" + (toggle.isOn ? "x" : " ") + "] " + Label(t);
 		else if (t.GetComponent<Slider>() is Slider slider)
-			text = t.name + " = " + slider.value.ToString(CultureInfo.InvariantCulture);
+			text = Label(t) + " = " + slider.value.ToString(CultureInfo.InvariantCulture);
+		else if (t.GetComponent<TMPro.TMP_Dropdown>() is TMPro.TMP_Dropdown dropdown)
+			text = Label(t) + " = " + (dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "");
+		else if (t.GetComponent<TMPro.TMP_InputField>() is TMPro.TMP_InputField field)
+			text = Label(t) + ": \"" + field.text + "\"";
 		else if (t.GetComponent<Button>() != null)
-			text = "(" + t.name + ")";
+			text = "(" + Label(t) + ")";
+		else if (t.GetComponent<Image>() is Image image && image.fillAmount < 1f)
+			text = t.name + " " + Mathf.RoundToInt(image.fillAmount * 100f) + "% filled";
+		if (t.GetComponent<Text>() is Text label)
+			text = (text != null ? text + " " : "") + "\"" + label.text + "\"";
+		else if (t.GetComponent<TMPro.TMP_Text>() is TMPro.TMP_Text tmp)
+			text = (text != null ? text + " " : "") + "\"" + tmp.text + "\"";
 		if (text != null)
 			Console.WriteLine(new string(' ', depth * 2) + text);
 		foreach (Transform child in t)
