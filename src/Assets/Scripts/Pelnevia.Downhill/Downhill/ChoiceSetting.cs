@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +39,7 @@ public class ChoiceSetting : SettingItem
         m_options = options;
         m_setPlayerValueFunc = setPlayerValueFunc;
         m_getPlayerValueFunc = getPlayerValueFunc;
-        m_currentValue = getPlayerValueFunc();
+        m_currentValue = PositionOf(getPlayerValueFunc());
         SetLabel(options.GetLabel(m_currentValue), !rawLabelFlg);
 
         m_leftArrow.onClick.AddListener(OnClickLeft);
@@ -78,9 +79,17 @@ public class ChoiceSetting : SettingItem
     /// </summary>
     public override void Refresh()
     {
-        m_currentValue = m_getPlayerValueFunc();
+        m_currentValue = PositionOf(m_getPlayerValueFunc());
         UpdateLabel();
         UpdateColor();
+    }
+
+    /// <summary>
+    /// The position of the option a stored value stands at (the last option not above it)
+    /// </summary>
+    private int PositionOf(int value)
+    {
+        return Mathf.Max(0, m_options.Entries.Values.Count(option => option <= value) - 1);
     }
 
     private void OnLanguageChanged()
@@ -114,7 +123,7 @@ public class ChoiceSetting : SettingItem
         if (m_currentValue + 1 < m_options.Entries.Count)
         {
             m_currentValue++;
-            m_setPlayerValueFunc(m_currentValue);
+            m_setPlayerValueFunc(m_options.Entries.Values.ElementAt(m_currentValue));
             UpdateLabel();
         }
         UpdateColor();
@@ -125,7 +134,7 @@ public class ChoiceSetting : SettingItem
         if (m_currentValue - 1 >= 0)
         {
             m_currentValue--;
-            m_setPlayerValueFunc(m_currentValue);
+            m_setPlayerValueFunc(m_options.Entries.Values.ElementAt(m_currentValue));
             UpdateLabel();
         }
         UpdateColor();

@@ -41,6 +41,7 @@ public class DropdownAttribute : ControlAttribute
         }
         else if (optionType.IsSubclassOf(typeof(OptionList)))
         {
+            localized = true;
             Options = (OptionList)Activator.CreateInstance(optionType);
         }
     }
@@ -55,6 +56,8 @@ public class DropdownAttribute : ControlAttribute
         Array values = Enum.GetValues(enumType);
         for (int i = 0; i < count; i++)
         {
+            if (prefix && Localizer.ParseLanguage(names[i]) == Localizer.Language.None)
+                continue;
             string label = prefix ? Localizer.Translate(LocalizationTable.rowIds.LANGUAGE_SELF.ToString(), Localizer.ParseLanguage(names[i])) : names[i];
             Options.entries.Add(label, (int)values.GetValue(i));
         }
