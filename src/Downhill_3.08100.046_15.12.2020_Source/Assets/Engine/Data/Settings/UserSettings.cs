@@ -107,6 +107,7 @@ public class UserSettings : SaveRecord
     public void ReloadSettings()
     {
         SettingsManager.UserSettingsStore.Reload();
+        NotifyAllChanges();
     }
 
     public void StampVersion()
