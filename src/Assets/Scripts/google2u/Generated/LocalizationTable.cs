@@ -449,21 +449,29 @@ namespace Google2u
 		static LocalizationTable() {}
 		LocalizationTable()
 		{
-			Dictionary<string, string> english = new Dictionary<string, string>();
-			foreach (string line in s_english.Split('\n'))
-			{
-				int split = line.IndexOf('=');
-				if (split > 0)
-					english[line.Substring(0, split)] = line.Substring(split + 1).TrimEnd('\r');
-			}
+			Dictionary<string, string> english = ParseRows(s_english);
+			Dictionary<string, string> german = ParseRows(s_german);
 			Rows = new List<LocalizationTableRow>();
 			for (int i = 0; i < rowNames.Length; i++)
 			{
 				string[] l = new string[s_languageSelf.Length];
 				for (int j = 0; j < l.Length; j++)
-					l[j] = i == (int)rowIds.LANGUAGE_SELF ? s_languageSelf[j] : english[rowNames[i]];
+					l[j] = i == (int)rowIds.LANGUAGE_SELF ? s_languageSelf[j]
+						: j == (int)Localizer.Language.de && german.ContainsKey(rowNames[i]) ? german[rowNames[i]] : english[rowNames[i]];
 				Rows.Add(new LocalizationTableRow(rowNames[i], "", "", "", rowNames[i], l[0], l[1], l[2], l[3], l[4], l[5], l[6], l[7], l[8], l[9], l[10], l[11], l[12], l[13], l[14], l[15], l[16], l[17], l[18], l[19], l[20], l[21], l[22], l[23]));
 			}
+		}
+		// KEY=text lines, one a row.
+		private static Dictionary<string, string> ParseRows(string rows)
+		{
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			foreach (string line in rows.Split('\n'))
+			{
+				int split = line.IndexOf('=');
+				if (split > 0)
+					texts[line.Substring(0, split)] = line.Substring(split + 1).TrimEnd('\r');
+			}
+			return texts;
 		}
 		private class NestedLocalizationTable
 		{
@@ -482,7 +490,7 @@ namespace Google2u
 		// Each language's own name, in the column order en, de, ar, bg, zhTW, zhCN, cs, da, nl, fi, fr, hu, id, ga, it, ja, ko, no, pl, pt, ro, ru, es, sv.
 		private static readonly string[] s_languageSelf = { "English", "Deutsch", "العربية", "Български", "繁體中文", "简体中文", "Čeština", "Dansk", "Nederlands", "Suomi", "Français", "Magyar", "Bahasa Indonesia", "Gaeilge", "Italiano", "日本語", "한국어", "Norsk", "Polski", "Português", "Română", "Русский", "Español", "Svenska" };
 
-		// The English text of every row (other languages show it too, except LANGUAGE_SELF).
+		// The English text of every row (other languages show it too, except LANGUAGE_SELF and the German rows below).
 		private static readonly string s_english = @"TYPE=Type
 LANGUAGE_SELF=English
 GENERIC_EMPTY=
@@ -910,6 +918,95 @@ RIDERSKIN_WHITE_CLASSIC=White Classic
 RIDERSKIN_GREY_CLASSIC=Grey Classic
 RIDERSKIN_PAXWEST=PAX West
 RIDERSKIN_TORLELIN=Torlelin";
+
+		// The German text of the rows the main menu, the settings screen and the game menu show.
+		private static readonly string s_german = @"STARTMENU_BUTTON_STARTGAME=Spiel starten
+STARTMENU_BUTTON_CREDITS=Mitwirkende
+STARTMENU_BUTTON_QUITTODESKTOP=Zum Desktop beenden
+OPTIONS_HEADER=Einstellungen
+OPTIONS_APPLY=Übernehmen
+GENERIC_BUTTON_BACK=Zurück
+OPTIONS_CATEGORY_GAME=Spiel
+OPTIONS_CATEGORY_GRAPHICS=Grafik
+OPTIONS_CATEGORY_AUDIO=Audio
+OPTIONS_CATEGORY_INPUT=Steuerung
+OPTIONS_CATEGORY_DISPLAY=Anzeige
+OPTIONS_DISPLAY_RESOLUTION=Auflösung
+OPTIONS_DISPLAY_FULLSCREEN=Vollbild
+OPTIONS_DISPLAY_VSYNC=V-Sync
+OPTIONS_GRAPHICS_PRESET=Qualitätsstufe
+OPTIONS_GRAPHICS_SHADOWQUALITY=Schatten
+OPTIONS_GRAPHICS_PARTICLES=Partikel
+OPTIONS_GRAPHICS_VOLUMETRICLIGHT=Volumetrisches Licht
+OPTIONS_GRAPHICS_WATER=Wasser
+OPTIONS_GRAPHICS_ANISOTROPIC=Anisotrope Filterung
+OPTIONS_GRAPHICS_SSAO=Umgebungsverdeckung
+OPTIONS_GRAPHICS_DOF=Tiefenschärfe
+OPTIONS_GRAPHICS_ANTIALIASING=Kantenglättung
+OPTIONS_AUDIO_MASTER=Gesamtlautstärke
+OPTIONS_AUDIO_SFX=Effektlautstärke
+OPTIONS_AUDIO_MUSIC=Musiklautstärke
+OPTIONS_AUDIO_UI=Menülautstärke
+OPTIONS_GAME_BLOOD=Blut
+OPTIONS_GAME_LANGUAGE=Sprache
+OPTIONS_GAME_AUTO_TRANSLATED=Einige Sprachen wurden automatisch übersetzt.
+OPTIONS_CONTROLS_VIBRATION=Vibration
+OPTIONS_CONTROLS_MOUSE=Maus
+OPTIONS_CONTROLS_KEYBOARD=Tastatur
+OPTIONS_CONTROLS_GAMEPAD_SCREENBASED=Bildschirmbezogen
+OPTIONS_CONTROLS_GAMEPAD_LEFTRIGHT=Links/Rechts
+OPTIONS_CONTROLS_GAMEPAD_LEFTRIGHT_INVERTED=Links/Rechts (invertiert)
+OPTIONS_CONTROLS_KEYBOARD_DEFAULT=Standard
+OPTIONS_CONTROLS_KEYBOARD_INVERTED=Invertiert
+OPTIONS_CONTROLS_KEYBOARD_SPEED_ONLY=Nur Tempo
+OPTIONS_CONTROLS_MOUSE_DISTANCE=Abstandsbasiert
+OPTIONS_CONTROLS_MOUSE_BUTTONBASED=Tastenbasiert
+OPTIONS_CONTROLS_MOUSE_DIRECTION_ONLY=Nur Richtung
+OPTIONS_ON=An
+OPTIONS_OFF=Aus
+OPTIONS_LOWEST=Minimal
+OPTIONS_LOW=Niedrig
+OPTIONS_MEDIUM=Mittel
+OPTIONS_HIGH=Hoch
+OPTIONS_CUSTOM=Benutzerdefiniert
+GAMEMENU_HEADER_MOUNTAINS=Berge
+GAMEMENU_HEADER_BIKE=Fahrrad
+GAMEMENU_HEADER_RIDER=Fahrer
+GAMEMENU_HEADER_ROUTESELECTION=Streckenauswahl
+MOUNTAINSELECTION_CHANGE=Berg wechseln
+MOUNTAINSELECTION_PROGRESSION=Fortschritt
+MNT_ALPS_01=Alpen
+MNT_AUTUMN_01=Herbsttal
+LOCATION_ALPS=Alpen
+LOCATION_AUTUMN=Herbsttal
+ROUTESELECTION_BESTTIME=Bestzeit
+ROUTESELECTION_ALLTIMERANK=Rang (gesamt)
+ROUTESELECTION_MODE_LOCKED=Modus gesperrt
+BIKESELECTION_CHANGE=Fahrrad wechseln
+BIKESELECTION_PLAY=Losfahren
+BIKESELECTION_PARTSUNLOCKED=Teile freigeschaltet
+RIDERSELECTION_BODY=Körper
+RIDERSELECTION_SKIN=Haut
+RIDERSELECTION_HAIR=Haare
+RIDERSELECTION_HAIRCOLOR=Haarfarbe
+RIDERSELECTION_OUTFIT=Kleidung
+RIDERSELECTION_HELMET=Helm
+BIKEVALUES_SUSPENSION=Federung
+BIKEVALUES_SPRINTING=Sprint
+BIKEVALUES_AGILITY=Wendigkeit
+BIKEVALUES_STABILITY=Stabilität
+BIKEVALUES_ACCELERATION=Beschleunigung
+PLAYSCREEN_HIGHSCORE=Bestenliste
+GENERIC_BUTTON_CONFIRM=Bestätigen
+GENERIC_BUTTON_SELECT=Auswählen
+GENERIC_SELECT=Auswählen
+GENERIC_BIKE=Fahrrad
+GENERIC_FLOWERSFOUND=Blumen gefunden
+GENERIC_LOCKED=Gesperrt
+GENERIC_PAINTJOB=Lackierung
+GENERIC_GOALS=Ziele
+GENERIC_GOALSCOMPLETED=Ziele erreicht
+GENERIC_ROUTE=Strecke";
 		/// <summary>
 		/// Access to generic row interface, AKA Google2U_DB.GetRow()
 		/// </summary>
