@@ -94,6 +94,32 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ATierRowStoresTheOptionsValueAndBackWithoutApplyShowsTheSavedOneAgain()
+		{
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Settings");
+			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find("CategoryButton_Graphics").transform.GetChild(0).gameObject);
+			Transform particles = GameObject.Find("SettingsEnum_Particles").transform;
+			TMPro.TextMeshProUGUI label = particles.Find("Value").GetComponent<TMPro.TextMeshProUGUI>();
+
+			Click("Previous", particles);
+			Assert.Equal(SlotKind.Low, SettingsManager.UserSettingsStore.Data.Graphics.Particles);
+			Assert.Equal("Low", label.text);
+
+			Click("Back");
+			Assert.Equal(SlotKind.Medium, SettingsManager.UserSettingsStore.Data.Graphics.Particles);
+			Assert.Equal("Medium", label.text);
+		}
+
+		static void Click(string name, Transform under = null)
+		{
+			GameObject button = under != null ? under.Find(name).gameObject : Object.FindObjectsOfType<UnityEngine.UI.Button>().First(b => b.name == name).gameObject;
+			button.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+			Engine.RunSeconds(1f);
+		}
+
+		[Fact]
 		public void GameConfigLoadsTheBuildAndItsContentFromTheDataFiles()
 		{
 			GameConfigSettings config = GameConfig.ActiveConfig;
