@@ -1,0 +1,28 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	public class GameMenuTests : EngineTest
+	{
+		[Fact]
+		public void ALockedRouteLeftByThePageArrowsIsNotRiddenTheLastUnlockedOneIs()
+		{
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "NextRoute", "NextMenu", "NextMenu", "Ride" })
+			{
+				Object.FindObjectsOfType<Button>().First(b => b.name == button).OnPointerClick(new PointerEventData(EventSystem.current));
+				Engine.RunSeconds(2f);
+			}
+
+			TrackRoute[] routes = Object.FindObjectsOfType<TrackRoute>();
+			Assert.Equal("ALP01_R1", Assert.Single(routes).name);
+			Assert.Same(routes[0], RunController.CurrentRace);
+		}
+	}
+}
