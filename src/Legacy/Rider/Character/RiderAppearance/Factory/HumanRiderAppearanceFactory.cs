@@ -25,6 +25,7 @@ public class RiderModelBuilder
 
                 _parameterHair = parameters.GameProperties.ActiveRiderHair;
                 _parameterHelmet = parameters.GameProperties.ActiveRiderHelmet;
+                Log.Write("Rider built: {0}, outfit {1}, skin color {2}, hair {3} (color {4}), helmet {5}, bike {6}, paint job {7}", parameters.GameProperties.ActiveBodyType, Localizer.Translate(skinConfiguration.nameLocaKey), parameters.GameProperties.ActiveRiderSkinColor, _parameterHair, parameters.GameProperties.ActiveRiderHairColor, _parameterHelmet, Localizer.Translate(vehicleConfiguration.nameLocaKey), parameters.GameProperties.GetVariantId(vehicleConfiguration.ID));
 
                 return CreateRider(
                     vehicleConfiguration,
