@@ -155,6 +155,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         base.gameObject.SetActive(true);
 
         this.m_currentTrail = TrackSelector.RouteIndex;
+        this.m_unlockedTrail = 0;
+        this.m_unlockedModeID = 0;
         onComplete.Invoke();
 
         this.m_imageTextFader.FadeIn(ImageTextFader.Region.Title);
