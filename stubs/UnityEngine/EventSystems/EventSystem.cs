@@ -29,6 +29,11 @@ namespace UnityEngine.EventSystems
 		void OnCancel(BaseEventData eventData);
 	}
 
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
