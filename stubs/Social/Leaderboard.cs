@@ -118,10 +118,15 @@ namespace Pelnevia.Framework.Social
 			callback(range.count <= 0 || from >= ranked.Count ? new List<LeaderboardEntry>() : ranked.GetRange(from, Math.Min(range.count, ranked.Count - from)));
 		}
 
-		// The rank the time would take: 1 + the users whose best in the scope is strictly faster.
+		// The signed-in user's place with this time: the user's best (this time or an older faster one),
+		// behind the other users whose best in the scope is strictly faster.
 		public void RequestRank(long time, LeaderboardScope scope, Action<long> callback)
 		{
-			callback(1 + Ranked(scope).Count(e => e.GetTime() < time));
+			string user = m_platform.CurrentUserId;
+			List<LeaderboardEntry> ranked = Ranked(scope);
+			LeaderboardEntry own = ranked.Find(e => e.GetProfileID() == user);
+			long best = own != null ? Math.Min(time, own.GetTime()) : time;
+			callback(1 + ranked.Count(e => e.GetProfileID() != user && e.GetTime() < best));
 		}
 
 		// The signed-in user's rank in the scope, -1 without an entry.

@@ -79,7 +79,7 @@ namespace Pelnevia.Downhill.Achievements
 
         public void Unlock()
         {
-            if (m_kind == AchievementKind.Progression)
+            if (m_kind != AchievementKind.Progression)
             {
                 throw new ArgumentException("Progression Achievement cannot be set to be unlocked with bool!");
             }

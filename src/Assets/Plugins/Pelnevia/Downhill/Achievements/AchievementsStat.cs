@@ -30,7 +30,7 @@ namespace Pelnevia.Downhill.Achievements
                 .Select(ach =>
                 {
                     if (settings.Achievements.HasAchievement(ach.SortOrder))
-                        ach.SetProgression(ach.TargetProgress);
+                        ach.Unlock();
                     return ach;
                 })
                 .ToList();
@@ -102,10 +102,7 @@ namespace Pelnevia.Downhill.Achievements
 
         private void SetAchievementStatus(Achievement ach)
         {
-            if (ach.IsUnlocked)
-                SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
-            else
-                SettingsManager.ProfileStore.Data.Achievements.RemoveAchievement(ach.SortOrder);
+            SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
         }
 
         public float GetAchievementValue(int id)

@@ -1,7 +1,8 @@
-// What the bike measures during a run (VehicleController.statistics): sums and peaks handed to the StatsTracker through IWheelState.
-// Sums: Friction ride time, Radius distance, Travel ascent, Damping descent, Mass distance without braking, Load distance without pedalling,
-// Angle air distance, Slip sprint time, Pressure fall height. Peaks: Offset longest distance without braking, Temperature longest distance
-// without pedalling, Wear crash impact, Spin jump distance, Height speed, Tilt crash fall height.
+// What the bike measures during a run (VehicleController.statistics): sums and peaks handed to the StatsTracker through IWheelState,
+// each member under the StatisticKey of the same number. Sums: Friction ride time, Radius distance, Travel air distance, Damping ascent,
+// Mass descent, Load distance without braking, Angle distance without pedalling, Slip sprint time, Pressure fall height. Peaks: Offset speed,
+// Temperature jump distance, Wear crash fall height, Spin crash impact, Height longest distance without braking, Tilt longest distance
+// without pedalling.
 using UnityEngine;
 
 public class RunStatistics : IWheelState
@@ -55,19 +56,19 @@ public class RunStatistics : IWheelState
 
 	public float Friction { get { return RideTime; } }
 	public float Radius { get { return Distance; } }
-	public float Travel { get { return Ascent; } }
-	public float Damping { get { return Descent; } }
-	public float Mass { get { return UnbrakedDistance; } }
-	public float Load { get { return CoastDistance; } }
-	public float Angle { get { return AirDistance; } }
+	public float Travel { get { return AirDistance; } }
+	public float Damping { get { return Ascent; } }
+	public float Mass { get { return Descent; } }
+	public float Load { get { return UnbrakedDistance; } }
+	public float Angle { get { return CoastDistance; } }
 	public float Slip { get { return ShiftTime; } }
 	public float Pressure { get { return TotalFallHeight; } }
-	public float Offset { get { return longestUnbraked; } }
-	public float Temperature { get { return longestCoast; } }
-	public float Wear { get { return hardestCrashImpact; } }
-	public float Spin { get { return longestJump; } }
-	public float Height { get { return topSpeed; } }
-	public float Tilt { get { return highestCrashFall; } }
+	public float Offset { get { return topSpeed; } }
+	public float Temperature { get { return longestJump; } }
+	public float Wear { get { return highestCrashFall; } }
+	public float Spin { get { return hardestCrashImpact; } }
+	public float Height { get { return longestUnbraked; } }
+	public float Tilt { get { return longestCoast; } }
 
 	// Pedalling ends a stretch without pedalling.
 	public void CountThrottle()

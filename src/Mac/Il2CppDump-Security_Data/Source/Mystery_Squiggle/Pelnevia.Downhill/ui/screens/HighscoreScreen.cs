@@ -572,7 +572,7 @@ namespace Pelnevia.Downhill.UI.Screens
       m_currentPage = Mathf.Min(m_currentPage, m_pageCount - 1);
 
       ScoreSubmitter.SubmitScore(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
-        m_currentAreaModifiers, OnCompleteGetPlayerPosition);
+        OnCompleteGetPlayerPosition);
     }
 
     private void OnCompleteGetPlayerPosition(long score)
