@@ -90,7 +90,7 @@ public class AchievementsDisplay : MonoBehaviour
             }
             else
             {
-                achievements[i].SetProgression(achievement.Progression);
+                achievements[i].SetProgression(achievement.Progression * 100f / achievement.TargetProgress);
             }
         }
 

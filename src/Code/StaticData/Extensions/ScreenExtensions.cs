@@ -116,13 +116,13 @@ public class ProgressionScreen : GameMenuSubScreen
     {
         if (value)
         {
-            m_achievementsDisplay.GetComponentInChildren<ScrollRectGamepadControls>().Activate();
+            m_achievementsDisplay.GetComponentInChildren<ScrollRectGamepadControls>(true).Activate();
             m_achievementsDisplay.ShowAchievements();
 
         }
         else
         {
-            m_achievementsDisplay.GetComponentInChildren<ScrollRectGamepadControls>().Deactivate();
+            m_achievementsDisplay.GetComponentInChildren<ScrollRectGamepadControls>(true).Deactivate();
             m_achievementsDisplay.HideAchievements();
         }
     }
@@ -131,12 +131,12 @@ public class ProgressionScreen : GameMenuSubScreen
     {
         if (value)
         {
-            m_statisticsDisplay.GetComponentInChildren<ScrollRectGamepadControls>().Activate();
+            m_statisticsDisplay.GetComponentInChildren<ScrollRectGamepadControls>(true).Activate();
             m_statisticsDisplay.ShowStatistics();
         }
         else
         {
-            m_statisticsDisplay.GetComponentInChildren<ScrollRectGamepadControls>().Deactivate();
+            m_statisticsDisplay.GetComponentInChildren<ScrollRectGamepadControls>(true).Deactivate();
             m_statisticsDisplay.HideStatistics();
         }
     }

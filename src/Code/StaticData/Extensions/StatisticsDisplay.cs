@@ -96,7 +96,7 @@ public class StatisticsDisplay : MonoBehaviour
     {
 
         m_statisticsEntries.Clear();
-        m_statisticsEntries = GetComponentsInChildren<ProgressionScreenStatisticsEntry>().ToList();
+        m_statisticsEntries = GetComponentsInChildren<ProgressionScreenStatisticsEntry>(true).ToList();
 
     }
 
