@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	public class ProgressionTests : EngineTest
+	{
+		static void Click(string name)
+		{
+			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(EventSystem.current));
+			Engine.RunSeconds(2f);
+		}
+
+		static string[] Texts()
+		{
+			return UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Text>().Select(t => t.text).ToArray();
+		}
+
+		void Save(string file, string text)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(DataPath, file)));
+			File.WriteAllText(Path.Combine(DataPath, file), text);
+		}
+
+		[Fact]
+		public void TheProgressionPageShowsTheSavedProfilesUnlocksAchievementsAndStatistics()
+		{
+			// Entry 6 (a goal on ALP01_R1) reached; 5000 m ridden of Long Haul's 10000.
+			Save("usr_playerProfile_lmd_alpha", "{\"unlock\":{\"prgUnlocks\":[1,2,3,4,5,6]},\"sts\":{\"globalAggregator\":{\"m_metricValues\":[{\"metric\":1,\"value\":5000}]}}}");
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Play");
+			Click("NextMenu");
+			Assert.Contains("1 / 8", Texts());
+			Assert.Contains("3 / 4", Texts());
+
+			Click("Achievements");
+			Assert.Equal("50.0%", Texts()[Array.IndexOf(Texts(), "Long Haul") + 2]);
+
+			Click("Statistics");
+			Assert.Equal("5000", Texts()[Array.IndexOf(Texts(), "Total distance") + 1]);
+		}
+
+		[Fact]
+		public void ARidesTopSpeedAndUnbrakedDistanceLandUnderTheirOwnKeys()
+		{
+			BootGame();
+			RunStatistics wheels = new RunStatistics();
+			StatsTracker.BeginSession("ALP01", 1, wheels);
+			wheels.Speed = 14f;
+			wheels.UnbrakedDistance += 520f;
+			wheels.AddUnbraked(520f);
+			StatsTracker.StartGameplay();
+
+			Assert.Equal(14f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.MAX_SPEED));
+			Assert.Equal(520f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.LONGEST_DISTANCE_WITHOUT_BRAKING));
+			Assert.Equal(520f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.DISTANCE_WITHOUT_BRAKING));
+		}
+
+		[Fact]
+		public void TheHighscoreTimeFrameChangesTheRows()
+		{
+			// One rival rode last year, one today.
+			long lastYear = DateTime.UtcNow.AddDays(-400).Ticks, today = DateTime.UtcNow.Ticks;
+			Save("Social/lmd_alpha/ALP01_R1_route_mode01.board", "old\t60000\t1\t" + lastYear + "\nnew\t70000\t1\t" + today + "\n");
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Play");
+			Click("Select");
+			Click("Highscore");
+			Assert.Contains("1:00.00", Texts());
+			Assert.Contains("1:10.00", Texts());
+
+			Click("PreviousTimeFrame");
+			Assert.Contains("Daily", Texts());
+			Assert.DoesNotContain("1:00.00", Texts());
+			Assert.Contains("1:10.00", Texts());
+		}
+	}
+}
