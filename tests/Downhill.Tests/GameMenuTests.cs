@@ -14,7 +14,7 @@ namespace Downhill.Tests
 			Scenes.Register();
 			BootGame();
 			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "NextRoute", "NextMenu", "NextMenu", "Ride" })
+			foreach (string button in new[] { "Play", "Select", "NextRoute", "NextMenu", "NextMenu", "NextMenu", "Ride" })
 			{
 				Object.FindObjectsOfType<Button>().First(b => b.name == button).OnPointerClick(new PointerEventData(EventSystem.current));
 				Engine.RunSeconds(2f);

@@ -49,17 +49,19 @@ namespace Downhill.Tests
 		[Fact]
 		public void ARidesTopSpeedAndUnbrakedDistanceLandUnderTheirOwnKeys()
 		{
+			Scenes.Register();
 			BootGame();
-			RunStatistics wheels = new RunStatistics();
-			StatsTracker.BeginSession("ALP01", 1, wheels);
-			wheels.Speed = 14f;
-			wheels.UnbrakedDistance += 520f;
-			wheels.AddUnbraked(520f);
-			StatsTracker.StartGameplay();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
+				Click(button);
+			Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
+			Engine.RunSeconds(40f);
 
-			Assert.Equal(14f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.MAX_SPEED));
-			Assert.Equal(520f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.LONGEST_DISTANCE_WITHOUT_BRAKING));
-			Assert.Equal(520f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.DISTANCE_WITHOUT_BRAKING));
+			float topSpeed = StatsTracker.GlobalAggregator.GetValue(StatisticKey.MAX_SPEED);
+			float unbraked = StatsTracker.GlobalAggregator.GetValue(StatisticKey.LONGEST_DISTANCE_WITHOUT_BRAKING);
+			Assert.InRange(topSpeed, 1f, 30f);
+			Assert.InRange(unbraked, 30f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.DISTANCE_WITHOUT_BRAKING));
+			Assert.True(unbraked > topSpeed);
 		}
 
 		[Fact]

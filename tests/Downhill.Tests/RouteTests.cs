@@ -21,7 +21,7 @@ namespace Downhill.Tests
 			Scenes.Register();
 			BootGame();
 			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Ride" })
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
 				Click(button);
 			Assert.NotNull(Object.FindObjectsOfType<TrackRoute>().FirstOrDefault(r => r.name == "ALP01_R1"));
 
