@@ -60,7 +60,7 @@ public static class Scenes
 		float angle = Mathf.Atan(Slope) * Mathf.Rad2Deg;
 		Box("Ground", new Vector3(0f, Height(Length / 2f) - 0.5f, Length / 2f), new Vector3(8f, 1f, Length * 1.1f), angle, false);
 		Box("Drop", new Vector3(14f, Height(Length / 2f) - 12.5f, Length / 2f), new Vector3(12f, 1f, Length * 1.1f), angle, false);
-		Box("KillZone", new Vector3(-14f, Height(Length / 2f), Length / 2f), new Vector3(12f, 20f, Length * 1.1f), angle, true).AddComponent<KillZone>();
+		Box("KillZone", new Vector3(-9f, Height(Length / 2f), Length / 2f), new Vector3(12f, 20f, Length * 1.1f), angle, true).AddComponent<KillZone>();
 
 		GameObject routeObject = new GameObject(name);
 		routeObject.SetActive(false);

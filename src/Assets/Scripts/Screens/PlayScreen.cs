@@ -417,7 +417,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnRestartPanel()
         {
-            EventBus.Publish(PauseMenuEvent.Restart);
+            EventBus.Publish(GameEvent.REQUEST_RESTART);
         }
 
         private IEnumerator UpdateEverySecond()
