@@ -99,6 +99,7 @@ public class Checkpoint : ImpactTriggerBase
         {
             if (m_hasSpawnPoint)
             {
+                m_PlayTime = GetComponentInChildren<TextMeshPro>(true);
                 timers = GetComponentsInChildren<IStateHandler>();
                 if (timers == null || timers.Length == 0)
                 {

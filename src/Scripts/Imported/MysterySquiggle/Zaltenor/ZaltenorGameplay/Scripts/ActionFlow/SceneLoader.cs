@@ -85,9 +85,10 @@ public partial class SceneLoader : MonoBehaviour
         }
     }
 
+    // The route scene was loaded and activated whole by LoadSceneRoutine; the active scene stays the running one,
+    // so what is built while a route runs (a bike rebuilt on cleanup, its unparented ray collider) outlives the route's unload.
     public void ActivateScene()
     {
-        SceneManager.SetActiveScene( m_scene );
     }
 
     public void SetBounds( Rect bounds )
