@@ -16,8 +16,8 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
     [FormerlySerializedAs("m_delegates")]
 	[SerializeField] private EventTrigger.Entry m_delegatesOnActivate;
 	[SerializeField] private EventTrigger.Entry m_delegatesOnSelect;
-	[SerializeField] private EventOnGame m_eventOnActivate;
-	[SerializeField] private EventOnGame m_eventOnSelect;
+	[SerializeField] private PauseMenuEvent m_eventOnActivate;
+	[SerializeField] private PauseMenuEvent m_eventOnSelect;
 	
 	[LocaEnum]
 	[SerializeField] private string m_locaKeyString = string.Empty;
@@ -234,7 +234,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 		if (m_requiresFocus && !IsSelected)
 			return;
 
-		if (m_eventOnActivate != EventOnGame.Nothing)
+		if (m_eventOnActivate != PauseMenuEvent.Nothing)
 		{
 			EventBus.Publish(m_eventOnActivate);
 		}
@@ -254,7 +254,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 		if (!IsSelected)
 			return;
 
-		if (m_eventOnSelect != EventOnGame.Nothing)
+		if (m_eventOnSelect != PauseMenuEvent.Nothing)
 		{
 			EventBus.Publish(m_eventOnSelect);
 		}

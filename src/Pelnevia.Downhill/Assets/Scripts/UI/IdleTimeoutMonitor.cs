@@ -152,7 +152,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 				m_started = false;
 				EventBus.Publish(GameEvent.MenuIdleReset);
 				if(GameConfig.ActiveConfig.idleTimeoutResetMode == IdleResetMode.Restart)
-					EventBus.Publish(EventOnGame.ResettingFromIdle);
+					EventBus.Publish(PauseMenuEvent.ResettingFromIdle);
 				else
 					SceneFlow.BeginLoad();
 			}

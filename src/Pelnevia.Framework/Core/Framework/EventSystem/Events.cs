@@ -134,11 +134,13 @@ public enum CheatEventId {
 }
 
 public enum PauseMenuEvent {
+	Nothing = 0,
 	Open,
 	Resume,
 	Restart,
 	NextSection,
-	ShowResults
+	ShowResults,
+	ResettingFromIdle
 }
 
 public enum FeedbackEvent {
@@ -173,11 +175,6 @@ public enum UiEvent {
 
 public enum BroadcastEvents {
 	UIController_PreviousScreenClosed
-}
-
-public enum EventOnGame {
-	Nothing = 0,
-	ResettingFromIdle
 }
 
 public enum GameEventType {
