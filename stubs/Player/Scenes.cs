@@ -74,6 +74,13 @@ public static class Scenes
 			sections.Add(Checkpoint(route, i < spawnCount - 1 ? "Section" + i : "Finish", 5f + spacing * i, true));
 		route.sections = sections.ToArray();
 		routeObject.SetActive(true);
+		Obstacle(new Vector3(1.5f, 0f, 55f), angle);
+	}
+
+	// A rock beside the riding line (a solid GroundedDeathTrigger, part of the ground): steered into, it crashes the bike.
+	static void Obstacle(Vector3 at, float angle)
+	{
+		Box("Rock", new Vector3(at.x, Height(at.z) + 0.4f, at.z), new Vector3(1.5f, 0.8f, 4f), angle, false).AddComponent<GroundedDeathTrigger>();
 	}
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, float angle, bool trigger)

@@ -117,7 +117,7 @@ namespace UnityEngine
 		// The messages a script type answers, found once per type.
 		internal sealed class Messages
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
+			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit, OnCollisionEnter;
 			static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
 			public static Messages Of(Type type)
@@ -126,7 +126,7 @@ namespace UnityEngine
 					return m;
 				m = new Messages();
 				foreach (FieldInfo field in typeof(Messages).GetFields())
-					field.SetValue(m, Find(type, field.Name, field.Name.StartsWith("OnTrigger") ? new[] { typeof(Collider) } : Type.EmptyTypes));
+					field.SetValue(m, Find(type, field.Name, field.Name.StartsWith("OnTrigger") ? new[] { typeof(Collider) } : field.Name.StartsWith("OnCollision") ? new[] { typeof(Collision) } : Type.EmptyTypes));
 				s_Cache[type] = m;
 				return m;
 			}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics, RaycastHit, Collision and ContactPoint (Unity is not on these machines): raycasts against the enabled colliders honouring layer masks and QueryTriggerInteraction, and, each fixed step, OnTriggerEnter/OnTriggerExit when a rigidbody's colliders start or stop overlapping a trigger. No forces or collision response: Collision is only the type that OnCollisionEnter handlers declare.
+// Stand-in for UnityEngine.Physics, RaycastHit, Collision and ContactPoint (Unity is not on these machines): raycasts against the enabled colliders honouring layer masks and QueryTriggerInteraction, and, each fixed step, OnTriggerEnter/OnTriggerExit when a rigidbody's colliders start or stop overlapping a trigger, and OnCollisionEnter when a moved rigidbody's solid collider starts to overlap another solid collider (contact point and relative velocity from the two). No forces or collision response.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,14 +29,20 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point { get; }
+		public Vector3 point { get; internal set; }
+		public Collider thisCollider { get; internal set; }
+		public Collider otherCollider { get; internal set; }
 	}
 
+	// What the receiving collider is told about the other one.
 	public class Collision
 	{
-		public Rigidbody rigidbody { get; }
-		public Vector3 relativeVelocity { get; }
-		public ContactPoint[] contacts { get; } = new ContactPoint[0];
+		public Collider collider { get; internal set; }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Vector3 relativeVelocity { get; internal set; }
+		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	public static class Physics
@@ -77,14 +83,19 @@ namespace UnityEngine
 			return x < y ? (x << 32) | (uint)y : (y << 32) | (uint)x;
 		}
 
-		// The physics step, run by the frame loop after FixedUpdate: queued moves, then trigger messages.
+		// The physics step, run by the frame loop after FixedUpdate: queued moves, then trigger and collision messages.
 		// A collider that is disabled, deactivated or destroyed inside a trigger gets no exit message, as in Unity.
 		internal static void Step()
 		{
+			HashSet<Rigidbody> moved = new HashSet<Rigidbody>();
 			foreach (Rigidbody body in s_Moved.ToArray())
 				if (body)
+				{
 					body.ApplyMove();
+					moved.Add(body);
+				}
 			s_Moved.Clear();
+			Dictionary<long, Collider[]> previous = s_Touching;
 
 			List<Collider> live = s_Colliders.FindAll(c => c.enabled);
 			Rigidbody[] bodies = live.ConvertAll(c => c.attachedRigidbody).ToArray();
@@ -96,20 +107,21 @@ namespace UnityEngine
 					continue;
 				for (int j = 0; j < live.Count; j++)
 				{
-					if (bodies[j] == bodies[i] || (bodies[j] != null && j < i) || !(live[i].isTrigger || live[j].isTrigger))
+					if (bodies[j] == bodies[i] || (bodies[j] != null && j < i))
 						continue;
 					long key = Key(live[i], live[j]);
+					if (!live[i].isTrigger && !live[j].isTrigger && !moved.Contains(bodies[i]) && !(bodies[j] != null && moved.Contains(bodies[j])) && !previous.ContainsKey(key))
+						continue;
 					if (!s_Ignored.Contains(key) && bounds[i].Intersects(bounds[j]) && Overlap(live[i], live[j], bounds[j].center))
 						touching[key] = new[] { live[i], live[j] };
 				}
 			}
-			Dictionary<long, Collider[]> previous = s_Touching;
 			s_Touching = touching;
 			foreach (KeyValuePair<long, Collider[]> pair in touching)
 				if (!previous.ContainsKey(pair.Key))
-					Send(pair.Value, 0);
+					Send(pair.Value, pair.Value[0].isTrigger || pair.Value[1].isTrigger ? 0 : 2);
 			foreach (KeyValuePair<long, Collider[]> pair in previous)
-				if (!touching.ContainsKey(pair.Key) && Live(pair.Value[0]) && Live(pair.Value[1]))
+				if (!touching.ContainsKey(pair.Key) && Live(pair.Value[0]) && Live(pair.Value[1]) && (pair.Value[0].isTrigger || pair.Value[1].isTrigger))
 					Send(pair.Value, 1);
 		}
 
@@ -138,19 +150,27 @@ namespace UnityEngine
 		}
 
 		// As in Unity: to the scripts of each collider's object and of its rigidbody's object, disabled scripts included.
+		// Message 0 is OnTriggerEnter, 1 OnTriggerExit, 2 OnCollisionEnter (told the other collider, the contact and the relative velocity).
 		static void Send(Collider[] pair, int message)
 		{
 			for (int k = 0; k < 2; k++)
 			{
 				Collider self = pair[k], other = pair[1 - k];
 				Rigidbody body = self.attachedRigidbody;
-				SendTo(self.gameObject, other, message);
+				object argument = other;
+				if (message == 2)
+				{
+					Rigidbody otherBody = other.attachedRigidbody;
+					ContactPoint contact = new ContactPoint { point = self.ClosestPoint(other.ClosestPoint(self.bounds.center)), thisCollider = self, otherCollider = other };
+					argument = new Collision { collider = other, contacts = new[] { contact }, relativeVelocity = (otherBody != null ? otherBody.velocity : Vector3.zero) - (body != null ? body.velocity : Vector3.zero) };
+				}
+				SendTo(self.gameObject, argument, message);
 				if (body != null && body.gameObject != self.gameObject)
-					SendTo(body.gameObject, other, message);
+					SendTo(body.gameObject, argument, message);
 			}
 		}
 
-		static void SendTo(GameObject go, Collider other, int message)
+		static void SendTo(GameObject go, object argument, int message)
 		{
 			if (!go)
 				return;
@@ -158,10 +178,10 @@ namespace UnityEngine
 			{
 				if (!(c is MonoBehaviour b) || b.m_Destroyed)
 					continue;
-				MethodInfo method = message == 0 ? b.messages.OnTriggerEnter : b.messages.OnTriggerExit;
+				MethodInfo method = message == 0 ? b.messages.OnTriggerEnter : message == 1 ? b.messages.OnTriggerExit : b.messages.OnCollisionEnter;
 				try
 				{
-					method?.Invoke(b, new object[] { other });
+					method?.Invoke(b, new object[] { argument });
 				}
 				catch (TargetInvocationException e)
 				{
