@@ -1,0 +1,104 @@
+using System.Linq;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	// A run on ALP01_R1 chosen through the menus, as the player rides it.
+	public class RunTests : EngineTest
+	{
+		readonly Rewired.Player m_pad;
+		int m_crashes, m_finishes;
+
+		public RunTests()
+		{
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Ride" })
+				Click(button);
+			EventBus.AddListener(GameEvent.PlayerCrashed, () => m_crashes++);
+			EventBus.AddListener(GameEvent.RouteFinished, () => m_finishes++);
+			m_pad = Rewired.ReInput.players.GetPlayer(0);
+		}
+
+		static void Click(string name)
+		{
+			Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy).OnPointerClick(new PointerEventData(EventSystem.current));
+			Engine.RunSeconds(2f);
+		}
+
+		void Hold(int action, float value, float seconds)
+		{
+			m_pad.SetAxis(action, value);
+			m_pad.SetButton(action, value != 0f);
+			Engine.RunSeconds(seconds);
+			m_pad.SetAxis(action, 0f);
+			m_pad.SetButton(action, false);
+			Engine.Frame();
+		}
+
+		static string Hud(string path)
+		{
+			return Object.FindObjectsOfType<TMPro.TMP_Text>().First(t => t.gameObject.activeInHierarchy && t.transform.parent.name + "/" + t.name == path).text;
+		}
+
+		static float Z { get { return PlayerManager.FirstPlayer.Controller.SeatTransform.position.z; } }
+
+		[Fact]
+		public void ACrashCountsOnceShowsTheRestartPanelWhoseButtonRespawnsAtTheLastCheckpoint()
+		{
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 15f);
+			Assert.Equal("2/3", Hud("Section/Count"));
+			Hold(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 1f, 3f);
+
+			Assert.Equal(1, m_crashes);
+			Assert.False(RunController.IsRunning);
+			Assert.Equal("1", Hud("Crashes/Count"));
+			Assert.Equal(1f, Object.FindObjectsOfType<CanvasGroup>().First(g => g.name == "RestartPanel").alpha);
+			Assert.Equal(1f, StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes));
+
+			Click("Restart");
+			Assert.Equal(RunController.CurrentRace.GetCurrentSection().SpawnPoint.position.z, Z, 1);
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 30f);
+			Assert.Equal(1, m_finishes);
+			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Crashes));
+		}
+
+		[Fact]
+		public void AFinishShowsTheResultsAndCountsACheckpointButNoCrash()
+		{
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 40f);
+
+			Assert.Equal(1, m_finishes);
+			Assert.Equal(0, m_crashes);
+			Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault(s => s.gameObject.activeInHierarchy));
+			Assert.Equal(0f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Crashes));
+			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Checkpoints));
+		}
+
+		[Fact]
+		public void PauseFreezesTheRunContinueResumesItAndRestartRunStartsItOver()
+		{
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 15f);
+			Hold(RewiredConsts.Action.UI_CANCEL, 1f, 0.05f);
+			float paused = Scheduler.GetElapsed(), z = Z;
+			Engine.RunSeconds(2f);
+			Assert.Equal(paused, Scheduler.GetElapsed());
+			Assert.Equal(z, Z);
+
+			Click("Continue");
+			Assert.True(Scheduler.GetElapsed() > paused);
+			Assert.True(Z > z);
+
+			Hold(RewiredConsts.Action.UI_CANCEL, 1f, 0.05f);
+			Click("RestartRun");
+			Assert.Equal(0, RunController.CurrentRace.CurrentSection);
+			Assert.Equal("1/3", Hud("Section/Count"));
+			Assert.True(Z < 10f);
+		}
+	}
+}
