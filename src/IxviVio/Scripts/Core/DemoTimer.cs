@@ -37,14 +37,14 @@ public class DemoTimer : MonoBehaviour
 
     private bool Timeout 
     {
-        get { return m_returnToMainMenuTime - Scheduler.GetElapsed() <= 0; }
+        get { return m_returnToMainMenuTime - Scheduler.GetTime() <= 0; }
     }
 
     private float TotalTimeRemaining
     {
         get
         {
-            return Mathf.Max(m_returnToMainMenuTime - Scheduler.GetElapsed(), 0f);
+            return Mathf.Max(m_returnToMainMenuTime - Scheduler.GetTime(), 0f);
         }
     }
 
@@ -82,7 +82,7 @@ public class DemoTimer : MonoBehaviour
     private void OnUpdateVolume()
     {
         if (RunController.CurrentRace.NumberOfAttemps == 0)
-            m_returnToMainMenuTime = CalculateAdjustedReturnToMainMenuTime() + Scheduler.GetElapsed();
+            m_returnToMainMenuTime = CalculateAdjustedReturnToMainMenuTime() + Scheduler.GetTime();
     }
 
     private int CalculateAdjustedReturnToMainMenuTime()
