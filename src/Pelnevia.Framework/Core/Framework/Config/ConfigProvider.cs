@@ -34,7 +34,6 @@ public abstract class SaveDataBase {
 		} else {
 			Debug.LogFormat("No Data loaded of type {0}", typeof(T).Name);
 		}
-		data.Refresh();
 		data.MigrateVersion();
 		data.NotifyLoaded();
 	}

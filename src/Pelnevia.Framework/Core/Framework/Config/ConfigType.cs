@@ -16,8 +16,7 @@ public abstract partial class SaveRecord {
 	}
 
 	public void MigrateVersion() {
-		if (SettingsManager.TryGetSavedVersion(out int savedVersion, out _)) {
-			int currentVersion = AppVersion.MajorVersion();
+		if (SettingsManager.TryGetSavedVersion(out int savedVersion, out int currentVersion)) {
 			OnMigrate(savedVersion, currentVersion);
 			PropertyInfo[] props = this.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
 			for (int i = 0; i < props.Length; i++) {
