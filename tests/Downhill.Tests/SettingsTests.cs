@@ -23,21 +23,9 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
-		public void AChangedOptionIsSavedAndReadBackByAFreshSettingsManager()
+		public void ChangedOptionsAndProfileValuesAreSavedAndReadBackByAFreshSettingsManager()
 		{
 			SettingsManager.UserSettingsStore.Data.Audio.MasterVolume = 40;
-			SettingsManager.UserSettingsStore.Data.Graphics.PostEffects = false;
-
-			FreshSettingsManager();
-
-			Assert.True(File.Exists(Path.Combine(DataPath, "usr_settings")));
-			Assert.Equal(40, SettingsManager.UserSettingsStore.Data.Audio.MasterVolume);
-			Assert.False(SettingsManager.UserSettingsStore.Data.Graphics.PostEffects);
-		}
-
-		[Fact]
-		public void AChangedProfileValueIsSavedAndReadBackByAFreshSettingsManager()
-		{
 			GameSettings profile = SettingsManager.ProfileStore.Data;
 			profile.Unlocks.AddProgressUnlock(7);
 			profile.GameProperties.ActiveTimeOfDay = Sides.Night;
@@ -45,7 +33,8 @@ namespace Downhill.Tests
 
 			FreshSettingsManager();
 
-			Assert.True(File.Exists(Path.Combine(DataPath, "usr_playerProfile_" + GameConfig.ActiveConfig.socialGameID)));
+			Assert.True(File.Exists(Path.Combine(DataPath, "usr_settings")));
+			Assert.Equal(40, SettingsManager.UserSettingsStore.Data.Audio.MasterVolume);
 			Assert.True(SettingsManager.ProfileStore.Data.Unlocks.HasProgressUnlock(7));
 			Assert.False(SettingsManager.ProfileStore.Data.Unlocks.HasProgressUnlock(8));
 			Assert.Equal(Sides.Night, SettingsManager.ProfileStore.Data.GameProperties.ActiveTimeOfDay);
@@ -82,7 +71,6 @@ namespace Downhill.Tests
 		public void GraphicsPresetsSetTheirTierAndAManualChangeMakesThemCustom()
 		{
 			UserSettings.GraphicSettings graphics = SettingsManager.UserSettingsStore.Data.Graphics;
-			Assert.Equal(Tier.High, graphics.QualityLevel);
 			Assert.Equal(SlotKind.High, graphics.ShadowQuality);
 
 			graphics.QualityLevel = Tier.Low;

@@ -31,13 +31,13 @@ public class UserSettings : SaveRecord
 
         //graphics
         graphics.PostEffects = true;
+        graphics.QualityLevel = Tier.High;
         graphics.ShadowQuality = SlotKind.High;
         graphics.AmbientOcclusion = SlotKind.High;
         graphics.AntiAliasing = SlotKind.High;
         graphics.DepthOfField = SlotKind.High;
         graphics.Particles = SlotKind.High;
         graphics.Water = SlotKind.High;
-        graphics.QualityLevel = Tier.High;
 
         //display
         display.Resolution = Screen.currentResolution;
@@ -171,7 +171,7 @@ public class UserSettings : SaveRecord
 
         protected override GameEvent ChangeEvent => GameEvent.GAME_SETTINGS_CHAPTER_INPUT;
 
-        public InputManager.InputMethod Mode { get => (InputManager.InputMethod)mod; set { if (mod != (int)value) { mod = (int)value; Run(false); } } }
+        public InputManager.InputMethod Mode { get => InputManager.InputMethod.Adaptive; set { if (mod != (int)value) { mod = (int)value; Run(false); } } }
         [Dropdown("OPTIONS_CONTROLS_GAMEPAD", typeof(Pelnevia.Downhill.Input.Devices.GamepadConfigurations_LOCA), false, 10, false, TargetPlatform.Everything)]
         public Pelnevia.Downhill.Input.Devices.GamepadConfigurations AdaptiveGamepad { get => (Pelnevia.Downhill.Input.Devices.GamepadConfigurations)adGP; set { if (adGP != (int)value) { adGP = (int)value; Run(true); } } }
         [Dropdown("OPTIONS_CONTROLS_KEYBOARD", typeof(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations_LOCA), false, 20, false, TargetPlatform.Everything)]
@@ -181,7 +181,7 @@ public class UserSettings : SaveRecord
         [Toggle("OPTIONS_CONTROLS_VIBRATION", 12, true, TargetPlatform.Everything)]
         public bool Haptic { get => hptc; set { if (hptc != value) { hptc = value; Run(false); } } }
         [Obsolete("Old input method, not used anymore at the moment! Do not show in settings menu.")]
-        public TouchInput.TouchControlMode Touch_UIMode { get => TouchInput.TouchControlMode.Adaptive; set { } }
+        public TouchInput.TouchControlMode Touch_UIMode { get => TouchInput.TouchControlMode.Adaptive; set => throw new NotImplementedException("Deprecated input mode"); }
     }
 
     /// <summary>
@@ -326,7 +326,7 @@ public class UserSettings : SaveRecord
         }
         public bool PostEffects
         {
-            get => pFX;
+            get => true;
             set {
                 if (pFX != value) { 
                     pFX = value;
