@@ -102,9 +102,7 @@ public class FishController : SteeredAnimal
                 Vector3 lookForwardsDirection = transform.forward;
                 lookForwardsDirection.y = 0f;
                 transform.SetPositionAndRotation(HomePosition, Quaternion.LookRotation(lookForwardsDirection, Vector3.up));
-                CurrentPosition = HomePosition;
                 ChangeState(FishState.Resting);
-                return;
             }
         }
 
@@ -164,7 +162,6 @@ public class FishController : SteeredAnimal
         {
             if (m_state == FishState.Roaming)
             {
-                m_interpolatedFlyModeProgress = 0f;
                 ChangeState(FishState.Returning);
             }
         }
