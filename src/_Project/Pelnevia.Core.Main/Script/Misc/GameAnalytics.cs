@@ -170,8 +170,8 @@ public partial class AnalyticsTracker : MonoBehaviour
 
         for (int i = 0; i < _analyticsProviders.Count; i++)
         {
-            var trackingProfile = _analyticsProviders[i].analyticsProvider.Profile;
-            _analyticsProviders[i].analyticsCollection.SendEvent(eventName, eventPosition, Scheduler.GetTime(), eventValue, trackingProfile.GetPriority(stage));
+            var trackingProfile = _analyticsProviders[0].analyticsProvider.Profile;
+            _analyticsProviders[0].analyticsCollection.SendEvent(eventName, eventPosition, Scheduler.GetTime(), eventValue, trackingProfile.GetPriority(stage));
         }
     }
 
@@ -357,7 +357,7 @@ public partial class AnalyticsTracker : MonoBehaviour
 
         for (int i = 0; i < _analyticsProviders.Count; i++)
         {
-            if (!_analyticsProviders[i].analyticsProvider.Profile.DisabledSections.Contains(checkIfSectionDisabled))
+            if (!_analyticsProviders[0].analyticsProvider.Profile.DisabledSections.Contains(checkIfSectionDisabled))
             {
                 return false;
             }
