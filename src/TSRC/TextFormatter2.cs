@@ -210,7 +210,7 @@ public static class TextFormatter2
 			Mountain mountain = TrackSelector.GetMountainForRoute(text);
 			bool flag = mountain.GetTrail(0).Name == message.Trail.TrailName;
 			bool flag2 = message.Trail.GameModeId == 1;
-			bool flag3 = message.Trail.TimeOfDay == Sides.Default;
+			bool flag3 = message.Trail.TimeOfDay == Sides.Day;
 			bool flag4 = mountain.Name == TrackSelector.GetCurrentMountain().Name;
 			if (flag3)
 			{

@@ -805,7 +805,7 @@ public class SpawnData
 		}
 	}
 
-	public bool HasZone => zone != SlotIndex.None;
+	public bool HasZone => zone != SlotIndex.Unassigned;
 
 	public bool HasRate => rate > -1f;
 }

@@ -86,9 +86,6 @@ public class SceneFlow : Singleton<SceneFlow>
 	{
 		Idle = 0,
 		Pending = 10,
-		Complete = 100,
-		MainMenu = Pending,
-		Playing = Complete,
-		E_ScreenEndRun = Complete
+		Complete = 100
 	}
 }

@@ -185,10 +185,10 @@ namespace Pelnevia.Downhill.Config {
 
         public QualityLevelCollection GetQualityLevel(SlotKind qualityTier) {
             switch( qualityTier ) {
-            case SlotKind.Minimum:  return Off;
-            case SlotKind.Mediocre: return Low;
-            case SlotKind.Better:   return Medium;
-            case SlotKind.Great:    return High;
+            case SlotKind.Off:  return Off;
+            case SlotKind.Low: return Low;
+            case SlotKind.Medium:   return Medium;
+            case SlotKind.High:    return High;
             default: throw new NotImplementedException( "Unknown quality tier!" );
             }
         }

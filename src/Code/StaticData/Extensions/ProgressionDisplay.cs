@@ -38,7 +38,7 @@ public class ProgressionDisplay : MonoBehaviour
 
             for (int j = 0; j < TrackSelector.GetMountain(i).TrailCount; j++)
             {
-                if (TrackSelector.GetMountain(i).GetTrail(j).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.GOAL))
+                if (TrackSelector.GetMountain(i).GetTrail(j).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.Both))
                 {
                     current_unlocked_trails++;
                 }
@@ -57,7 +57,7 @@ public class ProgressionDisplay : MonoBehaviour
             {
                 for (int k = 0; k < GameConfig.ActiveConfig.enabledGameModes.Length; k++)
                 {
-                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.FindEntries(TrackSelector.GetMountain(i).GetTrail(j).Name, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.GOAL);
+                    List<ProgressionEntry> goals = ProgressionManager.ProgressionDatabase.FindEntries(TrackSelector.GetMountain(i).GetTrail(j).Name, GameConfig.ActiveConfig.enabledGameModes[k].ID, Sides.Both);
 
                     overall_goals += goals.Count;
 

@@ -61,7 +61,7 @@ public class PostProcessingSettings : MonoBehaviour
 				var dofSettings = currentLevel.dof;
 				
 				dof.aperture.value = dofSettings.aperture;
-				dof.focalLength.value = dofSettings.focalLength * (SceneFlow.State == SceneFlow.SceneFlowState.MainMenu ? 0.66f : 1);
+				dof.focalLength.value = dofSettings.focalLength * (SceneFlow.State == SceneFlow.SceneFlowState.Pending ? 0.66f : 1);
                 dof.kernelSize.value = dofSettings.maxBlurSize;
 			}
 

@@ -62,7 +62,7 @@ namespace Pelnevia.Downhill.Progression
         /// </summary>
         private void ResetDefaultUnlocks()
         {
-            var defaultEntries = m_progressionEntries.Where(entry => !entry.IsUnlocked && entry.Requirements.zone == SlotIndex.None
+            var defaultEntries = m_progressionEntries.Where(entry => !entry.IsUnlocked && entry.Requirements.zone == SlotIndex.Unassigned
                                                          && entry.Requirements.tertiaryIndex < 0 && entry.Requirements.rate < 0f
                                                          && entry.Requirements.weight < 0f && entry.Requirements.secondaryIndex < 0
                                                          && entry.Requirements.primaryIndex < 0 && string.IsNullOrEmpty(entry.Requirements.key));
@@ -139,14 +139,14 @@ namespace Pelnevia.Downhill.Progression
 
         public void UnlockByRider(SlotIndex slot)
         {
-            SettingsManager.ProfileStore.State = ToggleState.On;
+            SettingsManager.ProfileStore.State = ToggleState.Suppressed;
             var matchingEntities = m_progressionEntries.Where(entry => !entry.IsUnlocked && slot == entry.Requirements.zone);
             foreach (var matchingEntitiy in matchingEntities)
             {
                 m_justUnlockedEntries.Add(matchingEntitiy);
                 matchingEntitiy.SetUnlocked(true);
             }
-            SettingsManager.ProfileStore.State = ToggleState.Off;
+            SettingsManager.ProfileStore.State = ToggleState.Active;
         }
         /// <summary>
         /// Checks for match of the secondary index. Unlimited if value is negative.
@@ -167,7 +167,7 @@ namespace Pelnevia.Downhill.Progression
         /// </summary>
         private bool IsCorrectRiderType(ProgressionEntry entry, Sides riderType)
         {
-            return entry.Requirements.Kind == Sides.Any || riderType == entry.Requirements.Kind;
+            return entry.Requirements.Kind == Sides.Both || riderType == entry.Requirements.Kind;
         }
         /// <summary>
         /// Checks if the required rate is met. Unlimited if value is negative.

@@ -93,7 +93,7 @@ namespace Pelnevia.Downhill.Progression
         {
             if (!string.IsNullOrEmpty(m_rewards.Trail.TrailName))
             {
-                if (m_rewards.Trail.GameModeId > -1 && m_rewards.Trail.TimeOfDay != Sides.Any)
+                if (m_rewards.Trail.GameModeId > -1 && m_rewards.Trail.TimeOfDay != Sides.Both)
                 {
                     var trail = TrackSelector.GetRouteInfo(m_rewards.Trail.TrailName);
                     if (trail != null)
@@ -101,7 +101,7 @@ namespace Pelnevia.Downhill.Progression
                         trail.SetFlags(IsUnlocked, m_rewards.Trail.TimeOfDay, m_rewards.Trail.GameModeId);
                         if (withUi)
                         {
-                            TryShowRewardUI(GameSettings.RewardStateSettings.RewardKind.TrailInformation, TrackSelector.GetSavedValue(
+                            TryShowRewardUI(GameSettings.RewardStateSettings.RewardKind.TrailUnlock, TrackSelector.GetSavedValue(
                                 trail.Name, m_rewards.Trail.GameModeId, m_rewards.Trail.TimeOfDay));
                         }
 
@@ -130,7 +130,7 @@ namespace Pelnevia.Downhill.Progression
                 {
                     if (!IsUnlocked || vehicleConfig.unlocked)
                     {
-                        TryShowRewardUI(GameSettings.RewardStateSettings.RewardKind.Vehicle, m_rewards.VehicleId);
+                        TryShowRewardUI(GameSettings.RewardStateSettings.RewardKind.VEHICLE_UNLOCK, m_rewards.VehicleId);
                     }
                 }
             }

@@ -11,17 +11,7 @@ public class ImageTextFader : MonoBehaviour
         Left,
         Right,
         Middle,
-        All,
-        Back = Left,
-        Forward = Right,
-        ForwardAndBack = All,
-        Primary = Left,
-        Secondary = Middle,
-        Play = Right,
-        Title = Left,
-        Navigation = Middle,
-        Select = Right,
-        Highscore_View = All
+        All
     }
 
     [SerializeField]

@@ -233,23 +233,23 @@ public partial class SectionTimeTracker
         {
             if (m_bestSectionTimes[LeaderboardScope.Top][sectionIndex] > timeMS)
             {
-                m_possibleRank = Pose.Gold;
+                m_possibleRank = Pose.Alltime;
             }
             else if (m_bestSectionTimes[LeaderboardScope.Rel0][sectionIndex] > timeMS)
             {
-                m_possibleRank = Pose.SilverGold;
+                m_possibleRank = Pose.Monthly;
             }
             else if (m_bestSectionTimes[LeaderboardScope.Rel1][sectionIndex] > timeMS)
             {
-                m_possibleRank = Pose.Silver;
+                m_possibleRank = Pose.Weekly;
             }
             else if (m_bestSectionTimes[LeaderboardScope.Rel2][sectionIndex] > timeMS)
             {
-                m_possibleRank = Pose.Bronze;
+                m_possibleRank = Pose.Daily;
             }
             else if (m_bestSectionTimes[LeaderboardScope.Friends][sectionIndex] > timeMS)
             {
-                m_possibleRank = Pose.Participant;
+                m_possibleRank = Pose.Personal;
             }
             else
             {

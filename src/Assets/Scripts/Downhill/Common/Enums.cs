@@ -2,78 +2,45 @@ using System;
 
 public enum SessionState
 {
-    Idle = 0,
-    Default = 0,
-    SmallBag = Default,
+    SmallBag = 0,
 }
 
 public enum SlotKind
 {
-    Primary = 0,
-    Secondary = 1,
-    Tertiary = 2,
-    Quaternary = 3,
-    Off = Primary,
-    Low = Secondary,
-    Medium = Tertiary,
-    High = Quaternary,
-    Minimum = Off,
-    Mediocre = Low,
-    Better = Medium,
-    Great = High,
+    Off = 0,
+    Low = 1,
+    Medium = 2,
+    High = 3,
 }
 
 public enum EventCode
 {
-    Code400 = 400,
-    Code401 = 401,
-    Code402 = 402,
-    Code403 = 403,
-    Code404 = 404,
-    Code405 = 405,
-    CrashesPerRunStarted = Code400,
-    CrashesPerRunFinished = Code401,
-    AirDistancePerTime = Code402,
-    AverageSpeed = Code403,
-    AirDistanceRatio = Code404,
-    OffTrailRatio = Code405,
+    CrashesPerRunStarted = 400,
+    CrashesPerRunFinished = 401,
+    AirDistancePerTime = 402,
+    AverageSpeed = 403,
+    AirDistanceRatio = 404,
+    OffTrailRatio = 405,
 }
 
 public enum Stage
 {
-    Step0 = 0,
-    Step1 = 1,
-    Step2 = 2,
-    Step3 = 3,
-    Step4 = 4,
-    Step5 = 5,
-    UI = Step0,
-    GameplayMode = Step1,
-    Crash = Step2,
-    PlayerDeath = Step3,
-    Finish = Step4,
-    PlayerPath = Step5,
+    UI = 0,
+    GameplayMode = 1,
+    Crash = 2,
+    PlayerDeath = 3,
+    Finish = 4,
+    PlayerPath = 5,
 }
 
 public enum Pose
 {
-    Neutral = 0,
-    Forward = 1,
-    Backward = 2,
-    Lean = 3,
-    Crouch = 4,
-    Jump = 5,
     None = 0,
     Personal = 1,
     Daily = 2,
     Weekly = 3,
     Monthly = 4,
     Alltime = 5,
-    Participant = Personal,
-    Bronze = Daily,
-    Silver = Weekly,
-    SilverGold = Monthly,
-    Gold = Alltime,
 }
 
 public enum Alignment
@@ -82,19 +49,13 @@ public enum Alignment
     Center = 1,
     Right = 2,
     Unknown = 3,
-    Ground = Unknown,
-    Idle = 4,
-    IdleNode = Idle,
-    Air = Idle,
+    IdleNode = 4,
 }
 
 public enum ToggleState
 {
-    Off = 0,
-    On = 1,
-    None = Off,
-    Active = Off,
-    Suppressed = On,
+    Active = 0,
+    Suppressed = 1,
     ReadOnly = 2,
 }
 
@@ -108,25 +69,15 @@ public enum RaceState2
     Dropdown = 5,
     Slider = 6,
     Hint = 7,
-    Bool = Toggle,
-    Enum = Dropdown,
-    Int = Slider,
 }
 
 [Flags]
 public enum Sides
 {
     None = 0,
-    Left = 1,
-    Right = 2,
+    Day = 1,
+    Night = 2,
     Both = 3,
-    Day = Left,
-    MORNING = Day,
-    Default = Day,
-    Night = Right,
-    Any = Both,
-    GOAL = Both,
-    CAPTURES = Both,
 }
 
 public enum Tier
@@ -142,7 +93,6 @@ public enum Tier
 public enum SlotIndex
 {
     Unassigned = -1,
-    None = Unassigned,
     Slot0 = 0,
     Slot1 = 1,
     Slot2 = 2,

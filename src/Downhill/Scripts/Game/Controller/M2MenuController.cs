@@ -27,7 +27,7 @@ public class TrackSelector : Singleton<TrackSelector> {
 	public TrackSelector() {
 		mountainIndex = -1;
 		trackIndex = -1;
-		timeOfDay = Sides.MORNING;
+		timeOfDay = Sides.Day;
 	}
 
 	public static Mountain GetMountain(int index) {
@@ -168,8 +168,8 @@ public class TrackSelector : Singleton<TrackSelector> {
 
 		timeOfDay = localReference.GameProperties.ActiveTimeOfDay;
 		//If the data loaded had none/captures; use default.
-		if (timeOfDay == 0 || timeOfDay == Sides.CAPTURES) {
-			timeOfDay = Sides.MORNING;
+		if (timeOfDay == 0 || timeOfDay == Sides.Both) {
+			timeOfDay = Sides.Day;
 		}
 
 		//If the previous game mode is not found in the game config bounds for this version, default to the first enabled one

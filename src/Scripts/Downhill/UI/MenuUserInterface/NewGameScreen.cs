@@ -124,7 +124,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		//Switch day/night in game and update UI.
 		TrackSelector.SelectTimeOfDay(TrackSelector.TimeOfDay == Sides.Day ? Sides.Night : Sides.Day);
 
-		UpdateTimeOfDayAndBackgroundDisplay();
+		m_timeOfDayLabel.text = TrackSelector.TimeOfDay.ToString();
 		UpdateCollectiblesFoundDisplay();
 		UpdateTimePassedDisplay();
 		m_routePreviewDisplay.ShowPreviewForTimeOfDay();
@@ -142,8 +142,8 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		string mountainID = activeMountain.Name;
 
 		//Calculate total number of objectives completed.
-		int flowersTotal = TrackSelector.GetCurrentMountain().CountRunsInCategory(SessionState.Default);
-		int flowersCollected = SettingsManager.ProfileStore.Data.Unlocks.CountItemUnlocks(mountainID, SessionState.Default);
+		int flowersTotal = TrackSelector.GetCurrentMountain().CountRunsInCategory(SessionState.SmallBag);
+		int flowersCollected = SettingsManager.ProfileStore.Data.Unlocks.CountItemUnlocks(mountainID, SessionState.SmallBag);
 
 		m_flowersFoundDisplay.text = flowersCollected + " / " + flowersTotal;
 
@@ -245,8 +245,8 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		m_selectMountainButton.SetInputEnabled(unlocked);
 
 		if (!unlocked)
-			m_controls.FadeOut(ImageTextFader.Region.Forward);
+			m_controls.FadeOut(ImageTextFader.Region.Right);
 		else
-			m_controls.FadeIn(ImageTextFader.Region.Forward);
+			m_controls.FadeIn(ImageTextFader.Region.Right);
 	}
 }

@@ -31,7 +31,7 @@ public class RouteSelectionAnimation : ScreenAnimations
 		ShowNavigationButtons();
 		yield return new WaitForSeconds(POPUP_TIME);
 
-		m_controlsDisplays.FadeIn(ImageTextFader.Region.ForwardAndBack);
+		m_controlsDisplays.FadeIn(ImageTextFader.Region.All);
 		a();
 	}
 
@@ -43,7 +43,7 @@ public class RouteSelectionAnimation : ScreenAnimations
 	IEnumerator HideSubscreenCoro(System.Action a)
 	{
 		FadeOutNavigationButtons();
-		m_controlsDisplays.FadeOut(ImageTextFader.Region.ForwardAndBack);
+		m_controlsDisplays.FadeOut(ImageTextFader.Region.All);
 		yield return new WaitForSeconds(FADE_TIME);
 		
 		a();

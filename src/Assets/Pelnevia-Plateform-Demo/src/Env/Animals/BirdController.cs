@@ -337,7 +337,7 @@ public class BirdController : SteeredAnimal
 
     public override void HandleProximity(Alignment spawnPoint, bool spawnFinished)
     {
-        if (spawnPoint == Alignment.Air)
+        if (spawnPoint == Alignment.IdleNode)
         {
             if (m_state == BirdState.Flying)
             {
@@ -350,7 +350,7 @@ public class BirdController : SteeredAnimal
                 m_interpolatedFlyModeProgress = 10f;
             }
         }
-        else if (spawnPoint == Alignment.Ground)
+        else if (spawnPoint == Alignment.Unknown)
         {
             if (m_state != BirdState.Flying)
             {

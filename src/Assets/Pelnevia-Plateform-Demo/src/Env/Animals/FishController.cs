@@ -158,14 +158,14 @@ public class FishController : SteeredAnimal
 
     public override void HandleProximity(Alignment spawnPoint, bool spawnFinished)
     {
-        if (spawnPoint == Alignment.Air)
+        if (spawnPoint == Alignment.IdleNode)
         {
             if (m_state == FishState.Roaming)
             {
                 ChangeState(FishState.Returning);
             }
         }
-        else if (spawnPoint == Alignment.Ground)
+        else if (spawnPoint == Alignment.Unknown)
         {
             if (m_state != FishState.Roaming)
             {

@@ -438,11 +438,8 @@ public partial class GameSettings : SaveRecord
 			Level2Bonus = 21,
 			Level3 = 30,
 			Level3Bonus = 31,
-			TrailInformation = 1,
-			TrailUnlock = TrailInformation,
-			GameMode = TrailInformation,
-			Vehicle = 2,
-			VEHICLE_UNLOCK = Vehicle,
+			TrailUnlock = 1,
+			VEHICLE_UNLOCK = 2,
 			VehicleVariant = 3,
 			RiderSkin = 4
 		}

@@ -116,7 +116,7 @@ public class UserSettings : SaveRecord
         Game.SubVersion = AppVersion.MinorVersion();
         Game.PatchLevel = AppVersion.PatchLevel();
         SettingsManager.UserSettingsStore.Save(true);
-        SettingsManager.UserSettingsStore.State = ToggleState.None;
+        SettingsManager.UserSettingsStore.State = ToggleState.Active;
     }
 
     protected override void OnMigrate(int oldVersion, int newVersion)

@@ -164,7 +164,7 @@ public class NodeNavigator
         moveDuration = Vector3.Magnitude(moveDestinationPosition - moveStartPosition) / moveSpeed;
 
         currentNodeID = node.ID;
-        onOwnedNodeChangedCallback((node is IdleNode) ? Alignment.Idle : Alignment.Unknown);
+        onOwnedNodeChangedCallback((node is IdleNode) ? Alignment.IdleNode : Alignment.Unknown);
 
         this.onReachedDestinationCallback = onReachedDestinationCallback;
     }
@@ -198,7 +198,7 @@ public class NodeNavigator
         isMoving = false;
         cachedPosition = node.position;
         currentNodeID = node.ID;
-        onOwnedNodeChangedCallback((node is IdleNode) ? Alignment.Idle : Alignment.Unknown);
+        onOwnedNodeChangedCallback((node is IdleNode) ? Alignment.IdleNode : Alignment.Unknown);
         onReachedDestinationCallback();
         this.onReachedDestinationCallback = null;
     }
@@ -221,7 +221,7 @@ public class NodeNavigator
                 cachedPosition = moveDestinationPosition;
                 isMoving = false;
 
-                Alignment state = (GetNode(currentNodeID).IsIdleNode) ? Alignment.Idle : Alignment.Unknown;
+                Alignment state = (GetNode(currentNodeID).IsIdleNode) ? Alignment.IdleNode : Alignment.Unknown;
                 onOwnedNodeChangedCallback(state);
                 onReachedDestinationCallback();
             }

@@ -143,35 +143,35 @@ public partial class TestStochasticFilter : MonoBehaviour
 
         switch (prio)
         {
-            case EventPriority.Highest:
+            case EventPriority.Guaranteed:
                 if (approved)
                 {
                     ++m_filterApprovalsHighest;
                 }
                 ++m_filterTestHighest;
                 break;
-            case EventPriority.High:
+            case EventPriority.Guaranteed75:
                 if (approved)
                 {
                     ++m_filterApprovalsHigh;
                 }
                 ++m_filterTestHigh;
                 break;
-            case EventPriority.Medium:
+            case EventPriority.Guaranteed50:
                 if (approved)
                 {
                     ++m_filterApprovalsMedium;
                 }
                 ++m_filterTestMedium;
                 break;
-            case EventPriority.Low:
+            case EventPriority.Guaranteed25:
                 if (approved)
                 {
                     ++m_filterApprovalsLow;
                 }
                 ++m_filterTestLow;
                 break;
-            case EventPriority.Lowest:
+            case EventPriority.Guaranteed12:
                 if (approved)
                 {
                     ++m_filterApprovalsLowest;

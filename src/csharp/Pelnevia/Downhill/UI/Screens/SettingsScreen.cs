@@ -67,7 +67,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		protected override void OnBeginShow()
 		{
-			SettingsManager.UserSettingsStore.State = ToggleState.On;
+			SettingsManager.UserSettingsStore.State = ToggleState.Suppressed;
 
 			m_defaultSelection = m_categoriesLayout.GetChild(m_currentContainerIndex).GetChild(0).gameObject;
 			SelectDefault();
@@ -84,7 +84,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
 		protected override void OnBeginHide()
 		{
-			SettingsManager.UserSettingsStore.State = ToggleState.Off;
+			SettingsManager.UserSettingsStore.State = ToggleState.Active;
 			EventBus.RemoveListener(GameEvent.Input_Changed_InputDevice, OnInputDeviceChanged);
 			EventBus.RemoveListener(GameEvent.Input_Changed_ActionMode_Settings, OnChanged_MenuContext);
 		}
@@ -139,15 +139,15 @@ namespace Pelnevia.Downhill.UI.Screens
 				tmp = category.Entries[i];
 				switch (tmp.Kind)
 				{
-					case RaceState2.Bool:
+					case RaceState2.Toggle:
 						CreateSettingsEntry_Toggle(tmp.Name, tmp.GetValue<bool>, tmp.SetValue<bool>, container);
 						break;
 
-					case RaceState2.Enum:
+					case RaceState2.Dropdown:
 						CreateSettingsEntry_Enum(tmp.Name, tmp.AsFloatEntry.Options, tmp.AsFloatEntry.localized, tmp.GetValue<int>, tmp.SetValue<int>, container);
 						break;
 
-					case RaceState2.Int:
+					case RaceState2.Slider:
 						CreateSettingsEntry_Slider(tmp.Name, tmp.AsBoolEntry.MinValue,
 							tmp.AsBoolEntry.MaxValue, tmp.AsBoolEntry.Step, tmp.GetValue<int>, tmp.SetValue<int>,
 							container);

@@ -680,7 +680,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 
 	private void OnGameResumed()
 	{
-		if (SceneFlow.State != SceneFlow.SceneFlowState.Playing)
+		if (SceneFlow.State != SceneFlow.SceneFlowState.Complete)
 		{
 			return;
 		}

@@ -151,8 +151,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         this.m_currentTrail = TrackSelector.RouteIndex;
         onComplete.Invoke();
 
-        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Title);
-        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Navigation);
+        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Left);
+        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Middle);
 
         int gameModeIndex = 0;
         int gameModeCount = GameConfig.ActiveConfig.enabledGameModes.Length;
@@ -363,19 +363,19 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         //Remove the reward state of the selected mode
 
         string routeId = TrackSelector.GetRouteInfo(this.m_currentTrail).Name;
-        ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.GameMode, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
+        ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.TrailUnlock, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
     }
 
     private void SetSelectable(bool state)
     {
         if (state)
         {
-            m_imageTextFader.FadeIn(ImageTextFader.Region.Select);
+            m_imageTextFader.FadeIn(ImageTextFader.Region.Right);
             m_selectButton.SetInputEnabled(true);
         }
         else
         {
-            m_imageTextFader.FadeOut(ImageTextFader.Region.Select);
+            m_imageTextFader.FadeOut(ImageTextFader.Region.Right);
             m_selectButton.SetInputEnabled(false);
         }
     }

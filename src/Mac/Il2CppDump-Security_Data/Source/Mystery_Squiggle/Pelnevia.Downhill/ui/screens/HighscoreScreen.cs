@@ -122,7 +122,7 @@ namespace Pelnevia.Downhill.UI.Screens
         return;
       }
 
-      if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode && SceneFlow.State == SceneFlow.SceneFlowState.E_ScreenEndRun)
+      if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode && SceneFlow.State == SceneFlow.SceneFlowState.Complete)
       {
         SceneFlow.BeginLoad();
         return;
@@ -177,7 +177,7 @@ namespace Pelnevia.Downhill.UI.Screens
       updateModeInformation();
       updateMountainInformation();
       m_nameInputGroup.gameObject.SetActive(false);
-      m_controls.FadeIn(ImageTextFader.Region.Highscore_View);
+      m_controls.FadeIn(ImageTextFader.Region.All);
 
       if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode)
       {
@@ -209,7 +209,7 @@ namespace Pelnevia.Downhill.UI.Screens
       m_animator.ResetTrigger("FadeIn");
       m_animator.SetTrigger("FadeOut");
       unregisterEvents();
-      m_controls.FadeOut(ImageTextFader.Region.Highscore_View);
+      m_controls.FadeOut(ImageTextFader.Region.All);
       StopEditingFilter();
     }
 

@@ -33,7 +33,7 @@ public class TrackRoute : MonoBehaviour
 
     public void ApplyLighting( Sides timeOfDay )
     {
-        if ( timeOfDay == Sides.Any || timeOfDay == Sides.None )
+        if ( timeOfDay == Sides.Both || timeOfDay == Sides.None )
         {
             timeOfDay = Sides.Day;
             Log.Warning( "Trying to apply TimeOfDay.Any or TimeOfDay.None - will use Day as fallback instead!" );

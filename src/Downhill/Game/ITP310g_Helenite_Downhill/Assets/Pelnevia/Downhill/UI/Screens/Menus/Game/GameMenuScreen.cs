@@ -67,7 +67,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             if (!m_hideBackButton)
             {
-                m_controlsAnimations.FadeIn(ImageTextFader.Region.Back);
+                m_controlsAnimations.FadeIn(ImageTextFader.Region.Left);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             HideActiveScreen(ResetMenuChangeLock);
 
-            m_controlsAnimations.FadeOut(ImageTextFader.Region.Back);
+            m_controlsAnimations.FadeOut(ImageTextFader.Region.Left);
             m_changingActiveMenu = false;
         }
 

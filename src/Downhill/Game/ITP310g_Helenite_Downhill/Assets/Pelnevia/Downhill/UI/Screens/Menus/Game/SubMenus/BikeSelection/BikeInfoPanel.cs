@@ -19,7 +19,7 @@ public class BikeInfoPanel : ScreenAnimations
         m_bikeNameDisplay.gameObject.SetActive(true);
         m_bikeInformationDisplay.gameObject.SetActive(true);
 
-        m_controlsDisplays.FadeIn(ImageTextFader.Region.Primary);
+        m_controlsDisplays.FadeIn(ImageTextFader.Region.Left);
 
         onCompleteAction.Invoke();
     }
@@ -31,7 +31,7 @@ public class BikeInfoPanel : ScreenAnimations
         m_bikeNameDisplay.gameObject.SetActive(false);
         m_bikeInformationDisplay.gameObject.SetActive(false);
 
-        m_controlsDisplays.FadeOut(ImageTextFader.Region.Back);
+        m_controlsDisplays.FadeOut(ImageTextFader.Region.Left);
 
         onCompleteAction.Invoke();
     }

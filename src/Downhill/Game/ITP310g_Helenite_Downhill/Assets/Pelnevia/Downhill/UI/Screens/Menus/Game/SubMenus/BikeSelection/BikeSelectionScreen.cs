@@ -89,7 +89,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
     public override void Show(System.Action onCompleteAction)
     {
-        SettingsManager.ProfileStore.State = ToggleState.On;
+        SettingsManager.ProfileStore.State = ToggleState.Suppressed;
         this.gameObject.SetActive(true);
 
         ApplyScreenTitle();
@@ -98,10 +98,10 @@ public class BikeSelectionScreen : GameMenuSubScreen
             Show(onCompleteAction);
 
         m_controlsAnimations
-            .FadeIn(ImageTextFader.Region.Primary);
+            .FadeIn(ImageTextFader.Region.Left);
 
         m_controlsAnimations
-            .FadeIn(ImageTextFader.Region.Secondary);
+            .FadeIn(ImageTextFader.Region.Middle);
 
         m_vehiclesList = GameConfig.ActiveConfig.vehicleDB
             .GetVehicleConfigurations();
@@ -131,7 +131,7 @@ public class BikeSelectionScreen : GameMenuSubScreen
 
     public override void Hide(System.Action onCompleteAction)
     {
-        SettingsManager.ProfileStore.State = ToggleState.Off;
+        SettingsManager.ProfileStore.State = ToggleState.Active;
 
         SetBikeVariant(m_activeBikeVariantIndex, m_activePaintJobIndex);
 
@@ -352,11 +352,11 @@ public class BikeSelectionScreen : GameMenuSubScreen
         m_playButton.SetInputEnabled(active);
         if(!active)
         {
-            m_controlsAnimations.FadeOut(ImageTextFader.Region.Play);
+            m_controlsAnimations.FadeOut(ImageTextFader.Region.Right);
         }
         else
         {
-            m_controlsAnimations.FadeIn(ImageTextFader.Region.Play);
+            m_controlsAnimations.FadeIn(ImageTextFader.Region.Right);
         }
     }
 }
