@@ -135,7 +135,7 @@ public class RunController : Singleton<RunController>
 		PlayerManager.FinishAll();
 		PlayerManager.TeleportTo(currentTrail.GetCurrentSection().SpawnPoint);
 
-		ScreenManager.GamePanel.Fade(0f, -1);
+		ScreenManager.GamePanel.ResetBlend(0f, -1);
 		ScreenManager.GamePanel.ResetView();
 		ScreenManager.GamePanel.SetRotation(TrackSelector.GetCurrentMountain().Rotation);
 		EventBus.Publish(GameEvent.LevelLoaded);
@@ -168,7 +168,7 @@ public class RunController : Singleton<RunController>
 		PlayerManager.RefreshLocomotion();
 		Scheduler.Resume();
 
-		ScreenManager.GamePanel.Fade(soft ? 3f : 0f, -1);
+		ScreenManager.GamePanel.ResetBlend(soft ? 3f : 0f, -1);
 		EventBus.Publish(EventType_ScreenState.PlayScreen);
 		EventBus.Publish(GameEvent.RunReady);
 		EventBus.AddListener(GameEvent.RunStarted, OnRunStarted);

@@ -105,11 +105,6 @@ public partial class CameraRigController : CameraRigBase, CameraHolder, IAnimata
         this.CameraRig.Shake(duration, flags);
     }
 
-    public void Fade(float duration, int mode)
-    {
-        this.CameraRig.Shake(duration, mode);
-    }
-
     public void ShowImpact(float min, float max)
     {
         this.cameraShake.StartShake(min, max);

@@ -8,7 +8,6 @@ public interface CameraHolder : IAnimatable
     void Unregister(ITrackable target);
     void RegisterSpline(SplineProjector spline);
     void UnregisterSpline(SplineProjector spline);
-    void Fade(float duration, int mode);
     void ResetView();
     void SetRotation(float heading);
     void SetFatigueEffect(float amount);
