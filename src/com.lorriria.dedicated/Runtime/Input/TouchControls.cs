@@ -10,66 +10,52 @@ public class TouchField : MonoBehaviour
 	private Action m_onPress;
 	private Action m_onRelease;
 
-	public static bool IsPointerOver(Transform control)
-	{
+	public static bool IsPointerOver(Transform control) {
 		RectTransform rectTransform = (RectTransform)control;
 		Rect area = rectTransform.rect;
 		area.position += (Vector2)rectTransform.position;
 		return Input.GetMouseButton(0) && area.Contains(Input.mousePosition);
 	}
 
-	private void Update()
-	{
+	private void Update() {
 		bool touched = m_touched ? Input.GetMouseButton(0) : IsPointerOver(transform);
-		if (touched && !m_touched)
-		{
+		if (touched && !m_touched) {
 			m_pressPosition = Input.mousePosition;
-			if (m_onPress != null)
-			{
+			if (m_onPress != null) {
 				m_onPress();
 			}
-		}
-		else if (!touched && m_touched && m_onRelease != null)
-		{
+		} else if (!touched && m_touched && m_onRelease != null) {
 			m_onRelease();
 		}
 		m_touched = touched;
 	}
 
-	public bool IsTouched()
-	{
+	public bool IsTouched() {
 		return m_touched;
 	}
 
-	public Vector2 GetPosition()
-	{
+	public Vector2 GetPosition() {
 		return Input.mousePosition;
 	}
 
-	public Vector2 GetPressPosition()
-	{
+	public Vector2 GetPressPosition() {
 		return m_pressPosition;
 	}
 
 	// How far the finger moved sideways from where it pressed, -1..1 over half the field's width.
-	public float GetHorizontal()
-	{
-		if (!m_touched)
-		{
+	public float GetHorizontal() {
+		if (!m_touched) {
 			return 0f;
 		}
 		float halfWidth = ((RectTransform)transform).rect.width * 0.5f;
 		return Mathf.Clamp((Input.mousePosition.x - m_pressPosition.x) / halfWidth, -1f, 1f);
 	}
 
-	public void AddListener(Action callback, bool onPress, bool onRelease)
-	{
-		if (onPress)
-		{
+	public void AddListener(Action callback, bool onPress, bool onRelease) {
+		if (onPress) {
 			m_onPress += callback;
 		}
-		if (onRelease)
-		{
+		if (onRelease) {
 			m_onRelease += callback;
 		}
 	}
@@ -77,13 +63,11 @@ public class TouchField : MonoBehaviour
 
 public class TouchButton : MonoBehaviour
 {
-	public bool IsPressed()
-	{
+	public bool IsPressed() {
 		return TouchField.IsPointerOver(transform);
 	}
 
-	public float GetValue()
-	{
+	public float GetValue() {
 		return IsPressed() ? 1f : 0f;
 	}
 }
@@ -91,14 +75,11 @@ public class TouchButton : MonoBehaviour
 public class TouchJoystick : MonoBehaviour
 {
 	// Shows the indicator while touched (or always when showWhenIdle), at the finger when it follows the touch.
-	public void SetTouch(bool touching, Vector2 position, bool followTouch, bool showWhenIdle, bool pointerMode)
-	{
-		if (touching && followTouch)
-		{
+	public void SetTouch(bool touching, Vector2 position, bool followTouch, bool showWhenIdle, bool pointerMode) {
+		if (touching && followTouch) {
 			transform.position = position;
 		}
-		for (int i = 0; i < transform.childCount; i++)
-		{
+		for (int i = 0; i < transform.childCount; i++) {
 			transform.GetChild(i).gameObject.SetActive(touching || showWhenIdle);
 		}
 	}

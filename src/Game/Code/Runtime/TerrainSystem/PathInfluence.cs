@@ -3,8 +3,8 @@
 /// </summary>
 public struct PathInfluence
 {
-    public float height;
-    public float blend;
+	public float height;
+	public float blend;
 }
 
 /// <summary>
@@ -12,26 +12,26 @@ public struct PathInfluence
 /// </summary>
 public struct TriangleHitTest
 {
-    public float x;
-    public float y;
-    public float z;
+	public float x;
+	public float y;
+	public float z;
 
-    public TriangleHitTest(PlanarVector a, PlanarVector b, PlanarVector c, PlanarVector p)
-    {
-        float det = (b.y - c.y) * (a.x - c.x) + (c.x - b.x) * (a.y - c.y);
-        if (det == 0f)
-        {
-            x = y = z = -1f;
-            return;
-        }
-        x = ((b.y - c.y) * (p.x - c.x) + (c.x - b.x) * (p.y - c.y)) / det;
-        y = ((c.y - a.y) * (p.x - c.x) + (a.x - c.x) * (p.y - c.y)) / det;
-        z = 1f - x - y;
-    }
+	public TriangleHitTest(PlanarVector a, PlanarVector b, PlanarVector c, PlanarVector p)
+	{
+		float det = (b.y - c.y) * (a.x - c.x) + (c.x - b.x) * (a.y - c.y);
+		if (det == 0f)
+		{
+			x = y = z = -1f;
+			return;
+		}
+		x = ((b.y - c.y) * (p.x - c.x) + (c.x - b.x) * (p.y - c.y)) / det;
+		y = ((c.y - a.y) * (p.x - c.x) + (a.x - c.x) * (p.y - c.y)) / det;
+		z = 1f - x - y;
+	}
 
-    // true when p lies inside the triangle or on its edge
-    public bool Valid()
-    {
-        return x >= 0f && y >= 0f && z >= 0f;
-    }
+	// true when p lies inside the triangle or on its edge
+	public bool Valid()
+	{
+		return x >= 0f && y >= 0f && z >= 0f;
+	}
 }
