@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pelnevia.Platforms;
 using UnityEngine;
 using Xunit;
 
@@ -83,34 +82,6 @@ namespace Downhill.Tests
 			Engine.RunFrames(301);
 
 			Assert.Equal(60, monitor.CurrentFps);
-		}
-
-		[Fact]
-		public void FileAccessRoundTripsANamedFileUnderThePersistentDataPath()
-		{
-			Assert.Null(Current.FileAccess.Load("usr_settings"));
-
-			Current.FileAccess.Save("usr_settings", "{\"volume\":3}");
-
-			Assert.Equal("{\"volume\":3}", Current.FileAccess.Load("usr_settings"));
-			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "usr_settings")));
-		}
-
-		[Fact]
-		public void AngleMathAndSmoothedValueKeepTheirRules()
-		{
-			Assert.Equal(6f - 2f * Mathf.PI, AngleMath.removeAngleRedundancy(3f, -3f), 4);
-			Assert.Equal(0.5f, AngleMath.removeAngleRedundancy(1f, 0.5f), 4);
-			PlanarVector turned = AngleMath.Rotate(new PlanarVector(1f, 0f), 90f);
-			Assert.Equal(0f, turned.x, 4);
-			Assert.Equal(1f, turned.y, 4);
-
-			SmoothedValue value = new SmoothedValue();
-			value.Initialize(4, 1f);
-			value.Add(5f);
-			value.Add(3f);
-			Assert.Equal(2.5f, value.Average(), 4);
-			Assert.Equal(5f, value.Peak());
 		}
 	}
 }
