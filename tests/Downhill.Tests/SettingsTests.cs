@@ -92,12 +92,12 @@ namespace Downhill.Tests
 			TMPro.TextMeshProUGUI label = particles.Find("Value").GetComponent<TMPro.TextMeshProUGUI>();
 
 			Click("Previous", particles);
-			Assert.Equal(SlotKind.Low, SettingsManager.UserSettingsStore.Data.Graphics.Particles);
-			Assert.Equal("Low", label.text);
-
-			Click("Back");
 			Assert.Equal(SlotKind.Medium, SettingsManager.UserSettingsStore.Data.Graphics.Particles);
 			Assert.Equal("Medium", label.text);
+
+			Click("Back");
+			Assert.Equal(SlotKind.High, SettingsManager.UserSettingsStore.Data.Graphics.Particles);
+			Assert.Equal("High", label.text);
 		}
 
 		static void Click(string name, Transform under = null)
