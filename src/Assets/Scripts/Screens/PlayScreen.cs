@@ -560,7 +560,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private bool IsApplicable(ProgressionEntry a)
         {
-            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.SeatCount;
+            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.ActiveSlot;
         }
 
         private void SetupGameModeUI()
