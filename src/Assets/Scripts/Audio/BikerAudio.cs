@@ -123,7 +123,7 @@ public partial class BikerAudio : MonoBehaviour
             m_groundGroupHash = groundGroupHash;
         }
 
-        if (m_groundCollisions.LeftSlipIntensity > 0.1f || m_groundCollisions.RightSlipIntensity > 0.1f)
+        if (m_groundCollisions.LeftSlipIntensity > 0.1f || m_groundCollisions.LeftSlipIntensity > 0.1f)
         {
             if (m_nextGroundImpactTime < Scheduler.GetTime())
             {
