@@ -924,7 +924,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			this.velocity.MoveTowards(this.forward2D, Scheduler.GetDeltaTime() * 2f);
 		}
-		this.accumulatedForce = PlanarVector.Zero();
+		this.accumulatedForce = PlanarVector.From(Vector2.zero);
 		this.accumulatedTorque = 0f;
 		Vector3 step = new Vector3(this.velocity.x * dt, 0f, this.velocity.y * dt);
 		this.position += step;
