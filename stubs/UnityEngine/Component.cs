@@ -117,7 +117,7 @@ namespace UnityEngine
 		// The messages a script type answers, found once per type.
 		internal sealed class Messages
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
+			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnPostRender, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
 			static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
 			public static Messages Of(Type type)

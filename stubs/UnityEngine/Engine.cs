@@ -1,7 +1,8 @@
 // The stand-in's frame loop (the part of the Unity player that runs scripts; Unity is not on these
 // machines). One frame: Start for new scripts, FixedUpdate steps of 0.02 s, Update, coroutines,
-// Invoke, LateUpdate, end-of-frame coroutines, then Destroy. Time advances 1/60 s a frame, scaled
-// by Time.timeScale, so every run is repeatable. The player program and the tests drive it.
+// Invoke, LateUpdate, OnPostRender to the scripts on each enabled camera, end-of-frame coroutines,
+// then Destroy. Time advances 1/60 s a frame, scaled by Time.timeScale, so every run is repeatable.
+// The player program and the tests drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -85,6 +86,7 @@ namespace UnityEngine
 			Resume(Coroutine.Phase.Update);
 			RunInvokes();
 			Call(b => b.messages.LateUpdate);
+			Call(b => b.messages.OnPostRender != null && b.GetComponent<Camera>() is Camera camera && camera.isActiveAndEnabled ? b.messages.OnPostRender : null);
 			Resume(Coroutine.Phase.EndOfFrame);
 			SceneManagement.SceneManager.Progress();
 			FlushDestroy();
