@@ -45,6 +45,7 @@ namespace UnityEngine.Rendering.PostProcessing
 
 	public sealed class DepthOfField : PostProcessEffectSettings
 	{
+		public FloatParameter focusDistance = new FloatParameter { value = 10f };
 		public FloatParameter aperture = new FloatParameter { value = 5.6f };
 		public FloatParameter focalLength = new FloatParameter { value = 50f };
 		public KernelSizeParameter kernelSize = new KernelSizeParameter { value = KernelSize.Medium };

@@ -7,7 +7,7 @@ using GraphicsSettings = UserSettings.GraphicSettings;
 
 using Pelnevia.Downhill.Config;
 
-public class PostProcessingSettings : MonoBehaviour
+public class PostProcessingSettings : MonoBehaviour, Pelnevia.CommonInterfaces.IDepthOfField
 {
 	private PostProcessLayer m_myPostLayer;
 	private PostProcessVolume m_myPostVolume;
@@ -38,6 +38,16 @@ public class PostProcessingSettings : MonoBehaviour
 
             m_isSetup = true;
         }
+	}
+
+	// The camera's focus distance, on the depth of field of this camera's volume.
+	public void SetDOFFocalDistance(float distance)
+	{
+		DepthOfField dof;
+		if (m_myPostVolume.sharedProfile.TryGetSettings<DepthOfField>(out dof))
+		{
+			dof.focusDistance.value = distance;
+		}
 	}
 
 	private void GraphicsConfigChangedHandler()
