@@ -33,6 +33,6 @@ public class WindForceController : MonoBehaviour
         Vector4 wind = GlobalWind.WindVector;
 
         m_force.x = new ParticleSystem.MinMaxCurve((float)wind.x * 0.9f * m_windScale, (float)wind.x * 1.1f * m_windScale);
-        m_force.z = new ParticleSystem.MinMaxCurve((float)wind.y * 0.9f * m_windScale, (float)wind.y * 1.1f * m_windScale);
+        m_force.z = new ParticleSystem.MinMaxCurve((float)wind.z * 0.9f * m_windScale, (float)wind.z * 1.1f * m_windScale);
     }
 }
