@@ -166,13 +166,7 @@ namespace UnityEngine
 
 		internal override Bounds LocalBounds()
 		{
-			Vector3[] v = m_Mesh != null ? m_Mesh.vertices : null;
-			if (v == null || v.Length == 0)
-				return new Bounds();
-			Bounds b = new Bounds(v[0], Vector3.zero);
-			foreach (Vector3 p in v)
-				b.Encapsulate(p);
-			return b;
+			return m_Mesh != null ? m_Mesh.bounds : new Bounds();
 		}
 
 		// Nearest point of the triangles (in local space); a convex mesh also counts its inside.
@@ -180,14 +174,17 @@ namespace UnityEngine
 		{
 			if (m_Mesh == null)
 				return position;
-			Vector3[] v = m_Mesh.vertices;
-			int[] t = m_Mesh.triangles;
+			Vector3[] v = m_Mesh.m_Vertices;
+			int[] t = m_Mesh.m_Triangles;
 			Vector3 p = transform.InverseTransformPoint(position), best = p;
 			float bestSqr = float.PositiveInfinity;
 			bool inside = m_Convex;
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
-				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]], n = Vector3.Cross(b - a, c - a);
+				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+				if (!m_Convex && (Vector3.Max(Vector3.Min(Vector3.Min(a, b), c), Vector3.Min(p, Vector3.Max(Vector3.Max(a, b), c))) - p).sqrMagnitude >= bestSqr)
+					continue;
+				Vector3 n = Vector3.Cross(b - a, c - a);
 				inside &= Vector3.Dot(p - a, n) <= 0f;
 				Vector3 q = p - n * (Vector3.Dot(p - a, n) / n.sqrMagnitude);
 				if (!(Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0f && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0f && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0f))
@@ -221,8 +218,8 @@ namespace UnityEngine
 				return false;
 			Matrix4x4 w = transform.worldToLocalMatrix;
 			Vector3 o = w.MultiplyPoint3x4(ray.origin), d = w.MultiplyVector(ray.direction);
-			Vector3[] v = m_Mesh.vertices;
-			int[] t = m_Mesh.triangles;
+			Vector3[] v = m_Mesh.m_Vertices;
+			int[] t = m_Mesh.m_Triangles;
 			bool found = false;
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{

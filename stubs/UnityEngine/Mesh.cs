@@ -19,12 +19,12 @@ namespace UnityEngine
 
 	public sealed class Mesh : Object
 	{
-		Vector3[] m_Vertices = new Vector3[0];
+		internal Vector3[] m_Vertices = new Vector3[0];
 		Vector3[] m_Normals = new Vector3[0];
 		Vector2[] m_Uv = new Vector2[0];
 		Vector2[] m_Uv2 = new Vector2[0];
 		Color32[] m_Colors = new Color32[0];
-		int[] m_Triangles = new int[0];
+		internal int[] m_Triangles = new int[0];
 		BoneWeight[] m_BoneWeights = new BoneWeight[0];
 		Matrix4x4[] m_Bindposes = new Matrix4x4[0];
 

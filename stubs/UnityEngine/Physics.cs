@@ -118,9 +118,16 @@ namespace UnityEngine
 			return c && c.enabled && c.gameObject.activeInHierarchy;
 		}
 
-		// Alternating nearest points: they meet when the shapes share a point, and stop closing in when apart.
+		// A sphere touches a shape whose nearest point to its centre lies within its radius. Other shapes:
+		// alternating nearest points, which meet when the shapes share a point and stop closing in when apart.
 		static bool Overlap(Collider a, Collider b, Vector3 start)
 		{
+			if (a is SphereCollider || b is SphereCollider)
+			{
+				Bounds sphere = (a as SphereCollider ?? b).bounds;
+				Vector3 centre = sphere.center;
+				return ((a is SphereCollider ? b : a).ClosestPoint(centre) - centre).sqrMagnitude <= sphere.extents.x * sphere.extents.x + 1e-6f;
+			}
 			Vector3 p = a.ClosestPoint(start);
 			float last = float.PositiveInfinity;
 			for (int i = 0; i < 32; i++)
