@@ -6,6 +6,11 @@ using System.Collections.Generic;
 using System.Reflection;
 using Pelnevia.Downhill;
 using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.Environment.Weather;
+using Pelnevia.Downhill.TerrainSystem.Data;
+using Pelnevia.Downhill.TerrainSystem.Runtime;
+using Pelnevia.Downhill.Tracks.Grounds;
+using Pelnevia.Framework.Graphics;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,7 +21,11 @@ public static class Scenes
 
 	public static void Register()
 	{
-		SceneManager.RegisterScene("Boot", () => new GameObject("GameBootstrap").AddComponent<GameBootstrap>());
+		SceneManager.RegisterScene("Boot", () =>
+		{
+			new GameObject("GameBootstrap").AddComponent<GameBootstrap>();
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("WorldReadout").AddComponent<WorldReadout>());
+		});
 		SceneManager.RegisterScene("MenuScene", BuildMenu);
 		foreach (Mountain mountain in GameConfig.ActiveConfig.includedMountains)
 			for (int i = 0; i < mountain.TrailCount; i++)
@@ -74,6 +83,102 @@ public static class Scenes
 			sections.Add(Checkpoint(route, i < spawnCount - 1 ? "Section" + i : "Finish", 5f + spacing * i, true));
 		route.sections = sections.ToArray();
 		routeObject.SetActive(true);
+		BuildEnvironment();
+	}
+
+	// The route's terrain, weather and sun: two columns of chunks along the track, grass banks 1 m above a dirt
+	// trail that one path carves down to 0.5 m above the ground slope (a cliff down past the drop on the right),
+	// a wind area, and a directional sun casting scrolling cloud shadows.
+	static void BuildEnvironment()
+	{
+		SceneTerrainData data = ScriptableObject.CreateInstance<SceneTerrainData>();
+		data.m_groundTypes = new List<Ground> { Ground("Grass", 0.9f, 0.2f, new Color(0.3f, 0.5f, 0.2f)), Ground("Dirt", 0.7f, 1f, new Color(0.5f, 0.35f, 0.2f)) };
+		data.m_chunks = new List<ChunkData>();
+		for (int x = 63; x <= 64; x++)
+			for (int z = 64; z < 64 + Mathf.CeilToInt(Length / 32f); z++)
+				data.m_chunks.Add(Chunk(x, z));
+		PathData path = ScriptableObject.CreateInstance<PathData>();
+		path.Initialize();
+		path.m_spline = new Spline(null);
+		Vector3 start = new Vector3(0f, Height(-10f) + 0.5f, -10f), end = new Vector3(0f, Height(Length + 10f) + 0.5f, Length + 10f);
+		path.m_spline.SetPoint(0, start, end - start, Space.Self);
+		path.m_spline.SetPoint(1, end, end - start, Space.Self);
+		PathPointParameter trail = new PathPointParameter { distanceL = 3f, distanceR = 3f, fadeDistanceL = 1.5f, fadeDistanceR = 1.5f, blendTerrain = 1f, blendGround = 1f, groundID = 1 };
+		path.m_parameter = new List<PathPointParameter> { trail, trail };
+		data.m_paths = new List<PathData> { path };
+		ScriptableObject.CreateInstance<SceneTerrainInstance>();
+		new GameObject("Terrain").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Terrain/Chunk"));
+
+		Set(new GameObject("Wind").AddComponent<WindArea>(), "Parameters", new WindParameter { windStrength = 2f, windDirection = 90f, windVariationAmplitude = 0.5f, windVariationFrequency = 1f });
+		GameObject sun = new GameObject("Sun");
+		sun.transform.rotation = Quaternion.Euler(50f, 30f, 0f);
+		sun.AddComponent<Light>().type = LightType.Directional;
+		CloudShadow clouds = sun.AddComponent<CloudShadow>();
+		Set(clouds, "m_cloudTexture", new Texture2D(64, 64, TextureFormat.RGBA32, false, false));
+		Set(clouds, "m_cloudSpeed", new Vector2(1.3f, 0.7f));
+	}
+
+	// What a player would see of the world, among the debug values that show prints: the terrain chunks built and
+	// shown, the ground under the bike's front wheel, its wheels' dust, the cloud shadow, the depth of field, the wind.
+	class WorldReadout : MonoBehaviour
+	{
+		void LateUpdate()
+		{
+			if (GameObject.Find("Terrain") is GameObject terrain && UnityEngine.Object.FindObjectOfType<SceneTerrainData>() is SceneTerrainData data)
+			{
+				string chunks = "";
+				foreach (Transform chunk in terrain.transform)
+					if (chunk.name.StartsWith("chunk_"))
+						chunks += " " + chunk.name.Substring(6) + (chunk.gameObject.activeSelf ? "" : "(hidden)");
+				DebuggingOutput.AddOutput("terrain", "Terrain: " + data.m_chunks.Count + " chunks, built:" + chunks);
+			}
+			if (UnityEngine.Object.FindObjectOfType<VehicleController>() is VehicleController bike)
+			{
+				RaycastHit hit = (RaycastHit)Field(bike, "frontHit").GetValue(bike);
+				string dust = "";
+				foreach (WheelParticleEmitter emitter in bike.GetComponentsInChildren<WheelParticleEmitter>())
+					dust += " " + emitter.transform.parent.name + " " + emitter.GetComponent<ParticleSystem>().emission.rateOverDistanceMultiplier.ToString("0.00");
+				DebuggingOutput.AddOutput("wheels", "Front wheel on " + (hit.collider ? hit.collider.name : "nothing") + " at " + hit.point.y.ToString("0.00") + ", dust rate:" + dust);
+			}
+			if (UnityEngine.Object.FindObjectOfType<CloudShadow>() is CloudShadow clouds)
+				DebuggingOutput.AddOutput("clouds", "Cloud shadow at " + clouds.transform.position.ToString("0.000"));
+			if (UnityEngine.Object.FindObjectOfType<UnityEngine.Rendering.PostProcessing.DepthOfField>() is UnityEngine.Rendering.PostProcessing.DepthOfField dof)
+				DebuggingOutput.AddOutput("dof", "Depth of field focus distance " + dof.focusDistance.value.ToString("0.00"));
+			if (UnityEngine.Object.FindObjectOfType<GlobalWind>())
+				DebuggingOutput.AddOutput("wind", "Wind " + GlobalWind.WindVector.ToString("0.00"));
+		}
+	}
+
+	static Ground Ground(string name, float grip, float particles, Color color)
+	{
+		Ground ground = ScriptableObject.CreateInstance<Ground>();
+		ground.name = name;
+		ground.Grip = grip;
+		ground.ParticleCount = particles;
+		ground.DustParticleCount = particles;
+		ground.ParticleWeight = 0.5f;
+		ground.ParticleSize = 0.5f;
+		ground.Color = color;
+		return ground;
+	}
+
+	// Heights one metre apart and ground weights eight to the metre, by world x and z.
+	static ChunkData Chunk(int column, int row)
+	{
+		ChunkData chunk = ScriptableObject.CreateInstance<ChunkData>();
+		chunk.Initialize(column + row * 128);
+		Vector2 min = new Vector2((column - 64) * 32f, (row - 64) * 32f);
+		for (int x = 0; x < 32; x++)
+			for (int z = 0; z < 32; z++)
+				chunk.SetHeight(x, z, Height(min.y + z) + (min.x + x > 5f ? -13f : 1.5f));
+		for (int x = 0; x < 256; x++)
+			for (int z = 0; z < 256 && Mathf.Abs(min.x + x / 8f) < 3.5f; z++)
+			{
+				byte[] weights = chunk.GetGroundData(x, z).groundWeights;
+				weights[0] = 0;
+				weights[1] = 255;
+			}
+		return chunk;
 	}
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, float angle, bool trigger)
