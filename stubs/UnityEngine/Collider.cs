@@ -220,10 +220,14 @@ namespace UnityEngine
 			Vector3 o = w.MultiplyPoint3x4(ray.origin), d = w.MultiplyVector(ray.direction);
 			Vector3[] v = m_Mesh.m_Vertices;
 			int[] t = m_Mesh.m_Triangles;
+			Vector3 lo = Vector3.Min(o, o + d * maxDistance), hi = Vector3.Max(o, o + d * maxDistance);
 			bool found = false;
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
-				Vector3 a = v[t[i]], e1 = v[t[i + 1]] - a, e2 = v[t[i + 2]] - a, p = Vector3.Cross(d, e2);
+				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+				if (Math.Max(a.x, Math.Max(b.x, c.x)) < lo.x || Math.Min(a.x, Math.Min(b.x, c.x)) > hi.x || Math.Max(a.z, Math.Max(b.z, c.z)) < lo.z || Math.Min(a.z, Math.Min(b.z, c.z)) > hi.z)
+					continue;
+				Vector3 e1 = b - a, e2 = c - a, p = Vector3.Cross(d, e2);
 				float det = Vector3.Dot(e1, p);
 				if (det <= 0f)
 					continue;
