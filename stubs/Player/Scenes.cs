@@ -132,6 +132,8 @@ public static class Scenes
 						chunks += " " + chunk.name.Substring(6) + (chunk.gameObject.activeSelf ? "" : "(hidden)");
 				DebuggingOutput.AddOutput("terrain", "Terrain: " + data.m_chunks.Count + " chunks, built:" + chunks);
 			}
+			else
+				DebuggingOutput.AddOutput("terrain", "Terrain: none");
 			if (UnityEngine.Object.FindObjectOfType<VehicleController>() is VehicleController bike)
 			{
 				RaycastHit hit = (RaycastHit)Field(bike, "frontHit").GetValue(bike);
