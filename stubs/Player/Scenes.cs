@@ -86,7 +86,7 @@ public static class Scenes
 		BuildEnvironment();
 	}
 
-	// The route's terrain, weather and sun: two columns of chunks along the track, grass banks 1 m above a dirt
+	// The route's terrain, weather and sun: two columns of chunks along the track, grass banks 0.5 m above a dirt
 	// trail that one path carves down to 0.5 m above the ground slope (a cliff down past the drop on the right),
 	// a wind area, and a directional sun casting scrolling cloud shadows.
 	static void BuildEnvironment()
@@ -103,7 +103,7 @@ public static class Scenes
 		Vector3 start = new Vector3(0f, Height(-10f) + 0.5f, -10f), end = new Vector3(0f, Height(Length + 10f) + 0.5f, Length + 10f);
 		path.m_spline.SetPoint(0, start, end - start, Space.Self);
 		path.m_spline.SetPoint(1, end, end - start, Space.Self);
-		PathPointParameter trail = new PathPointParameter { distanceL = 3f, distanceR = 3f, fadeDistanceL = 1.5f, fadeDistanceR = 1.5f, blendTerrain = 1f, blendGround = 1f, groundID = 1 };
+		PathPointParameter trail = new PathPointParameter { distanceL = 3f, distanceR = 3f, fadeDistanceL = 3f, fadeDistanceR = 3f, blendTerrain = 1f, blendGround = 1f, groundID = 1 };
 		path.m_parameter = new List<PathPointParameter> { trail, trail };
 		data.m_paths = new List<PathData> { path };
 		ScriptableObject.CreateInstance<SceneTerrainInstance>();
@@ -172,7 +172,7 @@ public static class Scenes
 		Vector2 min = new Vector2((column - 64) * 32f, (row - 64) * 32f);
 		for (int x = 0; x < 32; x++)
 			for (int z = 0; z < 32; z++)
-				chunk.SetHeight(x, z, Height(min.y + z) + (min.x + x > 5f ? -13f : 1.5f));
+				chunk.SetHeight(x, z, Height(min.y + z) + (min.x + x > 6f ? -13f : 1f));
 		for (int x = 0; x < 256; x++)
 			for (int z = 0; z < 256 && Mathf.Abs(min.x + x / 8f) < 3.5f; z++)
 			{
