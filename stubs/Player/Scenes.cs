@@ -1,5 +1,6 @@
 // Stand-in for the Unity scenes the game loads (scene files are not part of the project): the boot scene, the menu
-// backdrop and one plain route scene per trail of the game's mountain data, built from the project's own components.
+// backdrop and one plain route scene per trail of the game's mountain data, built from the project's own components;
+// and, in the boot scene, a readout of what a player would see of the world, among the debug values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +32,11 @@ public static class Scenes
 			for (int i = 0; i < mountain.TrailCount; i++)
 			{
 				Trail trail = mountain.GetTrail(i);
-				SceneManager.RegisterScene(trail.Name, () => BuildRoute(trail.Name, trail.Id));
+				SceneManager.RegisterScene(trail.Name, () =>
+				{
+					BuildRoute(trail.Name, trail.Id);
+					BuildEnvironment();
+				});
 			}
 	}
 
@@ -83,7 +88,6 @@ public static class Scenes
 			sections.Add(Checkpoint(route, i < spawnCount - 1 ? "Section" + i : "Finish", 5f + spacing * i, true));
 		route.sections = sections.ToArray();
 		routeObject.SetActive(true);
-		BuildEnvironment();
 	}
 
 	// The route's terrain, weather and sun: two columns of chunks along the track, grass banks 0.5 m above a dirt
