@@ -70,6 +70,14 @@ namespace Rewired
 			return Value(actionId, Time.frameCount) != 0f && Value(actionId, Time.frameCount - 1) == 0f;
 		}
 
+		public bool GetAnyButton()
+		{
+			foreach (int actionId in m_Actions.Keys)
+				if (GetButton(actionId))
+					return true;
+			return false;
+		}
+
 		public sealed class ControllerHelper
 		{
 			internal ControllerHelper()

@@ -30,6 +30,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 
+		public static bool anyKey { get { return s_Held.Count > 0; } }
 		public static bool GetKey(KeyCode key) { return s_Held.ContainsKey((int)key); }
 		public static bool GetKeyDown(KeyCode key) { return IsDown((int)key); }
 		public static bool GetMouseButton(int button) { return s_Held.ContainsKey(-1 - button); }

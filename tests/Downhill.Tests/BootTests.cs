@@ -14,13 +14,6 @@ namespace Downhill.Tests
 			return Object.FindObjectsOfType<T>().FirstOrDefault();
 		}
 
-		static void Click(string name)
-		{
-			Button button = Object.FindObjectsOfType<Button>().First(b => b.name == name);
-			button.OnPointerClick(new PointerEventData(EventSystem.current));
-			Engine.RunSeconds(1f);
-		}
-
 		[Fact]
 		public void TheBootSceneShowsTheSplashThenTheMainMenuWhoseButtonsLeadOn()
 		{

@@ -32,6 +32,14 @@ namespace Downhill.Tests
 			Engine.Frame();
 		}
 
+		// What a person does: click the button with that name, then a second passes.
+		protected static void Click(string name)
+		{
+			UnityEngine.UI.Button button = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == name);
+			button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+			Engine.RunSeconds(1f);
+		}
+
 		public virtual void Dispose()
 		{
 			Engine.Reset();

@@ -40,6 +40,7 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_state = SceneFlowState.Idle;
 		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
 		EventBus.AddListener(AppEvent.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
+		EventBus.AddListener(EventOnGame.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.OnResettingFromIdle));
 	}
 
 	private void SetPending() {
@@ -72,6 +73,15 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_confirmedQuit = true;
 		this.m_quitting = false;
 		Application.Quit();
+	}
+
+	// An idle reset starts over: the run (if any) is left, then the main menu shows.
+	private void OnResettingFromIdle() {
+		if(this.m_state == SceneFlowState.Complete) {
+			EventBus.Publish(CheatEventId.GameLeft);
+		}
+		this.ResetState();
+		BeginLoad();
 	}
 
 	private void ResetState() {

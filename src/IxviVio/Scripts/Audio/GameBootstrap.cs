@@ -64,6 +64,8 @@ public class GameBootstrap : MonoBehaviour
         gameObject.GetComponent<AnalyticsTracker>(true);
         if (GameConfig.ActiveConfig.idleTimeout)
 			gameObject.GetComponent<IdleTimeoutMonitor>(true);
+        if (GameConfig.ActiveConfig.idleTimeout)
+            gameObject.GetComponent<EventLog>(true);
 
         EventBus.Publish(AppEvent.Ready);
         HandleScenes();

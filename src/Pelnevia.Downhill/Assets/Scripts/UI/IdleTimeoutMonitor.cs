@@ -134,7 +134,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 	{
 		CheckInput();
 
-		if (InputManager.FirstInput.IsReady)
+		if (InputManager.FirstInput.HasAnyInput)
 		{
 			OnOpenMenu();
 		}

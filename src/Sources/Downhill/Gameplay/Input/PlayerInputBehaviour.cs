@@ -29,6 +29,9 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>True if active, false otherwise.</summary>
     public abstract bool IsReady { get; }
 
+    /// <summary>True while the player presses any button or key.</summary>
+    public bool HasAnyInput { get { return Rewired.ReInput.players.GetPlayer(0).GetAnyButton() || UnityEngine.Input.anyKey; } }
+
     /// <summary>An appropriate OnDestroy for this class</summary>
     public abstract void OnDestroy();
 

@@ -1,0 +1,32 @@
+using System.Linq;
+using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	// The kiosk and demo builds: their settings switched on the loaded build settings, as a build would have them.
+	public class KioskTests : EngineTest
+	{
+		[Fact]
+		public void AfterTheIdleTimeWithNoInputTheGameMenuGoesBackToTheMainMenu()
+		{
+			GameConfig.ActiveConfig.idleTimeout = true;
+			// The feedback form's boot-time MenuClosed pauses the monitor for good (issue 9): this build has no form.
+			GameConfig.ActiveConfig.feedbackUI = false;
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Play");
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, true);
+			Engine.Frame();
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, false);
+
+			Engine.RunSeconds(55f);
+			Assert.NotNull(Object.FindObjectOfType<GameMenuScreen>());
+			Engine.RunSeconds(10f);
+			Assert.Null(Object.FindObjectOfType<GameMenuScreen>());
+			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+		}
+	}
+}
