@@ -28,5 +28,15 @@ namespace Downhill.Tests
 			Assert.Null(Object.FindObjectOfType<GameMenuScreen>());
 			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
 		}
+
+		[Fact]
+		public void EnteringTheMainMenuIsRecordedForAnalyticsWithItsParametersAndPriority()
+		{
+			BootGame();
+			Engine.RunSeconds(5f);
+
+			string[] events = System.IO.File.ReadAllLines(System.IO.Path.Combine(DataPath, "analytics.txt"));
+			Assert.Contains(events, e => e.StartsWith("EnterMainMenu 0 WorldName= CurrentGameModeName= Priority="));
+		}
 	}
 }

@@ -20,23 +20,32 @@ public abstract class TrackingBinding : AnalyticsCollection
     public abstract void SendEvent(EventNames eventName, Vector3 position, float time, float value, EventPriority priority);
 }
 
-/// <summary>The GameAnalytics binding. The GameAnalytics SDK is not part of this build, so an event ends here: it takes the parameters set for it and is not sent anywhere.</summary>
+/// <summary>The GameAnalytics binding: an event goes to the GameAnalytics SDK as a design event, with the parameters set for it and its priority as fields.</summary>
 public class BigStateStore : TrackingBinding
 {
-    private readonly Dictionary<ParameterNames, object> m_parameters = new Dictionary<ParameterNames, object>();
+    private readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
 
     public override void SetParameter(ParameterNames parameterName, object value)
     {
-        m_parameters[parameterName] = value;
+        m_parameters[parameterName.ToString()] = value;
     }
 
     public override void SendEvent(EventNames eventName, EventPriority priority)
     {
-        m_parameters.Clear();
+        SendEvent(eventName, 0f, priority);
     }
 
     public override void SendEvent(EventNames eventName, Vector3 position, float time, float value, EventPriority priority)
     {
+        m_parameters["Position"] = position;
+        m_parameters["Time"] = time;
+        SendEvent(eventName, value, priority);
+    }
+
+    private void SendEvent(EventNames eventName, float value, EventPriority priority)
+    {
+        m_parameters["Priority"] = (int)priority;
+        GameAnalyticsSDK.GameAnalytics.NewDesignEvent(eventName.ToString(), value, m_parameters);
         m_parameters.Clear();
     }
 }

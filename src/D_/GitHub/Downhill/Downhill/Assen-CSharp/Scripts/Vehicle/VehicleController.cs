@@ -437,11 +437,20 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public string Label
+	public string SessionLabel
 	{
 		get
 		{
 			return this.input.DeviceName;
+		}
+	}
+
+	// The checkpoint of the section being ridden, as the analytics report it.
+	public string Label
+	{
+		get
+		{
+			return RunController.CurrentRace.GetCurrentSection().name;
 		}
 	}
 
