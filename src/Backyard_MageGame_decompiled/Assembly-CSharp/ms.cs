@@ -325,6 +325,9 @@ public class OverlayManager : Singleton<OverlayManager>
 		EventBus.AddListener(AppEvent.Ready, OnGameReady);
 		EventBus.AddListener(GameEvent.LoadingStarted, OnLoadingStarted);
 		EventBus.AddListener(GameEvent.LoadingFinished, OnLoadingFinished);
+		EventBus.AddListener(CheatEventId.GameEntered, OnGameEntered);
+		EventBus.AddListener(GameEvent.RunReady, OnRunReady);
+		EventBus.AddListener(CheatEventId.GameLeft, OnGameLeft);
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
 	}
 
@@ -338,6 +341,28 @@ public class OverlayManager : Singleton<OverlayManager>
 		{
 			Scheduler.DelayedCall(ShowUpdateNotifier, 5f);
 		}
+	}
+
+	// The one-minute demo's overlay is made as play is entered (its timer then hears the route load), open while riding.
+	private void OnGameEntered()
+	{
+		if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.oneMinuteDemo)
+		{
+			GetOrCreateOverlay(Overlays.Types.OneMinuteDemo);
+		}
+	}
+
+	private void OnRunReady()
+	{
+		if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.oneMinuteDemo)
+		{
+			SetOverlayVisible(Overlays.Types.OneMinuteDemo, true);
+		}
+	}
+
+	private void OnGameLeft()
+	{
+		SetOverlayVisible(Overlays.Types.OneMinuteDemo, false);
 	}
 
 	private void OnLoadingStarted()

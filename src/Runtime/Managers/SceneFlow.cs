@@ -40,7 +40,8 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_state = SceneFlowState.Idle;
 		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
 		EventBus.AddListener(AppEvent.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
-		EventBus.AddListener(EventOnGame.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.OnResettingFromIdle));
+		EventBus.AddListener(EventOnGame.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.ReturnToStart));
+		EventBus.AddListener(GameEvent.GAMEPLAY_ENDED, new UnityEngine.Events.UnityAction(this.ReturnToStart));
 	}
 
 	private void SetPending() {
@@ -75,8 +76,8 @@ public class SceneFlow : Singleton<SceneFlow>
 		Application.Quit();
 	}
 
-	// An idle reset starts over: the run (if any) is left, then the main menu shows.
-	private void OnResettingFromIdle() {
+	// An idle reset or the demo's end starts over: the run (if any) is left, then the main menu shows.
+	private void ReturnToStart() {
 		if(this.m_state == SceneFlowState.Complete) {
 			EventBus.Publish(CheatEventId.GameLeft);
 		}

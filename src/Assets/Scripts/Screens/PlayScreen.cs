@@ -432,6 +432,11 @@ namespace Pelnevia.Downhill.UI.Screens
                 {
                     RefreshWarning();
                 }
+                if (GameConfig.ActiveConfig.oneMinuteDemo)
+                {
+                    m_endDemoTimerText.enabled = true;
+                    m_endDemoTimerText.text = TextFormatter2.FormatTime(DemoTimer.GetRemainingTime(), false);
+                }
                 if (!m_finished)
                 {
                     float newDemoTime = RefreshOverallTime();

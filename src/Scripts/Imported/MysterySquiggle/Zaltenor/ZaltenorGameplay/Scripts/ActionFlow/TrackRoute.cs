@@ -141,7 +141,8 @@ public class TrackRoute : MonoBehaviour
         this.gameObject.SetActive( true );
 
         IsFinished = false;
-        NumberOfAttemps++;
+        // A Begin while the route runs is one more attempt (a restart); the route's first attempt counts 0.
+        NumberOfAttemps = m_isLevelActive ? NumberOfAttemps + 1 : 0;
 
         m_sectionNumber = 0;
         m_nextSectionIndex = 1;
