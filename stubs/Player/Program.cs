@@ -126,6 +126,8 @@ static class Program
 		Console.WriteLine("selected: " + (selected != null ? selected.name : "none"));
 		foreach (var entry in DebuggingOutput.Entries)
 			Console.WriteLine(entry.Key + ": " + entry.Value);
+		foreach (string drawn in GUILayout.Drawn)
+			Console.WriteLine("gui: " + drawn);
 	}
 
 	static void Print(Transform t, int depth)

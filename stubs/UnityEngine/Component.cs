@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (Unity is not on these machines):
-// the lifecycle messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable,
+// the lifecycle messages (Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDisable,
 // OnDestroy) found by name as Unity does, coroutines and Invoke.
 using System;
 using System.Collections;
@@ -117,7 +117,7 @@ namespace UnityEngine
 		// The messages a script type answers, found once per type.
 		internal sealed class Messages
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
+			public MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit, OnTriggerEnter, OnTriggerExit;
 			static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
 			public static Messages Of(Type type)

@@ -1,6 +1,6 @@
 // The stand-in's frame loop (the part of the Unity player that runs scripts; Unity is not on these
 // machines). One frame: Start for new scripts, FixedUpdate steps of 0.02 s, Update, coroutines,
-// Invoke, LateUpdate, end-of-frame coroutines, then Destroy. Time advances 1/60 s a frame, scaled
+// Invoke, LateUpdate, OnGUI, end-of-frame coroutines, then Destroy. Time advances 1/60 s a frame, scaled
 // by Time.timeScale, so every run is repeatable. The player program and the tests drive it.
 using System;
 using System.Collections;
@@ -85,6 +85,8 @@ namespace UnityEngine
 			Resume(Coroutine.Phase.Update);
 			RunInvokes();
 			Call(b => b.messages.LateUpdate);
+			GUILayout.BeginFrame();
+			Call(b => b.messages.OnGUI);
 			Resume(Coroutine.Phase.EndOfFrame);
 			SceneManagement.SceneManager.Progress();
 			FlushDestroy();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Gizmos, GL, Graphics and GUILayout (Unity is not on these machines): drawing calls that do nothing (the Gizmos colour and matrix are kept; GUILayout buttons are never clicked).
+// Stand-in for UnityEngine.Gizmos, GL, Graphics and GUILayout (Unity is not on these machines): drawing calls that do nothing (the Gizmos colour and matrix are kept; GUILayout keeps what this frame's OnGUI drew, its buttons are never clicked).
 namespace UnityEngine
 {
 	public static class Gizmos
@@ -31,9 +31,16 @@ namespace UnityEngine
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
 	}
 
+	// What the OnGUI calls of this frame drew, in order: labels as text, buttons as (text); no button is clicked.
 	public static class GUILayout
 	{
-		public static bool Button(string text) { return false; }
-		public static void Label(string text) { }
+		static readonly System.Collections.Generic.List<string> s_Drawn = new System.Collections.Generic.List<string>();
+
+		public static System.Collections.Generic.IList<string> Drawn { get { return s_Drawn; } }
+
+		internal static void BeginFrame() { s_Drawn.Clear(); }
+
+		public static bool Button(string text) { s_Drawn.Add("(" + text + ")"); return false; }
+		public static void Label(string text) { s_Drawn.Add(text); }
 	}
 }

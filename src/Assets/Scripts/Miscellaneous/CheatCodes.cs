@@ -29,6 +29,13 @@ public class DebugCheatController : MonoBehaviour {
         EventBus.RemoveListener( GameEvent.CheatAdvanceUp, _onCheatAdvanceUpTiggered );
     }
 
+    // The debug overlay action shows or hides the frame-rate overlay, where the build has one.
+    void Update() {
+        FrameRateOverlay overlay = GetComponent<FrameRateOverlay>();
+        if( overlay != null && Rewired.ReInput.players.GetPlayer( 0 ).GetButtonDown( RewiredConsts.Action.DEBUG_OVERLAY_TOGGLE ) )
+            overlay.enabled = !overlay.enabled;
+    }
+
     public void ScheduleRestart() {
         if( m_sceneReloadAction == null )
             m_sceneReloadAction = _sceneReloadCheatsInternal;

@@ -61,6 +61,8 @@ public class GameBootstrap : MonoBehaviour
         GeoChunkManager.SetCullingSettings(GameConfig.ActiveConfig.cullingSettings);
 
         gameObject.GetComponent<DebugCheatController>(true);
+        if (GameConfig.ActiveConfig.cheatsEnabled)
+            gameObject.GetComponent<FrameRateOverlay>(true);
         gameObject.GetComponent<AnalyticsTracker>(true);
         if (GameConfig.ActiveConfig.idleTimeout)
 			gameObject.GetComponent<IdleTimeoutMonitor>(true);

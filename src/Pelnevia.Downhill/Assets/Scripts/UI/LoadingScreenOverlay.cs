@@ -16,10 +16,12 @@ public class LoadingScreenOverlay : MonoBehaviour, IActionGate
 	public void Open()
 	{
 		gameObject.SetActive(true);
+		EventBus.Publish(CheatEventId.LoadingScreenOverlayShow);
 	}
 
 	public void Close()
 	{
 		gameObject.SetActive(false);
+		EventBus.Publish(CheatEventId.LoadingScreenOverlayHide);
 	}
 }
