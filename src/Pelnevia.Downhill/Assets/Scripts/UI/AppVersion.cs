@@ -31,15 +31,15 @@ public class AppVersion : MonoBehaviour
 		return Major + "." + Minor + "." + Patch;
 	}
 
-	// This platform has no coupon mail service, so no coupon is ever sent.
+	// The coupon mail service answers whether it is connected and whether the coupon was mailed.
 	public static PlatformStatus GetMailStatus()
 	{
-		return PlatformStatus.UNAVAILABLE;
+		return MailService.CouponMail.IsConnected ? PlatformStatus.READY : PlatformStatus.UNAVAILABLE;
 	}
 
 	public static bool HasCouponCodeBeenSent()
 	{
-		return GetMailStatus() == PlatformStatus.READY;
+		return MailService.CouponMail.IsCouponSent;
 	}
 
 	public static string GetCouponMailURL()
