@@ -11,6 +11,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 
 static class Program
 {
@@ -19,7 +20,9 @@ static class Program
 	static void Main()
 	{
 		string url = Environment.GetEnvironmentVariable("DOWNHILL_SERVICES_URL");
-		WebApplication app = WebApplication.Create();
+		WebApplicationBuilder builder = WebApplication.CreateBuilder();
+		builder.Logging.SetMinimumLevel(LogLevel.Warning);
+		WebApplication app = builder.Build();
 		app.Urls.Add(string.IsNullOrEmpty(url) ? "http://127.0.0.1:8787" : url.TrimEnd('/'));
 		app.MapGet("/feedbackAPI/report.php", context => context.Response.WriteAsync("feedback server ready"));
 		app.MapPost("/feedbackAPI/report.php", StoreReport);
