@@ -40,7 +40,7 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_state = SceneFlowState.Idle;
 		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
 		EventBus.AddListener(AppEvent.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
-		EventBus.AddListener(EventOnGame.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.ReturnToStart));
+		EventBus.AddListener(PauseMenuEvent.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.ReturnToStart));
 		EventBus.AddListener(GameEvent.GAMEPLAY_ENDED, new UnityEngine.Events.UnityAction(this.ReturnToStart));
 	}
 
@@ -97,9 +97,6 @@ public class SceneFlow : Singleton<SceneFlow>
 	{
 		Idle = 0,
 		Pending = 10,
-		Complete = 100,
-		MainMenu = Pending,
-		Playing = Complete,
-		E_ScreenEndRun = Complete
+		Complete = 100
 	}
 }

@@ -417,7 +417,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnRestartPanel()
         {
-            EventBus.Publish(PauseMenuEvent.Restart);
+            EventBus.Publish(GameEvent.REQUEST_RESTART);
         }
 
         private IEnumerator UpdateEverySecond()
@@ -565,7 +565,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private bool IsApplicable(ProgressionEntry a)
         {
-            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.SeatCount;
+            return !a.Requirements.HasSecondaryIndex || a.Requirements.secondaryIndex == PlayerManager.FirstPlayer.ActiveSlot;
         }
 
         private void SetupGameModeUI()

@@ -37,23 +37,23 @@ public enum GameEvent {
 	EndSceneLoad = LevelLoaded,
 	LoadingFinished = LevelLoaded,
 	SCENE_STARTED = LevelLoaded,
-	GAME_RESTARTED = LevelLoaded,
 	TrackLoaded = LevelLoaded,
 	TRICK_VOLUME_UPDATED = LevelLoaded,
 	RunReady,
-	GAME_STARTED = RunReady,
+	GAME_RESTARTED = RunReady,
+	RESET_COUNTER = RunReady,
 	LevelStarted = RunReady,
-	RIDER_SPAWNED = RunReady,
 	PlayerReady = RunReady,
 	InputReady,
 	RunStarted = InputReady,
+	RIDER_SPAWNED = InputReady,
 	InGameUIInitialize,
 	SectionChanged,
 	TrailCompleted = SectionChanged,
+	GAME_STARTED = SectionChanged,
 	RouteFinished,
-	SectionEnded = RouteFinished,
+	GAME_FINISHED = RouteFinished,
 	SectionFinished,
-	GAME_FINISHED = SectionFinished,
 	RunStopped,
 	LevelCompleted = RunStopped,
 	ResultsShown,
@@ -62,6 +62,7 @@ public enum GameEvent {
 	GameResumed = Resumed,
 	PlayerCrashed,
 	RIDER_CRASHED = PlayerCrashed,
+	SectionEnded = PlayerCrashed,
 	CheckpointTriggered,
 	InputDeviceChanged,
 	ControllerChanged = InputDeviceChanged,
@@ -92,8 +93,7 @@ public enum GameEvent {
 	BIKER_START_FREEFALL,
 	GROUND_IMPACT,
 	CONTROL_CHANGED,
-	RESET_COUNTER,
-	STATE_ENTERED_BIKE_SCRUB,
+	STATE_ENTERED_BIKE_SCRUB = CONTROL_CHANGED + 2,
 	PauseStateChanged,
 	FocusChanged,
 	GameplayModeStart,
@@ -108,6 +108,7 @@ public enum GameEvent {
 	ReloadLevelInstance,
 	RiderReset,
 	SectionContinue,
+	REQUEST_RESTART = SectionContinue,
 	OnVisualsLoaded,
 	TimeOfDayNext,
 	TimeOfDayDown,
@@ -141,11 +142,13 @@ public enum CheatEventId {
 }
 
 public enum PauseMenuEvent {
+	Nothing = 0,
 	Open,
 	Resume,
 	Restart,
 	NextSection,
-	ShowResults
+	ShowResults,
+	ResettingFromIdle
 }
 
 public enum FeedbackEvent {
@@ -181,11 +184,6 @@ public enum UiEvent {
 
 public enum BroadcastEvents {
 	UIController_PreviousScreenClosed
-}
-
-public enum EventOnGame {
-	Nothing = 0,
-	ResettingFromIdle
 }
 
 public static class GameEventType {

@@ -102,9 +102,7 @@ public class FishController : SteeredAnimal
                 Vector3 lookForwardsDirection = transform.forward;
                 lookForwardsDirection.y = 0f;
                 transform.SetPositionAndRotation(HomePosition, Quaternion.LookRotation(lookForwardsDirection, Vector3.up));
-                CurrentPosition = HomePosition;
                 ChangeState(FishState.Resting);
-                return;
             }
         }
 
@@ -160,15 +158,14 @@ public class FishController : SteeredAnimal
 
     public override void HandleProximity(Alignment spawnPoint, bool spawnFinished)
     {
-        if (spawnPoint == Alignment.Air)
+        if (spawnPoint == Alignment.IdleNode)
         {
             if (m_state == FishState.Roaming)
             {
-                m_interpolatedFlyModeProgress = 0f;
                 ChangeState(FishState.Returning);
             }
         }
-        else if (spawnPoint == Alignment.Ground)
+        else if (spawnPoint == Alignment.Unknown)
         {
             if (m_state != FishState.Roaming)
             {

@@ -159,8 +159,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         this.m_unlockedModeID = 0;
         onComplete.Invoke();
 
-        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Title);
-        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Navigation);
+        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Left);
+        this.m_imageTextFader.FadeIn(ImageTextFader.Region.Middle);
 
         int gameModeIndex = 0;
         int gameModeCount = GameConfig.ActiveConfig.enabledGameModes.Length;
@@ -373,7 +373,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         //Remove the reward state of the selected mode
 
         string routeId = TrackSelector.GetRouteInfo(this.m_currentTrail).Name;
-        ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.GameMode, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
+        ProgressionManager.RewardSettings.RemoveReward(GameSettings.RewardStateSettings.RewardKind.TrailUnlock, TrackSelector.GetSavedValue(routeId, GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay));
     }
 
     // Leaving the page with a locked route or mode shown selects the last unlocked one again, as the rider page does with outfits.
@@ -392,12 +392,12 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
     {
         if (state)
         {
-            m_imageTextFader.FadeIn(ImageTextFader.Region.Select);
+            m_imageTextFader.FadeIn(ImageTextFader.Region.Right);
             m_selectButton.SetInputEnabled(true);
         }
         else
         {
-            m_imageTextFader.FadeOut(ImageTextFader.Region.Select);
+            m_imageTextFader.FadeOut(ImageTextFader.Region.Right);
             m_selectButton.SetInputEnabled(false);
         }
     }
