@@ -38,5 +38,24 @@ namespace Downhill.Tests
 			string[] events = System.IO.File.ReadAllLines(System.IO.Path.Combine(DataPath, "analytics.txt"));
 			Assert.Contains(events, e => e.StartsWith("EnterMainMenu 0 WorldName= CurrentGameModeName= Priority="));
 		}
+
+		[Fact]
+		public void ADemoRunEndsSixtySecondsAfterItBeganThoughRestarted()
+		{
+			GameConfig.ActiveConfig.oneMinuteDemo = true;
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
+				Click(button);
+			Engine.RunSeconds(20f);
+			Click("Restart");
+
+			Engine.RunSeconds(35f);
+			Assert.NotNull(Object.FindObjectOfType<PlayScreen>());
+			Engine.RunSeconds(5f);
+			Assert.Null(Object.FindObjectOfType<PlayScreen>());
+			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+		}
 	}
 }
