@@ -13,8 +13,6 @@ namespace Downhill.Tests
 		public void AfterTheIdleTimeWithNoInputTheGameMenuGoesBackToTheMainMenu()
 		{
 			GameConfig.ActiveConfig.idleTimeout = true;
-			// The feedback form's boot-time MenuClosed pauses the monitor for good (issue 9): this build has no form.
-			GameConfig.ActiveConfig.feedbackUI = false;
 			BootGame();
 			Engine.RunSeconds(5f);
 			Click("Play");
