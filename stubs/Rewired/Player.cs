@@ -142,6 +142,18 @@ namespace Rewired
 			return GetButtonDown(Id(actionName));
 		}
 
+		public bool GetAnyButton()
+		{
+			foreach (int actionId in m_Direct.Keys)
+				if (GetButton(actionId))
+					return true;
+			foreach (ControllerMap map in Maps)
+				foreach (ActionElementMap binding in map.actionElementMaps)
+					if (GetButton(binding.actionId))
+						return true;
+			return false;
+		}
+
 		public sealed class ControllerHelper
 		{
 			internal ControllerHelper(Player player)

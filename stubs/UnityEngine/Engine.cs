@@ -1,6 +1,6 @@
 // The stand-in's frame loop (the part of the Unity player that runs scripts; Unity is not on these
 // machines). One frame: Start for new scripts, FixedUpdate steps of 0.02 s, Update, coroutines,
-// Invoke, LateUpdate, OnPostRender to the scripts on each enabled camera, end-of-frame coroutines,
+// Invoke, LateUpdate, OnPostRender to the scripts on each enabled camera, OnGUI, end-of-frame coroutines,
 // then Destroy. Time advances 1/60 s a frame, scaled by Time.timeScale, so every run is repeatable.
 // The player program and the tests drive it.
 using System;
@@ -87,6 +87,8 @@ namespace UnityEngine
 			RunInvokes();
 			Call(b => b.messages.LateUpdate);
 			Call(b => b.messages.OnPostRender != null && b.GetComponent<Camera>() is Camera camera && camera.isActiveAndEnabled ? b.messages.OnPostRender : null);
+			GUILayout.BeginFrame();
+			Call(b => b.messages.OnGUI);
 			Resume(Coroutine.Phase.EndOfFrame);
 			SceneManagement.SceneManager.Progress();
 			FlushDestroy();

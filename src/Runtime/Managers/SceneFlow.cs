@@ -40,6 +40,8 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_state = SceneFlowState.Idle;
 		EventBus.AddListener(GameEvent.Boot, new UnityEngine.Events.UnityAction(this.ResetState));
 		EventBus.AddListener(AppEvent.QuitRequested, new UnityEngine.Events.UnityAction(this.OnQuitRequested));
+		EventBus.AddListener(PauseMenuEvent.ResettingFromIdle, new UnityEngine.Events.UnityAction(this.ReturnToStart));
+		EventBus.AddListener(GameEvent.GAMEPLAY_ENDED, new UnityEngine.Events.UnityAction(this.ReturnToStart));
 	}
 
 	private void SetPending() {
@@ -72,6 +74,15 @@ public class SceneFlow : Singleton<SceneFlow>
 		this.m_confirmedQuit = true;
 		this.m_quitting = false;
 		Application.Quit();
+	}
+
+	// An idle reset or the demo's end starts over: the run (if any) is left, then the main menu shows.
+	private void ReturnToStart() {
+		if(this.m_state == SceneFlowState.Complete) {
+			EventBus.Publish(CheatEventId.GameLeft);
+		}
+		this.ResetState();
+		BeginLoad();
 	}
 
 	private void ResetState() {

@@ -61,9 +61,13 @@ public class GameBootstrap : MonoBehaviour
         GeoChunkManager.SetCullingSettings(GameConfig.ActiveConfig.cullingSettings);
 
         gameObject.GetComponent<DebugCheatController>(true);
+        if (GameConfig.ActiveConfig.cheatsEnabled)
+            gameObject.GetComponent<FrameRateOverlay>(true);
         gameObject.GetComponent<AnalyticsTracker>(true);
         if (GameConfig.ActiveConfig.idleTimeout)
 			gameObject.GetComponent<IdleTimeoutMonitor>(true);
+        if (GameConfig.ActiveConfig.idleTimeout)
+            gameObject.GetComponent<EventLog>(true);
 
         EventBus.Publish(AppEvent.Ready);
         HandleScenes();

@@ -1,0 +1,59 @@
+using System.Linq;
+using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	// The kiosk and demo builds: their settings switched on the loaded build settings, as a build would have them.
+	public class KioskTests : EngineTest
+	{
+		[Fact]
+		public void AfterTheIdleTimeWithNoInputTheGameMenuGoesBackToTheMainMenu()
+		{
+			GameConfig.ActiveConfig.idleTimeout = true;
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Play");
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, true);
+			Engine.Frame();
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, false);
+
+			Engine.RunSeconds(55f);
+			Assert.NotNull(Object.FindObjectOfType<GameMenuScreen>());
+			Engine.RunSeconds(10f);
+			Assert.Null(Object.FindObjectOfType<GameMenuScreen>());
+			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+		}
+
+		[Fact]
+		public void EnteringTheMainMenuIsRecordedForAnalyticsWithItsParametersAndPriority()
+		{
+			BootGame();
+			Engine.RunSeconds(5f);
+
+			string[] events = System.IO.File.ReadAllLines(System.IO.Path.Combine(DataPath, "analytics.txt"));
+			Assert.Contains(events, e => e.StartsWith("EnterMainMenu 0 WorldName= CurrentGameModeName= Priority="));
+		}
+
+		[Fact]
+		public void ADemoRunEndsSixtySecondsAfterItBeganThoughRestarted()
+		{
+			GameConfig.ActiveConfig.oneMinuteDemo = true;
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
+				Click(button);
+			Engine.RunSeconds(20f);
+			Click("Restart");
+
+			Engine.RunSeconds(35f);
+			Assert.NotNull(Object.FindObjectOfType<PlayScreen>());
+			Engine.RunSeconds(5f);
+			Assert.Null(Object.FindObjectOfType<PlayScreen>());
+			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+		}
+	}
+}
