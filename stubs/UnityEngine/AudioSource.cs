@@ -6,8 +6,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		// A blank placeholder clip has no samples.
-		public float length { get { return 0f; } }
+		// A blank placeholder clip: silent, one second long.
+		public float length { get { return 1f; } }
 	}
 
 	public class AudioSource : Behaviour

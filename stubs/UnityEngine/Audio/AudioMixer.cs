@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Audio.AudioMixer, AudioMixerSnapshot and AudioMixerGroup (Unity is not on these machines): the mixer keeps the exposed floats set on it; nothing is mixed.
+// Stand-in for UnityEngine.Audio.AudioMixer, AudioMixerSnapshot and AudioMixerGroup (Unity is not on these machines): the mixer keeps the exposed floats set on it and the snapshot it went to last; nothing is mixed.
 using System.Collections.Generic;
 
 namespace UnityEngine.Audio
@@ -18,9 +18,16 @@ namespace UnityEngine.Audio
 			return m_Floats.TryGetValue(name, out value);
 		}
 
-		// Snapshots carry no parameter values here, so a transition changes nothing that can be read back.
+		// Stand-in only: the snapshot of the last transition (the one with the largest weight).
+		public AudioMixerSnapshot snapshot { get; private set; }
+
 		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
 		{
+			int best = 0;
+			for (int i = 1; i < snapshots.Length; i++)
+				if (weights[i] > weights[best])
+					best = i;
+			snapshot = snapshots[best];
 		}
 	}
 

@@ -62,8 +62,6 @@ public partial class BikerAudio : MonoBehaviour
     {
         EventBus.RemoveListener(GameEvent.BIKER_START_RUNNING, BeginRide);
         EventBus.RemoveListener(CheatEventId.BIKER_END_RUNNING, EndRide);
-        EventBus.RemoveListener(GameEvent.GROUND_IMPACT, GroundImpactHandler);
-        EventBus.RemoveListener(GameEvent.BIKER_START_FREEFALL, FreefallHandler);
     }
 
     public void BeginRide()

@@ -24,6 +24,7 @@ public class ImpactReporter
     {
         if (velocityAdd > 0.15f && velocityMax > 0.05f)
         {
+            EventBus.Publish(GameEvent.GROUND_IMPACT);
             ScreenManager.GamePanel.ShowImpact(velocityAdd, velocityMax);
             m_receiver.SetVibration(m_maxInstances, velocityAdd, Mathf.Max(0.1f, velocityMax));
         }

@@ -1146,6 +1146,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 			this.fallStartHeight = this.position.y;
 			this.fallStartPosition = PlanarVector.From(this.position);
 			this.isFalling = true;
+			EventBus.Publish(GameEvent.BIKER_START_FREEFALL);
 		}
 		if (this.fallDeadline < Scheduler.GetTime())
 		{
