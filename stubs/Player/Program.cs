@@ -209,6 +209,13 @@ static class Program
 		Console.WriteLine("selected: " + (selected != null ? Label(selected.transform) : "none"));
 		foreach (var entry in DebuggingOutput.Entries)
 			Console.WriteLine(entry.Key + ": " + entry.Value);
+		// What a user hears: the mixers and each playing source.
+		Pelnevia.Framework.Audio.MixerGroups mixers = Resources.Load<Pelnevia.Framework.Audio.MixerGroups>(ConfigPaths.AudioMixerGroupsPath);
+		mixers.Master.GetFloat("VolSFX", out float sfx);
+		Console.WriteLine("mixer: " + (mixers.SFX.snapshot != null ? mixers.SFX.snapshot.name : "no snapshot") + ", VolSFX " + sfx.ToString("0.#", CultureInfo.InvariantCulture) + " dB");
+		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (source.isPlaying)
+				Console.WriteLine("audio: " + Label(source.transform) + " plays " + source.clip.name + " at volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
 	}
 
 	static void Print(Transform t, int depth)
