@@ -60,7 +60,7 @@ public static class Scenes
 		float angle = Mathf.Atan(Slope) * Mathf.Rad2Deg;
 		Box("Ground", new Vector3(0f, Height(Length / 2f) - 0.5f, Length / 2f), new Vector3(8f, 1f, Length * 1.1f), angle, false);
 		Box("Drop", new Vector3(14f, Height(Length / 2f) - 12.5f, Length / 2f), new Vector3(12f, 1f, Length * 1.1f), angle, false);
-		Box("KillZone", new Vector3(-14f, Height(Length / 2f), Length / 2f), new Vector3(12f, 20f, Length * 1.1f), angle, true).AddComponent<KillZone>();
+		Box("KillZone", new Vector3(-9f, Height(Length / 2f), Length / 2f), new Vector3(12f, 20f, Length * 1.1f), angle, true).AddComponent<KillZone>();
 
 		GameObject routeObject = new GameObject(name);
 		routeObject.SetActive(false);
@@ -74,6 +74,13 @@ public static class Scenes
 			sections.Add(Checkpoint(route, i < spawnCount - 1 ? "Section" + i : "Finish", 5f + spacing * i, true));
 		route.sections = sections.ToArray();
 		routeObject.SetActive(true);
+		Obstacle(new Vector3(1.5f, 0f, 55f), angle);
+	}
+
+	// A rock beside the riding line (a solid GroundedDeathTrigger, part of the ground): steered into, it crashes the bike.
+	static void Obstacle(Vector3 at, float angle)
+	{
+		Box("Rock", new Vector3(at.x, Height(at.z) + 0.4f, at.z), new Vector3(1.5f, 0.8f, 4f), angle, false).AddComponent<GroundedDeathTrigger>();
 	}
 
 	static GameObject Box(string name, Vector3 position, Vector3 size, float angle, bool trigger)

@@ -38,24 +38,24 @@ public enum GameEvent {
 	EndSceneLoad = LevelLoaded,
 	LoadingFinished = LevelLoaded,
 	SCENE_STARTED = LevelLoaded,
-	GAME_RESTARTED = LevelLoaded,
 	TrackLoaded = LevelLoaded,
 	SfxEnabled = LevelLoaded,
 	RunReady,
-	GAME_STARTED = RunReady,
+	GAME_RESTARTED = RunReady,
+	RESET_COUNTER = RunReady,
 	LevelStarted = RunReady,
-	RIDER_SPAWNED = RunReady,
 	PlayerReady = RunReady,
 	InputReady,
 	RunStarted = InputReady,
+	RIDER_SPAWNED = InputReady,
 	BIKER_START_RUNNING = InputReady,
 	InGameUIInitialize,
 	SectionChanged,
 	TrailCompleted = SectionChanged,
+	GAME_STARTED = SectionChanged,
 	RouteFinished,
-	SectionEnded = RouteFinished,
+	GAME_FINISHED = RouteFinished,
 	SectionFinished,
-	GAME_FINISHED = SectionFinished,
 	RunStopped,
 	LevelCompleted = RunStopped,
 	ResultsShown,
@@ -64,6 +64,7 @@ public enum GameEvent {
 	GameResumed = Resumed,
 	PlayerCrashed,
 	RIDER_CRASHED = PlayerCrashed,
+	SectionEnded = PlayerCrashed,
 	CheckpointTriggered,
 	InputDeviceChanged,
 	ControllerChanged = InputDeviceChanged,
@@ -79,6 +80,8 @@ public enum GameEvent {
 	SetMenuControls = TextInputMode_TabKey,
 	GAMEPLAY_ENDED,
 	RiderUpdated,
+	ON_CONTROL_UPDATE_ADVANCED = RiderUpdated,
+	OnDynamicLoadPlayer = RiderUpdated,
 	ProgressionReset,
 	ProfileLoaded,
 	Boot,
@@ -90,8 +93,7 @@ public enum GameEvent {
 	BIKER_START_FREEFALL,
 	GROUND_IMPACT,
 	CONTROL_CHANGED,
-	RESET_COUNTER,
-	STATE_ENTERED_BIKE_SCRUB,
+	STATE_ENTERED_BIKE_SCRUB = CONTROL_CHANGED + 2,
 	PauseStateChanged,
 	FocusChanged,
 	GameplayModeStart,
@@ -105,7 +107,14 @@ public enum GameEvent {
 	LoadBegin,
 	ReloadLevelInstance,
 	RiderReset,
-	SectionContinue
+	SectionContinue,
+	REQUEST_RESTART = SectionContinue,
+	OnVisualsLoaded,
+	TimeOfDayNext,
+	TimeOfDayDown,
+	WeatherNext,
+	LightingUp,
+	LightingDown
 }
 
 public enum CheatEventId {
@@ -133,11 +142,13 @@ public enum CheatEventId {
 }
 
 public enum PauseMenuEvent {
+	Nothing = 0,
 	Open,
 	Resume,
 	Restart,
 	NextSection,
-	ShowResults
+	ShowResults,
+	ResettingFromIdle
 }
 
 public enum FeedbackEvent {
@@ -150,14 +161,15 @@ public enum FeedbackEvent {
 	MAIL_SERVICE_CONNECTED
 }
 
-public enum WorldEvent {
-	OnVisualsLoaded,
-	OnDynamicLoadPlayer,
-	TimeOfDayNext,
-	TimeOfDayDown,
-	WeatherNext,
-	LightingUp,
-	LightingDown
+// WorldEvent and GameEventType name values of GameEvent, so that the rider and bike choices reach the menu rider (SceneController).
+public static class WorldEvent {
+	public const GameEvent OnVisualsLoaded = GameEvent.OnVisualsLoaded;
+	public const GameEvent OnDynamicLoadPlayer = GameEvent.OnDynamicLoadPlayer;
+	public const GameEvent TimeOfDayNext = GameEvent.TimeOfDayNext;
+	public const GameEvent TimeOfDayDown = GameEvent.TimeOfDayDown;
+	public const GameEvent WeatherNext = GameEvent.WeatherNext;
+	public const GameEvent LightingUp = GameEvent.LightingUp;
+	public const GameEvent LightingDown = GameEvent.LightingDown;
 }
 
 public enum VisualizationEvent {
@@ -174,13 +186,8 @@ public enum BroadcastEvents {
 	UIController_PreviousScreenClosed
 }
 
-public enum EventOnGame {
-	Nothing = 0,
-	ResettingFromIdle
-}
-
-public enum GameEventType {
-	ON_CONTROL_UPDATE_ADVANCED
+public static class GameEventType {
+	public const GameEvent ON_CONTROL_UPDATE_ADVANCED = GameEvent.ON_CONTROL_UPDATE_ADVANCED;
 }
 
 public enum AppEvent {

@@ -1304,6 +1304,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.verticalSpeed = 0f;
 		this.IsCrashed2 = true;
 		EventBus.Publish(GameEvent.PlayerCrashed);
+		EventBus.Publish(CheatEventId.BIKER_END_RUNNING);
 	}
 
 	private void SetupRagdoll()

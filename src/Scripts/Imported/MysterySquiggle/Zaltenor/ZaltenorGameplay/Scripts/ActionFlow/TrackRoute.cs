@@ -270,6 +270,7 @@ public class TrackRoute : MonoBehaviour
                 if ( IsFinished )
                 {
                     EventBus.Publish( GameEvent.RouteFinished );
+                    EventBus.Publish( CheatEventId.BIKER_END_RUNNING );
                 }
             }
         }
