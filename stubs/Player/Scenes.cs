@@ -11,6 +11,7 @@ using Pelnevia.Downhill.Environment.Weather;
 using Pelnevia.Downhill.TerrainSystem.Data;
 using Pelnevia.Downhill.TerrainSystem.Runtime;
 using Pelnevia.Downhill.Tracks.Grounds;
+using Pelnevia.Framework.Audio;
 using Pelnevia.Framework.Graphics;
 using TMPro;
 using UnityEngine;
@@ -172,7 +173,19 @@ public static class Scenes
 		ground.ParticleWeight = 0.5f;
 		ground.ParticleSize = 0.5f;
 		ground.Color = color;
+		ground.GroundAudio = ScriptableObject.CreateInstance<GroundAudioGroup>();
+		ground.GroundAudio.rollAudio = Sound(name + "Roll");
+		ground.GroundAudio.slideAudio = Sound(name + "Slide");
+		ground.GroundAudio.impactAudio = Sound(name + "Impact");
 		return ground;
+	}
+
+	// A ground's sound: one clip (the art, a blank placeholder named after its path).
+	static AudioClipGroup Sound(string name)
+	{
+		AudioClipGroup group = new GameObject(name).AddComponent<AudioClipGroup>();
+		Set(group, "m_clips", new[] { Resources.Load<AudioClip>("Audio/Grounds/" + name) });
+		return group;
 	}
 
 	// Heights one metre apart and ground weights eight to the metre, by world x and z.

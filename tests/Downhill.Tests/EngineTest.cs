@@ -40,6 +40,16 @@ namespace Downhill.Tests
 			Engine.RunSeconds(1f);
 		}
 
+		// The player's scenes, the boot scene, then ALP01_R1 chosen through the game menu's pages and started.
+		protected static void RideFromMenus()
+		{
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
+				Click(button);
+		}
+
 		public virtual void Dispose()
 		{
 			Engine.Reset();

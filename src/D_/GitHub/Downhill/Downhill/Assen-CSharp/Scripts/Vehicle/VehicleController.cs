@@ -1155,6 +1155,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 			this.fallStartHeight = this.position.y;
 			this.fallStartPosition = PlanarVector.From(this.position);
 			this.isFalling = true;
+			EventBus.Publish(GameEvent.BIKER_START_FREEFALL);
 		}
 		if (this.fallDeadline < Scheduler.GetTime())
 		{
@@ -1312,6 +1313,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.verticalSpeed = 0f;
 		this.IsCrashed2 = true;
 		EventBus.Publish(GameEvent.PlayerCrashed);
+		EventBus.Publish(CheatEventId.BIKER_END_RUNNING);
 	}
 
 	private void SetupRagdoll()

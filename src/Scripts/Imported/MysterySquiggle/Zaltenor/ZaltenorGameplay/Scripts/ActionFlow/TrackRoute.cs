@@ -271,6 +271,7 @@ public class TrackRoute : MonoBehaviour
                 if ( IsFinished )
                 {
                     EventBus.Publish( GameEvent.RouteFinished );
+                    EventBus.Publish( CheatEventId.BIKER_END_RUNNING );
                 }
             }
         }

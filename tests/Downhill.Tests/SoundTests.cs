@@ -1,0 +1,28 @@
+using System.Linq;
+using Pelnevia.Framework.Audio;
+using UnityEngine;
+using Xunit;
+
+namespace Downhill.Tests
+{
+	public class SoundTests : EngineTest
+	{
+		[Fact]
+		public void TheSfxAreOnOnceLoadedAndTheBikesWindPlaysFromTheRidesStartToItsEnd()
+		{
+			RideFromMenus();
+			Assert.Equal("SFX_On", Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).SFX.snapshot.name);
+
+			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+			pad.SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
+			Engine.RunSeconds(5f);
+			AudioSource wind = Object.FindObjectOfType<BikerAudio>().GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == "WindLow");
+			Assert.True(wind.isPlaying);
+			Assert.True(wind.volume > 0f);
+
+			Engine.RunSeconds(25f);
+			Assert.True(RunController.CurrentRace.IsFinished);
+			Assert.Equal(0f, wind.volume);
+		}
+	}
+}
