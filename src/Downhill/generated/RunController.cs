@@ -229,6 +229,7 @@ public class RunController : Singleton<RunController>
 		EventBus.RemoveListener(PauseMenuEvent.ShowResults, OnShowResults);
 		EventBus.AddListener(PauseMenuEvent.Resume, OnResume);
 		Scheduler.Pause();
+		EventBus.Publish(GameEvent.GamePaused);
 		EventBus.Publish(EventType_ScreenState.PauseScreen);
 	}
 
@@ -258,6 +259,7 @@ public class RunController : Singleton<RunController>
 		Scheduler.Resume();
 		EventBus.Publish(EventType_ScreenState.PlayScreen);
 		EventBus.Publish(GameEvent.Resumed);
+		EventBus.Publish(GameEvent.MenuClosed);
 	}
 
 	private void UpdateResultsListener()
