@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		internal bool Hit(Ray ray, float distance, float maxDistance, Vector3 normal, ref RaycastHit hit)
 		{
-			if (distance > maxDistance)
+			if (!(distance <= maxDistance))
 				return false;
 			hit = new RaycastHit { m_Point = ray.GetPoint(distance), m_Normal = normal.normalized, m_Distance = distance, m_Collider = this, m_TriangleIndex = -1 };
 			return true;
