@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Collider, BoxCollider, SphereCollider and MeshCollider (Unity is not on these machines): shapes that keep their settings and answer world bounds, ClosestPoint and ray tests for Physics.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -169,7 +170,8 @@ namespace UnityEngine
 			return m_Mesh != null ? m_Mesh.bounds : new Bounds();
 		}
 
-		// Nearest point of the triangles (in local space); a convex mesh also counts its inside.
+		// Nearest point of the triangles (in local space); a convex mesh also counts its inside. Other meshes visit the
+		// cells of their grid nearest first and stop at the first cell farther than the nearest point found.
 		public override Vector3 ClosestPoint(Vector3 position)
 		{
 			if (m_Mesh == null)
@@ -179,30 +181,102 @@ namespace UnityEngine
 			Vector3 p = transform.InverseTransformPoint(position), best = p;
 			float bestSqr = float.PositiveInfinity;
 			bool inside = m_Convex;
+			if (m_Convex)
+			{
+				for (int i = 0; i + 2 < t.Length; i += 3)
+					Nearest(p, v[t[i]], v[t[i + 1]], v[t[i + 2]], ref inside, ref bestSqr, ref best);
+				return inside ? position : transform.TransformPoint(best);
+			}
+			Cells();
+			float[] far = new float[m_Cells.Length];
+			int[] order = new int[m_Cells.Length];
+			for (int k = 0; k < order.Length; k++)
+			{
+				order[k] = k;
+				far[k] = m_Cells[k] == null ? float.PositiveInfinity : BoxSqr(p, m_CellBoxes[k].min, m_CellBoxes[k].max);
+			}
+			Array.Sort(far, order);
+			for (int k = 0; k < order.Length && far[k] < bestSqr; k++)
+				foreach (int i in m_Cells[order[k]])
+				{
+					Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
+					if (BoxSqr(p, Vector3.Min(Vector3.Min(a, b), c), Vector3.Max(Vector3.Max(a, b), c)) < bestSqr)
+						Nearest(p, a, b, c, ref inside, ref bestSqr, ref best);
+				}
+			return transform.TransformPoint(best);
+		}
+
+		static void Nearest(Vector3 p, Vector3 a, Vector3 b, Vector3 c, ref bool inside, ref float bestSqr, ref Vector3 best)
+		{
+			Vector3 n = Vector3.Cross(b - a, c - a);
+			inside &= Vector3.Dot(p - a, n) <= 0f;
+			Vector3 q = p - n * (Vector3.Dot(p - a, n) / n.sqrMagnitude);
+			if (!(Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0f && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0f && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0f))
+			{
+				q = OnSegment(p, a, b);
+				Vector3 q2 = OnSegment(p, b, c), q3 = OnSegment(p, c, a);
+				if ((q2 - p).sqrMagnitude < (q - p).sqrMagnitude)
+					q = q2;
+				if ((q3 - p).sqrMagnitude < (q - p).sqrMagnitude)
+					q = q3;
+			}
+			if ((q - p).sqrMagnitude < bestSqr)
+			{
+				bestSqr = (q - p).sqrMagnitude;
+				best = q;
+			}
+		}
+
+		static float BoxSqr(Vector3 p, Vector3 lo, Vector3 hi)
+		{
+			return (Vector3.Max(lo, Vector3.Min(p, hi)) - p).sqrMagnitude;
+		}
+
+		// An 8 x 8 grid over the mesh in local x and z: each cell's triangles (their first index) and the box around them,
+		// built again when the mesh gets new vertex or triangle arrays.
+		const int GridSize = 8;
+		List<int>[] m_Cells;
+		Bounds[] m_CellBoxes;
+		Vector3[] m_CellVertices;
+		int[] m_CellTriangles;
+
+		void Cells()
+		{
+			Vector3[] v = m_Mesh.m_Vertices;
+			int[] t = m_Mesh.m_Triangles;
+			if (m_Cells != null && m_CellVertices == v && m_CellTriangles == t)
+				return;
+			m_CellVertices = v;
+			m_CellTriangles = t;
+			m_Cells = new List<int>[GridSize * GridSize];
+			m_CellBoxes = new Bounds[GridSize * GridSize];
+			Vector3 min = Vector3.one * float.PositiveInfinity, max = -min;
+			foreach (Vector3 p in v)
+			{
+				min = Vector3.Min(min, p);
+				max = Vector3.Max(max, p);
+			}
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
-				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]];
-				if (!m_Convex && (Vector3.Max(Vector3.Min(Vector3.Min(a, b), c), Vector3.Min(p, Vector3.Max(Vector3.Max(a, b), c))) - p).sqrMagnitude >= bestSqr)
-					continue;
-				Vector3 n = Vector3.Cross(b - a, c - a);
-				inside &= Vector3.Dot(p - a, n) <= 0f;
-				Vector3 q = p - n * (Vector3.Dot(p - a, n) / n.sqrMagnitude);
-				if (!(Vector3.Dot(Vector3.Cross(b - a, q - a), n) >= 0f && Vector3.Dot(Vector3.Cross(c - b, q - b), n) >= 0f && Vector3.Dot(Vector3.Cross(a - c, q - c), n) >= 0f))
-				{
-					q = OnSegment(p, a, b);
-					Vector3 q2 = OnSegment(p, b, c), q3 = OnSegment(p, c, a);
-					if ((q2 - p).sqrMagnitude < (q - p).sqrMagnitude)
-						q = q2;
-					if ((q3 - p).sqrMagnitude < (q - p).sqrMagnitude)
-						q = q3;
-				}
-				if ((q - p).sqrMagnitude < bestSqr)
-				{
-					bestSqr = (q - p).sqrMagnitude;
-					best = q;
-				}
+				Vector3 a = v[t[i]], b = v[t[i + 1]], c = v[t[i + 2]], lo = Vector3.Min(Vector3.Min(a, b), c), hi = Vector3.Max(Vector3.Max(a, b), c);
+				for (int x = Cell(lo.x, min.x, max.x); x <= Cell(hi.x, min.x, max.x); x++)
+					for (int z = Cell(lo.z, min.z, max.z); z <= Cell(hi.z, min.z, max.z); z++)
+					{
+						int k = x * GridSize + z;
+						if (m_Cells[k] == null)
+						{
+							m_Cells[k] = new List<int>();
+							m_CellBoxes[k].SetMinMax(lo, hi);
+						}
+						m_Cells[k].Add(i);
+						m_CellBoxes[k].Encapsulate(new Bounds((lo + hi) * 0.5f, hi - lo));
+					}
 			}
-			return inside ? position : transform.TransformPoint(best);
+		}
+
+		static int Cell(float value, float min, float max)
+		{
+			return Math.Min(GridSize - 1, Math.Max(0, (int)((value - min) / Math.Max(max - min, 1e-6f) * GridSize)));
 		}
 
 		static Vector3 OnSegment(Vector3 p, Vector3 a, Vector3 b)

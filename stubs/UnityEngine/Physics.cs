@@ -52,11 +52,12 @@ namespace UnityEngine
 		static readonly HashSet<long> s_Ignored = new HashSet<long>();
 		static Dictionary<long, Collider[]> s_Touching = new Dictionary<long, Collider[]>();
 
-		// Colliders whose ray starts inside them are not hit, as in Unity.
+		// Colliders whose ray starts inside them are not hit, as in Unity; nor is anything by a ray from or along NaN
+		// (no shape's test would find it, and a mesh's box culling could not skip a triangle for it).
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			hitInfo = new RaycastHit();
-			if (direction == Vector3.zero)
+			if (direction == Vector3.zero || float.IsNaN(origin.x + origin.y + origin.z + direction.x + direction.y + direction.z))
 				return false;
 			Ray ray = new Ray(origin, direction.normalized);
 			bool found = false;
