@@ -15,10 +15,7 @@ namespace Downhill.Tests
 			BootGame();
 			Engine.RunSeconds(5f);
 			foreach (string button in new[] { "Play", "Select", "NextRoute", "NextMenu", "NextMenu", "NextMenu", "Ride" })
-			{
-				Object.FindObjectsOfType<Button>().First(b => b.name == button).OnPointerClick(new PointerEventData(EventSystem.current));
-				Engine.RunSeconds(2f);
-			}
+				Click(button);
 
 			TrackRoute[] routes = Object.FindObjectsOfType<TrackRoute>();
 			Assert.Equal("ALP01_R1", Assert.Single(routes).name);

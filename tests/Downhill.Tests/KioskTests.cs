@@ -41,11 +41,7 @@ namespace Downhill.Tests
 		public void ADemoRunEndsSixtySecondsAfterItBeganThoughRestarted()
 		{
 			GameConfig.ActiveConfig.oneMinuteDemo = true;
-			Scenes.Register();
-			BootGame();
-			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
-				Click(button);
+			RideFromMenus();
 			Engine.RunSeconds(20f);
 			Click("Restart");
 

@@ -10,11 +10,6 @@ namespace Downhill.Tests
 {
 	public class ProgressionTests : EngineTest
 	{
-		static void Click(string name)
-		{
-			UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.name == name).OnPointerClick(new PointerEventData(EventSystem.current));
-			Engine.RunSeconds(2f);
-		}
 
 		static string[] Texts()
 		{
@@ -49,11 +44,7 @@ namespace Downhill.Tests
 		[Fact]
 		public void ARidesTopSpeedAndUnbrakedDistanceLandUnderTheirOwnKeys()
 		{
-			Scenes.Register();
-			BootGame();
-			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
-				Click(button);
+			RideFromMenus();
 			Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
 			Engine.RunSeconds(40f);
 

@@ -15,21 +15,12 @@ namespace Downhill.Tests
 
 		public RunTests()
 		{
-			Scenes.Register();
-			BootGame();
-			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
-				Click(button);
+			RideFromMenus();
 			EventBus.AddListener(GameEvent.PlayerCrashed, () => m_crashes++);
 			EventBus.AddListener(GameEvent.RouteFinished, () => m_finishes++);
 			m_pad = Rewired.ReInput.players.GetPlayer(0);
 		}
 
-		static void Click(string name)
-		{
-			Object.FindObjectsOfType<Button>().First(b => b.name == name && b.gameObject.activeInHierarchy).OnPointerClick(new PointerEventData(EventSystem.current));
-			Engine.RunSeconds(2f);
-		}
 
 		void Hold(int action, float value, float seconds)
 		{

@@ -11,14 +11,7 @@ namespace Downhill.Tests
 		[Fact]
 		public void ARouteLoadBuildsTheTerrainChunksInTheCameraViewAndTheBikeStandsOnTheCarvedTrail()
 		{
-			Scenes.Register();
-			BootGame();
-			Engine.RunSeconds(5f);
-			foreach (string button in new[] { "Play", "Select", "Select", "Next", "Next", "Ride" })
-			{
-				Object.FindObjectsOfType<Button>().First(b => b.name == button).OnPointerClick(new PointerEventData(EventSystem.current));
-				Engine.RunSeconds(2f);
-			}
+			RideFromMenus();
 
 			string[] shown = Object.FindObjectsOfType<MeshCollider>().Select(c => c.name).ToArray();
 			Transform bike = Object.FindObjectOfType<VehicleController>().transform;
