@@ -131,7 +131,8 @@ public static class Scenes
 	}
 
 	// What a player would see of the world, among the debug values that show prints: the terrain chunks built and
-	// shown, the ground under the bike's front wheel, its wheels' dust, the cloud shadow, the depth of field, the wind.
+	// shown, the ground under the bike's front wheel, its wheels' dust, the cloud shadow, the depth of field, the wind,
+	// where the menu camera is (at which spot of the menu scene).
 	class WorldReadout : MonoBehaviour
 	{
 		void LateUpdate()
@@ -160,6 +161,15 @@ public static class Scenes
 				DebuggingOutput.AddOutput("dof", "Depth of field focus distance " + dof.focusDistance.value.ToString("0.00"));
 			if (UnityEngine.Object.FindObjectOfType<GlobalWind>())
 				DebuggingOutput.AddOutput("wind", "Wind " + GlobalWind.WindVector.ToString("0.00"));
+			if (UnityEngine.Object.FindObjectOfType<CameraMoveController>() is CameraMoveController menuCamera && GameObject.Find("CameraPositions") is GameObject spots)
+			{
+				Vector3 at = menuCamera.transform.GetChild(0).position;
+				string spot = "";
+				foreach (Transform target in spots.transform)
+					if ((target.position - at).sqrMagnitude < 0.01f)
+						spot = " (spot " + target.name + ")";
+				DebuggingOutput.AddOutput("menu_camera", "Menu camera at " + at.ToString("0.0") + spot);
+			}
 		}
 	}
 
