@@ -50,13 +50,13 @@ namespace Downhill.Tests
 			Assert.False(RunController.IsRunning);
 			Assert.Equal("1", Hud("Crashes/Count"));
 			Assert.Equal(1f, Object.FindObjectsOfType<CanvasGroup>().First(g => g.name == "RestartPanel").alpha);
-			Assert.Equal(1f, StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes));
+			Assert.Equal(1f, StatsTracker.SessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES));
 
 			Click("Restart");
 			Assert.Equal(RunController.CurrentRace.GetCurrentSection().SpawnPoint.position.z, Z, 1);
 			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 30f);
 			Assert.Equal(1, m_finishes);
-			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Crashes));
+			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.GENERAL_CRASHES));
 		}
 
 		[Fact]
@@ -67,8 +67,8 @@ namespace Downhill.Tests
 			Assert.Equal(1, m_finishes);
 			Assert.Equal(0, m_crashes);
 			Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault(s => s.gameObject.activeInHierarchy));
-			Assert.Equal(0f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Crashes));
-			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.Checkpoints));
+			Assert.Equal(0f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.GENERAL_CRASHES));
+			Assert.Equal(1f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.GENERAL_RUN_SECTIONS_COMPLETED));
 		}
 
 		[Fact]

@@ -145,21 +145,21 @@ public class StatsTracker : Singleton<StatsTracker>
 
 	private void CollectRunStatistics(IWheelState state)
 	{
-		AddStatistic(StatisticKey.Friction, state.Friction);
-		AddStatistic(StatisticKey.Travel, state.Travel);
-		AddStatistic(StatisticKey.Damping, state.Damping);
-		AddStatistic(StatisticKey.Mass, state.Mass);
-		AddStatistic(StatisticKey.Radius, state.Radius);
-		AddStatistic(StatisticKey.Load, state.Load);
-		AddStatistic(StatisticKey.Angle, state.Angle);
-		AddStatistic(StatisticKey.Slip, state.Slip);
-		AddStatistic(StatisticKey.Pressure, state.Pressure);
-		UpdateMaxStatistic(StatisticKey.Offset, state.Offset);
-		UpdateMaxStatistic(StatisticKey.Temperature, state.Temperature);
-		UpdateMaxStatistic(StatisticKey.Wear, state.Wear);
-		UpdateMaxStatistic(StatisticKey.Spin, state.Spin);
-		UpdateMaxStatistic(StatisticKey.Height, state.Height);
-		UpdateMaxStatistic(StatisticKey.Tilt, state.Tilt);
+		AddStatistic(StatisticKey.GENERAL_TIME, state.Friction);
+		AddStatistic(StatisticKey.GENERAL_JUMP_DISTANCE, state.Travel);
+		AddStatistic(StatisticKey.GENERAL_DISTANCE_ASCENT, state.Damping);
+		AddStatistic(StatisticKey.GENERAL_DISTANCE_DESCENT, state.Mass);
+		AddStatistic(StatisticKey.GENERAL_DISTANCE, state.Radius);
+		AddStatistic(StatisticKey.DISTANCE_WITHOUT_BRAKING, state.Load);
+		AddStatistic(StatisticKey.DISTANCE_WITHOUT_PEDALING, state.Angle);
+		AddStatistic(StatisticKey.GENERAL_SPRINT_TIME, state.Slip);
+		AddStatistic(StatisticKey.GENERAL_DROP_HEIGHT, state.Pressure);
+		UpdateMaxStatistic(StatisticKey.MAX_SPEED, state.Offset);
+		UpdateMaxStatistic(StatisticKey.MAX_JUMP_DISTANCE, state.Temperature);
+		UpdateMaxStatistic(StatisticKey.MAX_DROP_HEIGHT, state.Wear);
+		UpdateMaxStatistic(StatisticKey.MAX_CRASH_IMPACT, state.Spin);
+		UpdateMaxStatistic(StatisticKey.LONGEST_DISTANCE_WITHOUT_BRAKING, state.Height);
+		UpdateMaxStatistic(StatisticKey.LONGEST_DISTANCE_WITHOUT_PEDALING, state.Tilt);
 		state.Apply();
 	}
 
@@ -176,26 +176,26 @@ public class StatsTracker : Singleton<StatsTracker>
 	public void EndSuccess()
 	{
 		CollectRunStatistics(wheelState);
-		AddStatistic(StatisticKey.Runs, 1f);
-		AddStatistic(StatisticKey.CompletedRuns, 1f);
+		AddStatistic(StatisticKey.GENERAL_TRIES, 1f);
+		AddStatistic(StatisticKey.GENERAL_RUNS_WITH_COMPLETIONS, 1f);
 		UpdateRunMaxima();
 	}
 
 	public void EndFailure()
 	{
 		CollectRunStatistics(wheelState);
-		AddStatistic(StatisticKey.Runs, 1f);
-		AddStatistic(StatisticKey.Crashes, 1f);
+		AddStatistic(StatisticKey.GENERAL_TRIES, 1f);
+		AddStatistic(StatisticKey.GENERAL_CRASHES, 1f);
 		UpdateRunMaxima();
-		float sessionCrashes = sessionAggregator.GetValue(StatisticKey.Crashes);
-		UpdateMaxStatistic(StatisticKey.MaxSessionCrashes, sessionCrashes);
+		float sessionCrashes = sessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES);
+		UpdateMaxStatistic(StatisticKey.MAX_CRASHES_IN_RUN, sessionCrashes);
 		SetStatistic(StatisticKey.CleanCheckpointStreak, 0f);
 	}
 
 	public void EndNeutral()
 	{
 		CollectRunStatistics(wheelState);
-		AddStatistic(StatisticKey.Runs, 1f);
+		AddStatistic(StatisticKey.GENERAL_TRIES, 1f);
 		UpdateRunMaxima();
 	}
 
@@ -207,15 +207,15 @@ public class StatsTracker : Singleton<StatsTracker>
 	public void EndWithCheckpoint()
 	{
 		CollectRunStatistics(wheelState);
-		AddStatistic(StatisticKey.Checkpoints, 1f);
-		if (Mathf.RoundToInt(sessionAggregator.GetValue(StatisticKey.Crashes)) < 1)
+		AddStatistic(StatisticKey.GENERAL_RUN_SECTIONS_COMPLETED, 1f);
+		if (Mathf.RoundToInt(sessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES)) < 1)
 		{
 			AddStatistic(StatisticKey.CleanCheckpointStreak, 1f);
 			float streak = globalAggregator.GetValue(StatisticKey.CleanCheckpointStreak);
-			UpdateMaxStatistic(StatisticKey.BestCleanCheckpointStreak, streak);
+			UpdateMaxStatistic(StatisticKey.MAX_RUNS_WITHOUT_CRASH_STREAK, streak);
 		}
-		UpdateMaxStatistic(StatisticKey.MaxSessionFriction, sessionAggregator.GetValue(StatisticKey.Friction));
-		UpdateMaxStatistic(StatisticKey.MaxSessionRadius, sessionAggregator.GetValue(StatisticKey.Radius));
+		UpdateMaxStatistic(StatisticKey.MAX_TIME_IN_RUN, sessionAggregator.GetValue(StatisticKey.GENERAL_TIME));
+		UpdateMaxStatistic(StatisticKey.MAX_DISTANCE_IN_RUN, sessionAggregator.GetValue(StatisticKey.GENERAL_DISTANCE));
 	}
 
 	public void PublishSnapshot()
@@ -225,10 +225,10 @@ public class StatsTracker : Singleton<StatsTracker>
 
 	private void UpdateRunMaxima()
 	{
-		float levelRuns = levelAggregator.GetValue(StatisticKey.Runs);
-		UpdateMaxStatistic(StatisticKey.MaxLevelRuns, levelRuns);
-		float sessionRuns = sessionAggregator.GetValue(StatisticKey.Runs);
-		UpdateMaxStatistic(StatisticKey.MaxSessionRuns, sessionRuns);
+		float levelRuns = levelAggregator.GetValue(StatisticKey.GENERAL_TRIES);
+		UpdateMaxStatistic(StatisticKey.MAX_TRIES_PER_SECTION, levelRuns);
+		float sessionRuns = sessionAggregator.GetValue(StatisticKey.GENERAL_TRIES);
+		UpdateMaxStatistic(StatisticKey.MAX_TRIES_PER_RUN, sessionRuns);
 	}
 
 	private void NotifyListeners(StatisticKey key, float value)

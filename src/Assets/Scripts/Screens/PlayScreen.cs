@@ -581,7 +581,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void SetupOverallTimeUI()
         {
-            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.CRASHES));
+            int crashes = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES));
             m_crashCounterDisplay.text = crashes.ToString();
 
             TimeBasedCrashGoalColoring(crashes);

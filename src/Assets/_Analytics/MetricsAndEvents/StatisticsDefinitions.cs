@@ -12,38 +12,38 @@ public static class MetricPairConverter
 		{
 			case EventCode.CrashesPerRunStarted:
 				{
-					numerator = StatisticKey.Crashes;
-					baseMetric = StatisticKey.RunsStarted;
+					numerator = StatisticKey.GENERAL_CRASHES;
+					baseMetric = StatisticKey.GENERAL_TRIES;
 					break;
 				}
 			case EventCode.CrashesPerRunFinished:
 				{
-					numerator = StatisticKey.Crashes;
-					baseMetric = StatisticKey.RunsFinished;
+					numerator = StatisticKey.GENERAL_CRASHES;
+					baseMetric = StatisticKey.GENERAL_RUNS_WITH_COMPLETIONS;
 					break;
 				}
 			case EventCode.AirDistancePerTime:
 				{
-					numerator = StatisticKey.AirDistance;
-					baseMetric = StatisticKey.RideTime;
+					numerator = StatisticKey.GENERAL_JUMP_DISTANCE;
+					baseMetric = StatisticKey.GENERAL_TIME;
 					break;
 				}
 			case EventCode.AverageSpeed:
 				{
-					numerator = StatisticKey.Distance;
-					baseMetric = StatisticKey.RideTime;
+					numerator = StatisticKey.GENERAL_DISTANCE;
+					baseMetric = StatisticKey.GENERAL_TIME;
 					break;
 				}
 			case EventCode.AirDistanceRatio:
 				{
-					numerator = StatisticKey.AirDistance;
-					baseMetric = StatisticKey.Distance;
+					numerator = StatisticKey.GENERAL_JUMP_DISTANCE;
+					baseMetric = StatisticKey.GENERAL_DISTANCE;
 					break;
 				}
 			case EventCode.OffTrailRatio:
 				{
 					numerator = StatisticKey.OffTrailDistance;
-					baseMetric = StatisticKey.Distance;
+					baseMetric = StatisticKey.GENERAL_DISTANCE;
 					break;
 				}
 		}

@@ -181,7 +181,7 @@ public partial class SectionTimeTracker
             }
         }
 
-        ProgressionManager.ProgressionDatabase.UnlockByCriteria(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.SeatCount, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)));
+        ProgressionManager.ProgressionDatabase.UnlockByCriteria(m_mountainName, m_activeMode, PlayerManager.FirstPlayer.SeatCount, TrackSelector.TimeOfDay, TimeConversion.ToSeconds(total), Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES)));
 
         m_inSync = false;
     }

@@ -532,7 +532,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void UpdateCrashCount()
         {
-            m_crashRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.Crashes)).ToString();
+            m_crashRow.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = Mathf.RoundToInt(StatsTracker.SessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES)).ToString();
         }
 
         private void ShowRankDisplay()

@@ -232,9 +232,9 @@ public partial class AnalyticsTracker : MonoBehaviour
         SetParameter(ParameterNames.CurrentGameModeName, userKey);
         SetParameter(ParameterNames.Checkpoint, (trackedEntity as ITrackStatus).Label);
         SetParameter(ParameterNames.Time, Scheduler.GetTime());
-        SetParameter(ParameterNames.CrashCount, StatsTracker.LevelAggregator.GetValue(StatisticKey.Crashes));
-        SetParameter(ParameterNames.Duration, StatsTracker.LevelAggregator.GetValue(StatisticKey.Duration));
-        SetParameter(ParameterNames.ResetCount, StatsTracker.LevelAggregator.GetValue(StatisticKey.Resets));
+        SetParameter(ParameterNames.CrashCount, StatsTracker.LevelAggregator.GetValue(StatisticKey.GENERAL_CRASHES));
+        SetParameter(ParameterNames.Duration, StatsTracker.LevelAggregator.GetValue(StatisticKey.GENERAL_TIME));
+        SetParameter(ParameterNames.ResetCount, StatsTracker.LevelAggregator.GetValue(StatisticKey.GENERAL_RESETS));
         SendEvent(EventNames.LevelFinish, Stage.Finish);
     }
 
