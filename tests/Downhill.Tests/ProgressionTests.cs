@@ -51,7 +51,8 @@ namespace Downhill.Tests
 			float topSpeed = StatsTracker.GlobalAggregator.GetValue(StatisticKey.MAX_SPEED);
 			float unbraked = StatsTracker.GlobalAggregator.GetValue(StatisticKey.LONGEST_DISTANCE_WITHOUT_BRAKING);
 			Assert.InRange(topSpeed, 1f, 30f);
-			Assert.InRange(unbraked, 30f, StatsTracker.GlobalAggregator.GetValue(StatisticKey.DISTANCE_WITHOUT_BRAKING));
+			// Never braked: the longest stretch runs through the sections to the finish.
+			Assert.Equal(StatsTracker.GlobalAggregator.GetValue(StatisticKey.DISTANCE_WITHOUT_BRAKING), unbraked, 0);
 			Assert.True(unbraked > topSpeed);
 		}
 

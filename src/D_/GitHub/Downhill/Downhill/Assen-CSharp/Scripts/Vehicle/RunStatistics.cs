@@ -94,10 +94,13 @@ public class RunStatistics : IWheelState
 		longestUnbraked = Mathf.Max(longestUnbraked, unbrakedStreak);
 	}
 
-	// The tracker has taken the values: start counting afresh.
+	// The tracker has taken the values: start counting afresh; a stretch without braking or pedalling runs on past a section's end.
 	public void Apply()
 	{
+		float coast = coastStreak, unbraked = unbrakedStreak;
 		Reset();
+		coastStreak = coast;
+		unbrakedStreak = unbraked;
 	}
 
 	public void Reset()
