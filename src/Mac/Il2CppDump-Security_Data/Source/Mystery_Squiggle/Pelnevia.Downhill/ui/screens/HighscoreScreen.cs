@@ -122,7 +122,7 @@ namespace Pelnevia.Downhill.UI.Screens
         return;
       }
 
-      if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode && SceneFlow.State == SceneFlow.SceneFlowState.Complete)
+      if (SceneFlow.State == SceneFlow.SceneFlowState.Complete)
       {
         SceneFlow.BeginLoad();
         return;
