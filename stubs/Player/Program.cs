@@ -214,7 +214,8 @@ static class Program
 		// What a user hears: the mixers and each playing source.
 		Pelnevia.Framework.Audio.MixerGroups mixers = Resources.Load<Pelnevia.Framework.Audio.MixerGroups>(ConfigPaths.AudioMixerGroupsPath);
 		mixers.Master.GetFloat("VolSFX", out float sfx);
-		Console.WriteLine("mixer: " + (mixers.SFX.snapshot != null ? mixers.SFX.snapshot.name : "no snapshot") + ", VolSFX " + sfx.ToString("0.#", CultureInfo.InvariantCulture) + " dB");
+		mixers.Master.GetFloat("VolMusic", out float music);
+		Console.WriteLine("mixer: " + (mixers.SFX.snapshot != null ? mixers.SFX.snapshot.name : "no snapshot") + ", VolSFX " + sfx.ToString("0.#", CultureInfo.InvariantCulture) + " dB, VolMusic " + music.ToString("0.#", CultureInfo.InvariantCulture) + " dB");
 		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (source.isPlaying)
 				Console.WriteLine("audio: " + Label(source.transform) + " plays " + source.clip.name + " at volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
