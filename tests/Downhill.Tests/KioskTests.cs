@@ -50,6 +50,8 @@ namespace Downhill.Tests
 			Engine.RunSeconds(5f);
 			Assert.Null(Object.FindObjectOfType<PlayScreen>());
 			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+			Engine.RunSeconds(2f);
+			Assert.DoesNotContain(System.IO.File.ReadAllLines(System.IO.Path.Combine(DataPath, "analytics.txt")), e => e.StartsWith("GameCrashed"));
 		}
 	}
 }
