@@ -1,7 +1,6 @@
 using System.Linq;
 using Pelnevia.Downhill.UI.Screens;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
