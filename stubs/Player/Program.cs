@@ -148,7 +148,7 @@ static class Program
 			return;
 		}
 		foreach (char c in text)
-			field.text += c;
+			field.Type(c);
 		Engine.Frame();
 	}
 

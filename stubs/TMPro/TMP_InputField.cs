@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro's TMP_InputField (TextMesh Pro is not on these machines): holds its text; it has focus while it is the selected object (a click selects it); a change of text raises onValueChanged, losing focus raises onEndEdit.
+// Stand-in for TextMesh Pro's TMP_InputField (TextMesh Pro is not on these machines): holds its text; it has focus while it is the selected object (a click selects it, and selects all its text, which the first typed character replaces); a change of text raises onValueChanged, losing focus raises onEndEdit.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -22,6 +22,8 @@ namespace TMPro
 		[SerializeField] protected string m_Text = "";
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+		[SerializeField] bool m_OnFocusSelectAll = true;
+		bool m_AllSelected;
 
 		public string text
 		{
@@ -53,7 +55,17 @@ namespace TMPro
 		public void OnPointerClick(PointerEventData eventData)
 		{
 			if (EventSystem.current != null && IsActive() && IsInteractable())
+			{
 				EventSystem.current.SetSelectedGameObject(gameObject);
+				m_AllSelected = m_OnFocusSelectAll;
+			}
+		}
+
+		// Stand-in only: a character typed while the field has focus (the player program's keyboard).
+		public void Type(char c)
+		{
+			text = (m_AllSelected ? "" : m_Text) + c;
+			m_AllSelected = false;
 		}
 
 		public void OnDeselect(BaseEventData eventData)
