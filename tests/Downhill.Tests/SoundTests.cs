@@ -8,7 +8,7 @@ namespace Downhill.Tests
 	public class SoundTests : EngineTest
 	{
 		[Fact]
-		public void TheSfxAreOnOnceLoadedAndTheBikesWindPlaysFromTheRidesStartToItsEnd()
+		public void TheSfxAreOnOnceLoadedAndTheBikesRidingSoundsPlayFromTheRidesStartToItsEnd()
 		{
 			RideFromMenus();
 			Assert.Equal("SFX_On", Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).SFX.snapshot.name);
@@ -16,13 +16,13 @@ namespace Downhill.Tests
 			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
 			pad.SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
 			Engine.RunSeconds(5f);
-			AudioSource wind = Object.FindObjectOfType<BikerAudio>().GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == "WindLow");
-			Assert.True(wind.isPlaying);
-			Assert.True(wind.volume > 0f);
+			AudioSource[] sources = Object.FindObjectOfType<BikerAudio>().GetComponents<AudioSource>();
+			Assert.True(sources.First(s => s.clip != null && s.clip.name == "WindLow").volume > 0f);
+			Assert.True(sources.First(s => s.clip != null && s.clip.name == "DirtRoll").volume > 0f);
 
 			Engine.RunSeconds(25f);
 			Assert.True(RunController.CurrentRace.IsFinished);
-			Assert.Equal(0f, wind.volume);
+			Assert.All(sources, s => Assert.Equal(0f, s.volume));
 		}
 	}
 }

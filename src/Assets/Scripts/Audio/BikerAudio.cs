@@ -78,6 +78,8 @@ public partial class BikerAudio : MonoBehaviour
     {
         m_isNotAerial = false;
         windSound.Stop();
+        rollSound.Stop();
+        slideSound.Stop();
         StopCoroutine("FreewheelClickRoutine");
         EventBus.AddListener(GameEvent.BIKER_START_RUNNING, BeginRide);
         EventBus.RemoveListener(CheatEventId.BIKER_END_RUNNING, EndRide);

@@ -19,8 +19,7 @@ namespace Pelnevia.Framework.Audio
 
         public void Stop()
         {
-            m_source.SetVolume(0f);
-            m_source.Update();
+            m_source.Stop();
         }
 
         public void SetVolume(float volume)

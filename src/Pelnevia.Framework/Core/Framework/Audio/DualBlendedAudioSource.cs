@@ -43,6 +43,13 @@ namespace Pelnevia.Framework.Audio
 				source.Stop();
 		}
 
+		// Silent, until played at a volume again.
+		public void Stop()
+		{
+			SetVolume(0f);
+			Update();
+		}
+
 		public void SetVolume(float volume)
 		{
 			m_volume = Mathf.Clamp01(volume);
