@@ -136,16 +136,33 @@ namespace Rewired
 		}
 	}
 
-	public sealed class Joystick : Controller
+	// A value fed while Time.frameCount is n is seen from frame n + 1 on; before is what frames up to n see.
+	internal struct FedValue
 	{
-		// An element value set while Time.frameCount is n is seen from frame n + 1 on; before is what frames up to n see.
-		struct Entry
+		float m_Before, m_Value;
+		int m_Frame;
+
+		internal float At(int frame)
 		{
-			public float before, value;
-			public int frame;
+			return frame > m_Frame ? m_Value : m_Before;
 		}
 
-		readonly Dictionary<int, Entry> m_Elements = new Dictionary<int, Entry>();
+		internal static void Set(Dictionary<int, FedValue> values, int key, float value)
+		{
+			values.TryGetValue(key, out FedValue fed);
+			if (fed.m_Frame != Time.frameCount)
+			{
+				fed.m_Before = fed.At(Time.frameCount);
+				fed.m_Frame = Time.frameCount;
+			}
+			fed.m_Value = value;
+			values[key] = fed;
+		}
+	}
+
+	public sealed class Joystick : Controller
+	{
+		readonly Dictionary<int, FedValue> m_Elements = new Dictionary<int, FedValue>();
 
 		internal Joystick(Guid hardwareTypeGuid) : base(ControllerType.Joystick)
 		{
@@ -166,30 +183,18 @@ namespace Rewired
 
 		internal void SetElement(int elementIdentifierId, float value)
 		{
-			m_Elements.TryGetValue(elementIdentifierId, out Entry entry);
-			if (entry.frame != Time.frameCount)
-			{
-				entry.before = ValueAt(entry, Time.frameCount);
-				entry.frame = Time.frameCount;
-			}
-			entry.value = value;
-			m_Elements[elementIdentifierId] = entry;
-		}
-
-		static float ValueAt(Entry entry, int frame)
-		{
-			return frame > entry.frame ? entry.value : entry.before;
+			FedValue.Set(m_Elements, elementIdentifierId, value);
 		}
 
 		internal override float ElementValue(int elementIdentifierId, int frame)
 		{
-			return m_Elements.TryGetValue(elementIdentifierId, out Entry entry) ? ValueAt(entry, frame) : 0f;
+			return m_Elements.TryGetValue(elementIdentifierId, out FedValue fed) ? fed.At(frame) : 0f;
 		}
 
 		internal override bool IsActive(int frame)
 		{
-			foreach (Entry entry in m_Elements.Values)
-				if (Mathf.Abs(ValueAt(entry, frame)) > 0.1f)
+			foreach (FedValue fed in m_Elements.Values)
+				if (Mathf.Abs(fed.At(frame)) > 0.1f)
 					return true;
 			return false;
 		}

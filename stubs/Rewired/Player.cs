@@ -9,14 +9,7 @@ namespace Rewired
 {
 	public class Player
 	{
-		// A value set while Time.frameCount is n is seen from frame n + 1 on; before is what frames up to n see.
-		struct Entry
-		{
-			public float before, value;
-			public int frame;
-		}
-
-		readonly Dictionary<int, Entry> m_Direct = new Dictionary<int, Entry>();
+		readonly Dictionary<int, FedValue> m_Direct = new Dictionary<int, FedValue>();
 		readonly Dictionary<int, int> m_FedElements = new Dictionary<int, int>();
 		List<ControllerMap> m_Maps;
 
@@ -79,21 +72,14 @@ namespace Rewired
 
 		void SetDirect(int actionId, float value)
 		{
-			m_Direct.TryGetValue(actionId, out Entry entry);
-			if (entry.frame != Time.frameCount)
-			{
-				entry.before = entry.frame < Time.frameCount ? entry.value : entry.before;
-				entry.frame = Time.frameCount;
-			}
-			entry.value = value;
-			m_Direct[actionId] = entry;
+			FedValue.Set(m_Direct, actionId, value);
 		}
 
 		float Value(int actionId, int frame)
 		{
 			float best = 0f;
-			if (m_Direct.TryGetValue(actionId, out Entry entry))
-				best = frame > entry.frame ? entry.value : entry.before;
+			if (m_Direct.TryGetValue(actionId, out FedValue fed))
+				best = fed.At(frame);
 			foreach (ControllerMap map in Maps)
 			{
 				Controller controller = map.enabled ? ReInput.ControllerOf(map.controllerType) : null;
