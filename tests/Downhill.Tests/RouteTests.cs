@@ -9,15 +9,23 @@ namespace Downhill.Tests
 	{
 
 		[Fact]
-		public void ARouteChosenInTheMenusIsRiddenToTheResultScreen()
+		public void ARouteChosenInTheMenusIsRiddenToTheResultScreenAndBackToTheGameMenuTwiceInOneSession()
 		{
 			RideFromMenus();
-			Assert.NotNull(Object.FindObjectsOfType<TrackRoute>().FirstOrDefault(r => r.name == "ALP01_R1"));
+			for (int run = 1; run <= 2; run++)
+			{
+				if (run == 2)
+					Click("Ride");
+				Assert.NotNull(Object.FindObjectsOfType<TrackRoute>().FirstOrDefault(r => r.name == "ALP01_R1"));
+				Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
+				Engine.RunSeconds(40f);
+				Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 0f);
+				Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault());
 
-			Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
-			Engine.RunSeconds(40f);
-
-			Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault());
+				Click("Menu");
+				Engine.RunSeconds(2f);
+				Assert.True(Object.FindObjectsOfType<GameMenuScreen>().Single().gameObject.activeInHierarchy);
+			}
 		}
 	}
 }

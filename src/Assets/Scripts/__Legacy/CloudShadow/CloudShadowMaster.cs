@@ -34,6 +34,8 @@ public class CloudShadow : MonoBehaviour
 
     Material _cacheMaterial;
 
+    GameObject _cloudRendererObject;    // The renderer this instance created and hooked
+
     bool _updateTexture;    // If need to update the cloud texture processing
 
     // Coroutine, to wait for the processed cloud texture before assigning it to the light
@@ -65,6 +67,7 @@ public class CloudShadow : MonoBehaviour
         // Create an object and a camera to render the cloud shadow texture
         GameObject cloudRendererObject = new GameObject("cloudRenderer_autoGen");
         cloudRendererObject.hideFlags = HideFlags.HideAndDontSave;
+        _cloudRendererObject = cloudRendererObject;
 
         // Attach a camera and prepare to render
         Camera cloudRenderer = cloudRendererObject.AddComponent<Camera>();
@@ -87,7 +90,7 @@ public class CloudShadow : MonoBehaviour
         // There may be a destroyed object on the way, in that case decline
         try
         {
-             cloudRendererObject = GameObject.Find("cloudRenderer_autoGen").GetComponent<PostRenderHook>();
+             cloudRendererObject = _cloudRendererObject.GetComponent<PostRenderHook>();
         }
         catch { return; }
 
