@@ -42,6 +42,16 @@ namespace Downhill.Tests
 			Engine.RunSeconds(1f);
 		}
 
+		// As the player program's press: the gamepad button bound to the action, held for three frames.
+		protected static void Press(int action)
+		{
+			Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
+			player.SetButton(action, true);
+			Engine.RunFrames(3);
+			player.SetButton(action, false);
+			Engine.Frame();
+		}
+
 		// The player's scenes, the boot scene, then ALP01_R1 chosen through the game menu's pages and started.
 		protected static void RideFromMenus()
 		{

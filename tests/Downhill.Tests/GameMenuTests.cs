@@ -19,5 +19,27 @@ namespace Downhill.Tests
 			Assert.Equal("ALP01_R1", Assert.Single(routes).name);
 			Assert.Same(routes[0], RunController.CurrentRace);
 		}
+
+		[Fact]
+		public void ByPadAloneSubmitLeadsThroughThePagesToTheBikeAndCancelBackAPageAtATimeToTheTitle()
+		{
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			// Play, mountain, route, progression page, rider.
+			for (int page = 0; page < 5; page++)
+			{
+				Press(RewiredConsts.Action.UI_SUBMIT);
+				Engine.RunSeconds(1f);
+			}
+			Assert.NotNull(Object.FindObjectOfType<BikeSelectionScreen>());
+
+			foreach (System.Type page in new[] { typeof(RiderSelectionScreen), typeof(ProgressionScreen), typeof(RouteSelectionScreen2), typeof(Pelnevia.Downhill.UI.Screens.MainMenuScreen) })
+			{
+				Press(RewiredConsts.Action.UI_CANCEL);
+				Engine.RunSeconds(1f);
+				Assert.NotNull(Object.FindObjectOfType(page));
+			}
+		}
 	}
 }
