@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -199,7 +200,7 @@ static class Program
 		return null;
 	}
 
-	// Each seen UI object's text, buttons, toggles, sliders, fields, dropdowns and fills, the selection, then the debug values.
+	// Each seen UI object's text, buttons, toggles, sliders, fields, dropdowns and fills, the selection, the debug values, what is heard and what the settings applied.
 	static void Show()
 	{
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -213,12 +214,27 @@ static class Program
 			Console.WriteLine("gui: " + drawn);
 		// What a user hears: the mixers and each playing source.
 		Pelnevia.Framework.Audio.MixerGroups mixers = Resources.Load<Pelnevia.Framework.Audio.MixerGroups>(ConfigPaths.AudioMixerGroupsPath);
-		mixers.Master.GetFloat("VolSFX", out float sfx);
-		mixers.Master.GetFloat("VolMusic", out float music);
-		Console.WriteLine("mixer: " + (mixers.SFX.snapshot != null ? mixers.SFX.snapshot.name : "no snapshot") + ", VolSFX " + sfx.ToString("0.#", CultureInfo.InvariantCulture) + " dB, VolMusic " + music.ToString("0.#", CultureInfo.InvariantCulture) + " dB");
+		Console.WriteLine("mixer: " + (mixers.SFX.snapshot != null ? mixers.SFX.snapshot.name : "no snapshot") + ", " + Decibels(mixers.Master, "VolMaster") + ", " + Decibels(mixers.Master, "VolSFX") + ", " + Decibels(mixers.Master, "VolMusic"));
 		foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
 			if (source.isPlaying)
 				Console.WriteLine("audio: " + Label(source.transform) + " plays " + source.clip.name + " at volume " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
+		// What the display and graphics rows applied: the screen, the quality settings, the active camera's post-processing.
+		Console.WriteLine(FormattableString.Invariant($"display: {Screen.currentResolution}, {(Screen.fullScreen ? "fullscreen" : "windowed")}, vSyncCount {QualitySettings.vSyncCount}"));
+		Console.WriteLine(FormattableString.Invariant($"quality: shadows {QualitySettings.shadows} {QualitySettings.shadowResolution} to {QualitySettings.shadowDistance:0.#} m in {QualitySettings.shadowCascades} cascades, anisotropic {QualitySettings.anisotropicFiltering}, particle raycasts {QualitySettings.particleRaycastBudget}{(QualitySettings.softParticles ? " soft" : "")}, water shadow steps {Shader.GetGlobalFloat("_VOLUME_SHADOW_STEPS")}"));
+		if (UnityEngine.Object.FindObjectOfType<PostProcessLayer>() is PostProcessLayer layer)
+		{
+			PostProcessProfile profile = layer.GetComponentInChildren<PostProcessVolume>().sharedProfile;
+			profile.TryGetSettings(out DepthOfField dof);
+			profile.TryGetSettings(out AmbientOcclusion ao);
+			VolumetricLightRenderer volumetric = layer.GetComponent<VolumetricLightRenderer>();
+			Console.WriteLine(FormattableString.Invariant($"post: anti-aliasing {layer.antialiasingMode}, depth of field {(dof.enabled.value ? $"aperture {dof.aperture.value:0.##} focal length {dof.focalLength.value:0.#} blur {dof.kernelSize.value}" : "off")}, ambient occlusion {(ao.enabled.value ? $"{ao.mode.value} intensity {ao.intensity.value:0.##} radius {ao.radius.value:0.##} quality {ao.quality.value}" : "off")}, volumetric light {(volumetric != null && volumetric.enabled ? volumetric.Resolution.ToString() : "off")}"));
+		}
+	}
+
+	static string Decibels(UnityEngine.Audio.AudioMixer mixer, string name)
+	{
+		mixer.GetFloat(name, out float value);
+		return name + " " + value.ToString("0.#", CultureInfo.InvariantCulture) + " dB";
 	}
 
 	static void Print(Transform t, int depth)
