@@ -42,6 +42,22 @@ namespace Downhill.Tests
 			Engine.RunSeconds(1f);
 		}
 
+		// As the player program's press: the gamepad button bound to the action, held for three frames.
+		protected static void Press(int action)
+		{
+			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+			pad.SetButton(action, true);
+			Engine.RunFrames(3);
+			pad.SetButton(action, false);
+			Engine.Frame();
+		}
+
+		// The texts shown: each active text object's.
+		protected static string[] Texts()
+		{
+			return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Text>(), t => t.text));
+		}
+
 		// The player's scenes, the boot scene, then ALP01_R1 chosen through the game menu's pages and started.
 		protected static void RideFromMenus()
 		{

@@ -10,15 +10,6 @@ namespace Downhill.Tests
 	{
 		static Rewired.Player Player => Rewired.ReInput.players.GetPlayer(0);
 
-		// As the player program's press: the gamepad button bound to the action, held for three frames.
-		static void Press(int action)
-		{
-			Player.SetButton(action, true);
-			Engine.RunFrames(3);
-			Player.SetButton(action, false);
-			Engine.Frame();
-		}
-
 		[Fact]
 		public void AtTheMainMenuUiDownSelectsSettingsAndUiSubmitOpensIt()
 		{

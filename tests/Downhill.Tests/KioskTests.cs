@@ -38,6 +38,20 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void TheCheatsBuildDrawsTheFrameRateOverlayWhichTheDebugOverlayActionHidesAndShows()
+		{
+			GameConfig.ActiveConfig.cheatsEnabled = true;
+			BootGame();
+			Engine.RunSeconds(5f);
+			Assert.Contains("Current FPS Limit: -1", GUILayout.Drawn);
+
+			Press(RewiredConsts.Action.DEBUG_OVERLAY_TOGGLE);
+			Assert.DoesNotContain("Current FPS Limit: -1", GUILayout.Drawn);
+			Press(RewiredConsts.Action.DEBUG_OVERLAY_TOGGLE);
+			Assert.Contains("Current FPS Limit: -1", GUILayout.Drawn);
+		}
+
+		[Fact]
 		public void ADemoRunEndsSixtySecondsAfterItBeganThoughRestarted()
 		{
 			GameConfig.ActiveConfig.oneMinuteDemo = true;

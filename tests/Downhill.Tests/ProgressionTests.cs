@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +7,6 @@ namespace Downhill.Tests
 {
 	public class ProgressionTests : EngineTest
 	{
-
-		static string[] Texts()
-		{
-			return UnityEngine.Object.FindObjectsOfType<TMPro.TMP_Text>().Select(t => t.text).ToArray();
-		}
 
 		void Save(string file, string text)
 		{

@@ -19,5 +19,20 @@ namespace Downhill.Tests
 
 			Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault());
 		}
+
+		[Fact]
+		public void InARideTheRoutesWindBlowsAndItsCloudShadowScrolls()
+		{
+			RideFromMenus();
+			Transform clouds = Object.FindObjectOfType<CloudShadow>().transform;
+			Vector3 cloudsAt = clouds.position;
+			Vector4 wind = GlobalWind.WindVector;
+
+			Engine.RunSeconds(2f);
+			Assert.NotEqual(cloudsAt, clouds.position);
+			// The route's wind area: strength 2 from 90 degrees, varying.
+			Assert.InRange(GlobalWind.WindVector.x, 1.5f, 2.5f);
+			Assert.NotEqual(wind, GlobalWind.WindVector);
+		}
 	}
 }
