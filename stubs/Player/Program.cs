@@ -34,7 +34,10 @@ static class Program
 			}
 			catch (Exception e)
 			{
-				Console.WriteLine("! " + e.Message);
+				Exception inner = e;
+				while (inner is TargetInvocationException && inner.InnerException != null)
+					inner = inner.InnerException;
+				Console.WriteLine("! " + inner.Message);
 			}
 		}
 		return 0;
