@@ -3,7 +3,7 @@
 //   wait S, press ACTION, hold ACTION VALUE [ACTION VALUE ...] S, key KEY[+KEY...], click NAME|PATH|TEXT,
 //   type TEXT, show, quit
 // ACTION is a RewiredConsts.Action name; log lines are printed as they come. What show prints and click
-// finds are the UI objects a user sees (active, not under a CanvasGroup at alpha 0).
+// finds are the UI objects a user sees (active, not under a CanvasGroup at alpha 0) and the buttons OnGUI drew.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -123,12 +123,17 @@ static class Program
 	}
 
 	// The seen selectable with that name or path (its last names), else the one showing that text; pressed
-	// (which selects it) and clicked, as a pointer does.
+	// (which selects it) and clicked, as a pointer does; else the button with that text that OnGUI drew.
 	static void Click(string name)
 	{
 		List<Selectable> found = Matching(name);
 		if (found.Count == 0)
 			found = Seen().FindAll(s => Shown(s.transform) == name);
+		if (found.Count == 0 && GUILayout.Click(name))
+		{
+			Engine.Frame();
+			return;
+		}
 		if (found.Count != 1)
 		{
 			Console.WriteLine(found.Count == 0 ? "! nothing to click named " + name : "! " + name + " is shared: " + string.Join(", ", found.ConvertAll(s => Label(s.transform))));

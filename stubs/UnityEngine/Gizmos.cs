@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Gizmos, GL, Graphics and GUILayout (Unity is not on these machines): drawing calls that do nothing (the Gizmos colour and matrix are kept; GUILayout keeps what this frame's OnGUI drew, its buttons are never clicked).
+// Stand-in for UnityEngine.Gizmos, GL, Graphics and GUILayout (Unity is not on these machines): drawing calls that do nothing (the Gizmos colour and matrix are kept; GUILayout keeps what this frame's OnGUI drew; a button clicked reports it in the next OnGUI).
 namespace UnityEngine
 {
 	public static class Gizmos
@@ -31,16 +31,32 @@ namespace UnityEngine
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
 	}
 
-	// What the OnGUI calls of this frame drew, in order: labels as text, buttons as (text); no button is clicked.
+	// What the OnGUI calls of this frame drew, in order: labels as text, buttons as (text); a button clicked
+	// returns true in the next frame's OnGUI.
 	public static class GUILayout
 	{
 		static readonly System.Collections.Generic.List<string> s_Drawn = new System.Collections.Generic.List<string>();
+		static string s_Clicked, s_Clicking;
 
 		public static System.Collections.Generic.IList<string> Drawn { get { return s_Drawn; } }
 
-		internal static void BeginFrame() { s_Drawn.Clear(); }
+		internal static void BeginFrame()
+		{
+			s_Drawn.Clear();
+			s_Clicking = s_Clicked;
+			s_Clicked = null;
+		}
 
-		public static bool Button(string text) { s_Drawn.Add("(" + text + ")"); return false; }
+		// Stand-in only: a pointer click on the button with that text that this frame's OnGUI drew; false if none was.
+		public static bool Click(string text)
+		{
+			if (!s_Drawn.Contains("(" + text + ")"))
+				return false;
+			s_Clicked = text;
+			return true;
+		}
+
+		public static bool Button(string text) { s_Drawn.Add("(" + text + ")"); return text == s_Clicking; }
 		public static void Label(string text) { s_Drawn.Add(text); }
 	}
 }
