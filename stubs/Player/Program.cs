@@ -1,9 +1,10 @@
 // Stand-in for the Unity player (Unity is not on these machines): plays the boot scene, a GameObject
 // carrying GameBootstrap, runs the frame loop and takes typed commands, one a line:
-//   wait S, press ACTION, hold ACTION VALUE [ACTION VALUE ...] S, key KEY[+KEY...], click NAME|PATH|TEXT,
-//   type TEXT, show, quit
-// ACTION is a RewiredConsts.Action name; log lines are printed as they come. What show prints and click
-// finds are the UI objects a user sees (active, not under a CanvasGroup at alpha 0) and the buttons OnGUI drew.
+//   wait S, press ACTION, hold ACTION VALUE [ACTION VALUE ...] S, key KEY[+KEY...], mouse X Y,
+//   click NAME|PATH|TEXT, type TEXT, show, quit
+// ACTION is a RewiredConsts.Action name, or (in hold) a KEY; a KEY is a KeyCode name or Mouse0/1/2 (the left,
+// right, middle mouse button, as Unity names them); log lines are printed as they come. What show prints and
+// click finds are the UI objects a user sees (active, not under a CanvasGroup at alpha 0) and the buttons OnGUI drew.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,12 +58,16 @@ static class Program
 				Hold(words, Mathf.Max(1, Mathf.RoundToInt(Number(words[words.Length - 1]) / Engine.FrameTime)));
 				break;
 			case "key":
-				KeyCode[] keys = Array.ConvertAll(words[1].Split('+'), key => (KeyCode)Enum.Parse(typeof(KeyCode), key, true));
-				foreach (KeyCode key in keys)
-					Input.SetKey(key, true);
+				Action<bool>[] keys = Array.ConvertAll(words[1].Split('+'), Key);
+				foreach (Action<bool> key in keys)
+					key(true);
 				Engine.RunFrames(2);
-				foreach (KeyCode key in keys)
-					Input.SetKey(key, false);
+				foreach (Action<bool> key in keys)
+					key(false);
+				Engine.Frame();
+				break;
+			case "mouse":
+				Input.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
 				Engine.Frame();
 				break;
 			case "click":
@@ -89,36 +94,48 @@ static class Program
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
-	static int Action(string name)
+	// What presses and releases a key, by KeyCode name, or a mouse button (Mouse0 left, Mouse1 right, Mouse2 middle).
+	static Action<bool> Key(string name)
+	{
+		if (name.StartsWith("Mouse", StringComparison.OrdinalIgnoreCase) && int.TryParse(name.Substring(5), out int button))
+			return down => Input.SetMouseButton(button, down);
+		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+		return down => Input.SetKey(key, down);
+	}
+
+	// What sets a Rewired action's button and axis to a value, else holds a key or mouse button while the value is not 0.
+	static Action<float> Feed(string name)
 	{
 		FieldInfo field = typeof(RewiredConsts.Action).GetField(name, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
 		if (field == null)
-			throw new ArgumentException("no action " + name);
-		return (int)field.GetValue(null);
+		{
+			Action<bool> key = Key(name);
+			return value => key(value != 0f);
+		}
+		int action = (int)field.GetValue(null);
+		Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
+		return value =>
+		{
+			player.SetButton(action, value != 0f);
+			player.SetAxis(action, value);
+		};
 	}
 
 	// words: the command, then ACTION VALUE pairs (a trailing seconds word is left out).
 	static void Hold(string[] words, int frames)
 	{
-		Rewired.Player player = Rewired.ReInput.players.GetPlayer(0);
-		int[] actions = new int[(words.Length - 1) / 2];
-		float[] values = new float[actions.Length];
-		for (int i = 0; i < actions.Length; i++)
+		Action<float>[] feeds = new Action<float>[(words.Length - 1) / 2];
+		float[] values = new float[feeds.Length];
+		for (int i = 0; i < feeds.Length; i++)
 		{
-			actions[i] = Action(words[1 + 2 * i]);
+			feeds[i] = Feed(words[1 + 2 * i]);
 			values[i] = Number(words[2 + 2 * i]);
 		}
-		for (int i = 0; i < actions.Length; i++)
-		{
-			player.SetButton(actions[i], values[i] != 0f);
-			player.SetAxis(actions[i], values[i]);
-		}
+		for (int i = 0; i < feeds.Length; i++)
+			feeds[i](values[i]);
 		Engine.RunFrames(frames);
-		foreach (int action in actions)
-		{
-			player.SetButton(action, false);
-			player.SetAxis(action, 0f);
-		}
+		foreach (Action<float> feed in feeds)
+			feed(0f);
 		Engine.Frame();
 	}
 

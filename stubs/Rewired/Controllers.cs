@@ -103,8 +103,10 @@ namespace Rewired
 		Vector3 m_LastPosition;
 		int m_MovedFrame = -1;
 
+		// A mouse starts where the pointer is: only a later move makes it active.
 		internal Mouse() : base(ControllerType.Mouse)
 		{
+			m_LastPosition = Input.mousePosition;
 		}
 
 		public Vector2 screenPosition

@@ -1,7 +1,7 @@
 // Stand-in for Rewired's InputManager component (Rewired is not on these machines): it holds the game's Rewired
 // data (the actions, the controller maps by category and layout, the gamepad's hardware type); while it lives
-// ReInput is ready and the gamepad is attached; each frame it finds the last active controller. When it goes,
-// every player, the gamepad and the change delegates go with it.
+// ReInput is ready and a gamepad and a mouse are attached; each frame it finds the last active controller. When
+// it goes, every player, the gamepad and the change delegates go with it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +21,7 @@ namespace Rewired
 		{
 			ReInput.s_Manager = this;
 			ReInput.s_Joystick = new Joystick(Guid.TryParse(m_JoystickHardwareGuid, out Guid guid) ? guid : Guid.Empty);
+			ReInput.s_Mouse = new Mouse();
 		}
 
 		void Update()

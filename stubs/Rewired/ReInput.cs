@@ -10,7 +10,7 @@ namespace Rewired
 		internal static InputManager s_Manager;
 		internal static readonly Dictionary<int, Player> s_Players = new Dictionary<int, Player>();
 		internal static readonly Keyboard s_Keyboard = new Keyboard();
-		internal static readonly Mouse s_Mouse = new Mouse();
+		internal static Mouse s_Mouse = new Mouse();
 		internal static Joystick s_Joystick;
 		internal static Controller s_LastActive;
 		internal static Action<Controller> s_LastActiveChanged;

@@ -59,6 +59,22 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ThePointerRightOfTheBikeOnScreenTurnsItRightWhileTheLeftMouseButtonIsHeld()
+		{
+			// The settings' default Mouse row (distance-based) steers while a button is held; right is the play camera's right.
+			Camera camera = ScreenManager.GamePanel.ActiveCamera;
+			Transform seat = PlayerManager.FirstPlayer.Controller.SeatTransform;
+			Vector3 onScreen = camera.WorldToViewportPoint(seat.position);
+			float heading = Vector3.Dot(seat.forward, camera.transform.right);
+			Input.SetMousePosition(new Vector3(onScreen.x * Screen.width + 540f, onScreen.y * Screen.height, 0f));
+			Input.SetMouseButton(0, true);
+			Engine.RunSeconds(1f);
+			Input.SetMouseButton(0, false);
+
+			Assert.True(Vector3.Dot(seat.forward, camera.transform.right) > heading + 0.2f);
+		}
+
+		[Fact]
 		public void AFinishShowsTheResultsAndCountsACheckpointButNoCrash()
 		{
 			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 40f);
