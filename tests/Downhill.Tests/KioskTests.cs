@@ -10,20 +10,19 @@ namespace Downhill.Tests
 	public class KioskTests : EngineTest
 	{
 		[Fact]
-		public void AfterTheIdleTimeWithNoInputTheGameMenuGoesBackToTheMainMenu()
+		public void AfterTheIdleTimeWithNoInputARunPausedAndContinuedGoesBackToTheMainMenu()
 		{
 			GameConfig.ActiveConfig.idleTimeout = true;
-			BootGame();
-			Engine.RunSeconds(5f);
-			Click("Play");
-			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, true);
-			Engine.Frame();
-			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_ACTION_1, false);
+			RideFromMenus();
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_CANCEL, true);
+			Engine.RunSeconds(1f);
+			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_CANCEL, false);
+			Click("Continue");
 
 			Engine.RunSeconds(55f);
-			Assert.NotNull(Object.FindObjectOfType<GameMenuScreen>());
+			Assert.NotNull(Object.FindObjectOfType<PlayScreen>());
 			Engine.RunSeconds(10f);
-			Assert.Null(Object.FindObjectOfType<GameMenuScreen>());
+			Assert.Null(Object.FindObjectOfType<PlayScreen>());
 			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
 		}
 

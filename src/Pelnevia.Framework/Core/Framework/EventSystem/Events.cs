@@ -26,7 +26,6 @@ public enum GameEvent {
 	GAME_PAUSED = MenuOpened,
 	ResultsShown = MenuOpened,
 	MenuClosed,
-	MenuClose = MenuClosed,
 	MenuStartIdleResetWarning,
 	UNHIDE_CRASH_COUNTER = MenuStartIdleResetWarning,
 	MenuCancelIdleResetWarning,
@@ -115,7 +114,8 @@ public enum GameEvent {
 	TimeOfDayDown,
 	WeatherNext,
 	LightingUp,
-	LightingDown
+	LightingDown,
+	MenuClose
 }
 
 public enum CheatEventId {
