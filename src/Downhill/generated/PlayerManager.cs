@@ -46,10 +46,10 @@ public class PlayerManager : Singleton<PlayerManager>
 
 	public static void Inactivate()
 	{
-		Instance.SetActive(new List<int>());
 		Instance.ForEachPlayer(player => player.SetVisible(false), false);
 
 		DeactivateAll();
+		Instance.SetActive(new List<int>());
 	}
 
 	public static void FinishAll()

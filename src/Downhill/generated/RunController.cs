@@ -99,6 +99,7 @@ public class RunController : Singleton<RunController>
 
 		Scheduler.Pause();
 		PlayerManager.Inactivate();
+		EventBus.Publish(GameEvent.RunStopped);
 		sceneLoader.UnloadScene(OnSceneUnloaded);
 	}
 

@@ -76,10 +76,9 @@ public class SceneFlow : Singleton<SceneFlow>
 		Application.Quit();
 	}
 
-	// An idle reset or the demo's end starts over: the run (if any) is paused and left, as Quit to menu leaves it, then the main menu shows.
+	// An idle reset or the demo's end starts over: the run (if any) is left, then the main menu shows.
 	private void ReturnToStart() {
 		if(this.m_state == SceneFlowState.Complete) {
-			EventBus.Publish(GameEvent.GamePaused);
 			EventBus.Publish(CheatEventId.GameLeft);
 		}
 		this.ResetState();
