@@ -288,6 +288,7 @@ public class RunController : Singleton<RunController>
 		if(wasRunning)
 		{
 			Scheduler.Resume();
+			EventBus.Publish(GameEvent.Resumed);
 		}
 	}
 
