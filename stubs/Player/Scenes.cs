@@ -6,13 +6,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Pelnevia.Downhill;
+using Pelnevia.Downhill.Cameras.Modifier;
 using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.Environment.Animals.Flocking.Behaviour;
+using Pelnevia.Downhill.Environment.Animals.Flocking.Boids;
+using Pelnevia.Downhill.Environment.Animals.Flocking.Movement;
 using Pelnevia.Downhill.Environment.Weather;
 using Pelnevia.Downhill.TerrainSystem.Data;
 using Pelnevia.Downhill.TerrainSystem.Runtime;
 using Pelnevia.Downhill.Tracks.Grounds;
 using Pelnevia.Framework.Audio;
 using Pelnevia.Framework.Graphics;
+using Pelnevia.Framework.Helper;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,11 +50,11 @@ public static class Scenes
 	static void BuildMenu()
 	{
 		new GameObject("PlayerPosition");
-		new GameObject("Lighting").AddComponent<EnvironmentLighting>();
+		new GameObject("MenuLighting").AddComponent<EnvironmentLighting>();
 		CameraPositionTable table = new GameObject("CameraPositions").AddComponent<CameraPositionTable>();
 		IList spots = (IList)Field(table, "m_cameraPositions").GetValue(table);
 		Type spotType = spots.GetType().GetGenericArguments()[0];
-		foreach (AnimationTarget target in new[] { AnimationTarget.POS_C, AnimationTarget.Visible, AnimationTarget.GameMenu, AnimationTarget.RouteSelection, AnimationTarget.Route, AnimationTarget.BikeSelection })
+		foreach (AnimationTarget target in new[] { AnimationTarget.POS_C, AnimationTarget.Visible, AnimationTarget.GameMenu, AnimationTarget.RouteSelection, AnimationTarget.Route, AnimationTarget.BikeSelection, AnimationTarget.MoveLeft, AnimationTarget.MoveRight })
 		{
 			Transform spot = new GameObject(target.ToString()).transform;
 			spot.SetParent(table.transform);
@@ -82,7 +87,15 @@ public static class Scenes
 		TrackRoute route = routeObject.AddComponent<TrackRoute>();
 		Set(route, "m_trackRouteID", name);
 		Set(route, "m_lightSettingsDay", new GameObject("Day").AddComponent<EnvironmentLighting>());
-		Set(route, "m_lightSettingsNight", new GameObject("Night").AddComponent<EnvironmentLighting>());
+		// The night: a dark blue ambient, a dim sky (its sun) and a close dark fog; the day keeps the defaults.
+		EnvironmentLighting night = new GameObject("Night").AddComponent<EnvironmentLighting>();
+		Set(night, "m_ambientSkyColor", new Color(0.08f, 0.1f, 0.2f));
+		Set(night, "m_ambientEquatorColor", new Color(0.03f, 0.04f, 0.08f));
+		Set(night, "m_ambientGroundColor", new Color(0.01f, 0.01f, 0.02f));
+		Set(night, "m_skyboxExposure", 0.3f);
+		Set(night, "m_fogColor", new Color(0.04f, 0.05f, 0.09f));
+		Set(night, "m_fogEnd", 120f);
+		Set(route, "m_lightSettingsNight", night);
 		float spacing = (Length - 15f) / (spawnCount - 1);
 		List<Checkpoint> sections = new List<Checkpoint> { Checkpoint(route, "Start", 5f, true), Checkpoint(route, "Waypoint", 5f + spacing / 2f, false) };
 		for (int i = 1; i < spawnCount; i++)
@@ -90,6 +103,72 @@ public static class Scenes
 		route.sections = sections.ToArray();
 		routeObject.SetActive(true);
 		Obstacle(new Vector3(1.5f, 0f, 55f), angle);
+		Props(angle);
+	}
+
+	// Along the riding line: a bush that rustles when ridden through (a ParticleShakeTrigger on the obstacle layer, with a
+	// vegetation renderer), a camera volume that draws the play camera in close, and three birds sitting by the track.
+	static void Props(float angle)
+	{
+		GameObject bush = Box("Bush", new Vector3(-0.5f, Height(30f) + 0.5f, 30f), new Vector3(1.5f, 1f, 1.5f), angle, false);
+		bush.SetActive(false);
+		bush.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Nature/Vegetation"));
+		ParticleShakeTrigger shake = bush.AddComponent<ParticleShakeTrigger>();
+		Set(shake, "m_isPartOfGround", false);
+		Set(shake, "m_shakeOnCrash", true);
+		Set(shake, "m_impactAudioGroup", Sound("BushRustle", "Audio/Environment/"));
+		bush.SetActive(true);
+
+		GameObject volume = new GameObject("CameraVolume");
+		volume.transform.position = new Vector3(0f, Height(140f), 140f);
+		volume.AddComponent<SphereCollider>().radius = 15f;
+		Set(volume.AddComponent<CameraModifierVolume>(), "m_parameters", new CameraModifierParameters { absolute = true, distanceMin = 3f, distanceMax = 4f, pitchMin = 5f, pitchMax = 10f, verticalShiftMin = -0.15f, verticalShiftMax = 0.15f });
+
+		GameObject bird = new GameObject("Bird");
+		bird.SetActive(false);
+		BirdController controller = bird.AddComponent<BirdController>();
+		foreach (string pose in new[] { "m_sittingBird", "m_flyingBird" })
+		{
+			GameObject model = new GameObject(pose.Substring(2));
+			model.transform.SetParent(bird.transform);
+			model.AddComponent<Animator>();
+			Set(controller, pose, model);
+		}
+		Set(controller, "m_maxFlyVelocity", VarianceValue.Constant(8f));
+		Set(controller, "m_maxFlyTurnSpeed", VarianceValue.Constant(180f));
+		Set(controller, "m_minIdleWaitTime", 2f);
+		Set(controller, "m_maxIdleWaitTime", 5f);
+		FlockBehaviour behaviour = ScriptableObject.CreateInstance<FlockBehaviour>();
+		BaseBehaviour toTarget = ScriptableObject.CreateInstance<BehaviourGoToFlockTarget>();
+		Set(toTarget, "m_influence", 1f);
+		Set(behaviour, "m_behaviours", new List<BaseBehaviour> { toTarget });
+
+		// The birds sit at the idle node (id 1) until ridden past, then fly over the two travel nodes and come back.
+		GameObject flockObject = new GameObject("Flock");
+		flockObject.SetActive(false);
+		flockObject.transform.position = new Vector3(3f, Height(90f) + 1f, 90f);
+		FlockController flock = flockObject.AddComponent<FlockController>();
+		Set(flock, "m_flockBehaviour", behaviour);
+		Set(flock, "m_boidPrefabs", new BoidCollection { m_boidTypes = new List<BoidGroup> { new BoidGroup { m_prefab = bird, m_count = 3 } } });
+		Set(flock, "m_startPositionBehaviour", StartPositionMode.StartNode);
+		Set(flock, "m_startNodeID", 1);
+		Set(flock, "m_minIdleNodeDuration", 600f);
+		Set(flock, "m_maxIdleNodeDuration", 600f);
+		Set(flock, "m_triggerSound", Sound("BirdsTakeOff", "Audio/Environment/"));
+		IdleNode idle = Node<IdleNode>(1, flockObject.transform.position, 2, 3);
+		Set(idle, "m_spots", new List<Vector3> { new Vector3(2.5f, Height(89f) + 1f, 89f), new Vector3(3f, Height(90f) + 1f, 90f), new Vector3(3.5f, Height(91f) + 1f, 91f) });
+		Set(flock, "m_idleNodes", new List<IdleNode> { idle });
+		Set(flock, "m_travelNodes", new List<TravelNode> { Node<TravelNode>(2, new Vector3(12f, Height(100f) + 15f, 100f), 3, 1), Node<TravelNode>(3, new Vector3(-12f, Height(130f) + 20f, 130f), 1, 2) });
+		flockObject.SetActive(true);
+	}
+
+	static T Node<T>(int id, Vector3 position, params int[] connected) where T : BaseNode, new()
+	{
+		T node = new T();
+		Set(node, "m_ID", id);
+		Set(node, "m_position", position);
+		Set(node, "m_connectedNodeIDs", new List<int>(connected));
+		return node;
 	}
 
 	// A rock beside the riding line (a solid GroundedDeathTrigger, part of the ground): steered into, it crashes the bike.
@@ -132,9 +211,12 @@ public static class Scenes
 
 	// What a player would see of the world, among the debug values that show prints: the terrain chunks built and
 	// shown, the ground under the bike's front wheel, its wheels' dust, the cloud shadow, the depth of field, the wind,
-	// where the menu camera is (at which spot of the menu scene).
+	// the play camera and its shake (and the last shake's peak), the camera volume's blend, the flock's birds, the lighting
+	// applied, where the menu camera is (at which spot of the menu scene).
 	class WorldReadout : MonoBehaviour
 	{
+		float m_lastShake, m_lastShakeTime;
+
 		void LateUpdate()
 		{
 			if (GameObject.Find("Terrain") is GameObject terrain && UnityEngine.Object.FindObjectOfType<SceneTerrainData>() is SceneTerrainData data)
@@ -161,6 +243,33 @@ public static class Scenes
 				DebuggingOutput.AddOutput("dof", "Depth of field focus distance " + dof.focusDistance.value.ToString("0.00"));
 			if (UnityEngine.Object.FindObjectOfType<GlobalWind>())
 				DebuggingOutput.AddOutput("wind", "Wind " + GlobalWind.WindVector.ToString("0.00"));
+			if (UnityEngine.Object.FindObjectOfType<CameraRigController>() is CameraRigController playCamera)
+			{
+				CameraShake shake = playCamera.GetComponent<CameraShake>();
+				float strength = (float)Field(shake, "m_strenght").GetValue(shake);
+				if (strength > 0f)
+				{
+					m_lastShake = Time.time - m_lastShakeTime > 0.5f ? strength : Mathf.Max(m_lastShake, strength);
+					m_lastShakeTime = Time.time;
+				}
+				DebuggingOutput.AddOutput("play_camera", "Play camera at " + playCamera.transform.position.ToString("0.0") + ", rotation " + playCamera.transform.eulerAngles.ToString("0") + ", shake " + strength.ToString("0.00") + (m_lastShake > 0f ? " (last " + m_lastShake.ToString("0.00") + ", " + (Time.time - m_lastShakeTime).ToString("0.0") + " s ago)" : ""));
+			}
+			if (UnityEngine.Object.FindObjectOfType<CameraModifierVolume>() is CameraModifierVolume volume && UnityEngine.Object.FindObjectOfType<FollowCameraTrigger>() is FollowCameraTrigger follow)
+				DebuggingOutput.AddOutput("camera_volume", "Camera volume " + (follow.GetTargets().Contains(volume) ? "entered, blend " + volume.Parameters.influence.ToString("0.00") : "not entered"));
+			if (UnityEngine.Object.FindObjectOfType<FlockController>())
+			{
+				List<string> birds = new List<string>();
+				foreach (BirdController bird in UnityEngine.Object.FindObjectsOfType<BirdController>())
+					birds.Add(Field(bird, "m_state").GetValue(bird) + " " + (bird.transform.position.y - Height(bird.transform.position.z)).ToString("0.0") + " m up");
+				DebuggingOutput.AddOutput("flock", "Flock: " + (birds.Count > 0 ? string.Join(", ", birds) : "out of view"));
+			}
+			if (RenderSettings.skybox != null)
+			{
+				string lightings = "";
+				foreach (EnvironmentLighting lighting in UnityEngine.Object.FindObjectsOfType<EnvironmentLighting>())
+					lightings += " " + lighting.name;
+				DebuggingOutput.AddOutput("lighting", "Lighting" + lightings + ", ambient sky " + RenderSettings.ambientSkyColor.ToString("0.00") + ", fog " + RenderSettings.fogColor.ToString("0.00") + " from " + RenderSettings.fogStartDistance + " to " + RenderSettings.fogEndDistance + " m, sky exposure " + RenderSettings.skybox.GetFloat("_Exposure").ToString("0.0"));
+			}
 			if (UnityEngine.Object.FindObjectOfType<CameraMoveController>() is CameraMoveController menuCamera && GameObject.Find("CameraPositions") is GameObject spots)
 			{
 				Vector3 at = menuCamera.transform.GetChild(0).position;
@@ -190,11 +299,11 @@ public static class Scenes
 		return ground;
 	}
 
-	// A ground's sound: one clip (the art, a blank placeholder named after its path).
-	static AudioClipGroup Sound(string name)
+	// A sound: one clip (the art, a blank placeholder named after its path).
+	static AudioClipGroup Sound(string name, string folder = "Audio/Grounds/")
 	{
 		AudioClipGroup group = new GameObject(name).AddComponent<AudioClipGroup>();
-		Set(group, "m_clips", new[] { Resources.Load<AudioClip>("Audio/Grounds/" + name) });
+		Set(group, "m_clips", new[] { Resources.Load<AudioClip>(folder + name) });
 		return group;
 	}
 
