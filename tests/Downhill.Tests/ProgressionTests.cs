@@ -55,6 +55,27 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ACrashEndsTheCurrentRunsWithoutCrashNotTheMost()
+		{
+			// One clean run before: current and most runs without crash 1.
+			Save("usr_playerProfile_lmd_alpha", "{\"sts\":{\"globalAggregator\":{\"m_metricValues\":[{\"metric\":19,\"value\":1},{\"metric\":20,\"value\":1}]}}}");
+			RideFromMenus();
+			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+			pad.SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
+			Engine.RunSeconds(15f);
+			pad.SetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 1f);
+			Engine.RunSeconds(3f);
+			pad.SetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 0f);
+			Click("Restart");
+			Engine.RunSeconds(30f);
+			foreach (string button in new[] { "Menu", "PreviousMenu", "PreviousMenu", "Statistics" })
+				Click(button);
+
+			Assert.Equal("0", Texts()[Array.IndexOf(Texts(), "Current runs without crash") + 1]);
+			Assert.Equal("1", Texts()[Array.IndexOf(Texts(), "Most runs without crash") + 1]);
+		}
+
+		[Fact]
 		public void TheHighscoreTimeFrameChangesTheRows()
 		{
 			// One rival rode last year, one today.

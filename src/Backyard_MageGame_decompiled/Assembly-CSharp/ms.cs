@@ -189,7 +189,7 @@ public class StatsTracker : Singleton<StatsTracker>
 		UpdateRunMaxima();
 		float sessionCrashes = sessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES);
 		UpdateMaxStatistic(StatisticKey.MAX_CRASHES_IN_RUN, sessionCrashes);
-		SetStatistic(StatisticKey.CleanCheckpointStreak, 0f);
+		SetStatistic(StatisticKey.MAX_RUNS_WITHOUT_CRASH_STREAK, 0f);
 	}
 
 	public void EndNeutral()
@@ -210,9 +210,9 @@ public class StatsTracker : Singleton<StatsTracker>
 		AddStatistic(StatisticKey.GENERAL_RUN_SECTIONS_COMPLETED, 1f);
 		if (Mathf.RoundToInt(sessionAggregator.GetValue(StatisticKey.GENERAL_CRASHES)) < 1)
 		{
-			AddStatistic(StatisticKey.CleanCheckpointStreak, 1f);
-			float streak = globalAggregator.GetValue(StatisticKey.CleanCheckpointStreak);
-			UpdateMaxStatistic(StatisticKey.MAX_RUNS_WITHOUT_CRASH_STREAK, streak);
+			AddStatistic(StatisticKey.MAX_RUNS_WITHOUT_CRASH_STREAK, 1f);
+			float streak = globalAggregator.GetValue(StatisticKey.MAX_RUNS_WITHOUT_CRASH_STREAK);
+			UpdateMaxStatistic(StatisticKey.MAX_RUNS_WITHOUT_CRASH, streak);
 		}
 		UpdateMaxStatistic(StatisticKey.MAX_TIME_IN_RUN, sessionAggregator.GetValue(StatisticKey.GENERAL_TIME));
 		UpdateMaxStatistic(StatisticKey.MAX_DISTANCE_IN_RUN, sessionAggregator.GetValue(StatisticKey.GENERAL_DISTANCE));
