@@ -76,6 +76,19 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ARouteOpenOnlyByDayCannotBeSelectedAtNight()
+		{
+			// Route 1's goals reached: route 2 open by day (entry 6), route 1 by night (entry 13).
+			Save("usr_playerProfile_lmd_alpha", "{\"unlock\":{\"prgUnlocks\":[1,2,3,4,5,6,13]}}");
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (string button in new[] { "Play", "TimeOfDay", "Select", "NextRoute", "Select" })
+				Click(button);
+
+			Assert.True(UnityEngine.Object.FindObjectOfType<RouteSelectionScreen2>().gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void TheHighscoreTimeFrameChangesTheRows()
 		{
 			// One rival rode last year, one today.

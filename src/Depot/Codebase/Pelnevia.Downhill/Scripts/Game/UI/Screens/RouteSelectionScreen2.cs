@@ -355,7 +355,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
         TrackSelector.SelectGameMode(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID]);
 
-        bool isUnlocked = TrackSelector.GetCurrentRouteInfo().IsActive(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, Sides.Both);
+        bool isUnlocked = TrackSelector.GetCurrentRouteInfo().IsActive(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].ID, TrackSelector.TimeOfDay);
 
         if (isUnlocked)
         {
