@@ -110,7 +110,10 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		if (TrackSelector.GetCurrentMountain().GetTrail(0).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.Night))
 			m_timeOfDayDisplay.gameObject.SetActive(true);
 		else
+		{
 			m_timeOfDayDisplay.gameObject.SetActive(false);
+			TrackSelector.SelectTimeOfDay(Sides.Day);
+		}
 
 		//Update the ToD text display.
 		if (TrackSelector.TimeOfDay == Sides.Day)
