@@ -102,6 +102,10 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		UpdateTimePassedDisplay();
 		UpdateTimeOfDayAndBackgroundDisplay();
 		UpdateRoutesUnlockedDisplay();
+
+		//The route and mode carried from the last mountain, when locked here, give way to route 1, first mode, as on the route page.
+		if (!TrackSelector.SelectRoute(TrackSelector.RouteIndex))
+			RouteSelectionScreen2.SelectUnlockedTrail(TrackSelector.RouteIndex, TrackSelector.CurrentGameMode, 0, GameConfig.ActiveConfig.enabledGameModes[0]);
 	}
 
 	private void UpdateTimeOfDayAndBackgroundDisplay()

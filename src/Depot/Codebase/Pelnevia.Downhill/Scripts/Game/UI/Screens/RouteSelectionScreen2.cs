@@ -382,10 +382,16 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         if (m_unlockedTrail != m_currentTrail || m_unlockedModeID != m_activeModeID)
         {
             GameMode[] gameModes = GameConfig.ActiveConfig.enabledGameModes;
-            Log.Warning("Route " + (m_currentTrail + 1) + " " + Localizer.Translate(gameModes[m_activeModeID].locaKey) + " is not unlocked yet: back to route " + (m_unlockedTrail + 1) + " " + Localizer.Translate(gameModes[m_unlockedModeID].locaKey));
-            TrackSelector.SelectRoute(m_unlockedTrail);
-            TrackSelector.SelectGameMode(gameModes[m_unlockedModeID]);
+            SelectUnlockedTrail(m_currentTrail, gameModes[m_activeModeID], m_unlockedTrail, gameModes[m_unlockedModeID]);
         }
+    }
+
+    // Also the mountain page's, when the route or mode carried from another mountain is locked on the one shown.
+    public static void SelectUnlockedTrail(int trail, GameMode mode, int unlockedTrail, GameMode unlockedMode)
+    {
+        Log.Warning("Route " + (trail + 1) + " " + Localizer.Translate(mode.locaKey) + " is not unlocked yet: back to route " + (unlockedTrail + 1) + " " + Localizer.Translate(unlockedMode.locaKey));
+        TrackSelector.SelectRoute(unlockedTrail);
+        TrackSelector.SelectGameMode(unlockedMode);
     }
 
     private void SetSelectable(bool state)
