@@ -102,6 +102,10 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		UpdateTimePassedDisplay();
 		UpdateTimeOfDayAndBackgroundDisplay();
 		UpdateRoutesUnlockedDisplay();
+
+		//The route and mode carried from the last mountain, when locked here, give way to route 1, first mode, as on the route page.
+		if (!TrackSelector.SelectRoute(TrackSelector.RouteIndex))
+			RouteSelectionScreen2.SelectUnlockedTrail(TrackSelector.RouteIndex, TrackSelector.CurrentGameMode, 0, GameConfig.ActiveConfig.enabledGameModes[0]);
 	}
 
 	private void UpdateTimeOfDayAndBackgroundDisplay()
@@ -110,7 +114,10 @@ public class RouteSelectionScreen : GameMenuSubScreen
 		if (TrackSelector.GetCurrentMountain().GetTrail(0).IsActive(GameConfig.ActiveConfig.enabledGameModes[0].ID, Sides.Night))
 			m_timeOfDayDisplay.gameObject.SetActive(true);
 		else
+		{
 			m_timeOfDayDisplay.gameObject.SetActive(false);
+			TrackSelector.SelectTimeOfDay(Sides.Day);
+		}
 
 		//Update the ToD text display.
 		if (TrackSelector.TimeOfDay == Sides.Day)
