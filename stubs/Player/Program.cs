@@ -142,26 +142,27 @@ static class Program
 
 	// The seen selectable with that name or path (its last names), else the one showing that text; pressed
 	// (which selects it) and clicked, as a pointer does; else the button with that text that OnGUI drew.
-	static void Click(string name)
+	// The left mouse button is held down over the click's frame, so what reads the mouse sees the click.
+	internal static void Click(string name)
 	{
 		List<Selectable> found = Matching(name);
 		if (found.Count == 0)
 			found = Seen().FindAll(s => Shown(s.transform) == name);
-		if (found.Count == 0 && GUILayout.Click(name))
-		{
-			Engine.Frame();
-			return;
-		}
-		if (found.Count != 1)
+		if (found.Count != 1 && !(found.Count == 0 && GUILayout.Click(name)))
 		{
 			Console.WriteLine(found.Count == 0 ? "! nothing to click named " + name : "! " + name + " is shared: " + string.Join(", ", found.ConvertAll(s => Label(s.transform))));
 			return;
 		}
-		PointerEventData pointer = new PointerEventData(EventSystem.current);
-		found[0].OnPointerDown(pointer);
-		if (found[0] is IPointerClickHandler handler)
-			handler.OnPointerClick(pointer);
+		Input.SetMouseButton(0, true);
+		if (found.Count == 1)
+		{
+			PointerEventData pointer = new PointerEventData(EventSystem.current);
+			found[0].OnPointerDown(pointer);
+			if (found[0] is IPointerClickHandler handler)
+				handler.OnPointerClick(pointer);
+		}
 		Engine.Frame();
+		Input.SetMouseButton(0, false);
 	}
 
 	static void Type(string text)

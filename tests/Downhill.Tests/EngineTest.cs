@@ -32,13 +32,10 @@ namespace Downhill.Tests
 			Engine.Frame();
 		}
 
-		// What a person does: press (which selects it) and click the shown button with that name, then a second passes.
+		// What a person does: the player program's click on the shown button with that name, then a second passes.
 		protected static void Click(string name)
 		{
-			UnityEngine.UI.Button button = System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == name && b.gameObject.activeInHierarchy);
-			UnityEngine.EventSystems.PointerEventData pointer = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-			button.OnPointerDown(pointer);
-			button.OnPointerClick(pointer);
+			Program.Click(name);
 			Engine.RunSeconds(1f);
 		}
 

@@ -27,6 +27,22 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void AVisitorWhoOnlyClicksIsTakenBackToTheMainMenuAfterTheIdleTime()
+		{
+			GameConfig.ActiveConfig.idleTimeout = true;
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			Click("Play");
+			Click("Select");
+
+			Engine.RunSeconds(55f);
+			Assert.NotNull(Object.FindObjectOfType<RouteSelectionScreen2>());
+			Engine.RunSeconds(10f);
+			Assert.NotNull(Object.FindObjectOfType<MainMenuScreen>());
+		}
+
+		[Fact]
 		public void EnteringTheMainMenuIsRecordedForAnalyticsWithItsParametersAndPriority()
 		{
 			BootGame();

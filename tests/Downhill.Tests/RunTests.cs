@@ -87,6 +87,39 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ByPadTheResultsBackToMenuLeadsToTheGameMenusBikePage()
+		{
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 40f);
+			Press(RewiredConsts.Action.UI_DOWN);
+			Press(RewiredConsts.Action.UI_DOWN);
+			Assert.Equal("Menu", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+
+			Press(RewiredConsts.Action.UI_SUBMIT);
+			Engine.RunSeconds(2f);
+			Assert.NotNull(Object.FindObjectOfType<BikeSelectionScreen>());
+		}
+
+		[Fact]
+		public void ByPadThePauseMenusSettingsShowOverTheStillRunAndTheirBackReturnsToThePause()
+		{
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 3f);
+			Press(RewiredConsts.Action.UI_CANCEL);
+			for (int down = 0; down < 3; down++)
+				Press(RewiredConsts.Action.UI_DOWN);
+			float z = Z;
+
+			Press(RewiredConsts.Action.UI_SUBMIT);
+			Engine.RunSeconds(2f);
+			Assert.NotNull(Object.FindObjectOfType<SettingsScreen>());
+			Assert.Equal(z, Z);
+
+			Press(RewiredConsts.Action.UI_CANCEL);
+			Engine.RunSeconds(1f);
+			Assert.Equal("Continue", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+			Assert.Equal(z, Z);
+		}
+
+		[Fact]
 		public void PauseFreezesTheRunContinueResumesItAndRestartRunStartsItOver()
 		{
 			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 15f);

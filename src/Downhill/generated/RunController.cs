@@ -27,13 +27,9 @@ public class RunController : Singleton<RunController>
 
 	public static bool IsRunning => Instance.isRunning;
 
-	// The pause button pressed while a menu is up: back into the race, if there is one.
+	// Submit pressed while a menu is up: the selected button does what it names (Continue's own prompt resumes the run), nothing more.
 	public static void OnPauseButton(IRiderState player)
 	{
-		if(CurrentRace != null)
-		{
-			EventBus.Publish(PauseMenuEvent.Resume);
-		}
 	}
 
 	private void HandleControllers(int controllerIndex, bool addToList)
