@@ -21,6 +21,25 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void ByPadTheMountainPagesNextMountainIsChosenAndRidden()
+		{
+			Scenes.Register();
+			BootGame();
+			Engine.RunSeconds(5f);
+			Press(RewiredConsts.Action.UI_SUBMIT);
+			Engine.RunSeconds(1f);
+			Press(RewiredConsts.Action.UI_NAVI_PRIMARY_RIGHT);
+			// Mountain, route, progression page, rider, Ride.
+			for (int page = 0; page < 5; page++)
+			{
+				Press(RewiredConsts.Action.UI_SUBMIT);
+				Engine.RunSeconds(1f);
+			}
+
+			Assert.Equal("AUT01_R1", RunController.CurrentRace.name);
+		}
+
+		[Fact]
 		public void ByPadAloneSubmitLeadsThroughThePagesToTheBikeAndCancelBackAPageAtATimeToTheTitle()
 		{
 			Scenes.Register();
