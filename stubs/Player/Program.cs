@@ -148,7 +148,8 @@ static class Program
 		List<Selectable> found = Matching(name);
 		if (found.Count == 0)
 			found = Seen().FindAll(s => Shown(s.transform) == name);
-		if (found.Count != 1 && !(found.Count == 0 && GUILayout.Click(name)))
+		bool drawn = found.Count == 0 && GUILayout.Click(name);
+		if (found.Count != 1 && !drawn)
 		{
 			Console.WriteLine(found.Count == 0 ? "! nothing to click named " + name : "! " + name + " is shared: " + string.Join(", ", found.ConvertAll(s => Label(s.transform))));
 			return;
