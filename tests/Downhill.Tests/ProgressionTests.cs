@@ -101,5 +101,22 @@ namespace Downhill.Tests
 			Assert.DoesNotContain("1:00.00", Texts());
 			Assert.Contains("1:10.00", Texts());
 		}
+
+		[Fact]
+		public void ByPadCancelUnderTheEnterNamePopupLeavesTheHighscoreScreenAndThePopupUp()
+		{
+			BootGame();
+			Engine.RunSeconds(5f);
+			foreach (int action in new[] { RewiredConsts.Action.UI_SUBMIT, RewiredConsts.Action.UI_SUBMIT, RewiredConsts.Action.UI_SECONDARY_ACTION_2,
+				RewiredConsts.Action.UI_DOWN, RewiredConsts.Action.UI_DOWN, RewiredConsts.Action.UI_SUBMIT, RewiredConsts.Action.UI_CANCEL })
+			{
+				Press(action);
+				Engine.RunSeconds(1f);
+			}
+
+			Assert.True(UnityEngine.Object.FindObjectOfType<Pelnevia.Downhill.UI.Screens.HighscoreScreen>().gameObject.activeInHierarchy);
+			Assert.Contains("Enter your name", Texts());
+			Assert.DoesNotContain("Back", Texts());
+		}
 	}
 }
