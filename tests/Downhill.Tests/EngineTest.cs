@@ -49,6 +49,18 @@ namespace Downhill.Tests
 			Engine.Frame();
 		}
 
+		// As the player program's hold: the action's gamepad axis and button at that value for those seconds, then released.
+		protected static void Hold(int action, float value, float seconds)
+		{
+			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
+			pad.SetAxis(action, value);
+			pad.SetButton(action, value != 0f);
+			Engine.RunSeconds(seconds);
+			pad.SetAxis(action, 0f);
+			pad.SetButton(action, false);
+			Engine.Frame();
+		}
+
 		// The texts shown: each active text object's.
 		protected static string[] Texts()
 		{

@@ -14,9 +14,7 @@ namespace Downhill.Tests
 		{
 			GameConfig.ActiveConfig.idleTimeout = true;
 			RideFromMenus();
-			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_CANCEL, true);
-			Engine.RunSeconds(1f);
-			Rewired.ReInput.players.GetPlayer(0).SetButton(RewiredConsts.Action.UI_CANCEL, false);
+			Hold(RewiredConsts.Action.UI_CANCEL, 1f, 1f);
 			Click("Continue");
 
 			Engine.RunSeconds(55f);

@@ -54,12 +54,9 @@ namespace Downhill.Tests
 			// One clean run before: current and most runs without crash 1.
 			Save("usr_playerProfile_lmd_alpha", "{\"sts\":{\"globalAggregator\":{\"m_metricValues\":[{\"metric\":19,\"value\":1},{\"metric\":20,\"value\":1}]}}}");
 			RideFromMenus();
-			Rewired.Player pad = Rewired.ReInput.players.GetPlayer(0);
-			pad.SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
+			Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
 			Engine.RunSeconds(15f);
-			pad.SetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 1f);
-			Engine.RunSeconds(3f);
-			pad.SetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 0f);
+			Hold(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS, 1f, 3f);
 			Click("Restart");
 			Engine.RunSeconds(30f);
 			foreach (string button in new[] { "Menu", "PreviousMenu", "PreviousMenu", "Statistics" })

@@ -17,9 +17,7 @@ namespace Downhill.Tests
 				if (run == 2)
 					Click("Ride");
 				Assert.NotNull(Object.FindObjectsOfType<TrackRoute>().FirstOrDefault(r => r.name == "ALP01_R1"));
-				Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 1f);
-				Engine.RunSeconds(40f);
-				Rewired.ReInput.players.GetPlayer(0).SetAxis(RewiredConsts.Action.ACCELERATION_AXIS, 0f);
+				Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 40f);
 				Assert.NotNull(Object.FindObjectsOfType<ResultScreen>().FirstOrDefault());
 
 				Click("Menu");

@@ -9,7 +9,6 @@ namespace Downhill.Tests
 	// A run on ALP01_R1 chosen through the menus, as the player rides it.
 	public class RunTests : EngineTest
 	{
-		readonly Rewired.Player m_pad;
 		int m_crashes, m_finishes;
 
 		public RunTests()
@@ -17,18 +16,6 @@ namespace Downhill.Tests
 			RideFromMenus();
 			EventBus.AddListener(GameEvent.PlayerCrashed, () => m_crashes++);
 			EventBus.AddListener(GameEvent.RouteFinished, () => m_finishes++);
-			m_pad = Rewired.ReInput.players.GetPlayer(0);
-		}
-
-
-		void Hold(int action, float value, float seconds)
-		{
-			m_pad.SetAxis(action, value);
-			m_pad.SetButton(action, value != 0f);
-			Engine.RunSeconds(seconds);
-			m_pad.SetAxis(action, 0f);
-			m_pad.SetButton(action, false);
-			Engine.Frame();
 		}
 
 		static string Hud(string path)
