@@ -10,9 +10,14 @@ public class TestEvent : MonoBehaviour {
     }
 
 
+    private bool publishing;
+
     void onOK() {
         Debug.Log( "On on triggered..." );
+        if ( publishing ) return;
+        publishing = true;
         EventBus.Publish( ButtonMessage.TestEvent );
+        publishing = false;
 
     }
 
