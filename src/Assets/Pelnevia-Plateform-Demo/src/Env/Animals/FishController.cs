@@ -102,7 +102,10 @@ public class FishController : SteeredAnimal
                 Vector3 lookForwardsDirection = transform.forward;
                 lookForwardsDirection.y = 0f;
                 transform.SetPositionAndRotation(HomePosition, Quaternion.LookRotation(lookForwardsDirection, Vector3.up));
+                CurrentPosition = HomePosition;
+                Rotation = transform.rotation;
                 ChangeState(FishState.Resting);
+                return;
             }
         }
 
