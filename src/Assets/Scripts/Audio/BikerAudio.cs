@@ -62,6 +62,8 @@ public partial class BikerAudio : MonoBehaviour
     {
         EventBus.RemoveListener(GameEvent.BIKER_START_RUNNING, BeginRide);
         EventBus.RemoveListener(CheatEventId.BIKER_END_RUNNING, EndRide);
+        EventBus.RemoveListener(GameEvent.GROUND_IMPACT, GroundImpactHandler);
+        EventBus.RemoveListener(GameEvent.BIKER_START_FREEFALL, FreefallHandler);
     }
 
     public void BeginRide()
@@ -123,7 +125,7 @@ public partial class BikerAudio : MonoBehaviour
             m_groundGroupHash = groundGroupHash;
         }
 
-        if (m_groundCollisions.LeftSlipIntensity > 0.1f || m_groundCollisions.LeftSlipIntensity > 0.1f)
+        if (m_groundCollisions.LeftSlipIntensity > 0.1f || m_groundCollisions.RightSlipIntensity > 0.1f)
         {
             if (m_nextGroundImpactTime < Scheduler.GetTime())
             {
@@ -169,7 +171,7 @@ public partial class BikerAudio : MonoBehaviour
                 if (clickVolume > 0.2f * m_clickVolume) AudioPlayer.Play(m_freewheelClickAudioGroup, clickVolume, m_transform);
             }
 
-            waitFrequency = Mathf.Clamp(1 / (m_clickFrequency * m_normSpeed * 1f - Mathf.Clamp01(m_waterDist * 1.5f)), 0.02f, 1f);
+            waitFrequency = Mathf.Clamp(1 / (m_clickFrequency * m_normSpeed * (1f - Mathf.Clamp01(m_waterDist * 1.5f))), 0.02f, 1f);
 
             yield return new WaitForSeconds(waitFrequency);
         }
