@@ -160,6 +160,7 @@ namespace Pelnevia.Downhill.Environment.Animals.Flocking
 			LayerMask m_evasionLayerMask;
 
 			RaycastHit m_forwardhit;
+			[SerializeField]
 			float m_lookAheadDistance;
 			float m_evadeDirection = 1;
 
@@ -169,7 +170,7 @@ namespace Pelnevia.Downhill.Environment.Animals.Flocking
 				Vector3 rayDirection = m_flock.GetNormal( _boid );
 				if( Evade( rayOrigin, rayDirection ) )
 				{
-					m_force = rayOrigin * m_evadeDirection;
+					m_force = Vector3.Cross( rayDirection, Vector3.up ) * m_evadeDirection;
 				}
 				else
 				{
