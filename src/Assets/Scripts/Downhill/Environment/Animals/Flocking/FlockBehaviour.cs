@@ -27,15 +27,19 @@ namespace Pelnevia.Downhill.Environment.Animals.Flocking.Behaviour
 		//-------------------------------------------------------------------------
 		public void CacheBehaviourRequirements()
 		{
+			m_requiresGetDistanceToBoidNormalized = false;
+			m_requiresIsOtherBoidWithinRange = false;
+			m_requiresGetDistanceToFlockCenter = false;
+
 			foreach ( var behaviour in m_behaviours )
 			{
 				behaviour.CacheMultipleBoidsRequirement();
 
                 Type type = behaviour.GetType();
 
-                m_requiresGetDistanceToBoidNormalized = type.GetCustomAttributes <RequiresBoidDistanceNormalized>() != null;
-                m_requiresIsOtherBoidWithinRange = type.GetCustomAttributes<RequiresBoidInRangeCheck>() != null;
-                m_requiresGetDistanceToFlockCenter = type.GetCustomAttributes<RequiresFlockCenterDistance>() != null;
+                m_requiresGetDistanceToBoidNormalized |= type.GetCustomAttributes <RequiresBoidDistanceNormalized>() != null;
+                m_requiresIsOtherBoidWithinRange |= type.GetCustomAttributes<RequiresBoidInRangeCheck>() != null;
+                m_requiresGetDistanceToFlockCenter |= type.GetCustomAttributes<RequiresFlockCenterDistance>() != null;
             }
         }
 
