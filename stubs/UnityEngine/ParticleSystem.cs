@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ParticleSystem and its modules (Unity is not on these machines): the modules are views onto the system, so the values set through them are kept on the system and given back; no particles are simulated or drawn (Play, Pause, Clear and Emit do nothing).
+// Stand-in for UnityEngine.ParticleSystem and its modules (Unity is not on these machines): the modules are views onto the system, so the values set through them are kept on the system and given back; no particles are simulated or drawn (Play and Pause only set isPaused; Clear and Emit do nothing).
 using System;
 
 namespace UnityEngine
@@ -140,12 +140,16 @@ namespace UnityEngine
 		public float startSize { get { return m_StartSize.constant; } set { m_StartSize = value; } }
 		public float gravityModifier { get { return m_GravityModifier.constant; } set { m_GravityModifier = value; } }
 
+		public bool isPaused { get; private set; }
+
 		public void Play()
 		{
+			isPaused = false;
 		}
 
 		public void Pause()
 		{
+			isPaused = true;
 		}
 
 		public void Clear()

@@ -58,7 +58,14 @@ public class WheelParticleEmitter : MonoBehaviour, IGroundParticles
 	//-------------------------------------------------------------------------
 	private void _OnPauseStateChanged()
 	{
-		m_particleSystem.Pause();
+		if( m_particleSystem.isPaused )
+		{
+			m_particleSystem.Play();
+		}
+		else
+		{
+			m_particleSystem.Pause();
+		}
 	}
 
 	//-------------------------------------------------------------------------
