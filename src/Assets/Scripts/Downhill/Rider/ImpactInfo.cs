@@ -11,7 +11,7 @@ public class ImpactInfo
     }
 
     public ImpactInfo(Collision collision, PlanarVector direction)
-        : this(collision.rigidbody.position, direction, collision.relativeVelocity.magnitude)
+        : this(collision.contacts[0].point, direction, collision.relativeVelocity.magnitude)
     {
     }
 
