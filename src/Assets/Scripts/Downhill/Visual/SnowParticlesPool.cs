@@ -34,7 +34,7 @@ public class HeadlightSway : MonoBehaviour
 
     private void LateUpdate()
 	{
-		m_currentTime += Scheduler.GetTime() * m_nightModeCoefficient * m_shakeFrequency;
+		m_currentTime += Scheduler.GetDeltaTime() * m_nightModeCoefficient * m_shakeFrequency;
 
         var rotation = Quaternion.Euler(
             (Mathf.PerlinNoise(m_currentTime + 1f, 0f) - 0.5f) * m_rotationShake.x * m_nightModeCoefficient,
