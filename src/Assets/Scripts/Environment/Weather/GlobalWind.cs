@@ -50,7 +50,12 @@ public class GlobalWind : MonoBehaviour
 
     public static void ApplyWind(Pelnevia.Downhill.Environment.Weather.WindParameter windNew, float lerp)
     {
-        instance.InternalUpdateGlobalWind(lerp, windNew);
+        Pelnevia.Downhill.Environment.Weather.WindParameter blended = instance._worldWindParameter;
+        blended.windDirection = Mathf.LerpAngle(blended.windDirection, windNew.windDirection, lerp);
+        blended.windStrength = Mathf.Lerp(blended.windStrength, windNew.windStrength, lerp);
+        blended.windVariationAmplitude = Mathf.Lerp(blended.windVariationAmplitude, windNew.windVariationAmplitude, lerp);
+        blended.windVariationFrequency = Mathf.Lerp(blended.windVariationFrequency, windNew.windVariationFrequency, lerp);
+        instance._worldWindParameter = blended;
     }
 
     public static void RegisterWindArea(WindArea windArea)
