@@ -86,6 +86,11 @@ namespace Rewired
 			{
 				s_LastActiveChanged += callback;
 			}
+
+			public void RemoveLastActiveControllerChangedDelegate(Action<Controller> callback)
+			{
+				s_LastActiveChanged -= callback;
+			}
 		}
 
 		public sealed class MappingHelper

@@ -227,6 +227,9 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     public override void OnDestroy()
     {
+        if (ReInput.isReady)
+            ReInput.controllers.RemoveLastActiveControllerChangedDelegate(ControllerChangedHandler);
+
         Destroy(this.gameObject);
     }
 
@@ -236,11 +239,12 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     protected override void OnMenuModeChanged()
     {
+        m_textInputMode = false;
+
         ApplyConfigurations();
 
         m_input_bounce = false;
         m_changedDevice = true;
-        m_textInputMode = false;
     }
 
     private void ApplyConfigurations()
