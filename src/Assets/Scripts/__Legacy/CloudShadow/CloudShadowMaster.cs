@@ -53,6 +53,11 @@ public class CloudShadow : MonoBehaviour
         // Checking for the main instance initializes it if none exists yet
         if (isMainInstance)
             Debug.Log("New CloudShadow MasterNode created.");
+        else
+        {
+            _cloudRendererObject = _instance._cloudRendererObject;
+            _cloudRendererObject.GetComponent<PostRenderHook>().OnPostRenderEvent += OnPostRender;
+        }
 
         // Wait until the processed texture is created before assigning it to the current light
         yield return new WaitUntil(() => m_processedTexture != null);
@@ -95,6 +100,23 @@ public class CloudShadow : MonoBehaviour
         catch { return; }
 
         cloudRendererObject.OnPostRenderEvent -= OnPostRender;
+    }
+
+    private void OnEnable()
+    {
+        if (_cloudRendererObject != null)
+            _cloudRendererObject.GetComponent<PostRenderHook>().OnPostRenderEvent += OnPostRender;
+    }
+
+    private void OnDestroy()
+    {
+        if (_instance != this) return;
+        _instance = null;
+        if (_cloudRendererObject != null) Destroy(_cloudRendererObject);
+        if (_cacheMaterial != null) Destroy(_cacheMaterial);
+        if (m_Mesh != null) Destroy(m_Mesh);
+        if (m_processedTexture != null) Destroy(m_processedTexture);
+        m_processedTexture = null;
     }
 
     // Cloud shadow effect rendering
