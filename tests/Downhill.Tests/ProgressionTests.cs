@@ -34,6 +34,19 @@ namespace Downhill.Tests
 		}
 
 		[Fact]
+		public void AnAchievementReachedInARideCountsAsCompletedOnTheProgressionPage()
+		{
+			// 9999 m ridden of Long Haul's 10000: the ride reaches it.
+			Save("usr_playerProfile_lmd_alpha", "{\"sts\":{\"globalAggregator\":{\"m_metricValues\":[{\"metric\":1,\"value\":9999}]}}}");
+			RideFromMenus();
+			Hold(RewiredConsts.Action.ACCELERATION_AXIS, 1f, 40f);
+			foreach (string button in new[] { "Menu", "PreviousMenu", "PreviousMenu", "Achievements" })
+				Click(button);
+
+			Assert.Contains("Achievements completed: 1 / 6", Texts());
+		}
+
+		[Fact]
 		public void ARidesTopSpeedAndUnbrakedDistanceLandUnderTheirOwnKeys()
 		{
 			RideFromMenus();

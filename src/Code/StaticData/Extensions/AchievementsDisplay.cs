@@ -80,9 +80,14 @@ public class AchievementsDisplay : MonoBehaviour
     public void RefreshAchievements()
     {
         current_achievements = AchievementManager.Achievements.GetAchievements();
+        achievementsCompleted = 0;
         for (int i = 0; i < current_achievements.Count; i++)
         {
             Achievement achievement = current_achievements[i];
+            if (achievement.IsUnlocked)
+            {
+                achievementsCompleted++;
+            }
 
             if (achievement.Kind == AchievementKind.Binary)
             {
