@@ -902,7 +902,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		float steerSign = Mathf.Sign(this.steerInput);
 		float turn = this.locomotionParams.TurnRate(this.planarSpeed) * this.steerCurve.Evaluate(steerSign * this.steerInput) * steerSign;
 		this.ApplyWheelForce(PlanarVector.From(frontOrigin), PlanarVector.Scale(right, turn), this.airSteerFactor + this.frontContact * (1f - this.airSteerFactor));
-		this.ApplyWheelForce(PlanarVector.From(rearOrigin), PlanarVector.Scale(right, -turn), this.airSteerFactor - this.frontContact);
+		this.ApplyWheelForce(PlanarVector.From(rearOrigin), PlanarVector.Scale(right, -turn), this.airSteerFactor + this.rearContact * (1f - this.airSteerFactor));
 		float acceleration = this.locomotionParams.Acceleration(this.planarSpeed * (this.gearControl.IsShifting ? this.shiftSpeedFactor : 1f)) * this.throttleInput;
 		float braking = this.locomotionParams.Braking(this.planarSpeed) * this.brakeInput;
 		float lateral = 0f;
@@ -923,7 +923,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 		this.ApplyWheelForce(PlanarVector.From(frontOrigin), frontForce, this.frontContact * this.frontContact * this.frontContact);
 		this.ApplyWheelForce(PlanarVector.From(rearOrigin), rearForce, this.rearContact * this.rearContact * this.rearContact);
-		this.yawVelocity = -AngleMath.Damp(this.yawVelocity, yawDamping, dt) + this.accumulatedTorque * dt * this.yawTorqueFactor;
+		this.yawVelocity = AngleMath.Damp(this.yawVelocity, yawDamping, dt) + this.accumulatedTorque * dt * this.yawTorqueFactor;
 		float contact = (this.frontContact + this.rearContact) * 0.5f;
 		float drag = this.locomotionInertia * (surfaceDrag + this.baseDrag + this.ground.Drag * contact);
 		float retention = Mathf.Min(1f - drag, 0.999f);
