@@ -559,6 +559,8 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
             Log.Write("Attention please: You have more goals than the UI can display!");
         }
 
+        Number = Math.Min(Number, m_goalsDisplayList.Count);
+
         //Disable all
         for (int i = 0; i < m_goalsDisplayList.Count; i++)
         {
