@@ -36,6 +36,8 @@ public class UIFadeMover : MonoBehaviour
     [SerializeField]
     private int m_defaultMovementDirection = 1;
 
+    private Coroutine m_disableRoutine;
+
     public void SetupFadeIn()
     {
         SetupFadeIn(m_defaultFadeInTime, m_defaultFadeInEase);
@@ -43,6 +45,11 @@ public class UIFadeMover : MonoBehaviour
 
     public void SetupFadeIn(float time, Ease ease)
     {
+        if (m_disableRoutine != null)
+        {
+            StopCoroutine(m_disableRoutine);
+            m_disableRoutine = null;
+        }
         gameObject.SetActive(true);
 
         Image[] imageComponents = GetComponentsInChildren<Image>();
@@ -103,7 +110,7 @@ public class UIFadeMover : MonoBehaviour
 
         if (disable && gameObject.activeInHierarchy)
         {
-            StartCoroutine(DisableAfter(time));
+            m_disableRoutine = StartCoroutine(DisableAfter(time));
         }
     }
 
