@@ -80,6 +80,11 @@ public class TimedPromotionBanner : MonoBehaviour, IActionGate
         m_canvasGroup.gameObject.SetActive(false);
     }
 
+    private void OnDestroy()
+    {
+        EventBus.RemoveListener(FeedbackEvent.MAIL_SERVICE_CONNECTED, Open);
+    }
+
     public void OpenLinkAndHide()
     {
         Application.OpenURL(AppVersion.GetCouponMailURL());
