@@ -166,7 +166,7 @@ public class PaintJobSelector : MonoBehaviour
                         Mountain mountain = TrackSelector.GetMountainForRoute(otherCondition.key);
                         string mountainName = TrackSelector.GetRouteTitle(otherCondition.key);
                         GameMode[] inGameModes = GameConfig.ActiveConfig.enabledGameModes;
-                        string gameMode = Localizer.Translate(inGameModes[otherCondition.primaryIndex - 1].locaKey);
+                        string gameMode = Localizer.Translate(System.Array.Find(inGameModes, m => m.ID == otherCondition.primaryIndex).locaKey);
                         string goalString = TextFormatter2.FormatGoal(otherCondition, false, false);
 
                         m_trailCondition.text = mountainName;
