@@ -196,6 +196,7 @@ public class RunController : Singleton<RunController>
 
 	private void ContinueRun()
 	{
+		EventBus.RemoveListener(GameEvent.SectionContinue, ContinueRun);
 		if(TrackSelector.CurrentGameMode.resetTimeEachTry)
 		{
 			Scheduler.Reset();
