@@ -17,6 +17,11 @@ public class RiderModelBuilder
 
     public IRiderController CreateRiderView (int visibleLayer)
     {
+        HairType riderHair = HairType.None;
+        HelmetType riderHelmet = HelmetType.Half;
+        float riderSkinHue = 0f;
+        float riderHairHue = 0f;
+
         IRiderController ra = new RiderModel(
             new PrefabFactory(parameters =>
             {
@@ -27,14 +32,26 @@ public class RiderModelBuilder
                 _parameterHelmet = parameters.GameProperties.ActiveRiderHelmet;
                 Log.Write("Rider built: {0}, outfit {1}, skin color {2}, hair {3} (color {4}), helmet {5}, bike {6}, paint job {7}", parameters.GameProperties.ActiveBodyType, Localizer.Translate(skinConfiguration.nameLocaKey), parameters.GameProperties.ActiveRiderSkinColor, _parameterHair, parameters.GameProperties.ActiveRiderHairColor, _parameterHelmet, Localizer.Translate(vehicleConfiguration.nameLocaKey), parameters.GameProperties.GetVariantId(vehicleConfiguration.ID));
 
-                return CreateRider(
+                GameObject built = CreateRider(
                     vehicleConfiguration,
                     vehicleConfiguration.GetRiderMeshList(parameters.GameProperties.GetVariantId(vehicleConfiguration.ID)),
                     skinConfiguration.GetColorizedMeshes(parameters.GameProperties.ActiveBodyType, parameters.GameProperties.ActiveRiderHair, parameters.GameProperties.ActiveRiderHelmet),
                     parameters.GameProperties.ActiveRiderSkinColor,
                     parameters.GameProperties.ActiveRiderHairColor, visibleLayer);
+                riderHair = _parameterHair;
+                riderHelmet = _parameterHelmet;
+                riderSkinHue = _skinHue;
+                riderHairHue = _hairHue;
+                return built;
             }),
-            new PrefabResolver(CreateRagdoll)
+            new PrefabResolver(ragdollSource =>
+            {
+                _parameterHair = riderHair;
+                _parameterHelmet = riderHelmet;
+                _skinHue = riderSkinHue;
+                _hairHue = riderHairHue;
+                return CreateRagdoll(ragdollSource);
+            })
         );    
 
         return ra;
