@@ -38,7 +38,7 @@ namespace Pelnevia.Downhill.UI.IconProvider
         {
             if (index < 0)
             {
-                return "[" + keycode.ToString() + "]";
+                return null;
             }
             
             return "<sprite=" + index + ">";
