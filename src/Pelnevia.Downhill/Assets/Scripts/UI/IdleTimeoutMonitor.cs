@@ -60,7 +60,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 
 	void OnEnable()
 	{
-		EventBus.AddListener(GameEvent.MenuOpen, OnOpenMenu);
+		EventBus.AddListener(GameEvent.MenuOpen, OnClosedConsole);
 		EventBus.AddListener(GameEvent.MenuClose, OnCloseMenu);
 		EventBus.AddListener(CheatEventId.DebuggingConsoleOpen, OnCloseMenu);
 		EventBus.AddListener(CheatEventId.DebuggingConsoleClose, OnClosedConsole);
@@ -68,7 +68,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 
 	void OnDisable()
 	{
-		EventBus.RemoveListener(GameEvent.MenuOpen, OnOpenMenu);
+		EventBus.RemoveListener(GameEvent.MenuOpen, OnClosedConsole);
 		EventBus.RemoveListener(GameEvent.MenuClose, OnCloseMenu);
 		EventBus.RemoveListener(CheatEventId.DebuggingConsoleOpen, OnCloseMenu);
 		EventBus.RemoveListener(CheatEventId.DebuggingConsoleClose, OnClosedConsole);
