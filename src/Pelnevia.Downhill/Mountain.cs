@@ -109,7 +109,7 @@ namespace Pelnevia.Downhill {
 		public List<SessionState> GetCategories () {
 			return m_trailConnections
 				.GroupBy (x => x.Data)
-				.Where (x => x.Count () == 1)
+				.Where (x => x.Count () >= 1)
 				.Select (x => x.Key).ToList ();
 		}
 
