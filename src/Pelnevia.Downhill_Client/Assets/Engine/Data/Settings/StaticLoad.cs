@@ -39,10 +39,10 @@ public class SettingsManager
 
     public static bool TryGetSavedVersion(out int mainVer, out int subVer)
     {
-        mainVer = mInstance._mainVer;
-        subVer = mInstance._subVer;
+        mainVer = instance()._mainVer;
+        subVer = instance()._subVer;
 
-        return mInstance.IsOld;
+        return instance().IsOld;
     }
 
     public static void CheckUpgrade(int main, int sub)
