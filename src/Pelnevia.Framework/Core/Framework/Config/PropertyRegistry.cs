@@ -31,7 +31,7 @@ public class PropertyRegistry {
 		for (int i = 0; i < props.Length; i++) {
 			foreach (ControlAttribute control in props[i].GetCustomAttributes(typeof(ControlAttribute), false)) {
 				if (!PlatformInfo.IsCurrentPlatform(control.Platform)) {
-					return;
+					continue;
 				}
 				PropertyEntry entry = new PropertyEntry(props[i], control, group.GetOwner(m_settings));
 				group.Entries.Add(entry);
