@@ -201,7 +201,8 @@ public class MeshMerger : MonoBehaviour {
         if(hasUv2)
             mergedMesh.SetUVs(1, uvs2);
         mergedMesh.RecalculateBounds();
-        mergedMesh.RecalculateNormals();
+        if(!hasNormals)
+            mergedMesh.RecalculateNormals();
 
         mergedMesh.UploadMeshData(true);
 
