@@ -54,7 +54,7 @@ public abstract class GameMenuSubMenu : MonoBehaviour
 	{
 		get
 		{
-			if (CurrentScreenIndex == m_subScreens.Count - 1)
+			if (CurrentScreenIndex == EnabledSubScreens.Count - 1)
 				return true;
 			return false;
 		}
@@ -62,7 +62,7 @@ public abstract class GameMenuSubMenu : MonoBehaviour
 
 	public GameMenuSubScreen CurrentScreen
 	{
-		get { return m_subScreens[CurrentScreenIndex]; }
+		get { return EnabledSubScreens[CurrentScreenIndex]; }
 	}
 
 	public virtual void Show(Action callback)
