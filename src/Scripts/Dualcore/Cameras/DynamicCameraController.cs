@@ -43,7 +43,7 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 
 	List<CameraBlend> m_freeModifierQueue;
 	List<CameraBlend> m_modifierVolumeQueue;
-	List<SplineProjector> m_localizedObjectsInScene;
+	List<SplineProjector> m_localizedObjectsInScene = new List<SplineProjector>();
 	CameraModifierParameters m_frozenModifierParameters;
 
 	[SerializeField] AnimationCurve m_distanceCurve; ///< Remap distance flow towards user selected range
@@ -259,7 +259,7 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
 
 		m_freeModifierQueue = new List<CameraBlend>();
 		m_modifierVolumeQueue = new List<CameraBlend>();
-		m_localizedObjectsInScene = new List<SplineProjector>();
+		m_localizedObjectsInScene = m_localizedObjectsInScene ?? new List<SplineProjector>();
 
 		m_camera = GetComponent<Camera>();
 		m_transform = transform;
