@@ -196,6 +196,15 @@ public class NodeNavigator
     private void SetToNode(BaseNode node, ArrivalCallback onReachedDestinationCallback)
     {
         isMoving = false;
+
+        if (node == null)
+        {
+            onOwnedNodeChangedCallback(Alignment.Unknown);
+            onReachedDestinationCallback();
+            this.onReachedDestinationCallback = null;
+            return;
+        }
+
         cachedPosition = node.position;
         currentNodeID = node.ID;
         onOwnedNodeChangedCallback((node is IdleNode) ? Alignment.IdleNode : Alignment.Unknown);
