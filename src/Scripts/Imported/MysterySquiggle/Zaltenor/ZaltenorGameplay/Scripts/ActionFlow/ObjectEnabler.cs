@@ -14,6 +14,11 @@ public class ObjectEnabler : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        EventBus.RemoveListener( GameEvent.LevelStarted, EnableObjects );
+    }
+
     private void EnableObjects()
     {
         for ( int i = 0; i < m_objectsToEnable.Length; i++ )
