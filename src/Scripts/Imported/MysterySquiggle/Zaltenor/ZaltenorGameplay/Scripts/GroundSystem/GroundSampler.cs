@@ -172,7 +172,7 @@ public class GroundSampler
                 }
             }
 
-            m_groundAudio     = m_grounds[ m_dominantIndex ].GroundAudio;
+            m_groundAudio     = m_groundAssigned[ m_dominantIndex ] ? m_grounds[ m_dominantIndex ].GroundAudio : null;
             m_lastSampleFrame = Time.frameCount;
             m_isDirty         = false;
         }
