@@ -170,7 +170,7 @@ public partial class GamepadInputMethod : IPlayerInput
             horizontalInputTmp.x = targetDirectionCar.x;
 
             // Convert to angle from camera
-            float angle = targetDirectionCar.y == 0 ? (targetDirectionCar.x > 0 ? 0 : Mathf.PI) : Mathf.Atan(targetDirectionCar.y / targetDirectionCar.z);
+            float angle = targetDirectionCar.y == 0 ? 0 : Mathf.Atan(targetDirectionCar.y / targetDirectionCar.z);
             horizontalInputTmp.y = targetDirectionCar.z / Mathf.Cos(angle);
 
             // Rotate input to adjust
