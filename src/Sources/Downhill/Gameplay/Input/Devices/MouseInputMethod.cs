@@ -146,8 +146,8 @@ public class MouseInputMethod : IPlayerInput
             return true;
         }
 
-        carTransform = carFrontSupplier();
-        cameraTransform = cameraSupplier();
+        carTransform = carFrontSupplier != null ? carFrontSupplier() : null;
+        cameraTransform = cameraSupplier != null ? cameraSupplier() : null;
         if (cameraTransform != null)
         {
             cameraCamera = cameraTransform.GetComponent<Camera>();
