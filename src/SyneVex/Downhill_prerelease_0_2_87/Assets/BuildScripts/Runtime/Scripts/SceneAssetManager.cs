@@ -123,8 +123,6 @@ public partial class SceneAssetStreamer : MonoBehaviour
                 p = m_prefabMetaDataCollection.m_prefabMetaData[i].position;
                 id = m_prefabMetaDataCollection.m_prefabMetaData[i].prefabID;
 
-                m_ZonedTree.Insert(p.x, p.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
-
                 if (!(m_PrefabPool.ContainsKey(id)))
                 {
                     int n = m_prefabMetaDataCollection.m_prefabsID.IndexOf(id);
@@ -137,6 +135,9 @@ public partial class SceneAssetStreamer : MonoBehaviour
                         Log.Error("Missing prefab in PrefabMetaDataCollection!");
                     }
                 }
+
+                if (m_PrefabPool.ContainsKey(id))
+                    m_ZonedTree.Insert(p.x, p.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
             }
 
             m_CurrentPrefabPool = m_PrefabPool.GetEnumerator();
