@@ -44,7 +44,7 @@ public static class TextFormatter2
 	{
 		if (rank > 1 && totalDriversThatFinished > 0)
 		{
-			int num = Mathf.CeilToInt((float)(100L * rank / totalDriversThatFinished));
+			int num = Mathf.CeilToInt((float)(100L * rank) / (float)totalDriversThatFinished);
 			if (num <= 10)
 			{
 				return NumberFormatter.Format((long)Mathf.Max(1, num), 1);

@@ -25,6 +25,7 @@ namespace Downhill.Tests
 			Assert.Equal("5.25", TextFormatter2.FormatTime(5.25f, true, false));
 			Assert.Equal("2:05", TextFormatter2.FormatTime(125f, false));
 			Assert.Equal("3", TextFormatter2.FormatCompletion(3, 100));
+			Assert.Equal("2", TextFormatter2.FormatCompletion(3, 200));
 			Assert.Equal("30", TextFormatter2.FormatCompletion(27, 100));
 			Assert.Null(TextFormatter2.FormatCompletion(80, 100));
 			Assert.Null(TextFormatter2.FormatCompletion(1, 100));
