@@ -84,7 +84,7 @@ public class SunLightSync : MonoBehaviour
         for( int i = m_activePostProcessWeigthPairs.Count - 1; i > -1; --i) 
         {
 			if( m_activePostProcessWeigthPairs[i].sunParameter == null ) continue;
-			if( m_activePostProcessWeigthPairs[i].volume.priority < overrideHighestPriority ) break;
+			if( m_activePostProcessWeigthPairs[i].volume.priority < overrideHighestPriority ) continue;
 
             sunParameter.m_intensity	    = Mathf.Lerp( sunParameter.m_intensity,     m_activePostProcessWeigthPairs[i].sunParameter.m_params.m_intensity,		m_activePostProcessWeigthPairs[i].weight );
             sunParameter.m_shadowStrength   = Mathf.Lerp( sunParameter.m_shadowStrength,m_activePostProcessWeigthPairs[i].sunParameter.m_params.m_shadowStrength,	m_activePostProcessWeigthPairs[i].weight );
