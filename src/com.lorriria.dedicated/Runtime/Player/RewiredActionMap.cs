@@ -76,6 +76,14 @@ public static class RewiredActionMap
 				return 21;
 			case ButtonMessage.Option4:
 				return 20;
+			case ButtonMessage.Special1:
+				return 36;
+			case ButtonMessage.Special2:
+				return 37;
+			case ButtonMessage.Special3:
+				return 38;
+			case ButtonMessage.Special4:
+				return 39;
 			default:
 				Log.Warning("Unmapped Event!");
 				return -1;
