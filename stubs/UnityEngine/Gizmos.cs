@@ -29,6 +29,7 @@ namespace UnityEngine
 	{
 		public static void SetRenderTarget(RenderTexture rt) { }
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
+		public static void Blit(Texture source, RenderTexture dest) { }
 	}
 
 	// What the OnGUI calls of this frame drew, in order: labels as text, buttons as (text); a button clicked

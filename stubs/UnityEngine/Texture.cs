@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture, Texture2D, RenderTexture and Sprite (Unity is not on these machines): sizes and sampling modes kept; Texture2D keeps its pixels (SetPixels32, GetPixel with the wrap mode); nothing is uploaded or drawn.
+// Stand-in for UnityEngine.Texture, Texture2D, RenderTexture and Sprite (Unity is not on these machines): sizes and sampling modes kept; Texture2D keeps its pixels (SetPixels32, GetPixel with the wrap mode); nothing is uploaded, drawn or read from the screen.
 namespace UnityEngine
 {
 	public enum TextureFormat
@@ -74,6 +74,11 @@ namespace UnityEngine
 					m_Pixels[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
 		}
 
+		// Nothing is drawn, so the screen read leaves the pixels as they are.
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		{
+		}
+
 		public void Apply(bool updateMipmaps)
 		{
 		}
@@ -85,6 +90,17 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
+		}
+
+		public static RenderTexture active { get; set; }
+
+		public static RenderTexture GetTemporary(int width, int height)
+		{
+			return new RenderTexture(width, height, 0, RenderTextureFormat.ARGB32);
+		}
+
+		public static void ReleaseTemporary(RenderTexture temp)
+		{
 		}
 	}
 
