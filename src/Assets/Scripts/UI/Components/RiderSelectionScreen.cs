@@ -571,7 +571,7 @@ public class RiderSelectionScreen : GameMenuSubScreen
                     string trailName = TrackSelector.GetRouteTitle(uC.key) ;
                     var gameModes = GameConfig.ActiveConfig.enabledGameModes;
 
-                    string modeName = Localizer.Translate(gameModes[uC.primaryIndex-1].locaKey);
+                    string modeName = Localizer.Translate(System.Array.Find(gameModes, m => m.ID == uC.primaryIndex).locaKey);
                     string condition = TextFormatter2.FormatGoal(uC, false, false);
 
                     m_trailCondition.text = trailName;
