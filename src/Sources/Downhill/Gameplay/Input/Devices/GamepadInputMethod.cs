@@ -83,8 +83,8 @@ public partial class GamepadInputMethod : IPlayerInput
             return true;
         }
 
-        carTransform = carFrontSupplier();
-        cameraTransform = cameraSupplier();
+        carTransform = carFrontSupplier != null ? carFrontSupplier() : null;
+        cameraTransform = cameraSupplier != null ? cameraSupplier() : null;
 
         return carTransform != null && cameraTransform != null;
     }
