@@ -78,7 +78,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	}
 
 	protected override void OnMenuModeChanged() {
-		if(!this.IsPlayMode) {
+		if(!this.IsMenuMode) {
 			this.m_car = (RaceState.Current.Controller.Vehicle as IVehicleMotion);
 		}
 		this.m_prevFrameMButton1 = false;
@@ -123,7 +123,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	}
 
 	protected override void Upkeep() {
-		this.m_prevFrameMButton1 = !this.IsPlayMode && global::UnityEngine.Input.GetMouseButton(1);
+		this.m_prevFrameMButton1 = !this.IsMenuMode && global::UnityEngine.Input.GetMouseButton(1);
 		if(global::UnityEngine.Input.GetKeyDown(KeyCode.Escape)) {
 			EventBus.Publish(ButtonMessage.Cancel);
 		}

@@ -46,7 +46,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     protected abstract void OnInitialize(int playerId);
     protected abstract void Upkeep();
 
-    private bool playInput = true; // inMenuMode
+    private bool inMenuMode = true;
     private bool testInput = true;
 
     public virtual void OnFocusChanged(bool value) { }
@@ -55,7 +55,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     /// <summary>Whether it can do work or not.</summary>
     protected bool IsInitialized { get { return hasComponentStarted; } }
-    protected bool IsPlayMode { get { return playInput; } }
+    protected bool IsMenuMode { get { return inMenuMode; } }
     protected bool IsSecondaryActive { get { return testInput; } }
 
     /// <summary>The Camera instance used for the devices.</summary>
@@ -160,20 +160,20 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     private void OnPlayerMenuCalled()
     {
-        if (playInput)
+        if (inMenuMode)
         {
             Log.Write(LogLevel.Debug, "InputMethod now in play mode. [Player: {0}]", playerSlot.ActiveSlot);
-            playInput = false;
+            inMenuMode = false;
             OnMenuModeChanged();
         }
     }
 
     private void OnMenuCalled()
     {
-        if (!playInput)
+        if (!inMenuMode)
         {
             Log.Write(LogLevel.Debug, "InputMethod now in menu mode. [Player: {0}]", playerSlot.ActiveSlot);
-            playInput = true;
+            inMenuMode = true;
             OnMenuModeChanged();
         }
     }

@@ -175,7 +175,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         if (!ReInput.isReady)
             return;
 
-        if (!IsPlayMode && !RaceState.IsRunning)
+        if (!IsMenuMode && !RaceState.IsRunning)
             return;
 
         if (!m_changedDevice)
@@ -204,8 +204,8 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     bool IsNoInputMuted()
     {
-        // muted in play mode or in text input mode
-        if (IsPlayMode || m_textInputMode)
+        // muted in menu mode or in text input mode
+        if (IsMenuMode || m_textInputMode)
             return false;
 
         // muted without a camera
@@ -253,9 +253,9 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         m_mouseMethod.MouseConfiguration = m_mouseControls;
         m_keyboardMethod.KeyboardConfiguration = m_keyboardControls;
 
-        m_gamepadMethod.SetInvert(IsPlayMode, m_textInputMode);
-        m_mouseMethod.SetInvert(IsPlayMode, m_textInputMode);
-        m_keyboardMethod.SetInvert(IsPlayMode, m_textInputMode);
+        m_gamepadMethod.SetInvert(IsMenuMode, m_textInputMode);
+        m_mouseMethod.SetInvert(IsMenuMode, m_textInputMode);
+        m_keyboardMethod.SetInvert(IsMenuMode, m_textInputMode);
     }
 
     protected override void OnSecondaryStateChanged()
@@ -267,7 +267,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     private void UpdateMouseAndCursor()
     {
-        Cursor.visible = IsPlayMode || m_activeMethod == InputDevice.Mouse || m_activeMethod == InputDevice.MouseAndKeyboard;
+        Cursor.visible = IsMenuMode || m_activeMethod == InputDevice.Mouse || m_activeMethod == InputDevice.MouseAndKeyboard;
     }
 
     private void ControllerChangedHandler(Controller aController)
@@ -375,7 +375,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     /// </summary>
     private void UpdateTimedEvents()
     {
-        if (IsPlayMode)
+        if (IsMenuMode)
         {
             if (m_player.GetButtonDown(4))
             {
