@@ -60,18 +60,18 @@ public class IdleTimeoutMonitor : MonoBehaviour
 
 	void OnEnable()
 	{
-		EventBus.AddListener(GameEvent.MenuOpen, OnClosedConsole);
-		EventBus.AddListener(GameEvent.MenuClose, OnCloseMenu);
-		EventBus.AddListener(CheatEventId.DebuggingConsoleOpen, OnCloseMenu);
-		EventBus.AddListener(CheatEventId.DebuggingConsoleClose, OnClosedConsole);
+		EventBus.AddListener(GameEvent.MenuOpen, ResumeIdleTimer);
+		EventBus.AddListener(GameEvent.MenuClose, PauseIdleTimer);
+		EventBus.AddListener(CheatEventId.DebuggingConsoleOpen, PauseIdleTimer);
+		EventBus.AddListener(CheatEventId.DebuggingConsoleClose, ResumeIdleTimer);
 	}
 
 	void OnDisable()
 	{
-		EventBus.RemoveListener(GameEvent.MenuOpen, OnClosedConsole);
-		EventBus.RemoveListener(GameEvent.MenuClose, OnCloseMenu);
-		EventBus.RemoveListener(CheatEventId.DebuggingConsoleOpen, OnCloseMenu);
-		EventBus.RemoveListener(CheatEventId.DebuggingConsoleClose, OnClosedConsole);
+		EventBus.RemoveListener(GameEvent.MenuOpen, ResumeIdleTimer);
+		EventBus.RemoveListener(GameEvent.MenuClose, PauseIdleTimer);
+		EventBus.RemoveListener(CheatEventId.DebuggingConsoleOpen, PauseIdleTimer);
+		EventBus.RemoveListener(CheatEventId.DebuggingConsoleClose, ResumeIdleTimer);
 	}
 
 	void CheckInput()
@@ -101,21 +101,21 @@ public class IdleTimeoutMonitor : MonoBehaviour
 		}
 	}
 
-	void OnOpenMenu()
+	void RestartIdleTimer()
 	{
 		m_started = true;
 		ResetTimer();
 	}
 
-	void OnCloseMenu()
+	void PauseIdleTimer()
 	{
 		m_paused = true;
 	}
 
-	void OnClosedConsole()
+	void ResumeIdleTimer()
 	{
 		m_paused = false;
-		OnOpenMenu();
+		RestartIdleTimer();
 	}
 
 	void ResetTimer()
@@ -136,7 +136,7 @@ public class IdleTimeoutMonitor : MonoBehaviour
 
 		if (InputManager.FirstInput.HasAnyInput)
 		{
-			OnOpenMenu();
+			RestartIdleTimer();
 		}
 
 		if (!m_started || m_paused)
