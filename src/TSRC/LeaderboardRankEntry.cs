@@ -29,17 +29,17 @@ public partial class LeaderboardRankEntry : MonoBehaviour
 	private bool m_isVisible = true;
 
 	[DebuggerBrowsable(DebuggerBrowsableState.Never)]
-	private string m_playerId2;
+	private string m_playerId;
 
-	public string PlayerId2
+	public string PlayerId
 	{
 		get
 		{
-			return m_playerId2;
+			return m_playerId;
 		}
 		set
 		{
-			m_playerId2 = value;
+			m_playerId = value;
 		}
 	}
 

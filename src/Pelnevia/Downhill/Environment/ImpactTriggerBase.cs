@@ -81,7 +81,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 		if (collision.rigidbody.tag == "Player")
 		{
 			IVehicleBinder component = collision.rigidbody.GetComponent<IVehicleBinder>();
-			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed2 && m_whenCrashed))
+			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed && m_whenCrashed))
 			{
 				currentImpact = new ImpactInfo(collision, component.Vehicle.PlanarVelocity);
 				Log.Write(LogLevel.Debug, "Impact force: {0}", currentImpact.Impulse);
@@ -100,7 +100,7 @@ public abstract class ImpactTriggerBase : MonoBehaviour
 		if (other.attachedRigidbody.tag == "Player")
 		{
 			IVehicleBinder component = other.attachedRigidbody.GetComponent<IVehicleBinder>();
-			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed2 && m_whenCrashed))
+			if (component.Vehicle.IsUnderControl || m_whenNotInControl || (component.Vehicle.IsCrashed && m_whenCrashed))
 			{
 				currentImpact = null;
 				nextTriggerTime = Scheduler.GetTime() + m_resetTimeout;

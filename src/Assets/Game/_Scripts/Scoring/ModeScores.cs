@@ -308,7 +308,7 @@ public partial class SectionTimeTracker
     /// <summary>
     /// Get the best section time on the leaderboard for the current user
     /// </summary>
-    public float GetPreviousBestTime2(int sectionName)
+    public float GetPreviousBestTime(int sectionName)
     {
         if (sectionName < 0)
             throw new System.ArgumentException("GetPreviousBestTime() failed with invalid sectionName: {0}", sectionName.ToString());
@@ -337,7 +337,7 @@ public partial class SectionTimeTracker
         return m_latestTime;
     }
 
-    public float GetCurrentRunSectionTime2(int sectionName)
+    public float GetCurrentRunSectionTime(int sectionName)
     {
         string section = ScoreSubmitter.BuildBoardId(m_mountainName, sectionName, m_activeMode);
 
@@ -349,7 +349,7 @@ public partial class SectionTimeTracker
         return TimeConversion.ToSeconds(m_unsentSectionTimes[sectionName]);
     }
 
-    public long GetCurrentRunRouteScore2()
+    public long GetCurrentRunRouteScore()
     {
         int lastRoute = m_resultsRankRequestBuilder.Count - 1;
         if(lastRoute < 0) throw new System.ArgumentException("GetCurrentRunRouteScore() failed!");
@@ -358,7 +358,7 @@ public partial class SectionTimeTracker
 
     public float GetCurrentRunRouteTime()
     {
-        return TimeConversion.ToSeconds(GetCurrentRunRouteScore2());
+        return TimeConversion.ToSeconds(GetCurrentRunRouteScore());
     }
 
     public void RequestCurrentRunScore(Action<long> onComplete)

@@ -398,7 +398,7 @@ namespace Pelnevia.Downhill.UI.Screens
                     }
                     else
                     {
-                        PopulateTimeValue(i, ScoreSubmitter.CurrentSession.GetCurrentRunSectionTime2(i), ScoreSubmitter.CurrentSession.GetPreviousBestTime2(i));
+                        PopulateTimeValue(i, ScoreSubmitter.CurrentSession.GetCurrentRunSectionTime(i), ScoreSubmitter.CurrentSession.GetPreviousBestTime(i));
                     }
                 }
                 else

@@ -102,7 +102,7 @@ public abstract class GameMenuSubMenu : MonoBehaviour
 
 	private void NextScreen()
 	{
-		EnabledSubScreens[CurrentScreenIndex].Deactivate2();
+		EnabledSubScreens[CurrentScreenIndex].Deactivate();
 
 		CurrentScreenIndex++;
 
@@ -139,7 +139,7 @@ public abstract class GameMenuSubMenu : MonoBehaviour
 		IsShowing = false;
 		for (int i = 0; i < m_subScreens.Count; i++)
 		{
-			m_subScreens[i].Deactivate2();
+			m_subScreens[i].Deactivate();
 		}
 	}
 }
@@ -210,7 +210,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			m_gameMenuAnimations.SetSubheader(string.Empty);
 		}
 
-		public void Deactivate2()
+		public void Deactivate()
 		{
 			m_isActive = false;
 			gameObject.SetActive(false);

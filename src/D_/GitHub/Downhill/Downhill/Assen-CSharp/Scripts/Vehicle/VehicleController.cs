@@ -526,7 +526,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		}
 	}
 
-	public bool IsCrashed2 { get; private set; }
+	public bool IsCrashed { get; private set; }
 
 	public CrashReason Reason
 	{
@@ -646,7 +646,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.rayCollider.rotation = this.vehicleRoot.rotation;
 		this.hasLostControl = false;
 		this.isFalling = false;
-		this.IsCrashed2 = false;
+		this.IsCrashed = false;
 		this.isTrackingPosition = true;
 		this.crashReason = CrashReason.NoCrash;
 		this.crashPosition = Vector3.zero;
@@ -727,7 +727,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			this.impactReporter.Report((other.Impulse - 1f) * 0.04f, Mathf.Min(0.25f, other.Impulse * 0.025f));
 		}
-		if (!this.IsCrashed2 && other.Impulse > this.obstacleCrashImpulse)
+		if (!this.IsCrashed && other.Impulse > this.obstacleCrashImpulse)
 		{
 			this.Crash(CrashReason.ObstacleHit);
 			return;
@@ -819,7 +819,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			DebuggingOutput.AddOutput("playerPos", "Player Position: " + this.position.ToString("0.0"));
 		}
-		if (this.IsCrashed2)
+		if (this.IsCrashed)
 		{
 			for (int i = 0; i < this.ragdollParts.Length; i++)
 			{
@@ -843,7 +843,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		{
 			return;
 		}
-		if (this.IsCrashed2)
+		if (this.IsCrashed)
 		{
 			this.Grip = 0f;
 			this.Drift = 0f;
@@ -941,7 +941,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		rearOrigin += step;
 		this.yaw += this.yawVelocity * dt;
 		float forwardSpeed = PlanarVector.Dot(this.velocity, this.forward2D);
-		if (!this.IsCrashed2)
+		if (!this.IsCrashed)
 		{
 			if (this.frontContact > 0.9f || this.rearContact > 0.9f)
 			{
@@ -1025,7 +1025,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 				this.LoseControl(CrashReason.ExtremSlope);
 			}
 		}
-		else if (!this.IsCrashed2)
+		else if (!this.IsCrashed)
 		{
 			this.Crash(CrashReason.OutOfBounds);
 		}
@@ -1080,7 +1080,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 			}
 			else
 			{
-				if (!this.IsCrashed2)
+				if (!this.IsCrashed)
 				{
 					this.CheckLanding();
 				}
@@ -1192,7 +1192,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 			this.statistics.CrashImpact = impact;
 			this.Crash(CrashReason.FallImpact);
 		}
-		if (this.hasLostControl && !this.IsCrashed2)
+		if (this.hasLostControl && !this.IsCrashed)
 		{
 			if (impact > this.lostControlImpactTolerance || Scheduler.GetTime() > this.lostControlDeadline)
 			{
@@ -1311,7 +1311,7 @@ public partial class VehicleController : MonoBehaviour, ILocomotionModel, ICrash
 		this.velocity = PlanarVector.From(Vector3.zero);
 		this.planarSpeed = 0f;
 		this.verticalSpeed = 0f;
-		this.IsCrashed2 = true;
+		this.IsCrashed = true;
 		EventBus.Publish(GameEvent.PlayerCrashed);
 		EventBus.Publish(CheatEventId.BIKER_END_RUNNING);
 	}

@@ -659,7 +659,7 @@ namespace Pelnevia.Downhill.UI.Screens
       var time_f = TimeConversion.ToSeconds(time);
       var finalRank = position + m_currentPage * m_maxPerPage + 1;
       var isUserEntry = finalRank == m_playerHighscorePosition;
-      m_displayPool[position].PlayerId2 = id;
+      m_displayPool[position].PlayerId = id;
       if (isUserEntry)
         m_displayPool[position].SetColor(UiColors.AccentLime);
       else
@@ -682,7 +682,7 @@ namespace Pelnevia.Downhill.UI.Screens
     {
       for (var i = 0; i < m_displayPool.Count; i++)
       {
-        if (m_displayPool[i].PlayerId2 == dataEntryPlayer.GetProfileID())
+        if (m_displayPool[i].PlayerId == dataEntryPlayer.GetProfileID())
         {
           m_displayPool[i].PlayerNameText = dataEntryPlayer.GetPlayerName();
           m_displayPool[i].Icon = dataEntryPlayer.GetIconIndex();
