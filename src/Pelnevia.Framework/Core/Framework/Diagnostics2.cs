@@ -4,12 +4,12 @@ using System.Text;
 public static class Diagnostics2 {
 	private static readonly StringBuilder ms_builder = new StringBuilder();
 
-	public static StringBuilder BlockInstanceBuilder() {
+	public static StringBuilder AcquireBuilder() {
 		ms_builder.Length = 0;
 		return ms_builder;
 	}
 
-	public static string ExpiredDisposeString() {
+	public static string TakeString() {
 		string text = ms_builder.ToString();
 		ms_builder.Length = 0;
 		return text;

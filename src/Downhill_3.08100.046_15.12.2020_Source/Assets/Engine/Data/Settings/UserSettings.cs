@@ -122,13 +122,13 @@ public class UserSettings : SaveRecord
 
     protected override void OnMigrate(int oldVersion, int newVersion)
     {
-        System.Text.StringBuilder message = Diagnostics2.BlockInstanceBuilder();
+        System.Text.StringBuilder message = Diagnostics2.AcquireBuilder();
         message.Append("Upgrading user settings:\n");
         if(oldVersion == 0 && newVersion < 1) //update from demo to alpha
         {
             message.Append("-- Upgrade from demo/pre alpha to alpha --");
         }
-        Log.Write(LogLevel.DEV_WARNING, Diagnostics2.ExpiredDisposeString());
+        Log.Write(LogLevel.DEV_WARNING, Diagnostics2.TakeString());
     }
 
     /// <summary>

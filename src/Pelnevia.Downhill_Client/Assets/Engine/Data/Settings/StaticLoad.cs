@@ -53,9 +53,9 @@ public class SettingsManager
 
         if (instance().IsOld)
         {
-            StringBuilder sb = Diagnostics2.BlockInstanceBuilder();
+            StringBuilder sb = Diagnostics2.AcquireBuilder();
             sb.Append("Version upgrade ").Append(instance()._mainVer).Append(".").Append(instance()._subVer).Append(" -> ").Append(AppVersion.MajorVersion()).Append(".").Append(AppVersion.MinorVersion()).Append(" - Checking for compatibility...");
-            Log.Write(LogLevel.DEV_INFO, Diagnostics2.ExpiredDisposeString());
+            Log.Write(LogLevel.DEV_INFO, Diagnostics2.TakeString());
         }
     }
 
