@@ -219,14 +219,14 @@ public class MouseInputMethod : IPlayerInput
             float angleBound = AngleMath.removeAngleRedundancy(angle, angleTarget);
 
             // Apply formula
-            steering = EXCalculateTarget1(angleBound);
+            steering = AngleToSteering(angleBound);
 
             if (_mouseConfiguration == MouseConfigurations.DistanceBased)
             {
                 float magnitude = vectorTarget.magnitude;
 
                 // Apply formula
-                float targetValue = ComputeDistanceSteering(magnitude, Mathf.Abs(angleBound));
+                float targetValue = ComputeDistanceThrottle(magnitude, Mathf.Abs(angleBound));
                 throttle += targetValue;
 
                 buttonHoldLockedMode = rightBtn;
@@ -245,7 +245,7 @@ public class MouseInputMethod : IPlayerInput
         Steering = steering;
     }
 
-    private float EXCalculateTarget1(float angleBound)
+    private float AngleToSteering(float angleBound)
     {
         float angleF = -angleBound * 0.63661975f;
         float angleF_floored = Mathf.Sign(angleF);
@@ -259,7 +259,7 @@ public class MouseInputMethod : IPlayerInput
         return target * target * angleF_floored;
     }
 
-    public float ComputeDistanceSteering(float dist, float vangle)
+    public float ComputeDistanceThrottle(float dist, float vangle)
     {
         const float incRad = 1.3962635f; // 80 * (Mathf.PI/180)
         float formula1 = 109.755f * dist * dist * dist - 113.869f * dist * dist + 40.9715f * dist - 4.1135f;
