@@ -94,19 +94,19 @@ public class PropertyRegistry {
 			get { return m_control.Kind; }
 		}
 
-		public ToggleAttribute AsIntEntry {
+		public ToggleAttribute AsToggle {
 			get { return (ToggleAttribute)m_control; }
 		}
 
-		public DropdownAttribute AsFloatEntry {
+		public DropdownAttribute AsDropdown {
 			get { return (DropdownAttribute)m_control; }
 		}
 
-		public SliderAttribute AsBoolEntry {
+		public SliderAttribute AsSlider {
 			get { return (SliderAttribute)m_control; }
 		}
 
-		public HintAttribute AsChoiceEntry {
+		public HintAttribute AsHint {
 			get { return (HintAttribute)m_control; }
 		}
 

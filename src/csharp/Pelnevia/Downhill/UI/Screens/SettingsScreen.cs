@@ -144,12 +144,12 @@ namespace Pelnevia.Downhill.UI.Screens
 						break;
 
 					case RaceState2.Dropdown:
-						CreateSettingsEntry_Enum(tmp.Name, tmp.AsFloatEntry.Options, tmp.AsFloatEntry.localized, tmp.GetValue<int>, tmp.SetValue<int>, container);
+						CreateSettingsEntry_Enum(tmp.Name, tmp.AsDropdown.Options, tmp.AsDropdown.localized, tmp.GetValue<int>, tmp.SetValue<int>, container);
 						break;
 
 					case RaceState2.Slider:
-						CreateSettingsEntry_Slider(tmp.Name, tmp.AsBoolEntry.MinValue,
-							tmp.AsBoolEntry.MaxValue, tmp.AsBoolEntry.Step, tmp.GetValue<int>, tmp.SetValue<int>,
+						CreateSettingsEntry_Slider(tmp.Name, tmp.AsSlider.MinValue,
+							tmp.AsSlider.MaxValue, tmp.AsSlider.Step, tmp.GetValue<int>, tmp.SetValue<int>,
 							container);
 						break;
 
