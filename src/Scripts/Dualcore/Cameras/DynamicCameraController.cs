@@ -375,12 +375,12 @@ public partial class DynamicOrbitCamera : MonoBehaviour, ICameraController
     /// </summary>
     void FetchEvaluationCurve()
     {
-		float distanceEval = m_pitchCurve.Evaluate(m_calculationBuffer.Average());
-		float pitchEval = m_distanceCurve.Evaluate(m_targetCenterBuffer.Average());
+		float pitchEval = m_pitchCurve.Evaluate(m_calculationBuffer.Average());
+		float distanceEval = m_distanceCurve.Evaluate(m_targetCenterBuffer.Average());
 		float verticalShiftEval = m_verticalShiftCurve.Evaluate(m_distanceBuffer.Average());
 
-        m_currentDistance = pitchEval * (m_frozenModifierParameters.distanceMax - m_frozenModifierParameters.distanceMin) + m_frozenModifierParameters.distanceMin;
-        m_currentPitch = distanceEval * (m_frozenModifierParameters.pitchMax - m_frozenModifierParameters.pitchMin) + m_frozenModifierParameters.pitchMin;
+        m_currentDistance = distanceEval * (m_frozenModifierParameters.distanceMax - m_frozenModifierParameters.distanceMin) + m_frozenModifierParameters.distanceMin;
+        m_currentPitch = pitchEval * (m_frozenModifierParameters.pitchMax - m_frozenModifierParameters.pitchMin) + m_frozenModifierParameters.pitchMin;
 		float verticalOffset = verticalShiftEval * (m_frozenModifierParameters.verticalShiftMax - m_frozenModifierParameters.verticalShiftMin) + m_frozenModifierParameters.verticalShiftMin;
 
 		// calculate offset of camera focal point

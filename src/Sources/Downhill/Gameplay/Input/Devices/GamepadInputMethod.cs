@@ -165,13 +165,13 @@ public partial class GamepadInputMethod : IPlayerInput
         if (joystickAngle > 0.01f)
         {
             // Get target direction in camera space
-            Vector3 targetDirectionCam = Vector3.ProjectOnPlane(carTransform.forward, Vector3.up);
-            Vector3 targetDirectionCar = cameraTransform.InverseTransformDirection(targetDirectionCam);
-            horizontalInputTmp.x = targetDirectionCar.x;
+            Vector3 targetDirectionCar = Vector3.ProjectOnPlane(carTransform.forward, Vector3.up);
+            Vector3 targetDirectionCam = cameraTransform.InverseTransformDirection(targetDirectionCar);
+            horizontalInputTmp.x = targetDirectionCam.x;
 
             // Convert to angle from camera
-            float angle = targetDirectionCar.y == 0 ? 0 : Mathf.Atan(targetDirectionCar.y / targetDirectionCar.z);
-            horizontalInputTmp.y = targetDirectionCar.z / Mathf.Cos(angle);
+            float angle = targetDirectionCam.y == 0 ? 0 : Mathf.Atan(targetDirectionCam.y / targetDirectionCam.z);
+            horizontalInputTmp.y = targetDirectionCam.z / Mathf.Cos(angle);
 
             // Rotate input to adjust
             joystickAxis.Normalize();
