@@ -136,17 +136,17 @@ public partial class GamepadInputMethod : IPlayerInput
     /// </summary>
     public void Initialize()
     {
-        Throttle = player.GetAxis(3);
+        Throttle = player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         switch (GamepadConfiguration)
         {
             case GamepadConfigurations.Absolute:
-                stick.x = player.GetAxis(0);
-                stick.y = player.GetAxis(1);
+                stick.x = player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS);
+                stick.y = player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_VERTICAL_AXIS);
                 Steering = AbsoluteSteeringTransformation(stick);
                 break;
             case GamepadConfigurations.Relative:
             case GamepadConfigurations.RelativeInverted:
-                gamepadJoystickX = player.GetAxis(14);
+                gamepadJoystickX = player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
                 Steering = RelativeSteeringTransformation(gamepadJoystickX);
                 break;
         }
@@ -202,12 +202,12 @@ public partial class GamepadInputMethod : IPlayerInput
     /// </summary>
     public void SetInvert(bool alwaysDisabled, bool keyboardMouseSteering)
     {
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(0, ControllerType.Joystick))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Joystick))
         {
             map.enabled = alwaysDisabled;
         }
 
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Joystick))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Joystick))
         {
             bool enabled = !alwaysDisabled && gamepadLayoutMap(GamepadConfiguration) == map.layoutId;
             map.enabled = enabled;
@@ -219,11 +219,11 @@ public partial class GamepadInputMethod : IPlayerInput
         switch (configuration)
         {
             case GamepadConfigurations.Absolute:
-                return 6;
+                return RewiredConsts.Layout.Joystick.STEERINGABSOLUTE;
             case GamepadConfigurations.Relative:
-                return 8;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVE;
             case GamepadConfigurations.RelativeInverted:
-                return 9;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVEINVERTED;
             default:
                 return -1;
         }

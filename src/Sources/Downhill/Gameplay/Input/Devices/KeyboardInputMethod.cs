@@ -79,10 +79,10 @@ public class KeyboardInputMethod : IPlayerInput
 
     public void Initialize()
     {
-        Throttle = player.GetAxis(3);
+        Throttle = player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         if (keyboardConfiguration != KeyboardConfigurations.MouseSteering)
         {
-            Steering = player.GetAxis(14);
+            Steering = player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
         }
         else
         {
@@ -99,13 +99,13 @@ public class KeyboardInputMethod : IPlayerInput
         bool inverted = !alwaysDisabled && !keyboardMouseSteering;
         bool mouseSteering = keyboardMouseSteering;
 
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(0, ControllerType.Keyboard))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Keyboard))
         {
-            bool enabled = defEnabled && map.layoutId != 3 || mouseSteering && 3 == map.layoutId;
+            bool enabled = defEnabled && map.layoutId != RewiredConsts.Layout.Keyboard.TEXTINPUT || mouseSteering && RewiredConsts.Layout.Keyboard.TEXTINPUT == map.layoutId;
             map.enabled = enabled;
         }
 
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Keyboard))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Keyboard))
         {
             bool enabled = inverted && keyboardLayoutMap(keyboardConfiguration) == map.layoutId;
             map.enabled = enabled;
@@ -117,11 +117,11 @@ public class KeyboardInputMethod : IPlayerInput
         switch (configuration)
         {
             case KeyboardConfigurations.Default:
-                return 0;
+                return RewiredConsts.Layout.Keyboard.DEFAULT;
             case KeyboardConfigurations.Inverted:
-                return 1;
+                return RewiredConsts.Layout.Keyboard.DEFAULTINVERTED;
             case KeyboardConfigurations.MouseSteering:
-                return 2;
+                return RewiredConsts.Layout.Keyboard.DEFAULTWITHOUTSTEERING;
             default:
                 return -1;
         }

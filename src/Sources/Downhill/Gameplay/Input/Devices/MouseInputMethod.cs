@@ -179,8 +179,8 @@ public class MouseInputMethod : IPlayerInput
         }
 
         // Mouse Buttons
-        bool leftBtn = player.GetButton(29);
-        bool rightBtn = player.GetButton(30);
+        bool leftBtn = player.GetButton(RewiredConsts.Action.MOUSE_ACCELERATE);
+        bool rightBtn = player.GetButton(RewiredConsts.Action.MOUSE_BRAKE);
 
         bool leftBtnPressed = mouse.GetButtonDownById(29);
         bool rightBtnPressed = mouse.GetButtonDownById(30);
@@ -281,12 +281,12 @@ public class MouseInputMethod : IPlayerInput
     public void SetInvert(bool alwaysDisabled, bool keyboardMouseSteering)
     {
         joystickActive = false;
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(0, ControllerType.Mouse))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Mouse))
         {
             map.enabled = alwaysDisabled;
         }
 
-        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Mouse))
+        foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Mouse))
         {
             bool enabled = !alwaysDisabled && mouseLayoutMap(MouseConfiguration) == map.layoutId;
             map.enabled = enabled;

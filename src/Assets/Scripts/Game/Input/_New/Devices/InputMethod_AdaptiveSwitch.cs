@@ -377,125 +377,125 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         if (IsMenuMode)
         {
-            if (m_player.GetButtonDown(4))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_CANCEL))
             {
                 EventBus.Publish(ButtonMessage.Cancel);
             }
 
-            if (m_player.GetButtonDown(5))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SUBMIT))
             {
                 EventBus.Publish(ButtonMessage.Submit);
                 RunController.OnPauseButton(RaceState.Current);
             }
 
-            if (m_player.GetButtonDown(17))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_ACTION_1))
             {
                 EventBus.Publish(ButtonMessage.PreviousTab);
             }
 
-            if (m_player.GetButtonDown(18))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_ACTION_2))
             {
                 EventBus.Publish(ButtonMessage.NextTab);
             }
 
-            if (m_player.GetButtonDown(32))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_ACTION_1))
             {
                 EventBus.Publish(ButtonMessage.Option5);
             }
 
-            if (m_player.GetButtonDown(33))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_ACTION_2))
             {
                 EventBus.Publish(ButtonMessage.Option6);
             }
 
-            if (m_player.GetButtonDown(19))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_NAVI_PRIMARY_LEFT))
             {
                 EventBus.Publish(ButtonMessage.Option1);
             }
 
-            if (m_player.GetButtonDown(22))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_NAVI_PRIMARY_RIGHT))
             {
                 EventBus.Publish(ButtonMessage.Option2);
             }
 
-            if (m_player.GetButtonDown(21))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_NAVI_SECONDARY_LEFT))
             {
                 EventBus.Publish(ButtonMessage.Option3);
             }
 
-            if (m_player.GetButtonDown(20))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_NAVI_SECONDARY_RIGHT))
             {
                 EventBus.Publish(ButtonMessage.Option4);
             }
 
-            if (m_player.GetButtonDown(10))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_LEFT))
             {
                 EventBus.Publish(ButtonMessage.NavigateLeft);
             }
 
-            if (m_player.GetButtonDown(13))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_RIGHT))
             {
                 EventBus.Publish(ButtonMessage.NavigateRight);
             }
 
-            if (m_player.GetButtonDown(12))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_UP))
             {
                 EventBus.Publish(ButtonMessage.NavigateUp);
             }
 
-            if (m_player.GetButtonDown(11))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_DOWN))
             {
                 EventBus.Publish(ButtonMessage.NavigateDown);
             }
 
-            if (m_player.GetButtonDown(36))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_LEFT))
             {
                 EventBus.Publish(ButtonMessage.Special1);
             }
 
-            if (m_player.GetButtonDown(37))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_RIGHT))
             {
                 EventBus.Publish(ButtonMessage.Special2);
             }
 
-            if (m_player.GetButtonDown(38))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_UP))
             {
                 EventBus.Publish(ButtonMessage.Special3);
             }
 
-            if (m_player.GetButtonDown(39))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SECONDARY_DOWN))
             {
                 EventBus.Publish(ButtonMessage.Special4);
             }
         }
         else
         {
-            if (m_player.GetButtonDown(4))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_CANCEL))
             {
                 EventBus.Publish(PauseMenuEvent.Open);
             }
 
-            if (m_player.GetButtonDown(5))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_SUBMIT))
             {
                 EventBus.Publish(PauseMenuEvent.Open);
             }
 
-            if (m_player.GetButtonDown(17))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_ACTION_1))
             {
                 EventBus.Publish(ButtonMessage.PreviousTab);
             }
 
-            if (m_player.GetButtonDown(18))
+            if (m_player.GetButtonDown(RewiredConsts.Action.UI_ACTION_2))
             {
                 EventBus.Publish(ButtonMessage.NextTab);
             }
 
-            if (m_player.GetButtonDown(25))
+            if (m_player.GetButtonDown(RewiredConsts.Action.RESET_PLAYER))
             {
                 Scheduler.DelayedCall(() => EventBus.Publish(GameEvent.RunStarted), 1);
             }
 
-            if (m_player.GetButtonDown(16))
+            if (m_player.GetButtonDown(RewiredConsts.Action.SCREENSHOT))
             {
                 EventBus.Publish(PauseMenuEvent.NextSection);
             }
@@ -545,7 +545,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         method.Initialize();
         acceleration = method.Throttle;
-        bounce = method.GetButton(15);
+        bounce = method.GetButton(RewiredConsts.Action.BOOST);
     }
 
     public override void OnFocusChanged(bool useRumble)
