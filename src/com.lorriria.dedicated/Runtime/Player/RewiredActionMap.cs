@@ -4,41 +4,41 @@ public static class RewiredActionMap
 {
 	public static ButtonMessage ToActionEnum(int a) {
         switch(a) {
-			case 5:
+			case RewiredConsts.Action.UI_SUBMIT:
 				return ButtonMessage.Submit;
-			case 4:
+			case RewiredConsts.Action.UI_CANCEL:
 				return ButtonMessage.Cancel;
-			case 17:
+			case RewiredConsts.Action.UI_ACTION_1:
 				return ButtonMessage.PreviousTab;
-			case 18:
+			case RewiredConsts.Action.UI_ACTION_2:
 				return ButtonMessage.NextTab;
-			case 32:
+			case RewiredConsts.Action.UI_SECONDARY_ACTION_1:
 				return ButtonMessage.Option5;
-			case 33:
+			case RewiredConsts.Action.UI_SECONDARY_ACTION_2:
 				return ButtonMessage.Option6;
-			case 11:
+			case RewiredConsts.Action.UI_DOWN:
 				return ButtonMessage.NavigateDown;
-			case 12:
+			case RewiredConsts.Action.UI_UP:
 				return ButtonMessage.NavigateUp;
-			case 10:
+			case RewiredConsts.Action.UI_LEFT:
 				return ButtonMessage.NavigateLeft;
-			case 13:
+			case RewiredConsts.Action.UI_RIGHT:
 				return ButtonMessage.NavigateRight;
-			case 19:
+			case RewiredConsts.Action.UI_NAVI_PRIMARY_LEFT:
 				return ButtonMessage.Option1;
-			case 22:
+			case RewiredConsts.Action.UI_NAVI_PRIMARY_RIGHT:
 				return ButtonMessage.Option2;
-			case 21:
+			case RewiredConsts.Action.UI_NAVI_SECONDARY_LEFT:
 				return ButtonMessage.Option3;
-			case 20:
+			case RewiredConsts.Action.UI_NAVI_SECONDARY_RIGHT:
 				return ButtonMessage.Option4;
-			case 36:
+			case RewiredConsts.Action.UI_SECONDARY_LEFT:
 				return ButtonMessage.Special1;
-			case 37:
+			case RewiredConsts.Action.UI_SECONDARY_RIGHT:
 				return ButtonMessage.Special2;
-			case 38:
+			case RewiredConsts.Action.UI_SECONDARY_UP:
 				return ButtonMessage.Special3;
-			case 39:
+			case RewiredConsts.Action.UI_SECONDARY_DOWN:
 				return ButtonMessage.Special4;
 			default:
 				Log.Warning("Unmapped Rewired Action: " + a.ToString());
@@ -49,41 +49,41 @@ public static class RewiredActionMap
     public static int ToRewiredActionId(ButtonMessage a) {
         switch(a) {
 			case ButtonMessage.Submit:
-				return 5;
+				return RewiredConsts.Action.UI_SUBMIT;
 			case ButtonMessage.Cancel:
-				return 4;
+				return RewiredConsts.Action.UI_CANCEL;
 			case ButtonMessage.PreviousTab:
-				return 17;
+				return RewiredConsts.Action.UI_ACTION_1;
 			case ButtonMessage.NextTab:
-				return 18;
+				return RewiredConsts.Action.UI_ACTION_2;
 			case ButtonMessage.Option5:
-				return 32;
+				return RewiredConsts.Action.UI_SECONDARY_ACTION_1;
 			case ButtonMessage.Option6:
-				return 33;
+				return RewiredConsts.Action.UI_SECONDARY_ACTION_2;
 			case ButtonMessage.NavigateDown:
-				return 11;
+				return RewiredConsts.Action.UI_DOWN;
 			case ButtonMessage.NavigateUp:
-				return 12;
+				return RewiredConsts.Action.UI_UP;
 			case ButtonMessage.NavigateLeft:
-				return 10;
+				return RewiredConsts.Action.UI_LEFT;
 			case ButtonMessage.NavigateRight:
-				return 13;
+				return RewiredConsts.Action.UI_RIGHT;
 			case ButtonMessage.Option1:
-				return 19;
+				return RewiredConsts.Action.UI_NAVI_PRIMARY_LEFT;
 			case ButtonMessage.Option2:
-				return 22;
+				return RewiredConsts.Action.UI_NAVI_PRIMARY_RIGHT;
 			case ButtonMessage.Option3:
-				return 21;
+				return RewiredConsts.Action.UI_NAVI_SECONDARY_LEFT;
 			case ButtonMessage.Option4:
-				return 20;
+				return RewiredConsts.Action.UI_NAVI_SECONDARY_RIGHT;
 			case ButtonMessage.Special1:
-				return 36;
+				return RewiredConsts.Action.UI_SECONDARY_LEFT;
 			case ButtonMessage.Special2:
-				return 37;
+				return RewiredConsts.Action.UI_SECONDARY_RIGHT;
 			case ButtonMessage.Special3:
-				return 38;
+				return RewiredConsts.Action.UI_SECONDARY_UP;
 			case ButtonMessage.Special4:
-				return 39;
+				return RewiredConsts.Action.UI_SECONDARY_DOWN;
 			default:
 				Log.Warning("Unmapped Event!");
 				return -1;
