@@ -84,7 +84,7 @@ public partial class TouchInput : PlayerInputBehaviour
 		this.m_prevFrameMButton1 = false;
 	}
 
-	protected override void OnSecondaryStateChanged() {
+	protected override void OnCheatMenuStateChanged() {
 	}
 
 	public override void OnDestroy() {

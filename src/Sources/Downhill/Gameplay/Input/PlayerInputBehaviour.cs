@@ -39,7 +39,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     public abstract Pelnevia.Downhill.Input.InputDevice InputDevice { get; }
 
-    protected abstract void OnSecondaryStateChanged();
+    protected abstract void OnCheatMenuStateChanged();
     protected abstract void OnMenuModeChanged();
     /// <summary>Called when the class is initialized for the first time.</summary>
     /// <param name="playerId">Rewired Player ID.</param>
@@ -47,7 +47,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     protected abstract void Upkeep();
 
     private bool inMenuMode = true;
-    private bool testInput = true;
+    private bool cheatMenuOpen = true;
 
     public virtual void OnFocusChanged(bool value) { }
     public virtual void setBrakesAssist(int level, float coeffAcc, float coeffDec) { }
@@ -56,7 +56,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>Whether it can do work or not.</summary>
     protected bool IsInitialized { get { return hasComponentStarted; } }
     protected bool IsMenuMode { get { return inMenuMode; } }
-    protected bool IsSecondaryActive { get { return testInput; } }
+    protected bool IsCheatMenuOpen { get { return cheatMenuOpen; } }
 
     /// <summary>The Camera instance used for the devices.</summary>
     protected Camera GetCamera()
@@ -107,14 +107,14 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         }
         OnInitialize(playerId);
 
-        EventBus.AddListener(GameEvent.LevelStarted, new UnityAction(OnDevicesEnabled));
-        EventBus.AddListener(GameEvent.GamePaused, new UnityAction(OnMenuCalled));
-        EventBus.AddListener(GameEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
-        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(OnMenuCalled));
-        EventBus.AddListener(GameEvent.LevelCompleted, new UnityAction(OnMenuCalled));
-        EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(OnMenuCalled));
-        EventBus.AddListener(CheatEventId.CheatMenuClosed, new UnityAction(OnBackXPressed));
-        EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(OnStartYPressed));
+        EventBus.AddListener(GameEvent.LevelStarted, new UnityAction(OnLevelStarted));
+        EventBus.AddListener(GameEvent.GamePaused, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(GameEvent.MenuClosed, new UnityAction(EnterPlayMode));
+        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(GameEvent.LevelCompleted, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(CheatEventId.CheatMenuClosed, new UnityAction(OnCheatMenuClosed));
+        EventBus.AddListener(CheatEventId.CheatMenuOpened, new UnityAction(OnCheatMenuOpened));
 
         playerSlot = PlayerManager.Get(playerId);
         skipUpdate = false;
@@ -124,14 +124,14 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>Deinitializes the input method.</summary>
     public void Deinitialize()
     {
-        EventBus.RemoveListener(GameEvent.LevelStarted, new UnityAction(OnDevicesEnabled));
-        EventBus.RemoveListener(GameEvent.GamePaused, new UnityAction(OnMenuCalled));
-        EventBus.RemoveListener(GameEvent.MenuClosed, new UnityAction(OnPlayerMenuCalled));
-        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(OnMenuCalled));
-        EventBus.RemoveListener(GameEvent.LevelCompleted, new UnityAction(OnMenuCalled));
-        EventBus.RemoveListener(CheatEventId.CheatMenuOpened, new UnityAction(OnMenuCalled));
-        EventBus.RemoveListener(CheatEventId.CheatMenuClosed, new UnityAction(OnBackXPressed));
-        EventBus.RemoveListener(CheatEventId.CheatMenuOpened, new UnityAction(OnStartYPressed));
+        EventBus.RemoveListener(GameEvent.LevelStarted, new UnityAction(OnLevelStarted));
+        EventBus.RemoveListener(GameEvent.GamePaused, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(GameEvent.MenuClosed, new UnityAction(EnterPlayMode));
+        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(GameEvent.LevelCompleted, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(CheatEventId.CheatMenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(CheatEventId.CheatMenuClosed, new UnityAction(OnCheatMenuClosed));
+        EventBus.RemoveListener(CheatEventId.CheatMenuOpened, new UnityAction(OnCheatMenuOpened));
 
         OnDestroy();
     }
@@ -158,7 +158,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         }
     }
 
-    private void OnPlayerMenuCalled()
+    private void EnterPlayMode()
     {
         if (inMenuMode)
         {
@@ -168,7 +168,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         }
     }
 
-    private void OnMenuCalled()
+    private void EnterMenuMode()
     {
         if (!inMenuMode)
         {
@@ -178,21 +178,21 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         }
     }
 
-    private void OnStartYPressed()
+    private void OnCheatMenuOpened()
     {
-        testInput = true;
-        OnSecondaryStateChanged();
+        cheatMenuOpen = true;
+        OnCheatMenuStateChanged();
     }
 
-    private void OnBackXPressed()
+    private void OnCheatMenuClosed()
     {
-        testInput = false;
-        OnSecondaryStateChanged();
+        cheatMenuOpen = false;
+        OnCheatMenuStateChanged();
     }
 
-    private void OnDevicesEnabled()
+    private void OnLevelStarted()
     {
-        OnPlayerMenuCalled();
+        EnterPlayMode();
         StartCoroutine(WaitForMenuToPlayedInput());
     }
 

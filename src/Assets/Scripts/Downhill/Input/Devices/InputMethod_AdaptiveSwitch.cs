@@ -258,7 +258,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         m_keyboardMethod.SetInvert(IsMenuMode, m_textInputMode);
     }
 
-    protected override void OnSecondaryStateChanged()
+    protected override void OnCheatMenuStateChanged()
     {
         UpdateMouseAndCursor();
 

@@ -52,7 +52,7 @@ public class DebugInputMethod : PlayerInputBehaviour
     {
     }
 
-    protected override void OnSecondaryStateChanged()
+    protected override void OnCheatMenuStateChanged()
     {
     }
 
