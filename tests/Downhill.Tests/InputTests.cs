@@ -38,7 +38,7 @@ namespace Downhill.Tests
 				gamepad.SetInvert(false, false);
 				Player.SetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS, 0.8f);
 				Engine.Frame();
-				gamepad.Initialize();
+				gamepad.PollInput();
 				Player.SetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS, 0f);
 				Engine.Frame();
 				return gamepad.Steering;

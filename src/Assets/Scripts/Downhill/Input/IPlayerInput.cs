@@ -4,11 +4,11 @@ using UnityEngine;
 
 public interface IPlayerInput
 {
-    void Initialize();
+    void PollInput();
     bool IsActive { get; }
     bool GetButton(int actionId);
     float Steering { get; }
     float Throttle { get; }
-    void BindPlayer(Player player, Func<Transform> getCamera, Func<Transform> getTarget);
-    void SetInvert(bool invertHorizontal, bool invertVertical);
+    void BindPlayer(Player player, Func<Transform> carFrontSupplier, Func<Transform> cameraSupplier);
+    void SetInvert(bool menuMode, bool textInputMode);
 }

@@ -529,7 +529,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
                 break;
             case InputDevice.MouseAndKeyboard:
                 QueryInputValues(m_keyboardMethod, out acceleration, out bounce);
-                m_mouseMethod.Initialize();
+                m_mouseMethod.PollInput();
                 steer = m_mouseMethod.Steering;
                 break;
             default:
@@ -543,7 +543,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     private void QueryInputValues(IPlayerInput method, out float acceleration, out bool bounce)
     {
-        method.Initialize();
+        method.PollInput();
         acceleration = method.Throttle;
         bounce = method.GetButton(RewiredConsts.Action.BOOST);
     }

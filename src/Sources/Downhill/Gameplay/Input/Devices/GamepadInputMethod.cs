@@ -134,7 +134,7 @@ public partial class GamepadInputMethod : IPlayerInput
     /// <summary>
     /// Updates the device context, including its Steering or Throttle readings.
     /// </summary>
-    public void Initialize()
+    public void PollInput()
     {
         Throttle = player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         switch (GamepadConfiguration)
@@ -200,16 +200,16 @@ public partial class GamepadInputMethod : IPlayerInput
     /// <summary>
     /// Used to update layout controls when the target changes.
     /// </summary>
-    public void SetInvert(bool alwaysDisabled, bool keyboardMouseSteering)
+    public void SetInvert(bool menuMode, bool textInputMode)
     {
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Joystick))
         {
-            map.enabled = alwaysDisabled;
+            map.enabled = menuMode;
         }
 
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Joystick))
         {
-            bool enabled = !alwaysDisabled && gamepadLayoutMap(GamepadConfiguration) == map.layoutId;
+            bool enabled = !menuMode && gamepadLayoutMap(GamepadConfiguration) == map.layoutId;
             map.enabled = enabled;
         }
     }

@@ -77,7 +77,7 @@ public class KeyboardInputMethod : IPlayerInput
         this.player = player;
     }
 
-    public void Initialize()
+    public void PollInput()
     {
         Throttle = player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         if (keyboardConfiguration != KeyboardConfigurations.MouseSteering)
@@ -93,21 +93,20 @@ public class KeyboardInputMethod : IPlayerInput
     /// <summary>
     /// Used to update layout controls when the target changes.
     /// </summary>
-    public void SetInvert(bool alwaysDisabled, bool keyboardMouseSteering)
+    public void SetInvert(bool menuMode, bool textInputMode)
     {
-        bool defEnabled = alwaysDisabled && !keyboardMouseSteering;
-        bool inverted = !alwaysDisabled && !keyboardMouseSteering;
-        bool mouseSteering = keyboardMouseSteering;
+        bool defEnabled = menuMode && !textInputMode;
+        bool gameplayEnabled = !menuMode && !textInputMode;
 
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Keyboard))
         {
-            bool enabled = defEnabled && map.layoutId != RewiredConsts.Layout.Keyboard.TEXTINPUT || mouseSteering && RewiredConsts.Layout.Keyboard.TEXTINPUT == map.layoutId;
+            bool enabled = defEnabled && map.layoutId != RewiredConsts.Layout.Keyboard.TEXTINPUT || textInputMode && RewiredConsts.Layout.Keyboard.TEXTINPUT == map.layoutId;
             map.enabled = enabled;
         }
 
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Keyboard))
         {
-            bool enabled = inverted && keyboardLayoutMap(keyboardConfiguration) == map.layoutId;
+            bool enabled = gameplayEnabled && keyboardLayoutMap(keyboardConfiguration) == map.layoutId;
             map.enabled = enabled;
         }
     }

@@ -156,7 +156,7 @@ public class MouseInputMethod : IPlayerInput
         return carTransform != null && cameraTransform != null && cameraCamera != null;
     }
 
-    public void Initialize()
+    public void PollInput()
     {
         mouse = player.controllers.Mouse;
         UpdateContext(false);
@@ -278,17 +278,17 @@ public class MouseInputMethod : IPlayerInput
     /// <summary>
     /// Used to update layout controls when the target changes.
     /// </summary>
-    public void SetInvert(bool alwaysDisabled, bool keyboardMouseSteering)
+    public void SetInvert(bool menuMode, bool textInputMode)
     {
         joystickActive = false;
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.DEFAULT, ControllerType.Mouse))
         {
-            map.enabled = alwaysDisabled;
+            map.enabled = menuMode;
         }
 
         foreach (ControllerMap map in player.controllers.maps.GetAllMapsInCategory(RewiredConsts.Category.GAMEPLAY, ControllerType.Mouse))
         {
-            bool enabled = !alwaysDisabled && mouseLayoutMap(MouseConfiguration) == map.layoutId;
+            bool enabled = !menuMode && mouseLayoutMap(MouseConfiguration) == map.layoutId;
             map.enabled = enabled;
         }
     }
