@@ -69,7 +69,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	protected override void OnInitialize(int a) {
 		base.transform.SetParent(OverlayManager.MasterCanvas.transform, false);
 		base.transform.SetSiblingIndex(2);
-		this.cvv = this.m_steerInputField.GetComponent<TouchField>();
+		this.m_steerField = this.m_steerInputField.GetComponent<TouchField>();
 		this.m_gameIndicator = global::UnityEngine.Object.FindObjectOfType<TouchJoystick>();
 		this.m_lastAcceleration = 0f;
 		this.m_lastSteering = 0f;
@@ -98,7 +98,7 @@ public partial class TouchInput : PlayerInputBehaviour
 		}
 	}
 
-	public override void GetSteeringAndThrottle(out float a, out float b) {
+	public override void GetSteeringAndThrottle(out float steering, out float throttle) {
 		switch(this.m_controlMode) {
 			case TouchInput.TouchControlMode.Joystick:
 			case TouchInput.TouchControlMode.InvertedJoystick:
@@ -111,15 +111,15 @@ public partial class TouchInput : PlayerInputBehaviour
 				this.UpdateInput_Steer(false);
 				break;
 		}
-		a = global::UnityEngine.Mathf.Clamp(this.m_lastSteering, -1f, 1f);
-		b = global::UnityEngine.Mathf.Clamp(this.m_lastAcceleration, -1f, 1f);
+		steering = global::UnityEngine.Mathf.Clamp(this.m_lastSteering, -1f, 1f);
+		throttle = global::UnityEngine.Mathf.Clamp(this.m_lastAcceleration, -1f, 1f);
 		if(this.m_gameIndicator != null) {
 			this.m_gameIndicator.SetTouch(this.m_steerInputField.IsTouched(), this.m_steerInputField.GetPosition(), this.m_controlMode != TouchInput.TouchControlMode.WorldPointer, true, this.m_controlMode == TouchInput.TouchControlMode.ScreenPointer || this.m_controlMode == TouchInput.TouchControlMode.WorldPointer);
 		}
 	}
 
 	public override void SetButtonAction(Action a) {
-		this.cvv.AddListener(a, false, true);
+		this.m_steerField.AddListener(a, false, true);
 	}
 
 	protected override void Upkeep() {
@@ -168,54 +168,54 @@ public partial class TouchInput : PlayerInputBehaviour
 		this.m_lastAcceleration = global::UnityEngine.Mathf.Lerp(this.m_lastAcceleration, num3, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
 	}
 
-	private void UpdateInput_Steer(bool a) {
+	private void UpdateInput_Steer(bool fromPressPosition) {
 		if(this.m_bikeMovement == null) {
 			this.m_bikeMovement = RaceState.Current.Controller.SeatTransform;
 			if(this.m_bikeMovement == null) {
 				return;
 			}
 		}
-		float num = 0f;
+		float throttle = 0f;
 		if(this.m_useBrakeButton) {
-			num -= this.m_decelerationButton.GetValue();
+			throttle -= this.m_decelerationButton.GetValue();
 		}
 		if(this.m_useAccelerateButton) {
-			num += this.m_accelerationButton.GetValue();
+			throttle += this.m_accelerationButton.GetValue();
 		}
-		float a2 = 0f;
+		float steering = 0f;
 		if(this.m_steerInputField.IsTouched()) {
 			Vector2 vector = Vector2.zero;
-			if(a) {
+			if(fromPressPosition) {
 				vector = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.GetPressPosition());
 			} else {
 				vector = this.GetCamera().WorldToViewportPoint(this.m_bikeMovement.position);
 			}
 			Vector2 vector2 = this.GetCamera().ScreenToViewportPoint(this.m_steerInputField.GetPosition());
-			Vector2 a3 = vector2 - vector;
-			Vector3 a4 = this.GetCameraTransform().InverseTransformDirection(this.m_bikeMovement.forward);
-			float a5 = global::UnityEngine.Mathf.Atan2(a4.x, a4.z);
-			float b = global::UnityEngine.Mathf.Atan2(a3.x, a3.y);
-			float a6 = AngleMath.removeAngleRedundancy(a5, b);
-			a2 = this.SemiTerminator(a6);
-			float num2 = this.EvaluateAccelerationMapping(a3.magnitude, global::UnityEngine.Mathf.Abs(a6));
+			Vector2 pointerOffset = vector2 - vector;
+			Vector3 bikeForward = this.GetCameraTransform().InverseTransformDirection(this.m_bikeMovement.forward);
+			float bikeAngle = global::UnityEngine.Mathf.Atan2(bikeForward.x, bikeForward.z);
+			float pointerAngle = global::UnityEngine.Mathf.Atan2(pointerOffset.x, pointerOffset.y);
+			float angle = AngleMath.removeAngleRedundancy(bikeAngle, pointerAngle);
+			steering = this.AngleToSteering(angle);
+			float pointerThrottle = this.EvaluateAccelerationMapping(pointerOffset.magnitude, global::UnityEngine.Mathf.Abs(angle));
 			if(!this.m_useAccelerateButton) {
 				if(!this.m_useBrakeButton) {
-					num += num2;
+					throttle += pointerThrottle;
 				} else {
-					num += global::UnityEngine.Mathf.Max(0f, num2);
+					throttle += global::UnityEngine.Mathf.Max(0f, pointerThrottle);
 				}
 			}
 		}
-		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, a2, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
-		this.m_lastAcceleration = global::UnityEngine.Mathf.Lerp(this.m_lastAcceleration, num, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+		this.m_lastSteering = global::UnityEngine.Mathf.Lerp(this.m_lastSteering, steering, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
+		this.m_lastAcceleration = global::UnityEngine.Mathf.Lerp(this.m_lastAcceleration, throttle, this.m_filterStrength * global::UnityEngine.Time.deltaTime);
 	}
 
-	private float SemiTerminator(float y) {
+	private float AngleToSteering(float y) {
 		float num = -y * 0.63661975f;
 		float num2 = global::UnityEngine.Mathf.Sign(num);
 		float num3 = num - num2;
 		num3 *= num3;
-		if(global::UnityEngine.Mathf.Abs(y) > 1.5707964f) {
+		if(global::UnityEngine.Mathf.Abs(y) > mpi2) {
 			num3 *= num3;
 		}
 		float num4 = 1f - num3 * num3;
@@ -224,11 +224,11 @@ public partial class TouchInput : PlayerInputBehaviour
 
 	public float EvaluateAccelerationMapping(float distance, float rad) {
 		float num = this.m_accelerationMapping.Evaluate(distance);
-		if(rad < 1.5707964f) {
+		if(rad < mpi2) {
 			return num;
 		}
-		if(rad < 2.9670599f) {
-			float num2 = 1f - (rad - 1.5707964f) / 1.3962635f;
+		if(rad < m170deg) {
+			float num2 = 1f - (rad - mpi2) / 1.3962635f;
 			return num2 * num + (num2 - 1f);
 		}
 		return -1f;
@@ -249,7 +249,7 @@ public partial class TouchInput : PlayerInputBehaviour
 	[SerializeField] private TouchField m_steerInputField;
 	[SerializeField] private TouchButton m_accelerationButton;
 	[SerializeField] private TouchButton m_decelerationButton;
-	private TouchField cvv;
+	private TouchField m_steerField;
 	private const float mpi2 = 1.5707964f;
 	private const float m170deg = 2.9670599f;
 
