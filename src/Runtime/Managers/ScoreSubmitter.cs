@@ -25,14 +25,14 @@ public class ScoreSubmitter : Singleton<ScoreSubmitter>
 	}
 
 	// Reuses or creates the session tracker, then starts timing the current route
-	public static void StartSession(GameMode a) {
+	public static void StartSession(GameMode gameMode) {
 		if(ScoreSubmitter.CurrentSession != null) {
 			ScoreSubmitter.Instance.m_session.Reset();
 		} else {
 			CurrentSession = new SectionTimeTracker();
 		}
 		Trail trail = TrackSelector.GetCurrentRouteInfo();
-		ScoreSubmitter.CurrentSession.Begin(a, trail.Name, trail.Id - 1);
+		ScoreSubmitter.CurrentSession.Begin(gameMode, trail.Name, trail.Id - 1);
 	}
 
 	// Submits the run tracked by the current session
@@ -40,55 +40,55 @@ public class ScoreSubmitter : Singleton<ScoreSubmitter>
 		ScoreSubmitter.Instance.m_session.SubmitRun();
 	}
 
-	public static void SubmitScore(string a, int b, GameMode c, Action<long> i) {
-		ScoreSubmitter.SubmitScore(a, b, c, LeaderboardScope.All, i);
+	public static void FetchPlayerRank(string trailName, int sectionIndex, GameMode gameMode, Action<long> callback) {
+		ScoreSubmitter.FetchPlayerRank(trailName, sectionIndex, gameMode, LeaderboardScope.All, callback);
 	}
 
-	public static void SubmitScore(string a, int b, GameMode c, LeaderboardScope i, Action<long> j) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).RequestUserRank(i, j);
+	public static void FetchPlayerRank(string trailName, int sectionIndex, GameMode gameMode, LeaderboardScope scope, Action<long> callback) {
+		ScoreSubmitter.GetLeaderboard(trailName, sectionIndex, gameMode).RequestUserRank(scope, callback);
 	}
 
-	public static void SubmitTime(string a, GameMode b, Action<long> c) {
-		ScoreSubmitter.SubmitTime(a, b, LeaderboardScope.All, c);
+	public static void FetchEntryCount(string trailName, GameMode gameMode, Action<long> callback) {
+		ScoreSubmitter.FetchEntryCount(trailName, gameMode, LeaderboardScope.All, callback);
 	}
 
-	public static void SubmitTime(string a, GameMode b, LeaderboardScope c, Action<long> j) {
-		SubmitTime(a, -1, b, c, j);
+	public static void FetchEntryCount(string trailName, GameMode gameMode, LeaderboardScope scope, Action<long> callback) {
+		FetchEntryCount(trailName, -1, gameMode, scope, callback);
 	}
-	public static void SubmitTime(string a, int b, GameMode c, Action<long> j) {
-		ScoreSubmitter.SubmitTime(a, b, c, LeaderboardScope.All, j);
+	public static void FetchEntryCount(string trailName, int sectionIndex, GameMode gameMode, Action<long> callback) {
+		ScoreSubmitter.FetchEntryCount(trailName, sectionIndex, gameMode, LeaderboardScope.All, callback);
 	}
-	public static void SubmitTime(string a, int b, GameMode c, LeaderboardScope i, Action<long> j) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).RequestEntryCount(i, j);
+	public static void FetchEntryCount(string trailName, int sectionIndex, GameMode gameMode, LeaderboardScope scope, Action<long> callback) {
+		ScoreSubmitter.GetLeaderboard(trailName, sectionIndex, gameMode).RequestEntryCount(scope, callback);
 	}
 
-	public static void FetchLeaderboard(string a, int b, GameMode c, int g, Action<List<LeaderboardEntry>> i) {
-		ScoreSubmitter.FetchLeaderboard(a, b, c, g, LeaderboardScope.All, i);
+	public static void FetchLeaderboard(string trailName, int offset, GameMode gameMode, int count, Action<List<LeaderboardEntry>> callback) {
+		ScoreSubmitter.FetchLeaderboard(trailName, offset, gameMode, count, LeaderboardScope.All, callback);
 	}
-	public static void FetchLeaderboard(string a, int b, GameMode c, int g, LeaderboardScope r, Action<List<LeaderboardEntry>> i) {
-		FetchLeaderboard(a, -1, c, b, g, r, i);
+	public static void FetchLeaderboard(string trailName, int offset, GameMode gameMode, int count, LeaderboardScope scope, Action<List<LeaderboardEntry>> callback) {
+		FetchLeaderboard(trailName, -1, gameMode, offset, count, scope, callback);
 	}
-	public static void FetchLeaderboard(string a, int b, GameMode c, int g, int i, Action<List<LeaderboardEntry>> r) {
-		ScoreSubmitter.FetchLeaderboard(a, b, c, g, i, LeaderboardScope.All, r);
+	public static void FetchLeaderboard(string trailName, int sectionIndex, GameMode gameMode, int offset, int count, Action<List<LeaderboardEntry>> callback) {
+		ScoreSubmitter.FetchLeaderboard(trailName, sectionIndex, gameMode, offset, count, LeaderboardScope.All, callback);
 	}
-	public static void FetchLeaderboard(string a, int b, GameMode c, int g, int i, LeaderboardScope r, Action<List<LeaderboardEntry>> w) {
-		ScoreSubmitter.GetLeaderboard(a, b, c).LoadScores(new LeaderboardService(g, i), r, w);
+	public static void FetchLeaderboard(string trailName, int sectionIndex, GameMode gameMode, int offset, int count, LeaderboardScope scope, Action<List<LeaderboardEntry>> callback) {
+		ScoreSubmitter.GetLeaderboard(trailName, sectionIndex, gameMode).LoadScores(new LeaderboardService(offset, count), scope, callback);
 	}
 
 	// Looks up the leaderboard for the route, level and mode
-	private static Leaderboard GetLeaderboard(string a, int b, GameMode c) {
-		return SocialManager.Instance2.GetScores(ScoreSubmitter.BuildBoardId(a, b, c), LeaderboardScope.All);
+	private static Leaderboard GetLeaderboard(string trailName, int sectionIndex, GameMode gameMode) {
+		return SocialManager.Instance2.GetScores(ScoreSubmitter.BuildBoardId(trailName, sectionIndex, gameMode), LeaderboardScope.All);
 	}
 
-	public static string BuildBoardId(string a, int b, GameMode c)
+	public static string BuildBoardId(string trailName, int sectionIndex, GameMode gameMode)
 	{
-		return ScoreSubmitter.BuildBoardId(a, b, c.ID);
+		return ScoreSubmitter.BuildBoardId(trailName, sectionIndex, gameMode.ID);
 	}
-	private static string BuildBoardId(string a, int b, int c) {
-		if (b < 0) {
-			return a + "_route_mode" + c.ToString("00");
+	private static string BuildBoardId(string trailName, int sectionIndex, int gameModeId) {
+		if (sectionIndex < 0) {
+			return trailName + "_route_mode" + gameModeId.ToString("00");
 		}
-		return a + "_" + b.ToString("000") + "_mode" + c.ToString("00");
+		return trailName + "_" + sectionIndex.ToString("000") + "_mode" + gameModeId.ToString("00");
 	}
 
     private SectionTimeTracker m_session;

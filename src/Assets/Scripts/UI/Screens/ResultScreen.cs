@@ -501,7 +501,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 entry.SetImprovement(value - maxValue);
                 entry.gameObject.SetActive(true);
 
-                ScoreSubmitter.SubmitTime(m_trailName, TrackSelector.CurrentGameMode, total => UpdateTopPercentage(value, total, requestId, entry));
+                ScoreSubmitter.FetchEntryCount(m_trailName, TrackSelector.CurrentGameMode, total => UpdateTopPercentage(value, total, requestId, entry));
             }
         }
         private void ClearRankEntry(ResultRankPanel entry)

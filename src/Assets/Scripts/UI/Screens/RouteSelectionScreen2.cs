@@ -288,7 +288,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         GameMode mode = GameConfig.ActiveConfig.enabledGameModes[m_activeModeID];
 
         //Query the rank
-        ScoreSubmitter.SubmitScore(TrackSelector.GetCurrentRouteInfo().Name, -1, mode, new System.Action<long>((rank) =>
+        ScoreSubmitter.FetchPlayerRank(TrackSelector.GetCurrentRouteInfo().Name, -1, mode, new System.Action<long>((rank) =>
         {
             SetRankDisplay(updateSlot, rank);
         }));

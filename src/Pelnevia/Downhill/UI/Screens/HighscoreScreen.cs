@@ -555,7 +555,7 @@ namespace Pelnevia.Downhill.UI.Screens
     private void updateSectionInformation()
     {
       updateSectionText();
-      ScoreSubmitter.SubmitTime(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
+      ScoreSubmitter.FetchEntryCount(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
           m_currentAreaModifiers, OnCompleteGetHighscoreCount);
     }
 
@@ -571,7 +571,7 @@ namespace Pelnevia.Downhill.UI.Screens
       m_pageCount = Mathf.CeilToInt((float)score / (float)m_maxPerPage);
       m_currentPage = Mathf.Min(m_currentPage, m_pageCount - 1);
 
-      ScoreSubmitter.SubmitScore(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
+      ScoreSubmitter.FetchPlayerRank(m_currentSection, m_currentSectionIndex - 1, m_currentGameModeValue,
         OnCompleteGetPlayerPosition);
     }
 
