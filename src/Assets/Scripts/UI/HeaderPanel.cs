@@ -79,7 +79,7 @@ public class HeaderPanel : MonoBehaviour, IActionSubscriber
 
     public void SetHeader(string text)
     {
-        m_header.GetComponent<TMPLocalizer>().Log(text);
+        m_header.GetComponent<TMPLocalizer>().SetLocaKey(text);
         m_header.rectTransform.DOAnchorPosX(64f, 0f);
         m_header.DOFade(0f, 0f);
         m_header.rectTransform.DOAnchorPosX(128f, 0.5f);

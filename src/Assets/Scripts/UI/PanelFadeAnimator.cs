@@ -106,7 +106,7 @@ public class PanelFadeAnimator : MonoBehaviour
 
 	public void ChangeHeaderText(string text)
     {
-		m_fitter.Log(text);
+		m_fitter.SetLocaKey(text);
 
 		m_header.rectTransform.localPosition = new Vector2(m_originalX - m_changeAmount, m_header.rectTransform.localPosition.y);
 		m_header.rectTransform.DOLocalMoveX(m_originalX, m_changeTime).SetEase(m_changeEase);

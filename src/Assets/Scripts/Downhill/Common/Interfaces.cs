@@ -46,7 +46,7 @@ public interface IActionGate
 
 public interface IMessageSink
 {
-    void Log(string message);
+    void SetLocaKey(string message);
 }
 
 public interface ILocalizationLoader

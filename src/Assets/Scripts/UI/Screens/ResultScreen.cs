@@ -342,11 +342,11 @@ namespace Pelnevia.Downhill.UI.Screens
             m_displayMode = (m_displayMode == SortMode.Rank) ? SortMode.Time : SortMode.Rank;
             if(m_displayMode == SortMode.Rank)
             {
-                m_toggleSortButton.Log(LocalizationTable.rowIds.RESULTSSCREEN_SHOWTIME.ToString());
+                m_toggleSortButton.SetLocaKey(LocalizationTable.rowIds.RESULTSSCREEN_SHOWTIME.ToString());
             }
             else
             {
-                m_toggleSortButton.Log(LocalizationTable.rowIds.RESULTSSCREEN_SHOWRANK.ToString());
+                m_toggleSortButton.SetLocaKey(LocalizationTable.rowIds.RESULTSSCREEN_SHOWRANK.ToString());
             }
             PopulateLeaderboardResults();
         }

@@ -215,7 +215,7 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
         {
             GameObject modeDisplayElement = Instantiate(m_modeNavigationButton);
             LocalizedActionPrompt modeDisplayButton = modeDisplayElement.GetComponent<LocalizedActionPrompt>();
-            modeDisplayButton.Log(gameModes[i].locaKey);
+            modeDisplayButton.SetLocaKey(gameModes[i].locaKey);
 
             //setup the action for the click
             var localIndex = i; //this is required to keep the correct value in the action, because i might have already changed by the time the button is actually clicked
@@ -477,23 +477,23 @@ public class RouteSelectionScreen2 : GameMenuSubScreen
 
     private void UpdateModeNameDisplay()
     {
-        m_modeNameDisplay.GetComponent<TMPLocalizer>().Log(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].locaKey);
+        m_modeNameDisplay.GetComponent<TMPLocalizer>().SetLocaKey(GameConfig.ActiveConfig.enabledGameModes[m_activeModeID].locaKey);
 
         switch (m_activeModeID)
         {
-            case 0: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().Log(LocalizationTable.rowIds.GENERIC_EMPTY.ToString()) ;
+            case 0: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().SetLocaKey(LocalizationTable.rowIds.GENERIC_EMPTY.ToString()) ;
                     break; 
 
             //Hard Mode
-            case 1: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().Log(LocalizationTable.rowIds.ROUTESELECTION_MODE_HARD_EXPLANATION.ToString());
+            case 1: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().SetLocaKey(LocalizationTable.rowIds.ROUTESELECTION_MODE_HARD_EXPLANATION.ToString());
                     break; 
 
             //One-Life Mode
-            case 2: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().Log(LocalizationTable.rowIds.ROUTESELECTION_MODE_ONELIFE_EXPLANATION.ToString());
+            case 2: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().SetLocaKey(LocalizationTable.rowIds.ROUTESELECTION_MODE_ONELIFE_EXPLANATION.ToString());
                     break;
 
             //Time-Out Mode
-            case 3: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().Log(LocalizationTable.rowIds.ROUTESELECTION_MODE_TIMEOUT_EXPLANATION.ToString());
+            case 3: m_modeExplanationDisplay.GetComponent<TMPLocalizer>().SetLocaKey(LocalizationTable.rowIds.ROUTESELECTION_MODE_TIMEOUT_EXPLANATION.ToString());
                     break; 
 
             default: Log.Write("Mode number doesn't exist. No name to display");

@@ -116,7 +116,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 		m_eventControlsEnabled = isEnabled;
 	}
 
-	public void Log(string locaKeyString)
+	public void SetLocaKey(string locaKeyString)
 	{
 		if (m_text == null)
 		{
@@ -180,7 +180,7 @@ public partial class LocalizedActionPrompt : MonoBehaviour, IMessageSink, ISelec
 	{
 		if (m_text != null)
 		{
-			Log(m_locaKeyString);
+			SetLocaKey(m_locaKeyString);
 		}
 
 		if (Application.isPlaying)

@@ -21,7 +21,7 @@ public class TMPLocalizer : MonoBehaviour
 		EventBus.RemoveListener(GameEvent.LanguageChanged, Refresh);
 	}
 
-	public void Log(string locaKey)
+	public void SetLocaKey(string locaKey)
 	{
 		m_locaKey = locaKey;
 		Refresh();

@@ -188,7 +188,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			LocalizedActionPrompt prompt = button.transform.GetChild(0).GetComponent<LocalizedActionPrompt>();
 			prompt.AddSelectCallback(enter.OnSelect);
 			prompt.AddActivateCallback(enter.OnEditRequested);
-			prompt.Log(name);
+			prompt.SetLocaKey(name);
 		}
 
 		private void CreateSettingsEntry_Toggle(string name, System.Func<bool> get, System.Action<bool> set, UnityEngine.Transform container)
@@ -203,7 +203,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			entry.name = "SettingsToggle_" + Localizer.Translate(name);
 
 			container.GetComponent<SettingsMenu>().AddEntry(entry.GetComponent<SettingItem>());
-			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().Log(name);
+			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().SetLocaKey(name);
 			entry.GetComponent<ToggleSetting>().Setup(set, get);
 		}
 
@@ -223,7 +223,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			entry.name = "SettingsEnum_" + Localizer.Translate(name);
 
 			container.GetComponent<SettingsMenu>().AddEntry(entry.GetComponent<SettingItem>());
-			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().Log(name);
+			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().SetLocaKey(name);
 			entry.GetComponent<ChoiceSetting>().Setup(options, canChange, get, set);
 		}
 
@@ -242,7 +242,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			entry.name = "SettingsSlider_" + Localizer.Translate(name);
 
 			container.GetComponent<SettingsMenu>().AddEntry(entry.GetComponent<SettingItem>());
-			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().Log(name);
+			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().SetLocaKey(name);
 			entry.GetComponent<SliderSetting>().Setup(min, max, defaultValue, set, get);
 		}
 
@@ -258,7 +258,7 @@ namespace Pelnevia.Downhill.UI.Screens
 			entry.name = "SettingsHint_" + Localizer.Translate(name);
 
 			container.GetComponent<SettingsMenu>().AddEntry(entry.GetComponent<SettingItem>());
-			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().Log(name);
+			entry.transform.GetChild(0).GetComponent<TMPLocalizer>().SetLocaKey(name);
 			entry.GetComponent<LabelSetting>().ResetState();
 		}
 
