@@ -142,14 +142,14 @@ public partial class LeaderboardRankEntry : MonoBehaviour
 		m_bike.color = c;
 	}
 
-	public void SetFraction(float fraction)
+	public void FadeIn(float fadeInDuration)
 	{
-		((IRowAnimation)m_animation).SetFraction(fraction);
+		((IRowAnimation)m_animation).FadeIn(fadeInDuration);
 	}
 
-	public void SetDelay(float delay)
+	public void FadeOut(float fadeOutDuration)
 	{
-		((IRowAnimation)m_animation).SetDelay(delay);
+		((IRowAnimation)m_animation).FadeOut(fadeOutDuration);
 	}
 
 	private void UpdateLeaderboardIcon()

@@ -3,8 +3,8 @@ using UnityEngine;
 public interface IRowAnimation
 {
 	void Initialize();
-	void SetFraction(float fadeInDuration);
-	void SetDelay(float fadeOutDuration);
+	void FadeIn(float fadeInDuration);
+	void FadeOut(float fadeOutDuration);
 }
 
 /// <summary>Fades a list row in and out through a CanvasGroup on the row (progress 0 = hidden, 1 = fully shown).</summary>
@@ -30,12 +30,12 @@ public class RowAnimation : MonoBehaviour, IRowAnimation
 		m_group.alpha = m_progress;
 	}
 
-	void IRowAnimation.SetFraction(float fadeInDuration)
+	void IRowAnimation.FadeIn(float fadeInDuration)
 	{
 		FadeTo(1f, fadeInDuration);
 	}
 
-	void IRowAnimation.SetDelay(float fadeOutDuration)
+	void IRowAnimation.FadeOut(float fadeOutDuration)
 	{
 		FadeTo(0f, fadeOutDuration);
 	}

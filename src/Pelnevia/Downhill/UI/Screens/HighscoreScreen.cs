@@ -619,7 +619,7 @@ namespace Pelnevia.Downhill.UI.Screens
           Scheduler.DelayedCall(() =>
           {
             if (currPage == m_currentPage)
-              m_displayPool[j].SetFraction(m_fadeInEntriesDuration);
+              m_displayPool[j].FadeIn(m_fadeInEntriesDuration);
           }, m_fadeInEntriesInterval * j);
         }
         else
@@ -642,7 +642,7 @@ namespace Pelnevia.Downhill.UI.Screens
     {
       for (var i = 0; i < m_displayPool.Count; i++)
       {
-        m_displayPool[i].SetDelay(m_fadeOutEntriesDuration);
+        m_displayPool[i].FadeOut(m_fadeOutEntriesDuration);
       }
     }
 
