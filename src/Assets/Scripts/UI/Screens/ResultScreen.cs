@@ -166,7 +166,7 @@ namespace Pelnevia.Downhill.UI.Screens
         }
         protected override void OnBeginShow()
         {
-            CacheDisplays();
+            AddEntryNavigationListeners();
             Reset();
 
             bool isSectionTracking = false;
@@ -225,26 +225,26 @@ namespace Pelnevia.Downhill.UI.Screens
             m_header.StartFadeIn();
             yield return new WaitForSeconds(1.5f);
 
-            yield return StartCoroutine(ShowRewardsRoutine());
+            yield return StartCoroutine(ShowSectionResultsRoutine());
 
             yield return new WaitForSeconds(0.5f);
 
-            if (HasResults() && m_trackState != ResultPage.Rankings)
+            if (HasRewards() && m_trackState != ResultPage.Rankings)
             {
                 HideRankDisplay();
-                ShowResultsDisplay();
+                ShowRewardsDisplay();
                 StartCoroutine(ShowBackgroundRoutine());
                 m_trackState = ResultPage.Summary;
 
             }
             else
             {
-                HideResultsDisplay();
+                HideRewardsDisplay();
                 ShowRankDisplay();
             }
         }
 
-        IEnumerator ShowRewardsRoutine()
+        IEnumerator ShowSectionResultsRoutine()
         {
             m_categoriesRow.SetActive(true);
             m_categoriesRow.GetComponent<Image>().DOFade(1f, 0.5f).ChangeStartValue(0f);
@@ -293,22 +293,22 @@ namespace Pelnevia.Downhill.UI.Screens
 
         protected override void OnBeginHide()
         {
-            CleanupProfileScan();
+            RemoveEntryNavigationListeners();
         }
 
-        private void CacheDisplays()
+        private void AddEntryNavigationListeners()
         {
-            EventBus.AddListener(ButtonMessage.Previous, SwapToPreviousHeader);
-            EventBus.AddListener(ButtonMessage.Next, SwapToNextHeader);
+            EventBus.AddListener(ButtonMessage.Previous, SelectPreviousEntry);
+            EventBus.AddListener(ButtonMessage.Next, SelectNextEntry);
         }
 
-        private void CleanupProfileScan()
+        private void RemoveEntryNavigationListeners()
         {
-            EventBus.RemoveListener(ButtonMessage.Previous, SwapToPreviousHeader);
-            EventBus.RemoveListener(ButtonMessage.Next, SwapToNextHeader);
+            EventBus.RemoveListener(ButtonMessage.Previous, SelectPreviousEntry);
+            EventBus.RemoveListener(ButtonMessage.Next, SelectNextEntry);
         }
 
-        private void SwapToPreviousHeader()
+        private void SelectPreviousEntry()
         {
             m_activeIndex--;
             if(m_activeIndex >= 0)
@@ -323,7 +323,7 @@ namespace Pelnevia.Downhill.UI.Screens
          
         }
 
-        private void SwapToNextHeader()
+        private void SelectNextEntry()
         {
             m_activeIndex++;
             if (m_activeIndex <= m_maxEntries)
@@ -553,7 +553,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_rankingControls.FadeOut(ImageTextFader.Region.All);
         }
 
-        private void ShowResultsDisplay()
+        private void ShowRewardsDisplay()
         {
             m_rewardControls.gameObject.SetActive(true);
             m_rewardControls.FadeIn(ImageTextFader.Region.All);
@@ -578,7 +578,7 @@ namespace Pelnevia.Downhill.UI.Screens
             }
         }
 
-        private bool HasResults()
+        private bool HasRewards()
         {
             return ProgressionManager.ProgressionDatabase.GetAppliedEntries().Count > 0;
         }
@@ -596,7 +596,7 @@ namespace Pelnevia.Downhill.UI.Screens
             } 
         }
 
-        private void HideResultsDisplay()
+        private void HideRewardsDisplay()
         {
             m_rewardDisplayList.gameObject.SetActive(false);
             m_rewardControls.FadeOut(ImageTextFader.Region.All);
@@ -606,7 +606,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnShowRankings()
         {
-            HideResultsDisplay();
+            HideRewardsDisplay();
             ShowRankDisplay();
         }
 
