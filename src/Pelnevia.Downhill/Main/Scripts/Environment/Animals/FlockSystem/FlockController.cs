@@ -121,7 +121,7 @@ public class FlockController : MonoBehaviour
 
     //PlayerView overlap
 
-    public bool IsFlockVisible { get; private set; }
+    public bool IsFlockCulled { get; private set; }
     private SphereTrigger m_playerTrigger;
 
 
@@ -129,7 +129,7 @@ public class FlockController : MonoBehaviour
 
     void Start()
     {
-        IsFlockVisible = true;
+        IsFlockCulled = true;
         m_flockComps = new Flock(transform, m_flockBehaviour, m_boidPrefabs);
         m_flockActor = new NodeNavigator(m_travelNodes, m_idleNodes, OnStateChange, m_flockTravelSpeed);
         RebuildNodeConnections();
@@ -159,26 +159,26 @@ public class FlockController : MonoBehaviour
     {
         if (check)
         {
-            m_flockBoundsCache = m_flockComps.GetBounds(m_boundingBoxSize + (IsFlockVisible ? 0 : s_fccdBuffer));
-            SetVisibility(!ScreenManager.CurrentScreen.IsBoundsInFrustum(m_flockBoundsCache, m_cullingDistance));
+            m_flockBoundsCache = m_flockComps.GetBounds(m_boundingBoxSize + (IsFlockCulled ? 0 : s_fccdBuffer));
+            SetCulled(!ScreenManager.CurrentScreen.IsBoundsInFrustum(m_flockBoundsCache, m_cullingDistance));
         }
-        if (check || !IsFlockVisible)
+        if (check || !IsFlockCulled)
         {
             m_flockActor.UpdateMovement(m_flockTravelSpeed);
             m_flockComps.Target = m_flockActor.CurrentPosition;
         }
         //These are DANGEROUS, since some flock state processes get skipped by this check
         //Boids dont turn to their targets !
-        if (!IsFlockVisible)
+        if (!IsFlockCulled)
             m_flockComps.Simulate();
     }
 
-    private void SetVisibility(bool check)
+    private void SetCulled(bool check)
     {
-        if (check != IsFlockVisible)
+        if (check != IsFlockCulled)
         {
-            IsFlockVisible = check;
-            if (!IsFlockVisible)
+            IsFlockCulled = check;
+            if (!IsFlockCulled)
             {
                 m_flockComps.SetActive(true, m_currentState);
                 //stupid hardcode apparently necessary
@@ -214,7 +214,7 @@ public class FlockController : MonoBehaviour
     private void OnStateChange(Alignment state)
     {
         m_currentState = state;
-        if (state == Alignment.IdleNode && !IsFlockVisible)
+        if (state == Alignment.IdleNode && !IsFlockCulled)
         {
             var list = m_flockComps.SelectTargets(m_flockActor.GetIdleSpots(), false);
             CenterTriggerOnPositionList(list, m_flockActor.GetTriggerExtension());
