@@ -48,7 +48,7 @@ public abstract class BaseScreen : MonoBehaviour
         GetComponentsInChildren<ActivatableElement>(true, m_activatables);
         GetComponentsInChildren<LocalizedActionPrompt>(true, m_actionPrompts);
 
-        DayInterval(false);
+        SetInteractable(false);
         OnInitialize();
         if (m_showHideAnimations == null)
         {
@@ -61,16 +61,16 @@ public abstract class BaseScreen : MonoBehaviour
     /// <summary>
     /// ウィンドウを使用状態
     /// </summary>
-    /// <param name="flg"></param>
-    void DayInterval(bool flg)
+    /// <param name="interactable"></param>
+    void SetInteractable(bool interactable)
     {
         for (int i = 0; i < m_activatables.Count; i++)
         {
-            m_activatables[i].SetActivated(flg);
+            m_activatables[i].SetActivated(interactable);
         }
         for (int i = 0; i < m_actionPrompts.Count; i++)
         {
-            m_actionPrompts[i].SetInputEnabled(flg);
+            m_actionPrompts[i].SetInputEnabled(interactable);
         }
     }
     void InitSubScreens()
@@ -117,7 +117,7 @@ public abstract class BaseScreen : MonoBehaviour
     //やるべきこと
     private void OnPostShow()
     {
-        DayInterval(true);
+        SetInteractable(true);
         SelectDefault();
         IsShown = true;
     }
@@ -136,7 +136,7 @@ public abstract class BaseScreen : MonoBehaviour
         {
             m_subScreens[i].Hide();
         }
-        DayInterval(false);
+        SetInteractable(false);
 
         EventBus.RemoveListener(GameEvent.InputDeviceChanged, OnCursorChanged);
         EventBus.RemoveListener(GameEvent.MouseInputDetected, OnMouseInput);
