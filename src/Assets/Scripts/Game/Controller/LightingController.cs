@@ -8,17 +8,17 @@ public class SceneController : Singleton<SceneController> {
 	private Transform targetTransform;
 
 	protected override void Initialize() {
-		EventBus.AddListener(CheatEventId.LoadMenuScene, DelegateCanvasLightingActionUp);
-		EventBus.AddListener(CheatEventId.UnloadMenuScene, DelegateCanvasLightingActionDown);
+		EventBus.AddListener(CheatEventId.LoadMenuScene, OnLoadMenuScene);
+		EventBus.AddListener(CheatEventId.UnloadMenuScene, OnUnloadMenuScene);
 	}
 
-	private void DelegateCanvasLightingActionUp() {
-		EventBus.AddListener(WorldEvent.OnVisualsLoaded, NightModeLoadLightSettings);
+	private void OnLoadMenuScene() {
+		EventBus.AddListener(WorldEvent.OnVisualsLoaded, ApplyEnvironmentLighting);
 		EventBus.AddListener(WorldEvent.OnDynamicLoadPlayer, ResetPlayer);
-		StartCoroutine(StartLoadScene_NightLight());
+		StartCoroutine(LoadMenuSceneRoutine());
 	}
 
-	private IEnumerator StartLoadScene_NightLight() {
+	private IEnumerator LoadMenuSceneRoutine() {
 		EventBus.Publish(GameEvent.StartSceneLoad);
 
 		if (!sceneLoaded) {
@@ -29,21 +29,21 @@ public class SceneController : Singleton<SceneController> {
 		sceneLoaded = true;
 		yield return null;
 
-		NightModeLoadLightSettings();
+		ApplyEnvironmentLighting();
 		yield return null;
-		yield return Get_StickmanTransform();
+		yield return FindPlayerPosition();
 
 		EventBus.Publish(GameEvent.EndSceneLoad);
 		Scheduler.Resume();
 	}
 
-	private void DelegateCanvasLightingActionDown() {
-		EventBus.RemoveListener(WorldEvent.OnVisualsLoaded, NightModeLoadLightSettings);
+	private void OnUnloadMenuScene() {
+		EventBus.RemoveListener(WorldEvent.OnVisualsLoaded, ApplyEnvironmentLighting);
 		EventBus.RemoveListener(WorldEvent.OnDynamicLoadPlayer, ResetPlayer);
-		StartCoroutine(UnloadScene_NightLight());
+		StartCoroutine(UnloadMenuSceneRoutine());
 	}
 
-	private IEnumerator UnloadScene_NightLight() {
+	private IEnumerator UnloadMenuSceneRoutine() {
 		Scheduler.Pause();
 
 		if (sceneLoaded) {
@@ -52,13 +52,13 @@ public class SceneController : Singleton<SceneController> {
 		sceneLoaded = false;
 	}
 
-	private void NightModeLoadLightSettings() {
+	private void ApplyEnvironmentLighting() {
 		EnvironmentLighting lighting = GameObject.FindObjectOfType<EnvironmentLighting>();
 		lighting.Apply();
 		Log.Write(LogLevel.Warning, "ADD NIGHT MODE LIGHTSETTINGS HERE!");
 	}
 
-	private IEnumerator Get_StickmanTransform() {
+	private IEnumerator FindPlayerPosition() {
 		GameObject playerPosition = null;
 		while (playerPosition == null){
 			playerPosition = GameObject.Find("PlayerPosition");
