@@ -97,10 +97,10 @@ public partial class AnalyticsTracker : MonoBehaviour
         EventBus.AddListener(PlayerEventId.PlayerReset, SendResetPlayer);
         EventBus.AddListener(GameEvent.UIInteraction, SendUiInteraction);
         EventBus.AddListener(GameEvent.RaceFinished, SendFinishEvent);
-        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Clicked, SendNotifyEvent12);
-        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Abort, SendNotifyEvent13);
-        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Success, SendNotifyEvent14);
-        EventBus.AddListener(EventType_Analytics.UIRunStart, SendNotifyEvent15);
+        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Clicked, SendTutorialConfirm);
+        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Abort, SendTutorialStop);
+        EventBus.AddListener(EventType_Analytics.UITutorialSkip_Success, SendTutorialSkip);
+        EventBus.AddListener(EventType_Analytics.UIRunStart, SendUIRunStart);
     }
 
     void OnDisable()
@@ -115,10 +115,10 @@ public partial class AnalyticsTracker : MonoBehaviour
         EventBus.RemoveListener(PlayerEventId.PlayerReset, SendResetPlayer);
         EventBus.RemoveListener(GameEvent.UIInteraction, SendUiInteraction);
         EventBus.RemoveListener(GameEvent.RaceFinished, SendFinishEvent);
-        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Clicked, SendNotifyEvent12);
-        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Abort, SendNotifyEvent13);
-        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Success, SendNotifyEvent14);
-        EventBus.RemoveListener(EventType_Analytics.UIRunStart, SendNotifyEvent15);
+        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Clicked, SendTutorialConfirm);
+        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Abort, SendTutorialStop);
+        EventBus.RemoveListener(EventType_Analytics.UITutorialSkip_Success, SendTutorialSkip);
+        EventBus.RemoveListener(EventType_Analytics.UIRunStart, SendUIRunStart);
     }
 
     void EnsurePlayerState()
@@ -245,22 +245,22 @@ public partial class AnalyticsTracker : MonoBehaviour
         SendEvent(EventNames.RunComplete, Stage.Finish);
     }
 
-    void SendNotifyEvent12()
+    void SendTutorialConfirm()
     {
         SendEvent(EventNames.TutorialConfirm, Stage.UI);
     }
 
-    void SendNotifyEvent13()
+    void SendTutorialStop()
     {
         SendEvent(EventNames.TutorialStop, Stage.UI);
     }
 
-    void SendNotifyEvent14()
+    void SendTutorialSkip()
     {
         SendEvent(EventNames.TutorialSkip, Stage.UI);
     }
 
-    void SendNotifyEvent15()
+    void SendUIRunStart()
     {
         SendEvent(EventNames.UIRunStart, Stage.UI);
     }
