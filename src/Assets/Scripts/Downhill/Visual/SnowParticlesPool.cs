@@ -14,7 +14,7 @@ public class HeadlightSway : MonoBehaviour
 	private Vector2 m_rotationShake;
 
 	private bool m_nightMode;
-	private float m_nightModeCoefficient;
+	private float m_shakeStrength;
 	private float m_currentTime;
 
 	private void OnEnable()
@@ -29,16 +29,16 @@ public class HeadlightSway : MonoBehaviour
 
     public void SetShakeStrength(float speed)
     {
-       m_nightModeCoefficient = speed;
+       m_shakeStrength = speed;
     }
 
     private void LateUpdate()
 	{
-		m_currentTime += Scheduler.GetDeltaTime() * m_nightModeCoefficient * m_shakeFrequency;
+		m_currentTime += Scheduler.GetDeltaTime() * m_shakeStrength * m_shakeFrequency;
 
         var rotation = Quaternion.Euler(
-            (Mathf.PerlinNoise(m_currentTime + 1f, 0f) - 0.5f) * m_rotationShake.x * m_nightModeCoefficient,
-            (Mathf.PerlinNoise(m_currentTime + 4.21f, 0f) - 0.5f) * m_rotationShake.y * m_nightModeCoefficient,
+            (Mathf.PerlinNoise(m_currentTime + 1f, 0f) - 0.5f) * m_rotationShake.x * m_shakeStrength,
+            (Mathf.PerlinNoise(m_currentTime + 4.21f, 0f) - 0.5f) * m_rotationShake.y * m_shakeStrength,
             0
         );
 
