@@ -44,6 +44,10 @@ namespace Downhill.Tests
 				Click(button);
 
 			Assert.Contains("Achievements completed: 1 / 6", Texts());
+
+			// Set back to not complete, it leaves the profile's earned list.
+			AchievementManager.Achievements.SetBinaryAchievement(1, false, false);
+			Assert.False(SettingsManager.ProfileStore.Data.Achievements.HasAchievement(1));
 		}
 
 		[Fact]

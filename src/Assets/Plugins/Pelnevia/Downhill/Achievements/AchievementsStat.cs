@@ -102,7 +102,10 @@ namespace Pelnevia.Downhill.Achievements
 
         private void SetAchievementStatus(Achievement ach)
         {
-            SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
+            if (ach.IsUnlocked)
+                SettingsManager.ProfileStore.Data.Achievements.AddAchievement(ach.SortOrder);
+            else
+                SettingsManager.ProfileStore.Data.Achievements.RemoveAchievement(ach.SortOrder);
         }
 
         public float GetAchievementValue(int id)
