@@ -1,4 +1,3 @@
-using Pelnevia.Framework.Audio;
 using UnityEngine;
 
 namespace Pelnevia.Downhill.Tracks.Grounds
@@ -15,14 +14,5 @@ namespace Pelnevia.Downhill.Tracks.Grounds
         public float ParticleSize;
         public Color Color;
         public GroundAudioGroup GroundAudio;
-    }
-
-    // The sounds of a ground: rolling, sliding and landing.
-    [CreateAssetMenu( fileName = "newGroundAudio", menuName = "Pelnevia Industries/Ground Audio", order = 162 )]
-    public class GroundAudioGroup : ScriptableObject
-    {
-        public AudioClipGroup rollAudio;
-        public AudioClipGroup slideAudio;
-        public AudioClipGroup impactAudio;
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The on-screen touch controls of TouchInput: a steering field, pedal buttons and the indicator that follows the finger.
+// The steering field of TouchInput's on-screen touch controls.
 // The pointer counts as a finger while the primary button is held over the control's screen rectangle.
 public class TouchField : MonoBehaviour
 {
@@ -57,30 +57,6 @@ public class TouchField : MonoBehaviour
 		}
 		if (onRelease) {
 			m_onRelease += callback;
-		}
-	}
-}
-
-public class TouchButton : MonoBehaviour
-{
-	public bool IsPressed() {
-		return TouchField.IsPointerOver(transform);
-	}
-
-	public float GetValue() {
-		return IsPressed() ? 1f : 0f;
-	}
-}
-
-public class TouchJoystick : MonoBehaviour
-{
-	// Shows the indicator while touched (or always when showWhenIdle), at the finger when it follows the touch.
-	public void SetTouch(bool touching, Vector2 position, bool followTouch, bool showWhenIdle, bool pointerMode) {
-		if (touching && followTouch) {
-			transform.position = position;
-		}
-		for (int i = 0; i < transform.childCount; i++) {
-			transform.GetChild(i).gameObject.SetActive(touching || showWhenIdle);
 		}
 	}
 }
