@@ -1,5 +1,3 @@
-using Pelnevia.Downhill.Scoring;
-using System;
 using UnityEngine;
 
 namespace Pelnevia.Downhill.Config {

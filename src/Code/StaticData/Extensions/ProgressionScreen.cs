@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Google2u;
 using Pelnevia.Downhill.UI.Screens;
 
 public class ProgressionScreen : GameMenuSubScreen
